@@ -1,0 +1,11 @@
+namespace QUAVOVIK.Barracuda.App.Enums;
+
+public enum FavoritesActionType
+{
+    Apply,
+    Share,
+    Rename,
+    Delete,
+    Import,
+    ImportApply
+}

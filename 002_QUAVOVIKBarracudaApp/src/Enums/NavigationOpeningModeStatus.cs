@@ -1,0 +1,9 @@
+namespace QUAVOVIK.Barracuda.App.Enums;
+
+public enum NavigationOpeningModeStatus
+{
+    Unknown,
+    Full,
+    FromProfile,
+    FromDeviceList
+}

@@ -1,0 +1,8 @@
+namespace QUAVOVIK.Barracuda.App.Enums;
+
+public enum Operation
+{
+    Unknown,
+    Read,
+    Write
+}

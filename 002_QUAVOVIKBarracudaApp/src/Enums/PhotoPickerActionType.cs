@@ -1,0 +1,8 @@
+namespace QUAVOVIK.Barracuda.App.Enums;
+
+public enum PhotoPickerActionType
+{
+    None,
+    PhotoGallery,
+    Camera
+}

@@ -1,0 +1,7 @@
+namespace QUAVOVIK.Barracuda.App.Helpers;
+
+public interface ISettingsService
+{
+    void OpenBluetoothSettings();
+    bool IsBluetoothSettingsEnabled();
+}

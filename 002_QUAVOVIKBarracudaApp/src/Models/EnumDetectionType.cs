@@ -1,0 +1,8 @@
+namespace QUAVOVIK.Barracuda.App.Models;
+
+public enum EnumDetectionType
+{
+    Motion,
+    Presence,
+    Protection,
+}

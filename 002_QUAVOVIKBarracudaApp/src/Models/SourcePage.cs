@@ -1,0 +1,10 @@
+namespace QUAVOVIK.Barracuda.App.Models;
+
+public enum SourcePage
+{
+    Unknown,
+    ViewerPage,
+    EditLoopSettings,
+    LoopTeachIn,
+    TeachIn
+}

@@ -1,0 +1,6 @@
+namespace QUAVOVIK.Barracuda.App.Models;
+
+public class UserProfileSettings : SettingsModel
+{
+    public UserProfileSettingsType Type { get; set; }
+}

@@ -1,0 +1,19 @@
+using MvvmHelpers.Commands;
+
+namespace QUAVOVIK.Barracuda.App.ViewModels.UserFeedback
+{
+    public class ThankYouForFeedbackViewModel : CommonBaseViewModel
+    {
+        public Command FinishCommand { get; set; }
+
+        public ThankYouForFeedbackViewModel()
+        {
+            FinishCommand = new Command(Finish);
+        }
+
+        private void Finish()
+        {
+            GoToPage("MainTabbedPage", true);
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace QUAVOVIK.Barracuda.App.Views
+{
+    public partial class ErrorPage
+    {
+        public ErrorPage()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace QUAVOVIK.Barracuda.Communication.BLE.Interfaces
+{
+    public interface IBluetoothInitializer
+    {
+        void Initialize();
+    }
+}

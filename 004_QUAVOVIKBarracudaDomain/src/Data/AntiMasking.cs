@@ -1,0 +1,8 @@
+namespace QUAVOVIK.Barracuda.Domain.Data;
+
+public enum AntiMasking : byte
+{
+    Off = 0,
+
+    On = 1
+}

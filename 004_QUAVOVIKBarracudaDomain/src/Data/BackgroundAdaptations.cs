@@ -1,0 +1,10 @@
+namespace QUAVOVIK.Barracuda.Domain.Data;
+
+public enum BackgroundAdaptations : byte
+{
+    Off = 0,
+
+    On = 1,
+
+    Auto = 2
+}

@@ -1,0 +1,14 @@
+namespace QUAVOVIK.Barracuda.Domain.Data;
+
+public enum FactoryResetType : byte
+{
+    Partial = 1,
+
+    Full = 2,
+
+    Loop1 = 3,
+
+    Loop2 = 4,
+
+    Loop3 = 5
+}

@@ -1,0 +1,8 @@
+namespace QUAVOVIK.Barracuda.Domain.Data;
+
+public enum GlobalReportStatus
+{
+    Unknown = 0,
+    Success = 1,
+    Error = 2
+}

@@ -1,0 +1,10 @@
+namespace QUAVOVIK.Barracuda.Domain.Data;
+
+public enum LoopDetectionType : byte
+{
+    Protection = 1,
+
+    Presence = 2,
+
+    Motion = 3
+}

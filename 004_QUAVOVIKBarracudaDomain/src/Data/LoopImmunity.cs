@@ -1,0 +1,10 @@
+namespace QUAVOVIK.Barracuda.Domain.Data;
+
+public enum LoopImmunity : byte
+{
+    Immunity1 = 0,
+    Immunity2 = 1,
+    Immunity3 = 2,
+    Immunity4 = 3,
+    Immunity5 = 4
+}

@@ -1,0 +1,10 @@
+namespace QUAVOVIK.Barracuda.Domain.Data;
+
+public enum LoopOutputLogic : byte
+{
+    NO = 0,
+    NC = 1,
+    PulseAtEntry = 2,
+    PulsesAtEntry = 3,
+    PulseAtExit = 4
+}

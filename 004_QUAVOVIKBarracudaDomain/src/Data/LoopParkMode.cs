@@ -1,0 +1,8 @@
+namespace QUAVOVIK.Barracuda.Domain.Data;
+
+public enum LoopParkMode : byte
+{
+    Off = 0,
+    Activation = 1,
+    Closing = 2
+}

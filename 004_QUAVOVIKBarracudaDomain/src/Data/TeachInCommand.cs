@@ -1,0 +1,10 @@
+namespace QUAVOVIK.Barracuda.Domain.Data;
+
+public enum TeachInCommand : byte
+{
+    Abort = 0x01,
+
+    Continue = 0x02,
+
+    Cancel = 0x03
+}

@@ -1,0 +1,8 @@
+namespace QUAVOVIK.Barracuda.Domain.Data;
+
+public enum TeachInEdgeType : byte
+{
+    Auto = 0x00,
+
+    Manual = 0x01
+}

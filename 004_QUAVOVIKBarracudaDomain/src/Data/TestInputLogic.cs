@@ -1,0 +1,8 @@
+namespace QUAVOVIK.Barracuda.Domain.Data;
+
+public enum TestInputLogic : byte
+{
+    ActiveLow = 0,
+
+    ActiveHigh = 1
+}

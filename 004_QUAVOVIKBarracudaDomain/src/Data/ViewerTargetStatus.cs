@@ -1,0 +1,8 @@
+namespace QUAVOVIK.Barracuda.Domain.Data;
+
+public enum ViewerTargetStatus : byte
+{
+    Default = 0,
+    Classification = 1,
+    StateMachine = 2,
+}

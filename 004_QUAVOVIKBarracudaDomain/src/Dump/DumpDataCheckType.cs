@@ -1,0 +1,10 @@
+namespace QUAVOVIK.Barracuda.Domain.Dump;
+
+public enum DumpDataCheckType
+{
+    NoCheck = 0,
+
+    MinAndMaxValues = 1,
+
+    EnabledValues = 2
+}

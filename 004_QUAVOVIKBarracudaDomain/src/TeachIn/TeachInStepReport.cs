@@ -1,0 +1,8 @@
+namespace QUAVOVIK.Barracuda.Domain.TeachIn;
+
+public class TeachInStepReport
+{
+    public bool Success { get; set; }
+
+    public string ErrorMessage { get; set; }
+}

@@ -1,0 +1,6 @@
+namespace QUAVOVIK.Barracuda.Logic.Clean;
+
+public interface ISensorCleanable
+{
+    void CleanDataFromSensor();
+}

@@ -1,0 +1,17 @@
+using QUAVOVIK.MAUI.Ecosystem.Common.Logic;
+using QUAVOVIK.Barracuda.Logic.Interfaces;
+using QUAVOVIK.MAUI.Tools.Utilities.Connectivity;
+
+namespace QUAVOVIK.Barracuda.Logic.Ecosystem
+{
+    public class EcosystemApplicationVersionManager : ApplicationVersionManager, IEcosystemApplicationVersionManager
+    {
+        public EcosystemApplicationVersionManager(string apiUrl) : base(apiUrl)
+        { }
+
+        protected override bool CanExecute()
+        {
+            return ConnectivityHandler.IsInternetAvailable();
+        }
+    }
+}

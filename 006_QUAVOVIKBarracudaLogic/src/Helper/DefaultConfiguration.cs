@@ -1,0 +1,6 @@
+namespace QUAVOVIK.Barracuda.Logic.Helper;
+
+public static class DefaultConfiguration
+{
+	public static string DefaultLanguage => "en-GB";
+}

@@ -1,0 +1,10 @@
+using QUAVOVIK.Barracuda.Domain.Command.Loop;
+
+namespace QUAVOVIK.Barracuda.Logic.Units;
+
+public enum ConversionDirection
+{
+    Unknown,
+    FromSensor,
+    ToSensor
+}

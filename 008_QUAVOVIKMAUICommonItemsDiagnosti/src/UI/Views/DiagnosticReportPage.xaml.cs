@@ -1,0 +1,22 @@
+using QUAVOVIK.MAUI.CommonItems.Diagnostics.UI.ViewModels;
+using QUAVOVIK.MAUI.CommonItems.LanguageSupport.Resources.Languages;
+using QUAVOVIK.MAUI.GUI.CustomTools;
+
+namespace QUAVOVIK.MAUI.CommonItems.Diagnostics.UI.Views;
+
+public partial class DiagnosticReportPage : ContentPage
+{
+	private static DataTemplate CreateSensorIdEntryTemplate()
+	{
+		return new DataTemplate(() =>
+		{
+			EntryComponents sensorIdEntry = new EntryComponents();
+			sensorIdEntry.SetValue(EntryComponents.EntryTextPlaceholderProperty, CommonResources.SENSOR_ID);
+			sensorIdEntry.SetValue(EntryComponents.EntryTitleProperty, CommonResources.SENSOR_ID);
+			sensorIdEntry.SetBinding(EntryComponents.EntryTextProperty, new Binding(nameof(DiagnosticReportViewModel.SensorId), BindingMode.TwoWay));
+			sensorIdEntry.SetValue(EntryComponents.EntryKeyboardProperty, Keyboard.Numeric);
+			sensorIdEntry.SetValue(Element.AutomationIdProperty, "DiagnosticReportPage_SensorId_EntryComponents");
+			return sensorIdEntry;
+		});
+	}
+}

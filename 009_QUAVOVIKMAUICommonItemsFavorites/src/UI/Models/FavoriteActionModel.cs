@@ -1,0 +1,6 @@
+namespace QUAVOVIK.MAUI.CommonItems.Favorites.UI.Models;
+
+internal class FavoriteActionModel
+{
+    public FavoritesActionType ActionType { get; set; }
+}

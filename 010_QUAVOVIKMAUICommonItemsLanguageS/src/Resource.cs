@@ -1,0 +1,6 @@
+namespace QUAVOVIK.MAUI.CommonItems.LanguageSupport
+{
+    public class Resource : _Microsoft.Android.Resource.Designer.Resource
+    {
+    }
+}

@@ -1,0 +1,12 @@
+namespace QUAVOVIK.MAUI.Communication.BLE.Common
+{
+    public enum SignalStrength
+    {
+        None,
+        VeryLow,
+        Low,
+        Medium,
+        High,
+        VeryHigh
+    }
+}

@@ -1,0 +1,7 @@
+using QUAVOVIK.MAUI.Communication.BLE.Common.Logic.MessageManagement;
+
+namespace QUAVOVIK.MAUI.Communication.BLE.Common.Logic;
+
+internal class InternalMessageCommunicator : MessageCommunicatorBase
+{
+}

@@ -1,0 +1,17 @@
+namespace QUAVOVIK.MAUI.Ecosystem.Common.DTO.Authentication
+{
+    public enum LogonStatus
+    {
+        UserAllowed,
+        RegistrationNotFinished,
+        BadCredentials,
+        BlockedByCredentialsFault,
+        BannedUser,
+        BlockedUser,
+        DisabledUser,
+        RequestTwoFactorConfirmation,
+        UserNotAllowedOnApp,
+        BadHandshakeCode,
+        ResetPasswordState
+    }
+}

@@ -1,0 +1,6 @@
+namespace QUAVOVIK.MAUI.Ecosystem.Common.Domain.App;
+
+public class UnitSystem : DomainBase
+{
+    public string Name { get; set; }
+}

@@ -1,0 +1,8 @@
+namespace QUAVOVIK.MAUI.Ecosystem.Common.Domain
+{
+    internal enum CalvinixApi
+    {
+        Unknown,
+        Barracuda
+    }
+}

@@ -1,0 +1,6 @@
+namespace QUAVOVIK.MAUI.Ecosystem.Common.Domain;
+
+public abstract class DomainBase
+{
+    public long Id { get; set; }
+}

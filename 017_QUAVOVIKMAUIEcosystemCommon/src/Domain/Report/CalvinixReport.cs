@@ -1,0 +1,6 @@
+namespace QUAVOVIK.MAUI.Ecosystem.Common.Domain.Report;
+
+public class CalvinixReport
+{
+    public CalvinixReportStatus Status { get; set; }
+}

@@ -1,0 +1,9 @@
+namespace QUAVOVIK.MAUI.GUI.Common;
+
+public partial class DefaultStyles
+{
+    public DefaultStyles()
+    {
+        InitializeComponent();
+    }
+}

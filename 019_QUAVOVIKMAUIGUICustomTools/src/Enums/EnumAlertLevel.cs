@@ -1,0 +1,12 @@
+namespace QUAVOVIK.MAUI.GUI.CustomTools.Enums
+{
+    public enum EnumAlertLevel
+    {
+        Info,
+        Success,
+        Warning,
+        Error,
+        Request,
+        None
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace QUAVOVIK.MAUI.GUI.CustomTools.Enums
+{
+    public enum EnumListItemActionType
+    {
+        None,
+        Action,
+        Navigation
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace QUAVOVIK.MAUI.GUI.CustomTools.Enums
+{
+    public enum EnumSelectionMode
+    {
+        None,
+        Single
+    }
+}

@@ -1,0 +1,7 @@
+namespace QUAVOVIK.MAUI.GUI.CustomTools
+{
+    public class Resource:_Microsoft.Android.Resource.Designer.Resource { }
+
+
+
+}

@@ -1,0 +1,5 @@
+using QUAVOVIK.MAUI.CommonItems.ViewModels.Permissions;
+
+public class BluetoothPermissions : CommonBluetoothPermissions
+{
+}

@@ -1,0 +1,8 @@
+namespace QUAVOVIK.Teldabex.App.Helpers
+{
+    public interface ISettingsService
+    {
+        void OpenBluetoothSettings();
+        bool IsBluetoothSettingsEnabled();
+    }
+}

@@ -1,0 +1,9 @@
+namespace QUAVOVIK.Teldabex.App.Models
+{
+    public enum TeachInType
+    {
+        Auto,
+        Manual,
+        Door
+    }
+}

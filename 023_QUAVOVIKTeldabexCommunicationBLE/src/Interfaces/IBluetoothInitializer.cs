@@ -1,0 +1,11 @@
+namespace QUAVOVIK.Teldabex.Communication.BLE.Interfaces;
+
+public interface IBluetoothInitializer
+{
+
+    /// <summary>
+    /// Initialize
+    /// </summary>
+    void Initialize();
+
+}

@@ -1,0 +1,8 @@
+namespace QUAVOVIK.Teldabex.Domain.CommunicationData;
+
+public enum AreaActivation : byte
+{
+    ZeroCurtain,
+    OneCurtain,
+    TwoCurtains,
+}

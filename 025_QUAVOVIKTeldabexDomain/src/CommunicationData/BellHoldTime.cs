@@ -1,0 +1,15 @@
+namespace QUAVOVIK.Teldabex.Domain.CommunicationData;
+
+public enum BellHoldTime : byte
+{
+    Off = 0x00,
+    FiftyMilliseconds = 0x01,
+    OneHundredMilliseconds = 0x02,
+    TwoHundredFiftyMilliseconds = 0x03,
+    FiveHundredMilliseconds = 0x04,
+    SevenHundredFiftyMilliseconds = 0x05,
+    OneSecond = 0x06,   
+    OneAndAHalfSeconds = 0x07,
+    TwoSeconds = 0x08,
+    FiveSeconds = 0x09
+}

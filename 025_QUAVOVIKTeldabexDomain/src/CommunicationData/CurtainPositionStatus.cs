@@ -1,0 +1,10 @@
+namespace QUAVOVIK.Teldabex.Domain.CommunicationData;
+
+public enum CurtainPositionStatus : byte
+{
+    Unknown = 0x00,
+    Ok,
+    CurtainTooMuchInLT,         /* too close to LT */
+    CurtainInFrontOfTheDoor,
+    DoorNotSeen
+}

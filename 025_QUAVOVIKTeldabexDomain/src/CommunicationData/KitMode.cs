@@ -1,0 +1,7 @@
+namespace QUAVOVIK.Teldabex.Domain.CommunicationData;
+
+public enum KitMode : byte
+{
+    Single = 0x00,
+    KitOnly = 0x01
+}

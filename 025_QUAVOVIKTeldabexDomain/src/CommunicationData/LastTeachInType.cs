@@ -1,0 +1,8 @@
+namespace QUAVOVIK.Teldabex.Domain.CommunicationData;
+
+public enum LastTeachInType : byte
+{
+    None = 0x00,
+    Auto,
+    Manual
+}

@@ -1,0 +1,11 @@
+namespace QUAVOVIK.Teldabex.Domain.CommunicationData;
+
+public enum O_OutputConfiguration : byte
+{
+    NO = 0x01,
+    NC = 0x02,
+    Freq = 0x03,
+    FreqInv = 0x04,
+    NoCurrent = 0x05,
+    FreqCurrent = 0x06
+}

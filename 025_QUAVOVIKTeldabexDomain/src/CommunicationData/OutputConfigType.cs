@@ -1,0 +1,8 @@
+namespace QUAVOVIK.Teldabex.Domain.CommunicationData;
+
+public enum OutputConfigType : byte
+{
+    NO = 0x01,
+    NC = 0x02,
+    Pulse = 0x03
+}

@@ -1,0 +1,14 @@
+namespace QUAVOVIK.Teldabex.Domain.CommunicationData;
+
+public enum PresenceTime : byte
+{
+    FifteenSeconds = 0x01,
+    ThirtySeconds = 0x02,
+    OneMinute = 0x03,
+    TwoMinutes = 0x04,
+    FiveMinutes = 0x05,
+    TenMinutes = 0x06,
+    TwentyMinutes = 0x07,
+    SixtyMinutes = 0x08,
+    Infinite = 0x09,
+}

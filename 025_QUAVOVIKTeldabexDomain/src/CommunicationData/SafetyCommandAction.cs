@@ -1,0 +1,7 @@
+namespace QUAVOVIK.Teldabex.Domain.CommunicationData;
+
+public enum SafetyCommandAction : byte
+{
+    Confirm = 1,
+    Abort = 2,
+}

@@ -1,0 +1,7 @@
+namespace QUAVOVIK.Teldabex.Domain.CommunicationData;
+
+public enum TeachInCommandType : byte
+{
+    Abort = 1,
+    ValidateWarning = 2,
+}

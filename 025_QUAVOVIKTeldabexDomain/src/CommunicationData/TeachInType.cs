@@ -1,0 +1,8 @@
+namespace QUAVOVIK.Teldabex.Domain.CommunicationData;
+
+public enum TeachInType : byte
+{
+    Auto = 0x01,
+    Manual = 0x02,
+    Door = 0x04
+}

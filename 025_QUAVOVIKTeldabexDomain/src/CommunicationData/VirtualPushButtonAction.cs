@@ -1,0 +1,13 @@
+namespace QUAVOVIK.Teldabex.Domain.CommunicationData;
+
+public enum VirtualPushButtonAction : byte
+{
+    CreateOne = 0x01,
+    DeleteOne = 0x02,
+    CreateTwo = 0x03,
+    DeleteTwo = 0x04,
+    CreateThree = 0x05,
+    DeleteThree = 0x06,
+    CreateFour = 0x07,
+    DeleteFour = 0x08,
+}

@@ -1,0 +1,10 @@
+namespace QUAVOVIK.Teldabex.Domain.Data.Settings;
+
+public enum AdditionalSettingType
+{
+    Unknown = 0x00,
+    KitModeOnly,
+    AuxOutputCondition,
+    BellHoldTime,
+    RadarSecondFieldSize,
+}

@@ -1,0 +1,8 @@
+namespace QUAVOVIK.Teldabex.Domain.Data.Settings;
+
+public enum SettingsTabType
+{
+    Opening,
+    Safety,
+    AdditionalSettings
+}

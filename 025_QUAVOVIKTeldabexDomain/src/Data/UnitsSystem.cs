@@ -1,0 +1,8 @@
+namespace QUAVOVIK.Teldabex.Domain.Data;
+
+public enum UnitsSystem
+{
+    Unknown = 0,
+    Metric = 1,
+    Imperial = 2,
+}

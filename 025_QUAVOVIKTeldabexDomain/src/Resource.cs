@@ -1,0 +1,3 @@
+namespace QUAVOVIK.Teldabex.Domain;
+
+public class Resource : _Microsoft.Android.Resource.Designer.Resource { }

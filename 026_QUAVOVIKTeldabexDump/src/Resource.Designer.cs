@@ -1,0 +1,5 @@
+namespace QUAVOVIK.Teldabex.Dump;
+
+public class Resource : global::_Microsoft.Android.Resource.Designer.Resource
+{
+}

@@ -1,0 +1,6 @@
+namespace QUAVOVIK.Teldabex.Logic.Clean;
+
+public interface ISensorCleanable
+{
+    void CleanDataFromSensor();
+}

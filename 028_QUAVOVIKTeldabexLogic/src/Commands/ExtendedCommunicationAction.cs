@@ -1,0 +1,8 @@
+namespace QUAVOVIK.Teldabex.Logic.Commands;
+
+public enum ExtendedCommunicationAction
+{
+	ReadWrite,
+    ReadOnly,
+    WriteOnly,
+}

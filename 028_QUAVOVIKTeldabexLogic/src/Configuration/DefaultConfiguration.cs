@@ -1,0 +1,8 @@
+using QUAVOVIK.MAUI.Tools.Utilities.Configuration;
+
+namespace QUAVOVIK.Teldabex.Logic.Configuration;
+
+public static class DefaultConfiguration
+{
+    public static string DefaultLanguage => "en-GB";
+}

@@ -1,0 +1,12 @@
+using QUAVOVIK.Teldabex.Domain.Commands;
+using QUAVOVIK.Teldabex.Domain.Data;
+
+namespace QUAVOVIK.Teldabex.Logic.TeachIn.Interfaces;
+
+public interface IDoorDataProcessor
+{
+    Task<List<DoorData>> GetDoorData();
+    Task<(bool doorConfigUpdated, string nextStep)> UpdateDoorData(DoorDataType dataType, object newValue);
+
+    CommandType GetCommand(DoorDataType doorDataType);
+}

@@ -1,0 +1,8 @@
+namespace QUAVOVIK.Teldabex.Logic.Units;
+
+public enum ConversionDirection
+{
+    Unknown,
+    FromSensor,
+    ToSensor
+}

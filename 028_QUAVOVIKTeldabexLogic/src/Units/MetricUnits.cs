@@ -1,0 +1,8 @@
+namespace QUAVOVIK.Teldabex.Logic.Units;
+
+public enum MetricUnits
+{
+    Millimeters,
+    Centimeters,
+    Meters
+}
