@@ -5,7 +5,10 @@ public enum WebViewOrigin
     Viewer,
     Settings,
     TeachIn,
-    Vob
+    Vob,
+    BtPlug,
+    VirtualButton,
+    SETTINGS = Settings
 }
 
 public class WebViewAttachMessage

@@ -1,6 +1,5 @@
 using QUAVOVIK.MAUI.Viewer3D.Logic.Abstract;
 using EmbedIO;
-using EmbedIO.Actions;
 using EmbedIO.Files;
 using MetroLog;
 using Microsoft.Maui.ApplicationModel;

@@ -1,0 +1,2 @@
+// Start: show the (empty) scene.
+render();
