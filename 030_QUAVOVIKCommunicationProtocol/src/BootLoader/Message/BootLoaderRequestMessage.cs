@@ -1,0 +1,6 @@
+namespace QUAVOVIK.Communication.Protocol.BootLoader.Message;
+
+public class BootLoaderRequestMessage
+{
+    public BootLoaderCommand Command { get; set; }
+}

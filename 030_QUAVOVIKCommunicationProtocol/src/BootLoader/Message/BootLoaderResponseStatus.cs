@@ -1,0 +1,6 @@
+namespace QUAVOVIK.Communication.Protocol.BootLoader.Message;
+
+public enum BootLoaderResponseStatus : byte
+{
+    Success
+}
