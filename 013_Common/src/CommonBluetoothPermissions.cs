@@ -1,4 +1,6 @@
+#if ANDROID
 using Android;
+#endif
 using Microsoft.Maui.ApplicationModel;
 
 public class CommonBluetoothPermissions : Permissions.BasePlatformPermission
@@ -23,6 +25,7 @@ public class CommonBluetoothPermissions : Permissions.BasePlatformPermission
         _bluetoothLocation = bluetoothLocation;
     }
 
+#if ANDROID
     public override (string androidPermission, bool isRuntime)[] RequiredPermissions
     {
         get
@@ -75,4 +78,5 @@ public class CommonBluetoothPermissions : Permissions.BasePlatformPermission
             return _requiredPermissions;
         }
     }
+#endif
 }

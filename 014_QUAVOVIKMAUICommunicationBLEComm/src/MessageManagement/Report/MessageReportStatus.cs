@@ -28,6 +28,38 @@ namespace QUAVOVIK.MAUI.Communication.BLE.Common.Logic.MessageManagement.Report
         /// <summary>
         /// Sub System is disabled in USER_PARAMETERS
         /// </summary>
-        DisabledInUserParameter = 11
+        DisabledInUserParameter = 11,
+
+        /// <summary>
+        /// Written value waits for the user's safety confirmation
+        /// </summary>
+        WaitingSafetyConfirmation = 3,
+
+        /// <summary>
+        /// Value refused before being sent
+        /// </summary>
+        ValueNotValid = 12,
+
+        Ok = Success,
+        OK = Success,
+        SUCCESS = Success,
+        Succeeded = Success,
+        Successful = Success,
+        MessageReportSuccess = Success,
+        DataOk = Success,
+        Done = Success,
+        Complete = Success,
+        Completed = Success,
+        GoodCompletion = Success,
+        CommandExecuted = Success,
+
+        Failed = Error,
+        Unsuccessful = Error,
+        UnkownError = Error,
+        Rejected = Error,
+        UnknownCommand = Error,
+        KO_NoAckFromSensor = Error,
+
+        ErrorWithDynamicDumpResults = WaitingSafetyConfirmation
     }
 }

@@ -7,6 +7,10 @@ namespace QUAVOVIK.MAUI.Communication.BLE.Common
         Low,
         Medium,
         High,
-        VeryHigh
+        VeryHigh,
+        Bad = Low,
+        Weak = Medium,
+        Good = High,
+        Excellent = VeryHigh
     }
 }
