@@ -1,5 +1,6 @@
 using QUAVOVIK.MAUI.Ecosystem.Common.Domain.DataCollecting;
 using QUAVOVIK.MAUI.Ecosystem.Common.DTO.DataCollecting;
+using Device = QUAVOVIK.MAUI.Ecosystem.Common.Domain.DataCollecting.Device;
 
 namespace QUAVOVIK.MAUI.Ecosystem.Common.Converters;
 

@@ -6,6 +6,7 @@ namespace QUAVOVIK.MAUI.Ecosystem.Common.Logic;
 
 using Converters;
 using DTO.Favorite;
+using Favorite = QUAVOVIK.MAUI.Ecosystem.Common.Domain.Favorite;
 
 public abstract class FavoriteManager : ManagerBase, IFavoriteManager
 {

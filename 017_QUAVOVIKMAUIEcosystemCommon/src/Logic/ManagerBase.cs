@@ -57,8 +57,18 @@ public abstract class ManagerBase
         };
     }
 
+    protected CalvinixReportStatus GetStatus<T>(RestResponseWithData<T> restResponse)
+    {
+        return GetStatus((RestResponse)restResponse);
+    }
+
     protected CalvinixReportStatus GetStatus(RestResponse restResponse)
     {
+        if (restResponse.HttpStatus == HttpStatusCode.NoContent)
+        {
+            return CalvinixReportStatus.NO_CONTENT;
+        }
+
         switch (restResponse.Status)
         {
             case RestResponseStatus.Success:
@@ -90,6 +100,10 @@ public abstract class ManagerBase
                         return CalvinixReportStatus.AlreadyExists;
                     case HttpStatusCode.InternalServerError:
                         return CalvinixReportStatus.InternalServerError;
+                    case HttpStatusCode.PreconditionFailed:
+                        return CalvinixReportStatus.Precondition_Failed;
+                    case >= HttpStatusCode.MultipleChoices and < HttpStatusCode.BadRequest:
+                        return CalvinixReportStatus.Redirection;
                     default:
                         return CalvinixReportStatus.UnknownError;
                 }

@@ -2164,5 +2164,23 @@ namespace QUAVOVIK.MAUI.CommonItems.LanguageSupport.Resources.Languages {
                 return ResourceManager.GetString("VALIDATION_REQUIRED_GENERAL", resourceCulture);
             }
         }
+        
+        public static string DAY {
+            get {
+                return ResourceManager.GetString("DAY", resourceCulture);
+            }
+        }
+        
+        public static string DIAGNOSTICS_BATTERY_LEVEL {
+            get {
+                return ResourceManager.GetString("DIAGNOSTICS_BATTERY_LEVEL", resourceCulture);
+            }
+        }
+        
+        public static string DIAGNOSTICS_REVISION_VERSION {
+            get {
+                return ResourceManager.GetString("DIAGNOSTICS_REVISION_VERSION", resourceCulture);
+            }
+        }
     }
 }

@@ -12,6 +12,15 @@ namespace QUAVOVIK.MAUI.Ecosystem.Common.DTO.Authentication
         RequestTwoFactorConfirmation,
         UserNotAllowedOnApp,
         BadHandshakeCode,
-        ResetPasswordState
+        ResetPasswordState,
+
+        // Names the callers use for the values above
+        NeedToken = RegistrationNotFinished,
+        NeedGoogleAuthenticatorChallenge = RequestTwoFactorConfirmation,
+        NotAccepted = BadCredentials,
+        Lock = BlockedByCredentialsFault,
+        LockByAdmin = BannedUser,
+        LockBySystem = BlockedUser,
+        LockByUser = DisabledUser
     }
 }

@@ -6,6 +6,14 @@ namespace QUAVOVIK.MAUI.Ecosystem.Common.Domain.Notification
         AppVersion,
         News,
         Tips,
-        FavoriteSharing
+        FavoriteSharing,
+        Link,
+
+        // Names the callers use for the values above
+        New = News,
+        Tip = Tips,
+        SharedFavorite = FavoriteSharing,
+        SharedConfiguration = FavoriteSharing,
+        DocDownload = Link
     }
 }

@@ -13,6 +13,26 @@ namespace QUAVOVIK.MAUI.Ecosystem.Common.Domain.Report
         AlreadyExists = 15,
         CannotExecute = 98,
         UnknownError = 99,
-        InternalServerError = 100
+        InternalServerError = 100,
+        Redirection = 16,
+        Precondition_Failed = 17,
+
+        // Names the callers use for the values above
+        Ok = Success,
+        OK = Success,
+        SUCCESS = Success,
+        Succeeded = Success,
+        Successful = Success,
+        Created = Success,
+        RequestSuccess = Success,
+        SUCCEEDED_TOTALLY = Success,
+        NO_CONTENT = Unknown,
+        NO_INTERNET = CannotExecute,
+        ConnectionConstraint = CannotExecute,
+        EmailAlreadyUsed = AlreadyExists,
+        FailedByDuplicatedEmail = AlreadyExists,
+        InvalidHandshakeCode = InvalidParameters,
+        DbSchemaConstraint = InvalidParameters,
+        Exception = InternalServerError
     }
 }
