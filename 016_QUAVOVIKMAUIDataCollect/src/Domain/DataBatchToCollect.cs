@@ -10,6 +10,9 @@ public enum DataBatchType
     TeachIn = 3,
     UserFeedback = 4,
     ExperienceFeedback=5,
+    Standard = 6,
+    DiagnosticData = Diagnostics,
+    USER_EXPERIENCE = ExperienceFeedback,
     Others = 99,
 }
 
