@@ -2,6 +2,7 @@ using System;
 using QUAVOVIK.MAUI.Ecosystem.Common.Domain.DataCollecting;
 using QUAVOVIK.MAUI.Ecosystem.Common.Logic;
 using QUAVOVIK.MAUI.Tools.Utilities.Connectivity;
+using Device = QUAVOVIK.MAUI.Ecosystem.Common.Domain.DataCollecting.Device;
 
 namespace QUAVOVIK.MAUI.DataCollect.Processors;
 
