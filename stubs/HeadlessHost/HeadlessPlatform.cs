@@ -1,0 +1,242 @@
+// Headless stand-in for the phone platform: the reusable set-up (UI thread and dispatcher, Essentials, trivial
+// handlers and MauiContext, alert answering) that the console host and tests share.
+using System.Reflection;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Maui.ApplicationModel;
+using Microsoft.Maui.ApplicationModel.Communication;
+using Microsoft.Maui.ApplicationModel.DataTransfer;
+using Microsoft.Maui.Controls.Internals;
+using Microsoft.Maui.Devices;
+using Microsoft.Maui.Devices.Sensors;
+using Microsoft.Maui.Dispatching;
+using Microsoft.Maui.Handlers;
+using Microsoft.Maui.Media;
+using Microsoft.Maui.Networking;
+using Microsoft.Maui.Storage;
+
+namespace HeadlessHost;
+
+public enum QuestionKind { Alert, ActionSheet, Prompt, MediaPicker }
+
+/// <summary>What the app asks the user: an alert, an action sheet, a prompt or a file for the media picker.</summary>
+public sealed record HeadlessQuestion(QuestionKind Kind, string Title, string Message, IReadOnlyList<string> Choices,
+    string Cancel, string InitialValue);
+
+/// <summary>
+/// The phone platform without a phone. <see cref="Start"/> once, then build the app through its own
+/// MauiProgram (on <see cref="Ui"/>), then <see cref="OpenWindow"/> to show its window.
+/// </summary>
+public static class HeadlessPlatform
+{
+    public static UiThread Ui { get; private set; }
+
+    public static string DataFolder { get; private set; }
+
+    /// <summary>Where the phone's own messages go (what a launcher would open, …).</summary>
+    public static Action<string> Output { get; set; } = Console.WriteLine;
+
+    /// <summary>
+    /// Answers the app's questions: the chosen button's text, the prompt's reply or a file path; null cancels.
+    /// Runs on the UI thread. By default every question is cancelled at once.
+    /// </summary>
+    public static Func<HeadlessQuestion, Task<string>> Ask { get; set; } = _ => Task.FromResult<string>(null);
+
+    internal static void Say(string text) => Output?.Invoke(text);
+
+    internal static Task<string> AskAsync(HeadlessQuestion question) => Ask(question);
+
+    /// <summary>
+    /// Starts the UI thread with its dispatcher and gives MAUI Essentials their headless implementations.
+    /// <paramref name="dataFolder"/> keeps preferences, secure storage, app data and cache;
+    /// <paramref name="app"/> gives AppInfo its name and version.
+    /// Environment: QUAVOVIK_HOST_PLATFORM (iOS by default, or Android), QUAVOVIK_HOST_LOCATION ("lat,lon").
+    /// </summary>
+    public static void Start(string dataFolder, Assembly app = null)
+    {
+        if (Ui != null)
+            return;
+        DataFolder = Directory.CreateDirectory(dataFolder).FullName;
+        Ui = new UiThread();
+        var dispatcher = new HeadlessDispatcher(Ui);
+        DispatcherProvider.SetCurrent(dispatcher);
+        CallInternal(typeof(MainThread), "SetCustomImplementation",
+            (Func<bool>)(() => Ui.IsCurrent), (Action<Action>)(a => dispatcher.Dispatch(a)));
+
+        var launchers = new PrintingLaunchers();
+        var platform = Environment.GetEnvironmentVariable("QUAVOVIK_HOST_PLATFORM") is { Length: > 0 } p
+            ? DevicePlatform.Create(p)
+            : DevicePlatform.iOS;
+        CallInternal(typeof(Preferences), "SetDefault", new FilePreferences(Path.Combine(DataFolder, "preferences.json")));
+        CallInternal(typeof(SecureStorage), "SetDefault", new FileSecureStorage(Path.Combine(DataFolder, "securestorage.json")));
+        CallInternal(typeof(FileSystem), "SetCurrent", new HeadlessFileSystem(DataFolder));
+        CallInternal(typeof(Launcher), "SetDefault", launchers);
+        CallInternal(typeof(Browser), "SetDefault", launchers);
+        CallInternal(typeof(Email), "SetDefault", launchers);
+        CallInternal(typeof(PhoneDialer), "SetDefault", launchers);
+        CallInternal(typeof(Share), "SetDefault", launchers);
+        CallInternal(typeof(DeviceInfo), "SetCurrent", new HeadlessDeviceInfo(platform));
+        CallInternal(typeof(AppInfo), "SetCurrent", new HeadlessAppInfo(app ?? Assembly.GetEntryAssembly()));
+        CallInternal(typeof(Connectivity), "SetCurrent", new HeadlessConnectivity());
+        CallInternal(typeof(Geolocation), "SetDefault",
+            new HeadlessGeolocation(Environment.GetEnvironmentVariable("QUAVOVIK_HOST_LOCATION")));
+        CallInternal(typeof(MediaPicker), "SetDefault", new TypedPathMediaPicker());
+    }
+
+    static void CallInternal(Type type, string method, params object[] args) =>
+        type.GetMethod(method, BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public)!.Invoke(null, args);
+
+    /// <summary>Builds the app through its MauiProgram.CreateMauiApp (found by reflection) on the UI thread.</summary>
+    public static MauiApp CreateMauiApp(Assembly app)
+    {
+        var program = app.GetTypes().FirstOrDefault(t => t.Name == "MauiProgram")
+                      ?? throw new InvalidOperationException($"{app.GetName().Name} has no MauiProgram class");
+        var create = program.GetMethod("CreateMauiApp", BindingFlags.Public | BindingFlags.Static, Type.EmptyTypes)
+                     ?? throw new InvalidOperationException($"{program.FullName} has no static CreateMauiApp()");
+        return Ui.Invoke(() => (MauiApp)create.Invoke(null, null));
+    }
+
+    /// <summary>
+    /// Creates the app (IApplication from the built services, as MAUI does), gives it and its window trivial
+    /// handlers and a MauiContext that answers alerts through <see cref="Ask"/>, and opens the window.
+    /// </summary>
+    public static Window OpenWindow(MauiApp mauiApp) => Ui.Invoke(() =>
+    {
+        var appContext = new MauiContext(new HostServices(mauiApp.Services));
+        var application = mauiApp.Services.GetRequiredService<IApplication>();
+        Attach(application, appContext);
+
+        var scope = mauiApp.Services.CreateScope();
+        foreach (var service in scope.ServiceProvider.GetServices<IMauiInitializeScopedService>())
+            service.Initialize(scope.ServiceProvider);
+        var windowContext = new MauiContext(new HostServices(scope.ServiceProvider));
+        var window = (Window)application.CreateWindow(new ActivationState(windowContext));
+        Attach(window, windowContext);
+        ((IWindow)window).Created();
+        ((IWindow)window).Activated();
+        ((IWindow)window).Resumed();
+        ShowPages(window);
+        return window;
+    });
+
+    /// <summary>
+    /// Does what the platform does for the pages on screen: gives them handlers (so alerts can show) and sends
+    /// Loaded to the elements of the displayed pages. Call on the UI thread after navigation (the console host
+    /// does it each time it reads the screen).
+    /// </summary>
+    public static void ShowPages(Window window)
+    {
+        if (window?.Handler?.MauiContext is not { } context)
+            return;
+        foreach (var page in ScreenReader.PagesOnScreen(window))
+        {
+            Attach(page, context);
+            SendLoaded(page);
+        }
+    }
+
+    static readonly MethodInfo SendLoadedMethod = typeof(VisualElement).GetMethod("SendLoaded",
+        BindingFlags.Instance | BindingFlags.NonPublic, Type.EmptyTypes);
+
+    static readonly PropertyInfo IsLoadedFired = typeof(VisualElement).GetProperty("IsLoadedFired",
+        BindingFlags.Instance | BindingFlags.NonPublic);
+
+    /// <summary>Sends Loaded to the element and its descendants that have not had it yet.</summary>
+    internal static void SendLoaded(Element element)
+    {
+        if (element is VisualElement visual && IsLoadedFired?.GetValue(visual) is false)
+            SendLoadedMethod?.Invoke(visual, null);
+        foreach (var child in ((IVisualTreeElement)element).GetVisualChildren().OfType<Element>())
+            SendLoaded(child);
+    }
+
+    internal static void Attach(IElement element, IMauiContext context)
+    {
+        if (element.Handler != null)
+            return;
+        IElementHandler handler = element switch
+        {
+            IWindow => new HeadlessWindowHandler(),
+            IApplication => new HeadlessApplicationHandler(),
+            IView => new HeadlessViewHandler(),
+            _ => null,
+        };
+        if (handler == null)
+            return;
+        handler.SetMauiContext(context);
+        element.Handler = handler;
+    }
+
+    /// <summary>The window's services plus the answers to DisplayAlert/ActionSheet/Prompt, which MAUI looks up by key.</summary>
+    sealed class HostServices : IServiceProvider, IKeyedServiceProvider
+    {
+        readonly IServiceProvider _inner;
+
+        public HostServices(IServiceProvider inner) => _inner = inner;
+
+        public object GetService(Type serviceType) => _inner.GetService(serviceType);
+
+        public object GetKeyedService(Type serviceType, object serviceKey) => serviceKey switch
+        {
+            "Microsoft.Maui.Controls.DisplayAlert" => (Func<Page, AlertArguments, Task<bool>>)AnswerAlert,
+            "Microsoft.Maui.Controls.DisplayActionSheet" => (Func<Page, ActionSheetArguments, Task<string>>)AnswerActionSheet,
+            "Microsoft.Maui.Controls.DisplayPrompt" => (Func<Page, PromptArguments, Task<string>>)AnswerPrompt,
+            _ => (_inner as IKeyedServiceProvider)?.GetKeyedService(serviceType, serviceKey),
+        };
+
+        public object GetRequiredKeyedService(Type serviceType, object serviceKey) =>
+            GetKeyedService(serviceType, serviceKey)
+            ?? throw new InvalidOperationException($"No service {serviceType} under the key {serviceKey}");
+    }
+
+    static async Task<bool> AnswerAlert(Page page, AlertArguments a)
+    {
+        var answer = await AskAsync(new HeadlessQuestion(QuestionKind.Alert, a.Title, a.Message,
+            new[] { a.Accept, a.Cancel }.Where(b => !string.IsNullOrEmpty(b)).ToList(), a.Cancel, null));
+        return a.Accept != null && string.Equals(answer, a.Accept, StringComparison.OrdinalIgnoreCase);
+    }
+
+    static async Task<string> AnswerActionSheet(Page page, ActionSheetArguments a)
+    {
+        var choices = new[] { a.Destruction }.Concat(a.Buttons ?? []).Append(a.Cancel).Where(b => !string.IsNullOrEmpty(b)).ToList();
+        var answer = await AskAsync(new HeadlessQuestion(QuestionKind.ActionSheet, a.Title, null, choices, a.Cancel, null));
+        return answer ?? a.Cancel;
+    }
+
+    static Task<string> AnswerPrompt(Page page, PromptArguments a) =>
+        AskAsync(new HeadlessQuestion(QuestionKind.Prompt, a.Title, a.Message,
+            new[] { a.Accept, a.Cancel }.Where(b => !string.IsNullOrEmpty(b)).ToList(), a.Cancel, a.InitialValue));
+}
+
+/// <summary>A handler with no platform view: enough for MAUI to treat the element as shown.</summary>
+sealed class HeadlessViewHandler : ViewHandler<IView, object>
+{
+    static readonly PropertyMapper<IView, HeadlessViewHandler> Mapper = new();
+
+    static readonly CommandMapper<IView, HeadlessViewHandler> Commands = new()
+    {
+        // A NavigationPage with a handler waits for the platform to finish each navigation.
+        [nameof(IStackNavigation.RequestNavigation)] = (handler, view, request) =>
+            HeadlessPlatform.Ui.Post(_ => ((IStackNavigation)view).NavigationFinished(((NavigationRequest)request).NavigationStack), null),
+        // A ScrollView with a handler waits for the platform to finish scrolling.
+        [nameof(IScrollView.RequestScrollTo)] = (handler, view, request) =>
+            HeadlessPlatform.Ui.Post(_ => (view as IScrollView)?.ScrollFinished(), null),
+    };
+
+    public HeadlessViewHandler() : base(Mapper, Commands) { }
+
+    protected override object CreatePlatformView() => new();
+}
+
+sealed class HeadlessWindowHandler : ElementHandler<IWindow, object>
+{
+    public HeadlessWindowHandler() : base(new PropertyMapper<IWindow, HeadlessWindowHandler>()) { }
+
+    protected override object CreatePlatformElement() => new();
+}
+
+sealed class HeadlessApplicationHandler : ElementHandler<IApplication, object>
+{
+    public HeadlessApplicationHandler() : base(new PropertyMapper<IApplication, HeadlessApplicationHandler>()) { }
+
+    protected override object CreatePlatformElement() => new();
+}
