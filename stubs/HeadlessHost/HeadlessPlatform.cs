@@ -115,8 +115,61 @@ public static class HeadlessPlatform
         ((IWindow)window).Activated();
         ((IWindow)window).Resumed();
         ShowPages(window);
+        WatchSnackbars();
         return window;
     });
+
+    /// <summary>The snackbar on show, if any (see <see cref="WatchSnackbars"/>).</summary>
+    public static object Snackbar { get; private set; }
+
+    /// <summary>
+    /// Listens to the static Shown/Dismissed events of the types named Snackbar or Toast (the CommunityToolkit.Maui
+    /// stand-in raises them, sender = the snackbar with Text, ActionButtonText, Action): prints each one as it
+    /// arrives and keeps the one on show for the screen.
+    /// </summary>
+    public static void WatchSnackbars()
+    {
+        var shown = typeof(HeadlessPlatform).GetMethod(nameof(OnSnackbarShown), BindingFlags.Static | BindingFlags.NonPublic)!;
+        var dismissed = typeof(HeadlessPlatform).GetMethod(nameof(OnSnackbarDismissed), BindingFlags.Static | BindingFlags.NonPublic)!;
+        var types = AppDomain.CurrentDomain.GetAssemblies()
+            .Where(a => !a.IsDynamic)
+            .SelectMany(a =>
+            {
+                try { return a.GetExportedTypes(); }
+                catch (Exception) { return []; }
+            })
+            .Where(t => t.Name is "Snackbar" or "Toast");
+        foreach (var type in types)
+        {
+            foreach (var (name, handler) in new[] { ("Shown", shown), ("Dismissed", dismissed) })
+                if (type.GetEvent(name, BindingFlags.Public | BindingFlags.Static) is { } e && Watched.Add(e))
+                    e.AddEventHandler(null, Delegate.CreateDelegate(e.EventHandlerType!, handler));
+        }
+    }
+
+    static readonly HashSet<EventInfo> Watched = new();
+
+    static void OnSnackbarShown(object sender, EventArgs e)
+    {
+        Snackbar = sender;
+        var action = ScreenReader.GetProperty(sender, "ActionButtonText") as string;
+        Say($"!! {sender?.GetType().Name.ToLowerInvariant()}: {ScreenReader.GetProperty(sender, "Text")}{(string.IsNullOrEmpty(action) ? "" : $"   [ {action} ]")}");
+    }
+
+    static void OnSnackbarDismissed(object sender, EventArgs e)
+    {
+        if (Snackbar == sender)
+            Snackbar = null;
+    }
+
+    internal static void DismissSnackbar(object snackbar)
+    {
+        if (Snackbar == snackbar)
+            Snackbar = null;
+        var dismiss = snackbar.GetType().GetMethod("Dismiss", BindingFlags.Public | BindingFlags.Instance, [typeof(CancellationToken)])
+                      ?? snackbar.GetType().GetMethod("Dismiss", BindingFlags.Public | BindingFlags.Instance, Type.EmptyTypes);
+        dismiss?.Invoke(snackbar, dismiss.GetParameters().Length == 1 ? [CancellationToken.None] : null);
+    }
 
     /// <summary>
     /// Does what the platform does for the pages on screen: gives them handlers (so alerts can show) and sends
@@ -127,11 +180,31 @@ public static class HeadlessPlatform
     {
         if (window?.Handler?.MauiContext is not { } context)
             return;
-        foreach (var page in ScreenReader.PagesOnScreen(window))
+        var now = ScreenReader.PagesOnScreen(window).Distinct().ToList();
+        var before = OnScreen.GetOrCreateValue(window);
+        foreach (var gone in before.Except(now).ToList())
+            SendUnloaded(gone);
+        before.Clear();
+        foreach (var page in now)
         {
             Attach(page, context);
             SendLoaded(page);
+            before.Add(page);
         }
+    }
+
+    static readonly System.Runtime.CompilerServices.ConditionalWeakTable<Window, HashSet<Page>> OnScreen = new();
+
+    static readonly MethodInfo SendUnloadedMethod = typeof(VisualElement).GetMethod("SendUnloaded",
+        BindingFlags.Instance | BindingFlags.NonPublic, Type.EmptyTypes);
+
+    /// <summary>Sends Unloaded to a page that left the screen, and to its elements.</summary>
+    static void SendUnloaded(Element element)
+    {
+        foreach (var child in ((IVisualTreeElement)element).GetVisualChildren().OfType<Element>())
+            SendUnloaded(child);
+        if (element is VisualElement visual && IsLoadedFired?.GetValue(visual) is true)
+            SendUnloadedMethod?.Invoke(visual, null);
     }
 
     static readonly MethodInfo SendLoadedMethod = typeof(VisualElement).GetMethod("SendLoaded",

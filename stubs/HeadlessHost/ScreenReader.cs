@@ -7,7 +7,7 @@ using System.Text;
 
 namespace HeadlessHost;
 
-public enum TargetKind { Button, Item, Tappable, Entry, Toggle, Picker, Tab, Toolbar, Menu }
+public enum TargetKind { Button, Item, Tappable, Entry, Toggle, Picker, Tab, Toolbar, Menu, Snackbar }
 
 /// <summary>Something on screen the user can act on.</summary>
 public sealed class Target
@@ -142,6 +142,12 @@ public sealed class ScreenReader
             foreach (var child in tabbed.Children)
                 Add($"(tab) {child.Title}{(child == tabbed.CurrentPage ? " *" : "")}",
                     new Target { Kind = TargetKind.Tab, Text = child.Title, Element = tabbed, Item = child });
+        if (HeadlessPlatform.Snackbar is { } snackbar)
+        {
+            Add($"(snackbar) {GetProperty(snackbar, "Text")}", null);
+            if (GetProperty(snackbar, "ActionButtonText") is string { Length: > 0 } action && GetProperty(snackbar, "Action") is Action)
+                Add($"[ {action} ]", new Target { Kind = TargetKind.Snackbar, Text = action, Element = snackbar });
+        }
         return top;
     }
 
@@ -291,6 +297,29 @@ public sealed class ScreenReader
             return;
         }
 
+        if (TabItems(element) is { } tabs)
+        {
+            var selectedTab = SelectedTab(element, tabs);
+            var tabIndex = 0;
+            foreach (var tab in tabs)
+            {
+                var header = GetProperty(tab, "HeaderText") as string;
+                Add($"(tab) {header}{(tab == selectedTab ? " *" : "")}", new Target { Kind = TargetKind.Tab, Text = header, Element = element, Item = tab, Index = tabIndex++ });
+            }
+            foreach (var child in ((IVisualTreeElement)element).GetVisualChildren().OfType<Element>())
+                if (child == selectedTab || !tabs.Contains(child))
+                    Walk(child, depth + 1);
+            if (selectedTab != null && !((IVisualTreeElement)element).GetVisualChildren().Contains(selectedTab as IVisualTreeElement)
+                && GetProperty(selectedTab, "Content") is Element tabContent && tabContent.Parent == null)
+                Walk(tabContent, depth + 1);
+            return;
+        }
+
+        if (BoolProperty(element, "IsBusy") == true)
+            Add("(busy…)", null);
+        if (GetProperty(element, "BadgeText") is string { Length: > 0 } badge)
+            Add($"(badge {badge})", null);
+
         var (owner, used) = (_tapOwner, _tapUsed);
         var tappable = HasTap(element) && element is not Page;
         if (tappable)
@@ -312,9 +341,31 @@ public sealed class ScreenReader
     static bool? ToggleState(Element element) =>
         element is Switch s ? s.IsToggled
         : element is CheckBox c ? c.IsChecked
-        : element is not Layout && GetProperty(element, "IsToggled") is bool t ? t
-        : element is not Layout && GetProperty(element, "IsChecked") is bool b ? b
-        : null;
+        : element is Layout ? null
+        : BoolProperty(element, "IsToggled") ?? BoolProperty(element, "IsChecked");
+
+    /// <summary>A bool or bool? property (null counts as false); null when there is none.</summary>
+    internal static bool? BoolProperty(object element, string name) =>
+        element.GetType().GetProperty(name, BindingFlags.Public | BindingFlags.Instance) is { } p
+        && (p.PropertyType == typeof(bool) || p.PropertyType == typeof(bool?))
+            ? p.GetValue(element) as bool? ?? false
+            : null;
+
+    /// <summary>
+    /// A tab-like control (e.g. a tab view): Items whose entries have a HeaderText, and a SelectedIndex or SelectedItem.
+    /// </summary>
+    internal static IList TabItems(Element element) =>
+        element is not Layout
+        && GetProperty(element, "Items") is IList { Count: > 0 } items
+        && items.Cast<object>().All(i => i?.GetType().GetProperty("HeaderText") != null)
+        && (element.GetType().GetProperty("SelectedIndex") != null || element.GetType().GetProperty("SelectedItem") != null)
+            ? items
+            : null;
+
+    internal static object SelectedTab(Element element, IList items) =>
+        GetProperty(element, "SelectedIndex") is int index && index >= 0 && index < items.Count ? items[index]
+        : GetProperty(element, "SelectedItem") is { } item ? item
+        : items.Cast<object>().FirstOrDefault(i => BoolProperty(i, "IsSelected") == true);
 
     static string SourceName(ImageSource source) => source switch
     {
@@ -393,6 +444,7 @@ public sealed class ScreenReader
             view.BindingContext = item;
             view.Parent = owner;
             cache[item] = view;
+            HeadlessPlatform.SendLoaded(view is ViewCell cell ? cell.View : view);
             return view;
         }
     }

@@ -45,6 +45,15 @@ public static class UserActions
                     case TabbedPage tabbed: tabbed.CurrentPage = (Page)target.Item; break;
                     case ShellItem item: item.CurrentItem = (ShellSection)target.Item; break;
                     case ShellSection section: section.CurrentItem = (ShellContent)target.Item; break;
+                    case Element tabView when target.Element.GetType().GetProperty("SelectedIndex") is { CanWrite: true } index:
+                        index.SetValue(tabView, target.Index);
+                        break;
+                    case Element tabView when target.Element.GetType().GetProperty("SelectedItem") is { CanWrite: true } item:
+                        item.SetValue(tabView, target.Item);
+                        break;
+                    default:
+                        target.Item.GetType().GetProperty("IsSelected")?.SetValue(target.Item, true);
+                        break;
                 }
                 return null;
             case TargetKind.Menu:
@@ -57,6 +66,10 @@ public static class UserActions
                 return null;
             case TargetKind.Toggle:
                 return Toggle(target);
+            case TargetKind.Snackbar:
+                (ScreenReader.GetProperty(target.Element, "Action") as Action)?.Invoke();
+                HeadlessPlatform.DismissSnackbar(target.Element);
+                return null;
             case TargetKind.Entry:
                 return "(an input: use type <label> = <text>)";
             default:
@@ -155,9 +168,10 @@ public static class UserActions
             case SwitchCell cell: cell.On = !cell.On; return null;
         }
         foreach (var name in new[] { "IsToggled", "IsChecked" })
-            if (target.Element.GetType().GetProperty(name) is { CanWrite: true } p && p.PropertyType == typeof(bool))
+            if (ScreenReader.BoolProperty(target.Element, name) is { } on
+                && target.Element.GetType().GetProperty(name) is { CanWrite: true } p)
             {
-                p.SetValue(target.Element, !(bool)p.GetValue(target.Element)!);
+                p.SetValue(target.Element, !on);
                 return null;
             }
         return "(not a switch)";
