@@ -88,7 +88,8 @@ public static class HeadlessPlatform
     /// <summary>Builds the app through its MauiProgram.CreateMauiApp (found by reflection) on the UI thread.</summary>
     public static MauiApp CreateMauiApp(Assembly app)
     {
-        var program = app.GetTypes().FirstOrDefault(t => t.Name == "MauiProgram")
+        var program = app.GetType(app.GetName().Name + ".MauiProgram")
+                      ?? app.GetExportedTypes().FirstOrDefault(t => t.Name == "MauiProgram")
                       ?? throw new InvalidOperationException($"{app.GetName().Name} has no MauiProgram class");
         var create = program.GetMethod("CreateMauiApp", BindingFlags.Public | BindingFlags.Static, Type.EmptyTypes)
                      ?? throw new InvalidOperationException($"{program.FullName} has no static CreateMauiApp()");

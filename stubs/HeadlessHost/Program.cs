@@ -331,22 +331,25 @@ sealed class ConsolePhone
     }
 
     /// <summary>
-    /// Hook into the BLE stand-in's simulated sensor: a public static method of a type named SimulatedSensors
-    /// (DropConnection, Drop or Disconnect, without arguments) in any loaded assembly.
+    /// Hook into the BLE stand-in (stubs/Plugin.BLE): SimulatedSensors.DropConnection(sensor) for each of
+    /// SimulatedSensors.All (it leaves alone a sensor that is not connected).
     /// </summary>
     static string SensorDrop()
     {
-        var type = AppDomain.CurrentDomain.GetAssemblies()
-            .Select(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(t => t != null).ToArray(); } })
-            .SelectMany(t => t)
-            .FirstOrDefault(t => t.Name == "SimulatedSensors");
-        var method = new[] { "DropConnection", "Drop", "Disconnect" }
-            .Select(n => type?.GetMethod(n, BindingFlags.Public | BindingFlags.Static, Type.EmptyTypes))
-            .FirstOrDefault(m => m != null);
-        if (method == null)
+        Type type;
+        try
+        {
+            type = Assembly.Load("Plugin.BLE").GetType("Plugin.BLE.Simulation.SimulatedSensors");
+        }
+        catch (Exception)
+        {
+            type = null;
+        }
+        var drop = type?.GetMethods(BindingFlags.Public | BindingFlags.Static).FirstOrDefault(m => m.Name == "DropConnection" && m.GetParameters().Length == 1);
+        if (drop == null || type.GetProperty("All")?.GetValue(null) is not System.Collections.IEnumerable sensors)
             return "(no simulated sensor here)";
-        var result = method.Invoke(null, null);
-        (result as Task)?.Wait(TimeSpan.FromSeconds(5));
+        foreach (var sensor in sensors)
+            drop.Invoke(null, [sensor]);
         return "[phone] the sensor dropped the BLE connection";
     }
 }

@@ -204,6 +204,8 @@ public sealed class ScreenReader
         {
             case Label label:
                 AddText(label.FormattedText is { } formatted ? string.Concat(formatted.Spans.Select(s => s.Text)) : label.Text, label);
+                foreach (var span in label.FormattedText?.Spans.Where(s => s.GestureRecognizers.OfType<TapGestureRecognizer>().Any()) ?? [])
+                    Add($"(link) {span.Text}", new Target { Kind = TargetKind.Tappable, Text = span.Text, Element = label, Item = span });
                 return;
             case Button button:
                 Add($"[ {button.Text} ]{Disabled(button.IsEnabled)}", new Target { Kind = TargetKind.Button, Text = button.Text, Element = button });

@@ -35,6 +35,10 @@ public static class UserActions
                 button.Released();
                 button.Clicked();
                 return null;
+            case TargetKind.Tappable when target.Item is Span span:
+                foreach (var tap in span.GestureRecognizers.OfType<TapGestureRecognizer>())
+                    SendTapped.Invoke(tap, [target.Element, null]);
+                return null;
             case TargetKind.Tappable:
                 return FireTaps((View)target.Element) ? null : "(nothing happens)";
             case TargetKind.Item:
