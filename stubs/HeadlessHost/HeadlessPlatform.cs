@@ -50,17 +50,19 @@ public static class HeadlessPlatform
     /// <paramref name="dataFolder"/> keeps preferences, secure storage, app data and cache;
     /// <paramref name="app"/> gives AppInfo its name and version.
     /// Environment: QUAVOVIK_HOST_PLATFORM (iOS by default, or Android), QUAVOVIK_HOST_LOCATION ("lat,lon").
+    /// The UI thread starts once per process; a later call only points the Essentials at another data folder.
     /// </summary>
     public static void Start(string dataFolder, Assembly app = null)
     {
-        if (Ui != null)
-            return;
         DataFolder = Directory.CreateDirectory(dataFolder).FullName;
-        Ui = new UiThread();
-        var dispatcher = new HeadlessDispatcher(Ui);
-        DispatcherProvider.SetCurrent(dispatcher);
-        CallInternal(typeof(MainThread), "SetCustomImplementation",
-            (Func<bool>)(() => Ui.IsCurrent), (Action<Action>)(a => dispatcher.Dispatch(a)));
+        if (Ui == null)
+        {
+            Ui = new UiThread();
+            var dispatcher = new HeadlessDispatcher(Ui);
+            DispatcherProvider.SetCurrent(dispatcher);
+            CallInternal(typeof(MainThread), "SetCustomImplementation",
+                (Func<bool>)(() => Ui.IsCurrent), (Action<Action>)(a => dispatcher.Dispatch(a)));
+        }
 
         var launchers = new PrintingLaunchers();
         var platform = Environment.GetEnvironmentVariable("QUAVOVIK_HOST_PLATFORM") is { Length: > 0 } p
@@ -116,9 +118,44 @@ public static class HeadlessPlatform
         ((IWindow)window).Activated();
         ((IWindow)window).Resumed();
         ShowPages(window);
+        FollowPages(window);
         WatchSnackbars();
         return window;
     });
+
+    /// <summary>Calls <see cref="ShowPages"/> (once, on the UI thread) after each change of the window's pages.</summary>
+    static void FollowPages(Window window)
+    {
+        var scheduled = 0;
+        void Schedule()
+        {
+            if (Interlocked.Exchange(ref scheduled, 1) == 0)
+                Ui.Post(_ =>
+                {
+                    scheduled = 0;
+                    ShowPages(window);
+                }, null);
+        }
+        Shell followed = null;
+        void Follow()
+        {
+            if (window.Page is Shell shell && shell != followed)
+            {
+                (followed = shell).Navigated += (_, _) => Schedule();
+            }
+            Schedule();
+        }
+        window.DescendantAdded += (_, _) => Schedule();
+        window.DescendantRemoved += (_, _) => Schedule();
+        window.ModalPushed += (_, _) => Schedule();
+        window.ModalPopped += (_, _) => Schedule();
+        window.PropertyChanged += (_, e) =>
+        {
+            if (e.PropertyName == nameof(Window.Page))
+                Follow();
+        };
+        Follow();
+    }
 
     /// <summary>The snackbar on show, if any (see <see cref="WatchSnackbars"/>).</summary>
     public static object Snackbar { get; private set; }
@@ -174,8 +211,8 @@ public static class HeadlessPlatform
 
     /// <summary>
     /// Does what the platform does for the pages on screen: gives them handlers (so alerts can show) and sends
-    /// Loaded to the elements of the displayed pages. Call on the UI thread after navigation (the console host
-    /// does it each time it reads the screen).
+    /// Loaded (Unloaded to pages that left). Runs by itself after each change of the window's pages; call it
+    /// on the UI thread to be sure before reading the screen.
     /// </summary>
     public static void ShowPages(Window window)
     {

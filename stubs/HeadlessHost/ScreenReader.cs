@@ -428,27 +428,33 @@ public sealed class ScreenReader
     // ----- list items -----
 
     static readonly ConditionalWeakTable<Element, Dictionary<object, Element>> Rendered = new();
+    static readonly ConditionalWeakTable<Element, Dictionary<object, Element>> RenderedHeaders = new();
+
+    /// <summary>Items are the same item when they are the same object (values: when equal).</summary>
+    sealed class SameItem : IEqualityComparer<object>
+    {
+        public static readonly SameItem Instance = new();
+        public new bool Equals(object a, object b) => a is ValueType ? object.Equals(a, b) : ReferenceEquals(a, b);
+        public int GetHashCode(object o) => o is ValueType ? o.GetHashCode() : RuntimeHelpers.GetHashCode(o);
+    }
 
     /// <summary>The view (or cell) of an item, made from the item template with the item as its BindingContext.</summary>
-    internal static Element Render(Element owner, object item, DataTemplate template)
+    internal static Element Render(Element owner, object item, DataTemplate template, bool header = false)
     {
         if (template == null || item == null)
             return null;
-        var cache = Rendered.GetOrCreateValue(owner);
-        lock (cache)
-        {
-            if (cache.TryGetValue(item, out var done))
-                return done;
-            if (template is DataTemplateSelector selector)
-                template = selector.SelectTemplate(item, owner);
-            if (template?.CreateContent() is not Element view)
-                return null;
-            view.BindingContext = item;
-            view.Parent = owner;
-            cache[item] = view;
-            HeadlessPlatform.SendLoaded(view is ViewCell cell ? cell.View : view);
-            return view;
-        }
+        var cache = (header ? RenderedHeaders : Rendered).GetValue(owner, _ => new Dictionary<object, Element>(SameItem.Instance));
+        if (cache.TryGetValue(item, out var done))
+            return done;
+        if (template is DataTemplateSelector selector)
+            template = selector.SelectTemplate(item, owner);
+        if (template?.CreateContent() is not Element view)
+            return null;
+        view.BindingContext = item;
+        view.Parent = owner;
+        cache[item] = view;
+        HeadlessPlatform.SendLoaded(view is ViewCell cell ? cell.View : view);
+        return view;
     }
 
     static string ItemText(Element owner, object item)
@@ -489,9 +495,7 @@ public sealed class ScreenReader
     static string GroupName(Element owner, object group)
     {
         var headerTemplate = GetProperty(owner, "GroupHeaderTemplate") as DataTemplate;
-        var header = headerTemplate == null ? null : Render(owner, new GroupKey(group), headerTemplate);
-        if (header != null)
-            header.BindingContext = group;
+        var header = headerTemplate == null ? null : Render(owner, group, headerTemplate, header: true);
         var text = header switch
         {
             ViewCell cell => FirstText(cell.View),
@@ -505,9 +509,6 @@ public sealed class ScreenReader
         };
         return text ?? (GetProperty(group, "Key") ?? GetProperty(group, "Name") ?? GetProperty(group, "Title") ?? group).ToString();
     }
-
-    /// <summary>Keeps a group's header apart from the group's own item view in the render cache.</summary>
-    sealed record GroupKey(object Group);
 
     void Item(Element owner, object item, DataTemplate template, object selected, IList<object> selectedMany, int index, int groupIndex)
     {
@@ -563,7 +564,4 @@ public sealed class ScreenReader
             Walk(root, 1);
     }
 
-    /// <summary>All views rendered for list items so far under the given items view (to send them Loaded).</summary>
-    internal static IEnumerable<Element> RenderedViews(Element owner) =>
-        Rendered.TryGetValue(owner, out var cache) ? cache.Values.ToList() : [];
 }
