@@ -167,9 +167,19 @@ public static class HeadlessPlatform
     /// </summary>
     public static void WatchSnackbars()
     {
+        if (!_watchingLoads)
+        {
+            _watchingLoads = true;
+            AppDomain.CurrentDomain.AssemblyLoad += (_, e) => WatchSnackbars([e.LoadedAssembly]);
+        }
+        WatchSnackbars(AppDomain.CurrentDomain.GetAssemblies());
+    }
+
+    static void WatchSnackbars(IEnumerable<Assembly> assemblies)
+    {
         var shown = typeof(HeadlessPlatform).GetMethod(nameof(OnSnackbarShown), BindingFlags.Static | BindingFlags.NonPublic)!;
         var dismissed = typeof(HeadlessPlatform).GetMethod(nameof(OnSnackbarDismissed), BindingFlags.Static | BindingFlags.NonPublic)!;
-        var types = AppDomain.CurrentDomain.GetAssemblies()
+        var types = assemblies
             .Where(a => !a.IsDynamic)
             .SelectMany(a =>
             {
@@ -180,12 +190,19 @@ public static class HeadlessPlatform
         foreach (var type in types)
         {
             foreach (var (name, handler) in new[] { ("Shown", shown), ("Dismissed", dismissed) })
-                if (type.GetEvent(name, BindingFlags.Public | BindingFlags.Static) is { } e && Watched.Add(e))
+                if (type.GetEvent(name, BindingFlags.Public | BindingFlags.Static) is { } e && Watch(e))
                     e.AddEventHandler(null, Delegate.CreateDelegate(e.EventHandlerType!, handler));
         }
     }
 
     static readonly HashSet<EventInfo> Watched = new();
+    static bool _watchingLoads;
+
+    static bool Watch(EventInfo e)
+    {
+        lock (Watched)
+            return Watched.Add(e);
+    }
 
     static void OnSnackbarShown(object sender, EventArgs e)
     {

@@ -142,6 +142,9 @@ public sealed class ScreenReader
             foreach (var child in tabbed.Children)
                 Add($"(tab) {child.Title}{(child == tabbed.CurrentPage ? " *" : "")}",
                     new Target { Kind = TargetKind.Tab, Text = child.Title, Element = tabbed, Item = child });
+        foreach (var flyout in chain.OfType<FlyoutPage>())
+            Add($"(menu) {(flyout.IsPresented ? "close" : "open")} {flyout.Flyout?.Title}",
+                new Target { Kind = TargetKind.Menu, Text = flyout.Flyout?.Title ?? "menu", Label = "menu", Element = flyout });
         if (HeadlessPlatform.Snackbar is { } snackbar)
         {
             Add($"(snackbar) {GetProperty(snackbar, "Text")}", null);

@@ -60,6 +60,9 @@ public static class UserActions
                         break;
                 }
                 return null;
+            case TargetKind.Menu when target.Element is FlyoutPage flyout:
+                flyout.IsPresented = !flyout.IsPresented;
+                return null;
             case TargetKind.Menu:
                 ((Shell)target.Element).CurrentItem = (ShellItem)target.Item;
                 return null;
