@@ -62,6 +62,7 @@ public static class HeadlessPlatform
             DispatcherProvider.SetCurrent(dispatcher);
             CallInternal(typeof(MainThread), "SetCustomImplementation",
                 (Func<bool>)(() => Ui.IsCurrent), (Action<Action>)(a => dispatcher.Dispatch(a)));
+            WatchSnackbars();
         }
 
         var launchers = new PrintingLaunchers();
@@ -119,7 +120,6 @@ public static class HeadlessPlatform
         ((IWindow)window).Resumed();
         ShowPages(window);
         FollowPages(window);
-        WatchSnackbars();
         return window;
     });
 
