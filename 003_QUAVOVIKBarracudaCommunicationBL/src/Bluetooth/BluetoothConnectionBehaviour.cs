@@ -3,7 +3,6 @@ using QUAVOVIK.Barracuda.Communication.BLE.Interfaces;
 using QUAVOVIK.MAUI.Communication.BLE.Common;
 using MetroLog;
 using Plugin.BLE.Abstractions.EventArgs;
-using QUAVOVIK.MAUI.Tools.Extensions.Logging;
 
 namespace QUAVOVIK.Barracuda.Communication.BLE.Bluetooth
 {

@@ -48,7 +48,7 @@ namespace QUAVOVIK.Barracuda.Communication.BLE.Bluetooth
                         return;
 
                     case BluetoothState.Off:
-                        _errorNotifier.Notify(GlobalErrorType.BluetoothNotAuthorized);
+                        _errorNotifier.Notify(GlobalErrorType.BluetoothNotActivated);
                         return;
                 }
             };

@@ -3,7 +3,6 @@ using QUAVOVIK.Barracuda.Communication.BLE.Interfaces;
 using QUAVOVIK.MAUI.Communication.BLE.Common.Logic.Bluetooth;
 using QUAVOVIK.MAUI.DataCollect;
 using QUAVOVIK.MAUI.DataCollect.Domain;
-using QUAVOVIK.MAUI.Tools.Extensions.Logging;
 using QUAVOVIK.MAUI.Tools.Utilities.ErrorManagement;
 using Microsoft.Maui.Devices;
 using MetroLog;

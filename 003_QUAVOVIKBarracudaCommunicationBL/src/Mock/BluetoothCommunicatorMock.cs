@@ -3,7 +3,6 @@ using QUAVOVIK.MAUI.Communication.BLE.Common.Logic.Bluetooth;
 using QUAVOVIK.MAUI.Communication.BLE.Common.Logic.Bluetooth.Report;
 using MetroLog;
 using System;
-using QUAVOVIK.MAUI.Tools.Extensions.Logging;
 using System.Threading.Tasks;
 using Plugin.BLE.Abstractions.EventArgs;
 
@@ -18,7 +17,12 @@ namespace QUAVOVIK.Barracuda.Communication.BLE.Mock
             CommonBluetoothInitializer.Initialize();
         }
         
-        public Task<FindDevicesReport> FindDevices(short deviceId)
+        public Task<FindDevicesReport> FindDevices(short deviceIdentifier, int scanTimeoutInMs = 5000)
+        {
+            return FindDevices(new List<short> { deviceIdentifier }, scanTimeoutInMs);
+        }
+
+        public Task<FindDevicesReport> FindDevices(List<short> deviceIdentifiers, int scanTimeoutInMs = 5000)
         {
             _logger.Debug("Fake FindDevices done");
             return Task.FromResult(new FindDevicesReport

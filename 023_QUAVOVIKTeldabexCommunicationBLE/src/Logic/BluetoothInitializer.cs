@@ -41,7 +41,7 @@ public class BluetoothInitializer : IBluetoothInitializer
     {
         if (!await CommonBluetoothInitializer.CheckAndRequestBluetoothPermission())
         {
-            _errorNotifier.Notify(GlobalErrorType.BluetoothStateNotEnabled, "Permissions not granted");
+            _errorNotifier.Notify(GlobalErrorType.BluetoothStateUnauthorized, "Permissions not granted");
             return;
         }
         
@@ -66,10 +66,10 @@ public class BluetoothInitializer : IBluetoothInitializer
             {
                 case BluetoothState.Unknown:
                 case BluetoothState.Unauthorized:
-                    _errorNotifier.Notify(GlobalErrorType.BluetoothStateNotEnabled);
+                    _errorNotifier.Notify(GlobalErrorType.BluetoothStateUnauthorized);
                     break;
                 case BluetoothState.Off:
-                    _errorNotifier.Notify(GlobalErrorType.BluetoothStateUnauthorized);
+                    _errorNotifier.Notify(GlobalErrorType.BluetoothStateNotEnabled);
                     break;
             }
         };
