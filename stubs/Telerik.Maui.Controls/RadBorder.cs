@@ -1,0 +1,36 @@
+// Stand-in for Telerik UI for .NET MAUI: RadBorder, a content view with a border colour, thickness and corner radius
+// (the combo box shares these properties).
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Graphics;
+
+namespace Telerik.Maui.Controls;
+
+public class RadBorder : ContentView
+{
+    public static readonly BindableProperty BorderColorProperty =
+        BindableProperty.Create(nameof(BorderColor), typeof(Color), typeof(RadBorder));
+
+    public static readonly BindableProperty BorderThicknessProperty =
+        BindableProperty.Create(nameof(BorderThickness), typeof(Thickness), typeof(RadBorder), default(Thickness));
+
+    public static readonly BindableProperty CornerRadiusProperty =
+        BindableProperty.Create(nameof(CornerRadius), typeof(Thickness), typeof(RadBorder), default(Thickness));
+
+    public Color BorderColor
+    {
+        get => (Color)GetValue(BorderColorProperty);
+        set => SetValue(BorderColorProperty, value);
+    }
+
+    public Thickness BorderThickness
+    {
+        get => (Thickness)GetValue(BorderThicknessProperty);
+        set => SetValue(BorderThicknessProperty, value);
+    }
+
+    public Thickness CornerRadius
+    {
+        get => (Thickness)GetValue(CornerRadiusProperty);
+        set => SetValue(CornerRadiusProperty, value);
+    }
+}
