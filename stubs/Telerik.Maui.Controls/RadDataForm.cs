@@ -7,6 +7,7 @@ using System.Collections.ObjectModel;
 using System.ComponentModel.DataAnnotations;
 using System.Linq;
 using System.Reflection;
+using Microsoft.Maui;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Graphics;
 
@@ -240,6 +241,9 @@ public class RadDataForm : VerticalStackLayout
         get => (DataFormValidationTrigger)GetValue(ValidationTriggerProperty);
         set => SetValue(ValidationTriggerProperty, value);
     }
+
+    // The editors shown, in order (the layout's children).
+    public IList<IView> Items => Children;
 
     public ObservableCollection<PropertyEditor> PropertyDefinitions { get; } = new();
 
