@@ -1,4 +1,3 @@
-using QUAVOVIK.MAUI.GUI.CustomTools.Abstractions;
 using QUAVOVIK.MAUI.GUI.CustomTools.Enums;
 using MauiPopup;
 using MauiPopup.Views;

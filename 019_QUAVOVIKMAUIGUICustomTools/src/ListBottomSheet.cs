@@ -14,7 +14,7 @@ public partial class ListBottomSheet : Popup
     public static readonly BindableProperty SeparatorColorProperty = BindableProperty.Create(nameof(SeparatorColor), typeof(Color), typeof(ConfigurationList), Color.FromArgb("#EEEEEE"), BindingMode.TwoWay);
     public static readonly BindableProperty SelectionModeProperty = BindableProperty.Create(nameof(SelectionMode), typeof(EnumSelectionMode), typeof(ConfigurationList), EnumSelectionMode.Single, BindingMode.TwoWay);
     public static readonly BindableProperty SelectionColorProperty = BindableProperty.Create(nameof(SelectionColor), typeof(Color), typeof(ConfigurationList), Colors.LightGray, BindingMode.TwoWay);
-    public static readonly BindableProperty PaddingProperty = BindableProperty.Create(nameof(Padding), typeof(Thickness), typeof(ConfigurationList), new(25, 10, 25, 10), BindingMode.TwoWay);
+    public static readonly BindableProperty PaddingProperty = BindableProperty.Create(nameof(Padding), typeof(Thickness), typeof(ConfigurationList), new Thickness(25, 10, 25, 10), BindingMode.TwoWay);
     public static readonly BindableProperty IconWidthProperty = BindableProperty.Create(nameof(IconWidth), typeof(double), typeof(ConfigurationList), 25d, BindingMode.TwoWay);
     public static readonly BindableProperty IconHeightProperty = BindableProperty.Create(nameof(IconHeight), typeof(double), typeof(ConfigurationList), 25d, BindingMode.TwoWay);
     public static readonly BindableProperty TextProperty = BindableProperty.Create(nameof(Text), typeof(string), typeof(ConfigurationList), string.Empty, BindingMode.TwoWay);

@@ -12,7 +12,6 @@ using Microsoft.Maui.Graphics;
 
 namespace QUAVOVIK.MAUI.GUI.CustomTools;
 
-[XamlFilePath("SafetyConfirmationPopup.xaml")]
 public partial class SafetyConfirmationPopup : BasePopupPage
 {
     private readonly SafetyConfirmationPopupViewModel _viewModel;

@@ -1,3 +1,5 @@
+using Microsoft.Maui.Controls.Shapes;
+
 namespace QUAVOVIK.MAUI.GUI.CustomTools;
 
 public partial class StepIndicator : ContentView

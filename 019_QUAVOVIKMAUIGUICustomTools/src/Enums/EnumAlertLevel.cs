@@ -7,6 +7,14 @@ namespace QUAVOVIK.MAUI.GUI.CustomTools.Enums
         Warning,
         Error,
         Request,
-        None
+        None,
+
+        // Other spellings the callers use for the same levels
+        Information = Info,
+        Ok = Success,
+        Critical = Error,
+        Danger = Error,
+        Question = Request,
+        NORMAL = None
     }
 }
