@@ -1,5 +1,6 @@
 using CommunityToolkit.Maui.Alerts;
 using CommunityToolkit.Maui.Core;
+using Font = Microsoft.Maui.Font;
 
 namespace QUAVOVIK.MAUI.GUI.Common.SnackBar;
 
