@@ -51,4 +51,50 @@ public enum LoopCommandType
     MaxStopTime = 23,
 
     ParkMode = 24,
+
+    Action_Loop_Control = Activation,
+
+    Write_Loop_Type = DetectionType,
+
+    Write_Loop_OutputControl = OutputControl,
+
+    MaxAutomaticPresenceTime = MaxPresenceTime,
+
+    Write_Loop_Hold_Time = HoldTime,
+
+    Write_Loop_OutputLogic = OutputLogic,
+
+    LoopOutputLogic = OutputLogic,
+
+    YOffsetInCm = OffsetY,
+
+    TargetType_Pedestrian = TargetPedestrian,
+
+    TargetType_Car = TargetCar,
+
+    TargetType_Bike = TargetBike,
+
+    TargetType_Truck = TargetTruck,
+
+    TargetType_Moto = TargetMoto,
+
+    LoopMotionDirection = Direction,
+
+    MaxProtectiveTime = MaxProtectionTime,
+
+    MaxAutomaticStopTime = MaxStopTime,
+
+    LoopMotionMaxStopTime = MaxStopTime,
+
+    Write_Loop_ParkMode = ParkMode,
+
+    LoopPresenceThreshold = 25,
+
+    LoopMotionThreshold = 26,
+
+    LoopProtectionThreshold = 27,
+
+    LoopSensitivity = 28,
+
+    WiredSensitivity = 29,
 }

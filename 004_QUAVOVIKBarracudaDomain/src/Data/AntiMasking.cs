@@ -4,5 +4,7 @@ public enum AntiMasking : byte
 {
     Off = 0,
 
-    On = 1
+    On = 1,
+
+    Deactivated = Off,
 }

@@ -6,5 +6,7 @@ public enum BackgroundAdaptations : byte
 
     On = 1,
 
-    Auto = 2
+    Auto = 2,
+
+    Activate = On,
 }

@@ -4,5 +4,6 @@ public enum BoomFilterImmunity : byte
 {
     Low = 0,
     Medium = 1,
-    High = 2
+    High = 2,
+    NoImmunity = 16,
 }

@@ -10,5 +10,11 @@ public enum FactoryResetType : byte
 
     Loop2 = 4,
 
-    Loop3 = 5
+    Loop3 = 5,
+
+    All = Full,
+
+    FactoryReset = Full,
+
+    Classic = 6,
 }

@@ -4,5 +4,8 @@ public enum GlobalReportStatus
 {
     Unknown = 0,
     Success = 1,
-    Error = 2
+    Error = 2,
+    Ok = Success,
+    Complete = Success,
+    UnableToRetrieve = Error,
 }

@@ -10,5 +10,7 @@ public enum LedBrightness : byte
 
     SeventyFivePercent = 3,
 
-    HundredPercent = 4
+    HundredPercent = 4,
+
+    Medium = FiftyPercent,
 }

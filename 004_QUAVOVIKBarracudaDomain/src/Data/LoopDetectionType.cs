@@ -6,5 +6,13 @@ public enum LoopDetectionType : byte
 
     Presence = 2,
 
-    Motion = 3
+    Motion = 3,
+
+    Puka = Presence,
+
+    Movement = Motion,
+
+    Opening = 16,
+
+    Both = 17,
 }

@@ -11,5 +11,6 @@ public enum LoopHoldTime : byte
     SixSeconds = 6,
     SevenSeconds = 7,
     HeightSeconds = 8,
-    NineSeconds = 9
+    NineSeconds = 9,
+    Time4Sec = FourSeconds,
 }

@@ -6,5 +6,6 @@ public enum LoopImmunity : byte
     Immunity2 = 1,
     Immunity3 = 2,
     Immunity4 = 3,
-    Immunity5 = 4
+    Immunity5 = 4,
+    R4 = Immunity4,
 }

@@ -11,5 +11,17 @@ public enum LoopMaxActionTime : byte
     ThirtyMinutes = 6,
     OneHour = 7,
     TwoHours = 8,
-    Infinity = 9
+    Infinity = 9,
+    S5 = FiveSeconds,
+    S30 = ThirtySeconds,
+    SecondsThirty = ThirtySeconds,
+    M1 = OneMinute,
+    M5 = FiveMinutes,
+    M10 = TenMinutes,
+    M30 = ThirtyMinutes,
+    H1 = OneHour,
+    H2 = TwoHours,
+    Infinite = Infinity,
+    TwoMinutes = 16,
+    Moderate = 17,
 }

@@ -18,5 +18,6 @@ public enum LoopOutputControl : byte
     /// On the other hand, if the speed input is deactivated, the speed control type will be automatically set to off and the activity
     /// of the sensor will not be taken in to account.
     /// </summary>
-    Auto = 2
+    Auto = 2,
+    Pulse = 16,
 }

@@ -6,5 +6,11 @@ public enum LoopOutputLogic : byte
     NC = 1,
     PulseAtEntry = 2,
     PulsesAtEntry = 3,
-    PulseAtExit = 4
+    PulseAtExit = 4,
+    No = NO,
+    NormallyConnected = NC,
+    Normal = NO,
+    Reverse = NC,
+    NormallyEnergized = NO,
+    NormallyUnenergized = NC,
 }

@@ -4,5 +4,8 @@ public enum LoopParkMode : byte
 {
     Off = 0,
     Activation = 1,
-    Closing = 2
+    Closing = 2,
+    Start = Activation,
+    End = Closing,
+    Selection = 16,
 }

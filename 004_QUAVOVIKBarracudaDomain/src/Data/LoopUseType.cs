@@ -14,5 +14,7 @@ public enum LoopUseType : byte
 
     Light = 5,
 
-    Misc = 6
+    Misc = 6,
+
+    LaneInbound = 7,
 }

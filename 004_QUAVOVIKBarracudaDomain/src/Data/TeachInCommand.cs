@@ -6,5 +6,7 @@ public enum TeachInCommand : byte
 
     Continue = 0x02,
 
-    Cancel = 0x03
+    Cancel = 0x03,
+
+    Resume = Continue,
 }

@@ -4,5 +4,9 @@ public enum TeachInEdgeType : byte
 {
     Auto = 0x00,
 
-    Manual = 0x01
+    Manual = 0x01,
+
+    Enabled = Auto,
+
+    Disabled = Manual,
 }

@@ -8,5 +8,9 @@ public enum TeachInLauncher : byte
 
     Button = 0x02,
 
-    RemoteControl = 0x03
+    RemoteControl = 0x03,
+
+    Inactive = None,
+
+    FirstLauncher = 0x04,
 }

@@ -50,5 +50,63 @@ public enum TeachInStatus: byte
 
     #endregion
     
-    Error = 0xFF
+    Error = 0xFF,
+
+    #region Spellings used by the teach-in view models
+
+    Available = Initial,
+
+    AppAuthentNoTeachTeachInLocked = Initial,
+
+    None = Initial,
+
+    Teachin_not_running = Initial,
+
+    Done = Installed,
+
+    InactiveTeachIn = Installed,
+
+    ActiveTeachIn = Processing,
+
+    Teachin_running = Processing,
+
+    Teachin_in_learningEnv = WaitingEnvironment,
+
+    Teachin_inprogress_learningEnv = LearningEnvironment,
+
+    Teachin_inprogress_learning = EdgeWaitForPositioning,
+
+    Teachin_inprogress_learning_edgePositioning = EdgePositioning,
+
+    Teachin_waiting_user_confirm = InstallSaving,
+
+    InactiveTeachInStop = LoopSelector,
+
+    InactiveSelectedLoopStop = LoopSelected,
+
+    ActiveTeachInLoopInPosition = LoopWaitForLearning,
+
+    ActiveTeachInLoopQuiteDetectedExecuting = LoopLearning,
+
+    ActiveTeachInLoopCompleteSuccessExecuted = LoopSaving,
+
+    Teachin_inprogress_learning_barrierWanted_question = BoomLearningWaiting,
+
+    Teachin_inprogress_learning_barrierWanted_closeConfirmation = BoomDown,
+
+    Teachin_inprogress_learning_barrierWanted_openConfirmation = BoomUp,
+
+    Teachin_error = Error,
+
+    #endregion
+
+    Unknown = 0x10,
+
+    LearningReset = 0x11,
+
+    DataOk = 0x12,
+
+    StepByStep = 0x13,
+
+    Teachin_unknown = Unknown,
 }

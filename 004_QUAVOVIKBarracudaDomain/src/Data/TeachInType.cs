@@ -10,5 +10,7 @@ public enum TeachInType : byte
     /// <summary>
     /// Optional step
     /// </summary>
-    Loop = 2
+    Loop = 2,
+    Area = Install,
+    Dynamic = 3,
 }

@@ -4,5 +4,11 @@ public enum TestInputLogic : byte
 {
     ActiveLow = 0,
 
-    ActiveHigh = 1
+    ActiveHigh = 1,
+
+    Low = ActiveLow,
+
+    High = ActiveHigh,
+
+    Activation = 16,
 }

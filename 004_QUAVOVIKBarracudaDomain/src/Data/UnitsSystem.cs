@@ -6,5 +6,19 @@ public enum UnitsSystem
 
     Metric = 1,
 
-    Imperial = 2
+    Imperial = 2,
+
+    METRIC = Metric,
+
+    metric = Metric,
+
+    International = Metric,
+
+    Meter = Metric,
+
+    Centimeter = Metric,
+
+    imperial = Imperial,
+
+    Default = 3,
 }

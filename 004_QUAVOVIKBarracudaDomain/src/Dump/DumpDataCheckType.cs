@@ -6,5 +6,13 @@ public enum DumpDataCheckType
 
     MinAndMaxValues = 1,
 
-    EnabledValues = 2
+    EnabledValues = 2,
+
+    None = NoCheck,
+
+    Empty = NoCheck,
+
+    IntRangeCheck = MinAndMaxValues,
+
+    EnumCheck = EnabledValues,
 }

@@ -214,5 +214,931 @@ public enum UserParameter
 
     TeachInLastLauncher = 512,
 
-    SensorTemperature = 513
+    SensorTemperature = 513,
+
+    #region Spellings used by the diagnostics, the loop editors and the loop rules
+
+    BoomFilter = BoomFilterImmunity,
+
+    BoomLength = BoomReference,
+
+    BoomPitch = PitchAngle,
+
+    BoomYaw = YawAngle,
+
+    DetectionType_Loop1 = Loop1_DetectionType,
+
+    DetectionType_Loop2 = Loop2_DetectionType,
+
+    DetectionType_Loop3 = Loop3_DetectionType,
+
+    FirmwarePrototype = SoftwarePrototype,
+
+    FirmwareRevision = SoftwareRevision,
+
+    FirmwareVersion = SoftwareVersion,
+
+    LedActivation = LedIntensity,
+
+    Loop1Activation = Loop1_Activation,
+
+    Loop1BoomOffset = Loop1_OffsetX,
+
+    Loop1Depth = Loop1_Depth,
+
+    Loop1DetectionType = Loop1_DetectionType,
+
+    Loop1Direction = Loop1_Direction,
+
+    Loop1HoldTime = Loop1_HoldTime,
+
+    Loop1Immunity = Loop1_Immunity,
+
+    Loop1MaxMotionStopTime = Loop1_MaxMotionStopTime,
+
+    Loop1MaxPresenceTime = Loop1_MaxPresenceTime,
+
+    Loop1MinPresenceTime = Loop1_MinPresenceTime,
+
+    Loop1OffsetY = Loop1_OffsetY,
+
+    Loop1OutputControl = Loop1_OutputControl,
+
+    Loop1OutputLogic = Loop1_OutputLogic,
+
+    Loop1ParkingBrakeMode = Loop1_ParkMode,
+
+    Loop1ProtectionDetectionTrigger = Loop1_DirectionTrigger,
+
+    Loop1ProtectionMaxActionTime = Loop1_MaxProtectionTime,
+
+    Loop1ProtectionSensitivity = Loop1_ProtectiveSensitivity,
+
+    Loop1TargetType1 = Loop1_Pedestrian,
+
+    Loop1TargetType2 = Loop1_Car,
+
+    Loop1TargetType3 = Loop1_Bike,
+
+    Loop1TargetType4 = Loop1_Truck,
+
+    Loop1TargetType5 = Loop1_Moto,
+
+    Loop1UseType = Loop1_UseType,
+
+    Loop1Width = Loop1_Width,
+
+    Loop2Activation = Loop2_Activation,
+
+    Loop2BoomOffset = Loop2_OffsetX,
+
+    Loop2Depth = Loop2_Depth,
+
+    Loop2DetectionType = Loop2_DetectionType,
+
+    Loop2Direction = Loop2_Direction,
+
+    Loop2HoldTime = Loop2_HoldTime,
+
+    Loop2Immunity = Loop2_Immunity,
+
+    Loop2MaxMotionStopTime = Loop2_MaxMotionStopTime,
+
+    Loop2MaxPresenceTime = Loop2_MaxPresenceTime,
+
+    Loop2MinPresenceTime = Loop2_MinPresenceTime,
+
+    Loop2OffsetY = Loop2_OffsetY,
+
+    Loop2OutputControl = Loop2_OutputControl,
+
+    Loop2OutputLogic = Loop2_OutputLogic,
+
+    Loop2ParkingBrakeMode = Loop2_ParkMode,
+
+    Loop2ProtectionDetectionTrigger = Loop2_DirectionTrigger,
+
+    Loop2ProtectionMaxActionTime = Loop2_MaxProtectionTime,
+
+    Loop2ProtectionSensitivity = Loop2_ProtectiveSensitivity,
+
+    Loop2TargetType1 = Loop2_Pedestrian,
+
+    Loop2TargetType2 = Loop2_Car,
+
+    Loop2TargetType3 = Loop2_Bike,
+
+    Loop2TargetType4 = Loop2_Truck,
+
+    Loop2TargetType5 = Loop2_Moto,
+
+    Loop2UseType = Loop2_UseType,
+
+    Loop2Width = Loop2_Width,
+
+    Loop3Activation = Loop3_Activation,
+
+    Loop3BoomOffset = Loop3_OffsetX,
+
+    Loop3Depth = Loop3_Depth,
+
+    Loop3DetectionType = Loop3_DetectionType,
+
+    Loop3Direction = Loop3_Direction,
+
+    Loop3HoldTime = Loop3_HoldTime,
+
+    Loop3Immunity = Loop3_Immunity,
+
+    Loop3MaxMotionStopTime = Loop3_MaxMotionStopTime,
+
+    Loop3MaxPresenceTime = Loop3_MaxPresenceTime,
+
+    Loop3MinPresenceTime = Loop3_MinPresenceTime,
+
+    Loop3OffsetY = Loop3_OffsetY,
+
+    Loop3OutputControl = Loop3_OutputControl,
+
+    Loop3OutputLogic = Loop3_OutputLogic,
+
+    Loop3ParkingBrakeMode = Loop3_ParkMode,
+
+    Loop3ProtectionDetectionTrigger = Loop3_DirectionTrigger,
+
+    Loop3ProtectionMaxActionTime = Loop3_MaxProtectionTime,
+
+    Loop3ProtectionSensitivity = Loop3_ProtectiveSensitivity,
+
+    Loop3TargetType1 = Loop3_Pedestrian,
+
+    Loop3TargetType2 = Loop3_Car,
+
+    Loop3TargetType3 = Loop3_Bike,
+
+    Loop3TargetType4 = Loop3_Truck,
+
+    Loop3TargetType5 = Loop3_Moto,
+
+    Loop3UseType = Loop3_UseType,
+
+    Loop3Width = Loop3_Width,
+
+    Loop_1_DimensionHeight = Loop1_Depth,
+
+    Loop_1_DimensionWidth = Loop1_Width,
+
+    Loop_1_EarthOffsetX = Loop1_OffsetX,
+
+    Loop_1_ToolOffsetY = Loop1_OffsetY,
+
+    Loop_2_DimensionHeight = Loop2_Depth,
+
+    Loop_2_DimensionWidth = Loop2_Width,
+
+    Loop_2_EarthOffsetX = Loop2_OffsetX,
+
+    Loop_2_ToolOffsetY = Loop2_OffsetY,
+
+    Loop_3_DimensionHeight = Loop3_Depth,
+
+    Loop_3_DimensionWidth = Loop3_Width,
+
+    Loop_3_EarthOffsetX = Loop3_OffsetX,
+
+    Loop_3_ToolOffsetY = Loop3_OffsetY,
+
+    MaxPresenceTime_Loop1 = Loop1_MaxPresenceTime,
+
+    MaxPresenceTime_Loop2 = Loop2_MaxPresenceTime,
+
+    MaxPresenceTime_Loop3 = Loop3_MaxPresenceTime,
+
+    MaxProtectionTime_Loop1 = Loop1_MaxProtectionTime,
+
+    MaxProtectionTime_Loop2 = Loop2_MaxProtectionTime,
+
+    MaxProtectionTime_Loop3 = Loop3_MaxProtectionTime,
+
+    MaxStopTime_Loop1 = Loop1_MaxMotionStopTime,
+
+    MaxStopTime_Loop2 = Loop2_MaxMotionStopTime,
+
+    MaxStopTime_Loop3 = Loop3_MaxMotionStopTime,
+
+    MinPresenceTime_Loop1 = Loop1_MinPresenceTime,
+
+    MinPresenceTime_Loop2 = Loop2_MinPresenceTime,
+
+    MinPresenceTime_Loop3 = Loop3_MinPresenceTime,
+
+    OperatingHours = OperatingTime,
+
+    OutputControl_Loop1 = Loop1_OutputControl,
+
+    OutputControl_Loop2 = Loop2_OutputControl,
+
+    OutputControl_Loop3 = Loop3_OutputControl,
+
+    OutputLogic_Loop1 = Loop1_OutputLogic,
+
+    OutputLogic_Loop2 = Loop2_OutputLogic,
+
+    OutputLogic_Loop3 = Loop3_OutputLogic,
+
+    ParkMode_Loop1 = Loop1_ParkMode,
+
+    ParkMode_Loop2 = Loop2_ParkMode,
+
+    PasswordBLE = UserPassword,
+
+    ProtectiveSensitivity_Loop1 = Loop1_ProtectiveSensitivity,
+
+    ProtectiveSensitivity_Loop2 = Loop2_ProtectiveSensitivity,
+
+    ProtectiveSensitivity_Loop3 = Loop3_ProtectiveSensitivity,
+
+    TargetsLoop1_Bicycle = Loop1_Bike,
+
+    TargetsLoop1_Moto = Loop1_Moto,
+
+    TargetsLoop1_Pedestrian = Loop1_Pedestrian,
+
+    TargetsLoop1_Truck = Loop1_Truck,
+
+    TargetsLoop1_Vehicle = Loop1_Car,
+
+    TargetsLoop2_Bicycle = Loop2_Bike,
+
+    TargetsLoop2_Moto = Loop2_Moto,
+
+    TargetsLoop2_Pedestrian = Loop2_Pedestrian,
+
+    TargetsLoop2_Truck = Loop2_Truck,
+
+    TargetsLoop2_Vehicle = Loop2_Car,
+
+    TargetsLoop3_Bicycle = Loop3_Bike,
+
+    TargetsLoop3_Moto = Loop3_Moto,
+
+    TargetsLoop3_Pedestrian = Loop3_Pedestrian,
+
+    TargetsLoop3_Truck = Loop3_Truck,
+
+    TargetsLoop3_Vehicle = Loop3_Car,
+
+    TeachInFirstLaucher = TeachInFirstLauncher,
+
+    TestInputResponseType = TestInputResponse,
+
+    #endregion
+
+    #region Parameter numbers used by the command filter
+
+    Param46 = 46,
+
+    Param48 = 48,
+
+    Param49 = 49,
+
+    Param50 = 50,
+
+    Param51 = 51,
+
+    Param52 = 52,
+
+    Param53 = 53,
+
+    Param95 = 95,
+
+    Param96 = 96,
+
+    Param97 = 97,
+
+    Param98 = 98,
+
+    Param99 = 99,
+
+    #endregion
+
+    #region Parameters of other parameter sets (above 100: not part of the functional dump)
+
+    AbsenceAuxActivation = 514,
+
+    AbsenceLoop1Activation = 515,
+
+    AbsenceLoop1DetectionType = 516,
+
+    AbsenceLoop1EspThreshold = 517,
+
+    AbsenceLoop1HoldTime = 518,
+
+    AbsenceLoop1Immunity = 519,
+
+    AbsenceLoop1LimitSpeed = 520,
+
+    AbsenceLoop1MaxActionTime = 521,
+
+    AbsenceLoop1MaxRMS = 522,
+
+    AbsenceLoop1MaxSpan = 523,
+
+    AbsenceLoop1MinPresenceTime = 524,
+
+    AbsenceLoop1MinRMS = 525,
+
+    AbsenceLoop1MinSpan = 526,
+
+    AbsenceLoop1OutputControl = 527,
+
+    AbsenceLoop1OutputLogic = 528,
+
+    AbsenceLoop1ProtectiveSensitivity = 529,
+
+    AbsenceLoop1SG = 530,
+
+    AbsenceLoop1Threshold = 531,
+
+    AbsenceLoop1UseType = 532,
+
+    AbsenceLoop2Activation = 533,
+
+    AbsenceLoop2SG = 534,
+
+    AbsenceLoop3Activation = 535,
+
+    AbsenceLoop4Activation = 536,
+
+    AbsenceSilentInterval = 537,
+
+    AddressA = 538,
+
+    AddressB = 539,
+
+    AddressC = 540,
+
+    AddressD = 541,
+
+    AddressE = 542,
+
+    AddressF = 543,
+
+    AddressG = 544,
+
+    AddressH = 545,
+
+    AddressI = 546,
+
+    AddressJ = 547,
+
+    AdvanceAlgorithm = 548,
+
+    AlarmDuration = 549,
+
+    AlarmsUntilFunctionDisable = 550,
+
+    AntimaskLeft = 551,
+
+    AntimaskRight = 552,
+
+    AreaOP = 553,
+
+    AutoTiltMode = 554,
+
+    AutorepeatEnable = 555,
+
+    AutorepeatImpulseCount = 556,
+
+    AutorepeatImpulseLength = 557,
+
+    AutorepeatStart = 558,
+
+    AutostabilizationMode = 559,
+
+    AuxActivation = 560,
+
+    BackgroundAdaptations = 561,
+
+    BattStop = 562,
+
+    BattType = 563,
+
+    BatteryEnergyFlowDirection = 564,
+
+    BatteryNominalCapacity = 565,
+
+    BatteryNominalVoltageRated = 566,
+
+    BatteryStateOfCharge = 567,
+
+    BatteryStateOfChargeInfoMainDisplay = 568,
+
+    BatteryStateOfFunction = 569,
+
+    BatteryTemperatureInCelsius = 570,
+
+    BatteryVoltage = 571,
+
+    BigBattSwitch = 572,
+
+    BobRadius = 573,
+
+    BooleanFalse = 574,
+
+    BooleanTrue = 575,
+
+    BoomAlignLarge = 576,
+
+    BoomFilterActivation = 577,
+
+    BoomFilterTime = 578,
+
+    BoomNoiseLevel = 579,
+
+    BuildVersion = 580,
+
+    BuzzerSensitivity = 581,
+
+    ChargingStatus = 582,
+
+    ClearErrorLog = 583,
+
+    ClearEventLog = 584,
+
+    CmBlink = 585,
+
+    ConicalPlashAlgoEnd = 586,
+
+    ConicalPlashAlgoReduced = 587,
+
+    ConicalPlashAlgoStart = 588,
+
+    ConstantOutput = 589,
+
+    CountryCode = 590,
+
+    CpaHysteresis = 591,
+
+    CpaLimitation = 592,
+
+    Crmac1AutoSafety = 593,
+
+    Crmac1HydraulicCylinderQuantity = 594,
+
+    Crmac1MaintainEveryHours = 595,
+
+    Crmac2HydraulicCylinderQuantity = 596,
+
+    Crmac2MaintainEveryHours = 597,
+
+    CurrentPercentage = 598,
+
+    CustomSpeed = 599,
+
+    CustomTime = 600,
+
+    CylinderPressure = 601,
+
+    DailyOperatingHours = 602,
+
+    DateHeure = 603,
+
+    DateTimeDisplay = 604,
+
+    DateTimePlc = 605,
+
+    DcDcConverterCurrent = 606,
+
+    DcDcConverterVoltage = 607,
+
+    DeviceName = 608,
+
+    DeviceVersion = 609,
+
+    DiOverride = 610,
+
+    DisplayUSA = 611,
+
+    ErrorCode = 612,
+
+    ErrorControlSum = 613,
+
+    FastDump = 614,
+
+    FluidType = 615,
+
+    FullPlot = 616,
+
+    GantryLengthLifted = 617,
+
+    GasSystemStatus = 618,
+
+    HaulerTextPosition = 619,
+
+    HealthCheckLoop = 620,
+
+    HealthCheckMetal = 621,
+
+    HealthCheckMulti = 622,
+
+    HealthCheckRpm = 623,
+
+    HelpMode = 624,
+
+    Hml00v = 625,
+
+    Hml100Fixed = 626,
+
+    HoursOfOperationSinceStart = 627,
+
+    Identify = 628,
+
+    Info_ProductName = 629,
+
+    InnerLbwAlgorithm = 630,
+
+    JingleVersion = 631,
+
+    JobShowNextWarning = 632,
+
+    KeyDelay = 633,
+
+    KeyRepeat = 634,
+
+    Language = 635,
+
+    LanguageIndex = 636,
+
+    LastDriverNumber = 637,
+
+    LastSeverSerialNumberLSB = 638,
+
+    LastSeverSerialNumberMSB = 639,
+
+    LbwHysteresis = 640,
+
+    LbwLimitation = 641,
+
+    LbwMinimalPlc = 642,
+
+    LengthenInstalledHaulerlegs = 643,
+
+    LimitedPercentage = 644,
+
+    LoadSettings = 645,
+
+    LongBoundExtend = 646,
+
+    Loop1EspThreshold = 647,
+
+    Loop1LimitSpeed = 648,
+
+    Loop1MaxActionTime = 649,
+
+    Loop1MaxRMS = 650,
+
+    Loop1MaxSpan = 651,
+
+    Loop1MinRMS = 652,
+
+    Loop1MinSpan = 653,
+
+    Loop1Offset = 654,
+
+    Loop1ProtectiveSensitivity = 655,
+
+    Loop1SG = 656,
+
+    Loop1TeachIn = 657,
+
+    Loop1Threshold = 658,
+
+    Loop2Offset = 659,
+
+    Loop2SG = 660,
+
+    Loop2TeachIn = 661,
+
+    Loop3Offset = 662,
+
+    Loop3TeachIn = 663,
+
+    Loop4Activation = 664,
+
+    LoopAnd = 665,
+
+    LoopEnable = 666,
+
+    LoopFast = 667,
+
+    LoopLatchMulti = 668,
+
+    LoopMotionThreshold = 669,
+
+    LoopOutputHazard = 670,
+
+    LoopOutputHiZ = 671,
+
+    LoopPeriod = 672,
+
+    LoopPersistence = 673,
+
+    LoopPresenceThreshold = 674,
+
+    LoopProtectionThreshold = 675,
+
+    LoopStartup = 676,
+
+    MaxLiftAlgorithm = 677,
+
+    MaxLiftLrTable = 678,
+
+    MaximalPMO = 679,
+
+    MetalChannelLeft = 680,
+
+    MetalChannelPromLeft = 681,
+
+    MetalChannelPromRight = 682,
+
+    MetalChannelPromSelftestLeft = 683,
+
+    MetalChannelPromSelftestRight = 684,
+
+    MetalChannelRight = 685,
+
+    MetalFast = 686,
+
+    MetalIdentification = 687,
+
+    MetalMotionThresholdLeft = 688,
+
+    MetalMotionThresholdRight = 689,
+
+    MetalPeriodLeft = 690,
+
+    MetalPeriodRight = 691,
+
+    MetalPersistence = 692,
+
+    MetalPresenceThresholdLeft = 693,
+
+    MetalPresenceThresholdRight = 694,
+
+    MetalProtectionThresholdLeft = 695,
+
+    MetalProtectionThresholdRight = 696,
+
+    MetalStartup = 697,
+
+    MinimalPlc = 698,
+
+    MinimumLoweringResumptionSpeed = 699,
+
+    NameA = 700,
+
+    NameB = 701,
+
+    NameC = 702,
+
+    NetworkStatus = 703,
+
+    NormalAuxActivation = 704,
+
+    NormalBrightness = 705,
+
+    NormalLoop1Activation = 706,
+
+    NormalLoop1DetectionType = 707,
+
+    NormalLoop1EspThreshold = 708,
+
+    NormalLoop1HoldTime = 709,
+
+    NormalLoop1Immunity = 710,
+
+    NormalLoop1LimitSpeed = 711,
+
+    NormalLoop1MaxActionTime = 712,
+
+    NormalLoop1MaxRMS = 713,
+
+    NormalLoop1MaxSpan = 714,
+
+    NormalLoop1MinPresenceTime = 715,
+
+    NormalLoop1MinRMS = 716,
+
+    NormalLoop1MinSpan = 717,
+
+    NormalLoop1OutputControl = 718,
+
+    NormalLoop1OutputLogic = 719,
+
+    NormalLoop1ProtectiveSensitivity = 720,
+
+    NormalLoop1SG = 721,
+
+    NormalLoop1Threshold = 722,
+
+    NormalLoop1UseType = 723,
+
+    NormalLoop2Activation = 724,
+
+    NormalLoop2SG = 725,
+
+    NormalLoop3Activation = 726,
+
+    NormalLoop4Activation = 727,
+
+    NormalSilentInterval = 728,
+
+    NormalTI = 729,
+
+    NozzleOptimization = 730,
+
+    NozzleOptimizationMaxLift = 731,
+
+    NozzleOptimizationMaxLiftOnly = 732,
+
+    NumberOfChannelsNormally = 733,
+
+    NumberOfErrorsSinceLastReset = 734,
+
+    Offset = 735,
+
+    OperationWithEmptyLoops = 736,
+
+    Option1 = 737,
+
+    Option2 = 738,
+
+    OutputAlarmRecovery = 739,
+
+    OutputApplyPassword = 740,
+
+    OutputApplyPasswordValidation = 741,
+
+    OutputArm = 742,
+
+    OutputLatch = 743,
+
+    OutputLatchMulti = 744,
+
+    OutputNeverDelete = 745,
+
+    OutputRemovePassword = 746,
+
+    OutputRemovePasswordValidation = 747,
+
+    OutputSecurityPhaseLength = 748,
+
+    OutputSiren = 749,
+
+    OutputTestPulse = 750,
+
+    OutputTestPulseCount = 751,
+
+    OutputTestPulseDuration = 752,
+
+    OutputTestPulseStart = 753,
+
+    OutputTimerLength = 754,
+
+    OutputTimerLevel = 755,
+
+    OutputTimerTrigger = 756,
+
+    OverflowWarning = 757,
+
+    PLCValuesHandling = 758,
+
+    PleinI = 759,
+
+    PraxisCalibrationCounter = 760,
+
+    PumpRpm = 761,
+
+    PushButtonMode = 762,
+
+    RailToRailAlgorithm = 763,
+
+    RakeSystem = 764,
+
+    ReducedCpaAlgorithm = 765,
+
+    ReducedLbwAlgorithm = 766,
+
+    ResetCounters = 767,
+
+    ResetResetsCounters = 768,
+
+    Restart = 769,
+
+    RpmChannelLeft = 770,
+
+    RpmChannelPromLeft = 771,
+
+    RpmChannelPromRight = 772,
+
+    RpmChannelPromSelftestLeft = 773,
+
+    RpmChannelPromSelftestRight = 774,
+
+    RpmChannelRight = 775,
+
+    RpmFast = 776,
+
+    RpmIdentification = 777,
+
+    RpmLatchMulti = 778,
+
+    RpmMotionThresholdLeft = 779,
+
+    RpmMotionThresholdRight = 780,
+
+    RpmOuputHazard = 781,
+
+    RpmOutputHiZ = 782,
+
+    RpmPeriodLeft = 783,
+
+    RpmPeriodRight = 784,
+
+    RpmPersistence = 785,
+
+    RpmPresenceThresholdLeft = 786,
+
+    RpmPresenceThresholdRight = 787,
+
+    RpmProtectionThresholdLeft = 788,
+
+    RpmProtectionThresholdRight = 789,
+
+    RpmStartup = 790,
+
+    RunRpmSelfTest = 791,
+
+    RunTmSelfTest = 792,
+
+    SafetyAlgThresholdDecimals = 793,
+
+    SaveSettings = 794,
+
+    SelectiveShutdown = 795,
+
+    SerialCommOption = 796,
+
+    SerialModemBaudrate = 797,
+
+    SilentInterval = 798,
+
+    SimCardIccid = 799,
+
+    SmallBattSwitch = 800,
+
+    Synchronization = 801,
+
+    SystemStartup = 802,
+
+    TabOption = 803,
+
+    TireRadius = 804,
+
+    TmLatchMulti = 805,
+
+    TmOutputHazard = 806,
+
+    TmOutputHiZ = 807,
+
+    TwilightSwitch = 808,
+
+    TypeOfLcd = 809,
+
+    UsbSerialDisconnect = 810,
+
+    ValiditeFirmwareHigh = 811,
+
+    ValiditeFirmwareLow = 812,
+
+    VibrationWarning = 813,
+
+    VideoStreamQuality = 814,
+
+    WakeUpGuardId = 815,
+
+    WordPassword = 816,
+
+    YawAlarm = 817,
+
+    YawZoneIncrement = 818,
+
+    YawZoneMinimum = 819,
+
+    YawZoneMode = 820,
+
+    YawZoneOffset = 821,
+
+    #endregion
 }

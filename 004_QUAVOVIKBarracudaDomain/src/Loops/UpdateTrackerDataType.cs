@@ -6,5 +6,8 @@ public enum UpdateTrackerDataType
     Loop1 = 1,
     Loop2 = 2,
     Loop3 = 3,
-    Others = 4
+    Others = 4,
+    Other = Others,
+    LoopEditing = Others,
+    LoopDeviceTest = Others,
 }
