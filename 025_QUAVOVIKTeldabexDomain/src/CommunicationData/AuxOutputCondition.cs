@@ -11,5 +11,8 @@ public enum AuxOutputCondition : byte
     Motion = 0x06,
     SecondaryOpening = 0x07,
     Away = 0x08,
-    Out = 0x09
+    Out = 0x09,
+    BellButton = Bell,
+    BellButtonAndVehicleDetection = 0x10,
+    Movement_Or_Error = 0x11,
 }

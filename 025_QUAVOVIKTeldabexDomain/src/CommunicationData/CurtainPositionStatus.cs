@@ -6,5 +6,7 @@ public enum CurtainPositionStatus : byte
     Ok,
     CurtainTooMuchInLT,         /* too close to LT */
     CurtainInFrontOfTheDoor,
-    DoorNotSeen
+    DoorNotSeen,
+    Idle = 0x10,
+    Triggered = 0x11,
 }

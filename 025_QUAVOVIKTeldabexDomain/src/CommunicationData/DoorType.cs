@@ -8,4 +8,5 @@ public enum DoorType : byte
     SingleRight = 0x03,
     Curved = 0x04,
     Folding = 0x05,
+    TypeQ = 0x10,
 }

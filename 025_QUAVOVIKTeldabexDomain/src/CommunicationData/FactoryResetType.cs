@@ -4,4 +4,7 @@ public enum FactoryResetType : byte
 {
     Partial = 1,
     Full = 2,
+    FactoryReset = Partial,
+    FactoryResetComplete = Full,
+    Factory = 3,
 }

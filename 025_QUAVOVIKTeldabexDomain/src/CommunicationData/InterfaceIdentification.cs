@@ -9,5 +9,8 @@ public enum InterfaceIdentification : byte
     Japan = 4,
     DTT3ER = 5,
     DTT3R = 6,
-    CanSlave = 7
+    CanSlave = 7,
+    Teldabex_H = 16,
+    Teldabex_P = 17,
+    BLE = 18,
 }

@@ -4,5 +4,6 @@ public enum LastTeachInType : byte
 {
     None = 0x00,
     Auto,
-    Manual
+    Manual,
+    Open = 0x10,
 }

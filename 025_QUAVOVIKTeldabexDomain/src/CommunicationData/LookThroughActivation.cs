@@ -4,5 +4,6 @@ public enum LookThroughActivation : byte
 {
     Off = 0x00,
     On = 0x01,
-    Partial = 0x02
+    Partial = 0x02,
+    Disabled = Off,
 }

@@ -7,5 +7,7 @@ public enum O_OutputConfiguration : byte
     Freq = 0x03,
     FreqInv = 0x04,
     NoCurrent = 0x05,
-    FreqCurrent = 0x06
+    FreqCurrent = 0x06,
+    No = NO,
+    N_O_OpenDirectionAndStop = 0x10,
 }

@@ -9,4 +9,9 @@ public enum OpeningCondition : byte
     MotionOrVobOrPresence = 0x05,
     MotionAndSafety = 0x06,
     MotionAndPresence = 0x07,
+    MotionOrVOB = MotionOrVob,
+    VOBOnly = VobOnly,
+    MotionOrVOBOrSafety = MotionOrVobOrSafety,
+    MotionOrVOBOrPresence = MotionOrVobOrPresence,
+    MotorStop = 0x10,
 }

@@ -11,4 +11,13 @@ public enum PresenceTime : byte
     TwentyMinutes = 0x07,
     SixtyMinutes = 0x08,
     Infinite = 0x09,
+    _15s = FifteenSeconds,
+    _30s = ThirtySeconds,
+    _1min = OneMinute,
+    _2min = TwoMinutes,
+    _5min = FiveMinutes,
+    _10min = TenMinutes,
+    _20min = TwentyMinutes,
+    _60min = SixtyMinutes,
+    Undefined = 0x10,
 }

@@ -4,5 +4,6 @@ public enum PresettingType : byte
 {
     Standard = 0x01,
     CriticalEnvironment = 0x02,
-    ShoppingStreet = 0x03
+    ShoppingStreet = 0x03,
+    Disabled = 0x10,
 }

@@ -10,5 +10,9 @@ public enum RadarDirection : byte
     UniPrmAway = 0x05,
     BiAuto = 0x06,
     UniAuto = 0x07,
-    PrmAuto = 0x08
+    PrmAuto = 0x08,
+    Bi = BI,
+    UniPRM = UniPrm,
+    UniPRMAway = UniPrmAway,
+    Straight = 0x10,
 }

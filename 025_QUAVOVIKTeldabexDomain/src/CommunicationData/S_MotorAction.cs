@@ -9,4 +9,12 @@ public enum S_MotorAction : byte
     MotorContinuousPlus = 0x04,
     MotorContinuousMinus = 0x05,
     MotorStopContinuous = 0x06,
+    AngleStart = EnterTiltMode,
+    TiltAngleStop = LeaveTiltMode,
+    TiltUpStep = MotorStepPlus,
+    TiltDownStep = MotorStepMinus,
+    TiltUpContinuously = MotorContinuousPlus,
+    TiltDownContinuously = MotorContinuousMinus,
+    Stop = MotorStopContinuous,
+    ManualOpen = 0x10,
 }

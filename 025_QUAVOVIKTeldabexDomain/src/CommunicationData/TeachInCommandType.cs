@@ -4,4 +4,7 @@ public enum TeachInCommandType : byte
 {
     Abort = 1,
     ValidateWarning = 2,
+    Confirm = ValidateWarning,
+    DeleteData = 3,
+    END = 4,
 }

@@ -4,5 +4,6 @@ public enum TriStateActivation : byte
 {
     Off = 0x00,
     On = 0x01,
-    Auto = 0x02
+    Auto = 0x02,
+    Disabled = Off,
 }

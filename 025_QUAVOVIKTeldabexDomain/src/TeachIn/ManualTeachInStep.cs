@@ -8,5 +8,16 @@ public enum ManualTeachInStep
     OpeningLeftWidth,
     SafetyRightWidth,
     OpeningRightWidth,
-    EnvironmentLearning
+    EnvironmentLearning,
+    START = Init,
+    LEARNING = EnvironmentLearning,
+    MOVE_LEFT_SAFETY_CLOSING = SafetyLeftWidth,
+    MOVE_LEFT_SAFETY_OPENING = OpeningLeftWidth,
+    MOVE_RIGHT_SAFETY_CLOSING = SafetyRightWidth,
+    MOVE_RIGHT_SAFETY_OPENING = OpeningRightWidth,
+    EnableManualAccess = 2,
+    CloseMinWidth = 3,
+    CloseMaxWidth = 4,
+    LearnOptical = 5,
+    LearnConductive = 6,
 }

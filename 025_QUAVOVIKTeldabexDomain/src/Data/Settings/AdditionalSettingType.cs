@@ -7,4 +7,7 @@ public enum AdditionalSettingType
     AuxOutputCondition,
     BellHoldTime,
     RadarSecondFieldSize,
+    AdditionalFunction = KitModeOnly,
+    AdditionalFunctionSettings = AuxOutputCondition,
+    DoorBellHoldtime = BellHoldTime,
 }
