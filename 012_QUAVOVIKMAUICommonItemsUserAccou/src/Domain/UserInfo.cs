@@ -21,5 +21,10 @@ public enum UserUnitsSystem
 {
     Unknown = 0,
     Metric = 1,
-    Imperial = 2
+    Imperial = 2,
+
+    // Names the callers use for the values above
+    METRIC = Metric,
+    US = Imperial,
+    IngUS = Imperial
 }

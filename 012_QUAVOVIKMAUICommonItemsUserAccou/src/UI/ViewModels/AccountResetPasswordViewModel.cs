@@ -47,7 +47,7 @@ internal class AccountResetPasswordViewModel : NotifyPropertyChangedBase
         if (!ConnectivityHandler.IsInternetAvailable())
         {
             await PopupGenerator.Show(new MessagePopup(CommonResources.POPUP_NO_INTERNET_MESSAGE,
-                EnumAlertLevel.Warning.ToString(), noIconMode: true, CommonResources.GENERAL_OK, title: CommonResources.POPUP_NO_INTERNET_TITLE, userIconFilename: "no_internet_icon"));
+                EnumAlertLevel.Warning.ToString(), isIconVisible: false, CommonResources.GENERAL_OK, title: CommonResources.POPUP_NO_INTERNET_TITLE, icon: "no_internet_icon"));
             return;
         }
 
@@ -60,7 +60,7 @@ internal class AccountResetPasswordViewModel : NotifyPropertyChangedBase
                 if (result.Status == CalvinixReportStatus.NO_CONTENT)
                 {
                     if (await PopupGenerator.Show(new MessagePopup(CommonResources.POPUP_EMAIL_NOT_RECOGNIZED_MESSAGE,
-                        EnumAlertLevel.Warning.ToString(), noIconMode: true, CommonResources.POPUP_EMAIL_NOT_RECOGNIZED_ENCODE_ANOTHER_MAIL, CommonResources.POPUP_EMAIL_NOT_RECOGNIZED_REGISTER, CommonResources.POPUP_EMAIL_NOT_RECOGNIZED_TITLE)))
+                        EnumAlertLevel.Warning.ToString(), isIconVisible: false, CommonResources.POPUP_EMAIL_NOT_RECOGNIZED_ENCODE_ANOTHER_MAIL, CommonResources.POPUP_EMAIL_NOT_RECOGNIZED_REGISTER, CommonResources.POPUP_EMAIL_NOT_RECOGNIZED_TITLE)))
                     {
                         return;
                     }
@@ -76,7 +76,7 @@ internal class AccountResetPasswordViewModel : NotifyPropertyChangedBase
             }
             
             if (await PopupGenerator.Show(new MessagePopup(string.Format(CommonResources.POPUP_EMAIL_CHECK_MAIL_MESSAGE, EMail), EnumAlertLevel.Success.ToString(),
-                    noIconMode: true, CommonResources.POPUP_EMAIL_CHECK_MAIL_OPEN_MAILBOX, CommonResources.POPUP_EMAIL_CHECK_MAIL_BACK_SIGN_IN, CommonResources.POPUP_EMAIL_CHECK_MAIL_TITLE)))
+                    isIconVisible: false, CommonResources.POPUP_EMAIL_CHECK_MAIL_OPEN_MAILBOX, CommonResources.POPUP_EMAIL_CHECK_MAIL_BACK_SIGN_IN, CommonResources.POPUP_EMAIL_CHECK_MAIL_TITLE)))
             {
                 DependencyResolver.Resolve<IOpenManager>().OpenMail();
             }

@@ -180,19 +180,19 @@ public abstract class LoginViewModel : NotifyPropertyChangedBase
                                     else
                                     {
                                         PopupGenerator.Show(new MessagePopup(CommonResources.LOGIN_FAILED_WARNING_BEFORE_LOCK_ACCOUNT,
-                                                EnumAlertLevel.Error.ToString(), noIconMode: true, CommonResources.GENERAL_UNDERSTAND, title: CommonResources.LOGIN_FAILED_POPUP_TITLE));
+                                                EnumAlertLevel.Error.ToString(), isIconVisible: false, CommonResources.GENERAL_UNDERSTAND, title: CommonResources.LOGIN_FAILED_POPUP_TITLE));
                                         return;
                                     }
                                     break;
                                 case LogonStatus.Lock:
                                     PopupGenerator.Show(new MessagePopup(CommonResources.LOGIN_FAILED_CREDENTIALS_LOCK_ACCOUNT,
-                                            EnumAlertLevel.Warning.ToString(), noIconMode: true, CommonResources.GENERAL_UNDERSTAND, title: CommonResources.LOGIN_FAILED_POPUP_TITLE));
+                                            EnumAlertLevel.Warning.ToString(), isIconVisible: false, CommonResources.GENERAL_UNDERSTAND, title: CommonResources.LOGIN_FAILED_POPUP_TITLE));
                                     return;
                                 case LogonStatus.LockByAdmin:
                                 case LogonStatus.LockByUser:
                                 case LogonStatus.LockBySystem:
                                     PopupGenerator.Show(new MessagePopup(CommonResources.LOGIN_FAILED_LOCKED_ACCOUNT,
-                                            EnumAlertLevel.Warning.ToString(), noIconMode: true, CommonResources.GENERAL_UNDERSTAND, title: CommonResources.LOGIN_FAILED_POPUP_TITLE));
+                                            EnumAlertLevel.Warning.ToString(), isIconVisible: false, CommonResources.GENERAL_UNDERSTAND, title: CommonResources.LOGIN_FAILED_POPUP_TITLE));
                                     return;
                             }
                             break;
@@ -267,7 +267,7 @@ public abstract class LoginViewModel : NotifyPropertyChangedBase
         if (!ConnectivityHandler.IsInternetAvailable())
         {
             await PopupGenerator.Show(new MessagePopup(CommonResources.POPUP_NO_INTERNET_ACTION_MESSAGE,
-                EnumAlertLevel.Warning.ToString(), noIconMode: true, CommonResources.GENERAL_OK, title: CommonResources.POPUP_NO_INTERNET_TITLE, userIconFilename: "no_internet_icon"));
+                EnumAlertLevel.Warning.ToString(), isIconVisible: false, CommonResources.GENERAL_OK, title: CommonResources.POPUP_NO_INTERNET_TITLE, icon: "no_internet_icon"));
             return;
         }
 

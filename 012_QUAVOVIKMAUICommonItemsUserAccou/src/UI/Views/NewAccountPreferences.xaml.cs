@@ -1,5 +1,4 @@
 using QUAVOVIK.MAUI.CommonItems.LanguageSupport.Resources.Languages;
-using QUAVOVIK.MAUI.CommonItems.UserAccount.Helpers;
 using QUAVOVIK.MAUI.CommonItems.UserAccount.UI.ViewModels.AccountCreation;
 using QUAVOVIK.MAUI.GUI.CustomTools;
 using QUAVOVIK.MAUI.GUI.Common.Handlers;

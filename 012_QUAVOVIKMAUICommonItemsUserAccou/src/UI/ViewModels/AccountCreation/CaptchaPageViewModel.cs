@@ -3,6 +3,7 @@ using QUAVOVIK.MAUI.CommonItems.UserAccount.Logic;
 using QUAVOVIK.MAUI.GUI.Common.SnackBar;
 using MvvmHelpers.Commands;
 using System.Windows.Input;
+using Command = MvvmHelpers.Commands.Command;
 
 namespace QUAVOVIK.MAUI.CommonItems.UserAccount.UI.ViewModels.AccountCreation
 {

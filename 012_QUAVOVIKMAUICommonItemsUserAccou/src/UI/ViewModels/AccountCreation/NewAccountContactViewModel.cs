@@ -2,7 +2,6 @@ using QUAVOVIK.MAUI.CommonItems.LanguageSupport.Resources.Languages;
 using QUAVOVIK.MAUI.CommonItems.UserAccount.Domain;
 using QUAVOVIK.MAUI.CommonItems.UserAccount.Logic;
 using QUAVOVIK.MAUI.CommonItems.UserAccount.UI.Models;
-using QUAVOVIK.MAUI.CommonItems.UserAccount.UI.Popups;
 using QUAVOVIK.MAUI.Ecosystem.Common.Domain.App;
 using QUAVOVIK.MAUI.Ecosystem.Common.Interface;
 using QUAVOVIK.MAUI.GUI.Common.LoaderPopup;

@@ -2,6 +2,7 @@ using System.ComponentModel.DataAnnotations;
 using QUAVOVIK.MAUI.CommonItems.LanguageSupport.Resources.Languages;
 using QUAVOVIK.MAUI.CommonItems.UserAccount.Domain;
 using QUAVOVIK.MAUI.CommonItems.UserAccount.Logic;
+using QUAVOVIK.MAUI.CommonItems.UserAccount.UI.Views;
 using QUAVOVIK.MAUI.CommonItems.UserAccount.UI.Views.AccountCreation;
 using QUAVOVIK.MAUI.Ecosystem.Common.Domain.Report;
 using QUAVOVIK.MAUI.GUI.Common.LoaderPopup;

@@ -1,0 +1,7 @@
+using QUAVOVIK.MAUI.Ecosystem.Common.Interface;
+
+namespace QUAVOVIK.MAUI.CommonItems.UserAccount.Logic;
+
+public interface IEcosystemUserManager : IUserManager
+{
+}
