@@ -132,7 +132,7 @@ internal class NewAccountPreferencesViewModel : NotifyPropertyChangedBase
                 SnackBarNotifier.Notify(SnackBarType.Error, CommonResources.GENERAL_OPERATION_FAILED);
                 return;
             }
-            var unit = list.Data.FirstOrDefault(x => x.Name.ToLower() == SelectedUnit.Name.ToLower());
+            var unit = list.Data.FirstOrDefault(x => x.Name.ToLower() == SelectedUnit.Value?.ToString().ToLower());
             if (unit == null)
             {
                 unit = list.Data.Single(x => x.Name == "Metric");
