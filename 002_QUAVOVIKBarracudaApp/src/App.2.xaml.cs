@@ -1,10 +1,5 @@
 using QUAVOVIK.Barracuda.Communication.BLE;
-using QUAVOVIK.Barracuda.Diagnostics.Constants;
-using QUAVOVIK.Barracuda.Diagnostics.Services;
 using QUAVOVIK.MAUI.CommonItems.Diagnostics;
-using QUAVOVIK.MAUI.DataCollect.Constants;
-using QUAVOVIK.MAUI.DataCollect.Helpers;
-using QUAVOVIK.MAUI.DataCollect.Services;
 using QUAVOVIK.MAUI.Tools.Utilities;
 
 #if ANDROID

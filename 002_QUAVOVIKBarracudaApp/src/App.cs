@@ -1,5 +1,4 @@
 using QUAVOVIK.MAUI.Tools;
-using QUAVOVIK.MAUI.CommonItems.Widgets;
 using QUAVOVIK.MAUI.GUI.Common;
 using Telerik.Maui.Controls.Compatibility;
 using QUAVOVIK.Barracuda.Logic;

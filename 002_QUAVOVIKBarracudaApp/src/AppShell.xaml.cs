@@ -3,10 +3,6 @@ using QUAVOVIK.Barracuda.App.Views;
 using QUAVOVIK.MAUI.Tools.Utilities.DependencyInjection;
 using QUAVOVIK.MAUI.Tools.Utilities.ErrorManagement;
 using QUAVOVIK.MAUI.CommonItems.UserAccount.UI.Views;
-using QUAVOVIK.MAUI.CommonItems.UserAccount.UI.Services;
-using QUAVOVIK.MAUI.CommonItems.Diagnostics.UI.Services;
-using QUAVOVIK.MAUI.CommonItems.Notifications.UI.Services;
-using QUAVOVIK.MAUI.CommonItems.Favorites.UI.Services;
 
 using QUAVOVIK.MAUI.CommonItems.Diagnostics.UI.Views;
 using QUAVOVIK.Barracuda.App.Views.TeachIn;

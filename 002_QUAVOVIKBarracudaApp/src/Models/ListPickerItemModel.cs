@@ -1,4 +1,3 @@
-using QUAVOVIK.Barracuda.Logic.Detection;
 using System.ComponentModel;
 using MauiColor = Microsoft.Maui.Graphics.Color;
 

@@ -26,7 +26,7 @@ public class SpecificFavoritesBehaviors : ISpecificFavoritesBehaviors
     {
         // Instructions spécifiques au projet Barracuda
         MultiLoopViewerUpdater.UpdateViewersData(UpdateViewerDataReason.Refresh);
-        WeakReferenceMessenger.Default.Send(new ViewModels.EditLoop.Message.RefreshLoopSettingsMessage());
+        WeakReferenceMessenger.Default.Send(new ViewModels.EditLoop.Message.RefreshLoopSettingsMessage(null));
         return Task.CompletedTask;
     }
 }

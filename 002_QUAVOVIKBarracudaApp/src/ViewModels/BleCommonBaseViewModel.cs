@@ -3,13 +3,10 @@
  * derived class's constructor, plus a logger that every subclass can use.
  */
 using QUAVOVIK.Barracuda.Communication.BLE;
-using QUAVOVIK.Barracuda.Logic.Managers;
-using QUAVOVIK.MAUI.Communication.BLE.Common.Proxies;
 using QUAVOVIK.MAUI.Tools.Utilities;
 using QUAVOVIK.Barracuda.Logic.Interfaces;
 using MetroLog;
 using System.Collections.Immutable;
-using QUAVOVIK.MAUI.CommonItems.UserAccount.Common.Interfaces;
 using QUAVOVIK.Barracuda.App.Views;
 
 namespace QUAVOVIK.Barracuda.App.ViewModels;

@@ -8,6 +8,7 @@ using QUAVOVIK.MAUI.CommonItems.LanguageSupport.Resources.Languages;
 using QUAVOVIK.MAUI.CommonItems.UserAccount.Domain;
 using QUAVOVIK.MAUI.CommonItems.UserAccount.UI.ViewModels;
 using System.Globalization;
+using QUAVOVIK.Barracuda.App.Views;
 
 namespace QUAVOVIK.Barracuda.App.ViewModels;
 

@@ -235,7 +235,7 @@ public class DeviceListViewModel : BleCommonBaseViewModel
                 {
                     BluetoothDeviceCurrentState.Connected = true;
 
-                    _ecosystemDataCollector.Collect(title: $"BLE management [{DeviceInfo.Current.Platform}]", message: "Connection succeeded", DataCollectingType.EvolutionOut);
+                    _ecosystemDataCollector.Collect(key: $"BLE management [{DeviceInfo.Current.Platform}]", value: "Connection succeeded", DataCollectingType.EvolutionOut);
 
                     //Get sensor's software prototype to check valid app version
                     ushort sensorMinVersionToUse = 39;
@@ -403,20 +403,20 @@ public class DeviceListViewModel : BleCommonBaseViewModel
             _ecosystemDataCollector.SetAppSessionId(AppSessionContext.SessionId);
             _ecosystemDataCollector.SetDeviceCanId(sensorCanId);
 
-            _ecosystemDataCollector.Collect(title: "Mobile", message: DeviceInfo.Model ?? "",type: DataCollectingType.EvolutionOut);
-            _ecosystemDataCollector.Collect(title: "OS", message: $"{DeviceInfo.Platform} {DeviceInfo.VersionString}",type: DataCollectingType.EvolutionOut);
-            _ecosystemDataCollector.Collect(title: "App", message: "Evoloop", type: DataCollectingType.EvolutionOut);
-            _ecosystemDataCollector.Collect(title: "AppVersion", message: AppInfo.Current.VersionString, type: DataCollectingType.EvolutionOut);
-            _ecosystemDataCollector.Collect(title: "AppBuild", message: AppInfo.Current.BuildString, type: DataCollectingType.EvolutionOut);
+            _ecosystemDataCollector.Collect(key: "Mobile", value: DeviceInfo.Model ?? "",dataType: DataCollectingType.EvolutionOut);
+            _ecosystemDataCollector.Collect(key: "OS", value: $"{DeviceInfo.Platform} {DeviceInfo.VersionString}",dataType: DataCollectingType.EvolutionOut);
+            _ecosystemDataCollector.Collect(key: "App", value: "Evoloop", dataType: DataCollectingType.EvolutionOut);
+            _ecosystemDataCollector.Collect(key: "AppVersion", value: AppInfo.Current.VersionString, dataType: DataCollectingType.EvolutionOut);
+            _ecosystemDataCollector.Collect(key: "AppBuild", value: AppInfo.Current.BuildString, dataType: DataCollectingType.EvolutionOut);
 
-            _ecosystemDataCollector.Collect(title: "SensorTemperature",
-                message: MessageReportWithDataCaster
-                    .GetSensorTemperature(batchDataDico[CommandType.CommandSensorTemperature]).Result.Value, type: DataCollectingType.EvolutionOut);
+            _ecosystemDataCollector.Collect(key: "SensorTemperature",
+                value: MessageReportWithDataCaster
+                    .GetSensorTemperature(batchDataDico[CommandType.CommandSensorTemperature]).Result.Value, dataType: DataCollectingType.EvolutionOut);
 
             GeolocationReport geolocationReport = await GeolocationHelper.GetLastKnownLocation();
             if (geolocationReport.Status == GeolocationStatus.Success && geolocationReport.Location != null)
             {
-                _ecosystemDataCollector.Collect(title: "UserLocation", message: $"Latitude: {geolocationReport.Location.Latitude}, Longitude: {geolocationReport.Location.Longitude}, Altitude: {geolocationReport.Location.Altitude}", type: DataCollectingType.EvolutionOut);
+                _ecosystemDataCollector.Collect(key: "UserLocation", value: $"Latitude: {geolocationReport.Location.Latitude}, Longitude: {geolocationReport.Location.Longitude}, Altitude: {geolocationReport.Location.Altitude}", dataType: DataCollectingType.EvolutionOut);
             }
 
             if (!await _dumpDataCache.Initialize())

@@ -1,9 +1,6 @@
 using QUAVOVIK.Barracuda.App.Enums;
-using QUAVOVIK.Barracuda.App.Extensions;
 using QUAVOVIK.Barracuda.App.Models;
-using QUAVOVIK.Barracuda.App.Popups;
 using QUAVOVIK.Barracuda.App.Resources.Languages;
-using QUAVOVIK.Barracuda.App.Services;
 using QUAVOVIK.Barracuda.Domain.Command.Loop;
 using QUAVOVIK.Barracuda.Domain.Data;
 using QUAVOVIK.Barracuda.Logic.Extractors;

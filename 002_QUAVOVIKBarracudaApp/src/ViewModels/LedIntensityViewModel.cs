@@ -1,4 +1,3 @@
-using QUAVOVIK.Barracuda.App.Views.SettingsPages;
 using QUAVOVIK.Barracuda.Domain.Command;
 using QUAVOVIK.Barracuda.Domain.Data;
 using QUAVOVIK.Barracuda.Logic.Interfaces;
@@ -37,7 +36,7 @@ namespace QUAVOVIK.Barracuda.App.ViewModels
                 SnackBarNotifier.Notify(SnackBarType.Error, CommonResources.GENERAL_OPERATION_FAILED, 2d, null, "");
                 return;
             }
-            SelectedIntensity = (int)result.Result*25;
+            SelectedIntensity = (int)result.Result.Value*25;
         }
 
         private async Task Confirm()

@@ -4,7 +4,6 @@ using QUAVOVIK.Barracuda.App.Notifiers;
 using QUAVOVIK.Barracuda.App.Resources.Languages;
 using QUAVOVIK.Barracuda.App.Views.Components.Popup;
 using QUAVOVIK.Barracuda.App.Views.Components.Viewer.MessengerMessage;
-using QUAVOVIK.Barracuda.Communication.BLE.Configuration;
 using QUAVOVIK.Barracuda.Domain.Command;
 using QUAVOVIK.Barracuda.Domain.Data;
 using QUAVOVIK.Barracuda.Domain.ServiceMode;
@@ -31,8 +30,13 @@ using CommunityToolkit.Mvvm.Messaging;
 using Microsoft.Maui;
 using Microsoft.Maui.ApplicationModel;
 using Microsoft.Maui.Devices;
+using MvvmHelpers;
 using MvvmHelpers.Commands;
 using MetroLog;
+using QUAVOVIK.Barracuda.App.Views;
+using QUAVOVIK.Barracuda.App.Views.TeachIn;
+using QUAVOVIK.MAUI.CommonItems.Favorites.UI.Views;
+using QUAVOVIK.MAUI.CommonItems.Diagnostics.UI.Views;
 
 namespace QUAVOVIK.Barracuda.App.ViewModels;
 
@@ -442,7 +446,7 @@ public class MainConfigurationViewModel : BleCommonBaseViewModel
         
         if (reportLoop1.Status == MessageReportStatus.Succeeded || reportLoop2.Status == MessageReportStatus.Succeeded || reportAll.Status == MessageReportStatus.Succeeded)
         {
-            WeakReferenceMessenger.Default.Send(new QUAVOVIK.Barracuda.App.ViewModels.EditLoop.Message.ResetLoopMessage());
+            WeakReferenceMessenger.Default.Send(new QUAVOVIK.Barracuda.App.ViewModels.EditLoop.Message.ResetLoopMessage(null));
             MultiLoopViewerUpdater.UpdateViewersData(UpdateViewerDataReason.Reset);
             LoopPassageControlTracker.Reset();
         }
@@ -473,7 +477,7 @@ public class MainConfigurationViewModel : BleCommonBaseViewModel
             return;
         }
 
-        var versionNotification = notifications.Data.Items.Where(x => x.CategoryId == (long)NotificationType.NewVersionAvailable).FirstOrDefault();
+        var versionNotification = notifications.Data.Items.Where(x => x.CategoryId == (long)NotificationCategory.AppVersion).FirstOrDefault();
         if (await ManageApplicationVersionNotification(versionNotification))
         {
             notifications = await _notificationManager.Get(30);

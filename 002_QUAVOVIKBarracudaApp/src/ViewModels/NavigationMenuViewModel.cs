@@ -562,7 +562,7 @@ namespace QUAVOVIK.Barracuda.App.ViewModels
             var result = await PopupGenerator.Show(new MessagePopup(
                         AppResources.FACTORY_RESET_SENSOR, 
                         EnumAlertLevel.Request.ToString(),
-                        isWithClose: true,
+                        isIconVisible: true,
                         MAUI.CommonItems.LanguageSupport.Resources.Languages.CommonResources.GENERAL_CONFIRM,
                         MAUI.CommonItems.LanguageSupport.Resources.Languages.CommonResources.GENERAL_CANCEL,
                         MAUI.CommonItems.LanguageSupport.Resources.Languages.CommonResources.POPUP_MESSAGE_ARE_YOU_SURE));
@@ -592,7 +592,7 @@ namespace QUAVOVIK.Barracuda.App.ViewModels
             var result = await PopupGenerator.Show(new MessagePopup(
                         AppResources.FACTORY_LOOPS_RESET,
                         EnumAlertLevel.Request.ToString(),
-                        isWithClose: true,
+                        isIconVisible: true,
                         MAUI.CommonItems.LanguageSupport.Resources.Languages.CommonResources.GENERAL_CONFIRM,
                         MAUI.CommonItems.LanguageSupport.Resources.Languages.CommonResources.GENERAL_CANCEL, 
                         MAUI.CommonItems.LanguageSupport.Resources.Languages.CommonResources.POPUP_MESSAGE_ARE_YOU_SURE));

@@ -1,4 +1,5 @@
 using MvvmHelpers.Commands;
+using Command = MvvmHelpers.Commands.Command;
 using QUAVOVIK.Barracuda.Logic.Interfaces;
 
 namespace QUAVOVIK.Barracuda.App.ViewModels;

@@ -6,6 +6,7 @@ using QUAVOVIK.Barracuda.Logic.Interfaces;
 using CommunityToolkit.Mvvm.Messaging;
 using MvvmHelpers;
 using MvvmHelpers.Commands;
+using Command = MvvmHelpers.Commands.Command;
 using QueryPropertyAttribute = Microsoft.Maui.Controls.QueryPropertyAttribute;
 
 namespace QUAVOVIK.Barracuda.App.ViewModels;

@@ -1,4 +1,5 @@
 using MvvmHelpers.Commands;
+using Command = MvvmHelpers.Commands.Command;
 
 namespace QUAVOVIK.Barracuda.App.ViewModels;
 

@@ -6,7 +6,6 @@ using System.Diagnostics.CodeAnalysis;
 
 namespace QUAVOVIK.Barracuda.App.Views;
 
-[XamlFilePath("Views/ChangeBluetoothPasswordPage.xaml")]
 public partial class ChangeBluetoothPasswordPage
 {
     bool _isScrollKeyboardAdded;

@@ -3,7 +3,6 @@ using System.Globalization;
 using System.Threading;
 using QUAVOVIK.Barracuda.App.Initialization;
 using QUAVOVIK.Barracuda.App.Resources.Languages;
-using QUAVOVIK.Barracuda.Domain.User;
 using QUAVOVIK.Barracuda.Logic.Helper;
 using QUAVOVIK.MAUI.CommonItems.LanguageSupport.Resources.Languages;
 using QUAVOVIK.MAUI.CommonItems.UserAccount.Domain;

@@ -75,7 +75,7 @@ public partial class LoopConfigurationSliderView : ContentView
         var units = UnitsConverter.GetUserUnitsSystem();
         DataType = (units == UnitsSystem.METRIC) ? CommonResources.GENERAL_UNITS_METER_SHORT : CommonResources.GENERAL_UNITS_INCH_SHORT;
         DataStringFormat = (units == UnitsSystem.METRIC) ? "0.00" : "N0";
-        SliderStep = UnitsConverter.GetUnitsStep(true);
+        SliderStep = Convert.ToDouble(UnitsConverter.GetUnitsStep(true));
     }
 
     private static void LoopDepthChanged(BindableObject bindable, object oldvalue, object newvalue)

@@ -12,7 +12,6 @@ using QUAVOVIK.MAUI.CommonItems.Notifications.UI.Views;
 using QUAVOVIK.MAUI.GUI.CustomTools;
 using QUAVOVIK.MAUI.Tools.Utilities.DependencyInjection;
 using CommunityToolkit.Mvvm.Messaging;
-using MauiPopup.Views.Alerts;
 
 namespace QUAVOVIK.Barracuda.App.Views;
 

@@ -41,11 +41,11 @@ namespace QUAVOVIK.Barracuda.App.ViewModels.Diagnostics
         {
             var isConfirmed = await PopupGenerator.Show(new MessagePopup(
                 message: MAUI.CommonItems.LanguageSupport.Resources.Languages.CommonResources.DIAGNOSTICS_EVENT_LOGS_RESET_MESSAGE,
-                level: Enums.EnumAlertLevel.Request.ToString(),
-                isConfirmRequest: true,
-                positiveButtonText: MAUI.CommonItems.LanguageSupport.Resources.Languages.CommonResources.GENERAL_CONFIRM,
-                negativeButtonText: MAUI.CommonItems.LanguageSupport.Resources.Languages.CommonResources.GENERAL_CANCEL,
-                longText: MAUI.CommonItems.LanguageSupport.Resources.Languages.CommonResources.POPUP_MESSAGE_ARE_YOU_SURE
+                alertLevel: Enums.EnumAlertLevel.Request.ToString(),
+                isIconVisible: true,
+                okButtonText: MAUI.CommonItems.LanguageSupport.Resources.Languages.CommonResources.GENERAL_CONFIRM,
+                cancelButtonText: MAUI.CommonItems.LanguageSupport.Resources.Languages.CommonResources.GENERAL_CANCEL,
+                title: MAUI.CommonItems.LanguageSupport.Resources.Languages.CommonResources.POPUP_MESSAGE_ARE_YOU_SURE
                 ));
 
             if (!isConfirmed)

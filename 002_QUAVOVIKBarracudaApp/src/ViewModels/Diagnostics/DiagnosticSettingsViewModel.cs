@@ -57,7 +57,7 @@ namespace QUAVOVIK.Barracuda.App.ViewModels.Diagnostics
         public override Task AfterDataLoaded(ObservableRangeCollection<DiagnosticDataModel> loadedData)
         {
             _ecosystemDataCollector.CollectDataBatch(DataBatchType.Diagnostics, null,
-                data: loadedData.Select(x => new DataToCollect()
+                dataToCollect: loadedData.Select(x => new DataToCollect()
                 {
                     Name = x.CommandType,
                     Value = x.RawValue,

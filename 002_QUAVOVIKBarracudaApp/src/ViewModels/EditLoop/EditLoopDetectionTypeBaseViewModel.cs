@@ -18,12 +18,13 @@ using QUAVOVIK.MAUI.GUI.Common.LoaderPopup;
 using QUAVOVIK.MAUI.GUI.Common.SnackBar;
 using QUAVOVIK.MAUI.GUI.CustomTools;
 using QUAVOVIK.MAUI.GUI.CustomTools.Models;
-using QUAVOVIK.MAUI.GUI.CustomTools.PageTemplates;
 using CommunityToolkit.Maui.Views;
 using CommunityToolkit.Mvvm.Messaging;
 using MauiPopup.Views;
 using MvvmHelpers;
 using MvvmHelpers.Commands;
+using QUAVOVIK.Barracuda.App.Views;
+using QUAVOVIK.Barracuda.App.Views.DirectionType;
 
 namespace QUAVOVIK.Barracuda.App.ViewModels.EditLoop;
 
@@ -435,6 +436,35 @@ public abstract class EditLoopDetectionTypeBaseViewModel : BleCommonBaseViewMode
             case LoopSettingType.ParkMode:
             {
                 ShowSettingSelectionPage(selectedSetting.Text, AvailableParkModeItems, SelectedParkMode);
+            }
+                break;
+        }
+    }
+
+    protected void HandleCommonSettingsChanged(List<ListPickerItemModel> selectedItems, ConfigurationListItem selectedSetting)
+    {
+        var loopData = (LoopConfigurationModel)selectedSetting.Parameter;
+        switch (loopData.SettingType)
+        {
+            case LoopSettingType.OutputControl:
+            {
+                SelectedOutputControl = (LoopOutputControl)selectedItems[0].Value;
+                UpdateSectionSelectedText(AvailableOutputControlItems, [SelectedOutputControl],
+                    DefaultSettingsSectionItems, AdvancedSettingsSectionItems, selectedSetting.Text);
+            }
+                break;
+            case LoopSettingType.OutputLogic:
+            {
+                SelectedOutputLogic = (LoopOutputLogic)selectedItems[0].Value;
+                UpdateSectionSelectedText(AvailableOutputLogicItems, [SelectedOutputLogic],
+                    DefaultSettingsSectionItems, AdvancedSettingsSectionItems, selectedSetting.Text);
+            }
+                break;
+            case LoopSettingType.ParkMode:
+            {
+                SelectedParkMode = (LoopParkMode)selectedItems[0].Value;
+                UpdateSectionSelectedText(AvailableParkModeItems, [SelectedParkMode],
+                    DefaultSettingsSectionItems, AdvancedSettingsSectionItems, selectedSetting.Text);
             }
                 break;
         }

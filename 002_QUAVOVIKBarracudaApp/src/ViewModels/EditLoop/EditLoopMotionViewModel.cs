@@ -10,7 +10,6 @@ using QUAVOVIK.Barracuda.Domain.Data;
 using QUAVOVIK.Barracuda.Logic.Commands;
 using QUAVOVIK.Barracuda.Logic.Extractors;
 using QUAVOVIK.Barracuda.Logic.Interfaces;
-using QUAVOVIK.MAUI.Communication.BLE.Common.Logic.Extensions;
 using QUAVOVIK.MAUI.Communication.BLE.Common.Logic.MessageManagement;
 using QUAVOVIK.MAUI.Communication.BLE.Common.Logic.MessageManagement.Report;
 using QUAVOVIK.MAUI.GUI.CustomTools.Models;

@@ -2,7 +2,6 @@ using System.Collections.ObjectModel;
 using QUAVOVIK.Barracuda.App.Models;
 using QUAVOVIK.Barracuda.App.ViewModels.EditLoop.Message;
 using QUAVOVIK.Barracuda.App.Resources.Languages;
-using QUAVOVIK.Barracuda.Communication.BLE.Service;
 using QUAVOVIK.Barracuda.Domain.Command;
 using QUAVOVIK.Barracuda.Domain.Command.Loop;
 using QUAVOVIK.Barracuda.Domain.Data;
@@ -13,12 +12,11 @@ using QUAVOVIK.Barracuda.Logic.Interfaces;
 using QUAVOVIK.Barracuda.Logic.Loops;
 using QUAVOVIK.Barracuda.Logic.Viewer;
 using QUAVOVIK.MAUI.CommonItems.LanguageSupport.Resources.Languages;
-using QUAVOVIK.MAUI.Communication.BLE.Common.Logic.CommandsManagement.Message;
 using QUAVOVIK.MAUI.Communication.BLE.Common.Logic.MessageManagement.Report;
 using QUAVOVIK.MAUI.GUI.Common.SnackBar;
-using QUAVOVIK.MAUI.GUI.CustomTools.Views;
 using CommunityToolkit.Mvvm.Messaging;
 using MvvmHelpers.Commands;
+using Command = MvvmHelpers.Commands.Command;
 
 namespace QUAVOVIK.Barracuda.App.ViewModels.EditLoop;
 

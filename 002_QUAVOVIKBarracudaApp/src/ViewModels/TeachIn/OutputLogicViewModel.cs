@@ -1,6 +1,5 @@
 using QUAVOVIK.Barracuda.App.Models;
 using QUAVOVIK.Barracuda.App.ViewModels.EditLoop;
-using QUAVOVIK.Barracuda.App.Views.Modules;
 using QUAVOVIK.Barracuda.App.Views.TeachIn;
 using QUAVOVIK.Barracuda.Domain.Data;
 using QUAVOVIK.Barracuda.Logic.Commands;
@@ -21,6 +20,7 @@ using QUAVOVIK.Barracuda.App.Resources.Languages;
 using QUAVOVIK.Barracuda.Domain.Command;
 using QUAVOVIK.Barracuda.Domain.Command.Loop;
 using QUAVOVIK.MAUI.Communication.BLE.Common.Logic.MessageManagement.Report;
+using QUAVOVIK.Barracuda.App.Views;
 
 namespace QUAVOVIK.Barracuda.App.ViewModels.TeachIn;
 
@@ -172,6 +172,19 @@ public class OutputLogicViewModel : BleCommonBaseViewModel
                 ShowSettingSelectionPage(selectedSetting.Text, AvailableLoop3OutputLogicItems,  SelectedLoop3OutputLogic);
                 break;
         }
+    }
+
+    private void ShowSettingSelectionPage<T>(string title, List<ListPickerItemModel> availableItems, T selectedItem)
+    {
+        SetSelection(availableItems, new List<T> { selectedItem });
+        var passedData = new Dictionary<string, object>
+        {
+            {
+                "ListValues", availableItems
+            }
+        };
+
+        GoToPage($"{nameof(SettingSelectionPage)}?NavigationTitle={title}", passedData);
     }
 
     private void SetSelection<T>(List<ListPickerItemModel> itemList, List<T> selectedItems)

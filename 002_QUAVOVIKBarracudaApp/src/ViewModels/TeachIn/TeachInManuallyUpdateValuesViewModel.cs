@@ -16,6 +16,7 @@ using CommunityToolkit.Mvvm.Messaging;
 using Microsoft.Maui.ApplicationModel;
 using MvvmHelpers;
 using MvvmHelpers.Commands;
+using Command = MvvmHelpers.Commands.Command;
 using System;
 using System.Threading.Tasks;
 

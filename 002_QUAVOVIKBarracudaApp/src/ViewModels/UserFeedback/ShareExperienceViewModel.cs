@@ -2,6 +2,7 @@ using QUAVOVIK.Barracuda.App.Resources.Languages;
 using QUAVOVIK.Barracuda.Logic.User;
 using QUAVOVIK.MAUI.CommonItems.UserAccount.Logic;
 using MvvmHelpers.Commands;
+using Command = MvvmHelpers.Commands.Command;
 
 namespace QUAVOVIK.Barracuda.App.ViewModels.UserFeedback
 {

@@ -1,16 +1,13 @@
 using QUAVOVIK.Barracuda.App.Enums;
-using QUAVOVIK.Barracuda.App.Logger;
 using QUAVOVIK.Barracuda.App.Models;
 using QUAVOVIK.Barracuda.App.Resources.Languages;
 using QUAVOVIK.Barracuda.App.Views.Components.Viewer.MessengerMessage;
 using QUAVOVIK.Barracuda.App.ViewModels.EditLoop.Message;
-using QUAVOVIK.Barracuda.Communication.BLE.Enum;
 using QUAVOVIK.Barracuda.Domain.Command;
 using QUAVOVIK.Barracuda.Domain.Command.Loop;
 using QUAVOVIK.Barracuda.Domain.Data;
 using QUAVOVIK.Barracuda.Domain.TeachIn;
 using QUAVOVIK.Barracuda.Logic.Commands;
-using QUAVOVIK.Barracuda.Logic.Converters;
 using QUAVOVIK.Barracuda.Logic.Interfaces;
 using QUAVOVIK.Barracuda.Logic.Logger;
 using QUAVOVIK.Barracuda.Logic.Units;
@@ -19,7 +16,6 @@ using QUAVOVIK.MAUI.CommonItems.LanguageSupport.Resources.Languages;
 using QUAVOVIK.MAUI.Communication.BLE.Common.Logic.MessageManagement.Report;
 using QUAVOVIK.MAUI.GUI.Common.SnackBar;
 using QUAVOVIK.MAUI.GUI.CustomTools;
-using QUAVOVIK.MAUI.GUI.CustomTools.Popup;
 using CommunityToolkit.Mvvm.Messaging;
 using Microsoft.Maui.Controls;
 using MvvmHelpers.Commands;
@@ -120,7 +116,7 @@ namespace QUAVOVIK.Barracuda.App.ViewModels.Viewer
             set
             {
                 SetProperty(ref _loopDepthValue, value);
-                LoopDepthInViewer = UnitsConverter.ConvertToMeters(Convert.ToDecimal(value));
+                LoopDepthInViewer = Convert.ToDouble(UnitsConverter.ConvertToMeters(Convert.ToDecimal(value)));
             }
         }
 
@@ -130,7 +126,7 @@ namespace QUAVOVIK.Barracuda.App.ViewModels.Viewer
             set
             {
                 SetProperty(ref _loopWidthValue, value);
-                LoopWidthInViewer = UnitsConverter.ConvertToMeters(Convert.ToDecimal(value));
+                LoopWidthInViewer = Convert.ToDouble(UnitsConverter.ConvertToMeters(Convert.ToDecimal(value)));
             }
         }
 
@@ -140,7 +136,7 @@ namespace QUAVOVIK.Barracuda.App.ViewModels.Viewer
             set
             {
                 SetProperty(ref _loopXOffsetValue, value);
-                LoopXOffsetInViewer = UnitsConverter.ConvertToMeters(Convert.ToDecimal(value));
+                LoopXOffsetInViewer = Convert.ToDouble(UnitsConverter.ConvertToMeters(Convert.ToDecimal(value)));
             }
         }
 
@@ -150,7 +146,7 @@ namespace QUAVOVIK.Barracuda.App.ViewModels.Viewer
             set
             {
                 SetProperty(ref _loopYOffsetValue, value);
-                LoopYOffsetInViewer = UnitsConverter.ConvertToMeters(Convert.ToDecimal(value));
+                LoopYOffsetInViewer = Convert.ToDouble(UnitsConverter.ConvertToMeters(Convert.ToDecimal(value)));
             }
         }
 
@@ -221,11 +217,11 @@ namespace QUAVOVIK.Barracuda.App.ViewModels.Viewer
                         DigitalLogger.LogError(DigitalError.RequestFailed);
                         SnackBarNotifier.Notify(SnackBarType.Error,
                             CommonResources.GENERAL_COMMAND_INCOMPLETE,
-                            retryAction: () =>
+                            action: () =>
                             {
                                 Retry(Operation.Read);
                             },
-                            retryText: CommonResources.GENERAL_RETRY);
+                            actionButtonText: CommonResources.GENERAL_RETRY);
                         return false;
                     }
 
@@ -262,7 +258,7 @@ namespace QUAVOVIK.Barracuda.App.ViewModels.Viewer
                         DigitalLogger.LogError(DigitalError.RequestFailed);
                         SnackBarNotifier.Notify(SnackBarType.Error,
                         CommonResources.GENERAL_CANNOT_UPDATE,
-                        duration: 3);
+                        durationInSeconds: 3);
                         return false;
                     }
                     // Loop activation status
@@ -273,7 +269,7 @@ namespace QUAVOVIK.Barracuda.App.ViewModels.Viewer
                             DigitalLogger.LogError(DigitalError.RequestFailed);
                             SnackBarNotifier.Notify(SnackBarType.Error,
                                 CommonResources.GENERAL_CANNOT_UPDATE,
-                                duration: 3);
+                                durationInSeconds: 3);
                             return false;
                         }
                         // Update combo button state

@@ -2,7 +2,6 @@ using QUAVOVIK.Barracuda.App.Models;
 using QUAVOVIK.Barracuda.App.Resources.Languages;
 using QUAVOVIK.Barracuda.Domain.Command.Loop;
 using QUAVOVIK.Barracuda.Domain.Data;
-using QUAVOVIK.Barracuda.Logic.Config;
 using QUAVOVIK.Barracuda.Logic.Interfaces;
 using QUAVOVIK.MAUI.CommonItems.LanguageSupport.Resources.Languages;
 using QUAVOVIK.MAUI.GUI.CustomTools;

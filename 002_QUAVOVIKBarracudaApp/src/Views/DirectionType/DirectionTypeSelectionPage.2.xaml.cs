@@ -16,6 +16,12 @@ namespace QUAVOVIK.Barracuda.App.Views.DirectionType;
 
 public partial class DirectionTypeSelectionPage : ContentPage
 {
+    private MultiLoopViewer MultiLoopViewer;
+    private Grid TappedZoneGrid;
+    private RadRadialGauge Gauge;
+    private RadRadialGauge GaugePresence;
+    private StickyButton ConfirmStickyButton;
+
     private void InitializeComponent()
     {
         var invertedBoolConverter = new InvertedBoolConverter();

@@ -1,6 +1,4 @@
 using System.Diagnostics.CodeAnalysis;
-using QUAVOVIK.Barracuda.App.Resources.Literals;
-using QUAVOVIK.Barracuda.App.Utilities;
 using QUAVOVIK.Barracuda.App.ViewModels;
 using QUAVOVIK.Barracuda.App.Views.Components.Viewer.MessengerMessage;
 using QUAVOVIK.Barracuda.Domain.Data;

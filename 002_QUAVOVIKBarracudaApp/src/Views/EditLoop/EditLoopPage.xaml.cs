@@ -14,6 +14,7 @@ using QUAVOVIK.MAUI.CommonItems.LanguageSupport.Resources.Languages;
 using Microsoft.Maui.Controls;
 using MauiPopup.Views;
 using CommunityToolkit.Mvvm.Messaging.Messages;
+using Telerik.Maui.Controls;
 
 namespace QUAVOVIK.Barracuda.App.Views.EditLoop;
 

@@ -38,9 +38,9 @@ public partial class EditTestTabView : RefreshView
                     new MessagePopup(
                         AppResources.POPUP_MESSAGE_REFRESH_UPDATES_NOT_SAVED_CONFIRMATION,
                         Enums.EnumAlertLevel.Request.ToString(),
-                        confirmButtonText: CommonResources.GENERAL_CONFIRM,
-                        denyButtonText: CommonResources.GENERAL_CANCEL,
-                        popupTitle: CommonResources.POPUP_MESSAGE_ARE_YOU_SURE)))
+                        okButtonText: CommonResources.GENERAL_CONFIRM,
+                        cancelButtonText: CommonResources.GENERAL_CANCEL,
+                        title: CommonResources.POPUP_MESSAGE_ARE_YOU_SURE)))
             {
                 IsRefreshing = false;
 

@@ -1,5 +1,4 @@
 using QUAVOVIK.Barracuda.App.ViewModels;
-using QUAVOVIK.Barracuda.App.ViewModels.Dashboard;
 using QUAVOVIK.Barracuda.App.ViewModels.Viewer;
 using QUAVOVIK.Barracuda.Domain.Data;
 using QUAVOVIK.MAUI.GUI.CustomTools;

@@ -52,11 +52,12 @@ namespace QUAVOVIK.Barracuda.App.ViewModels.Components.Popup
         async Task NameRulesInfo()
         {
             await PopupGenerator.Show(new MessagePopup(
-                level: MAUI.GUI.CustomTools.Enums.EnumAlertLevel.Information.ToString(),
-                isConfirmRequest: true,
-                positiveButtonText: CommonResources.GENERAL_UNDERSTAND,
-                longText: CommonResources.RULES_SENSOR_NAME_TITLE,
-                bullets:
+                message: null,
+                alertLevel: MAUI.GUI.CustomTools.Enums.EnumAlertLevel.Information.ToString(),
+                isIconVisible: true,
+                okButtonText: CommonResources.GENERAL_UNDERSTAND,
+                title: CommonResources.RULES_SENSOR_NAME_TITLE,
+                dataList:
                 [
                     string.Format(CommonResources.RULES_MAX_CHARACTERS, MaxNameLength),
                     CommonResources.RULES_CONTAIN_UPPERCASE ,
