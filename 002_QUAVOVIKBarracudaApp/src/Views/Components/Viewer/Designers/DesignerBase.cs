@@ -26,6 +26,23 @@ public abstract class DesignerBase : BindableObject, IDrawable
     private const short StraightYawAngle = 90;
     private const short YawAngleZoneInDegrees = 20;
 
+    // Target colors by status (the debug legend, ViewerTargetColorsPopup, shows the same colors).
+    private static readonly Dictionary<AreaTargetStatus, Color> TargetColors = new()
+    {
+        { AreaTargetStatus.Object_NoType, Color.FromArgb("#808080") },
+        { AreaTargetStatus.Object_Type0, Color.FromArgb("#1E90FF") },
+        { AreaTargetStatus.Object_Type1, Color.FromArgb("#32CD32") },
+        { AreaTargetStatus.Object_Type2, Color.FromArgb("#FFA500") },
+        { AreaTargetStatus.Object_Type3, Color.FromArgb("#8A2BE2") },
+        { AreaTargetStatus.Object_Type4, Color.FromArgb("#DC143C") },
+        { AreaTargetStatus.Debug, Color.FromArgb("#FF00FF") },
+        { AreaTargetStatus.TargetStateMachine_Init, Color.FromArgb("#00CED1") },
+        { AreaTargetStatus.TargetStateMachine_Track, Color.FromArgb("#228B22") },
+        { AreaTargetStatus.TargetStateMachine_Lost, Color.FromArgb("#B22222") },
+        { AreaTargetStatus.TargetStateMachine_Ghost, Color.FromArgb("#C0C0C0") },
+        { AreaTargetStatus.TargetStateMachine_Unknown, Color.FromArgb("#000000") }
+    };
+
     private ViewerSettings _viewerSettings;
     private float? _boomReferenceFromSensorInMeters;
     private short? _yawAngleFromSensor;
@@ -216,7 +233,7 @@ public abstract class DesignerBase : BindableObject, IDrawable
     protected void DrawAreaTarget(ICanvas canvas, RectF dirtyRect, AreaTarget target)
     {
         var pixelsPerMeter = GetPixelsPerMeter(dirtyRect.Height);
-        canvas.FillColor = Colors.DarkSlateGray.WithAlpha(0.6f);
+        canvas.FillColor = TargetColors.GetValueOrDefault(target.Status, Colors.DarkSlateGray).WithAlpha(0.6f);
         canvas.FillRectangle(dirtyRect.Width / 2 + target.PositionX * pixelsPerMeter, target.PositionY * pixelsPerMeter,
             Math.Max(target.Width * pixelsPerMeter, 3), Math.Max(target.Height * pixelsPerMeter, 3));
     }
