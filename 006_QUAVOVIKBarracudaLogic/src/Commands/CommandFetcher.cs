@@ -5,8 +5,6 @@ using QUAVOVIK.Barracuda.Logic.Extractors;
 using QUAVOVIK.Barracuda.Logic.Interfaces;
 using QUAVOVIK.MAUI.Communication.BLE.Common.Logic.MessageManagement;
 using QUAVOVIK.MAUI.Communication.BLE.Common.Logic.MessageManagement.Report;
-using QUAVOVIK.MAUI.Ecosystem.Common.Communication.Logging;
-using QUAVOVIK.MAUI.Tools.Utilities.Extensions;
 
 
 namespace QUAVOVIK.Barracuda.Logic.Commands;
@@ -479,7 +477,7 @@ public class CommandFetcher : MessageCommunicatorBase, ICommandFetcher
 
     public async Task<List<FmcwTarget>?> GetFmcwTargets()
     {
-        var response = await SendCommand([0xA2, 0x17], responseTimeout: 5000);
+        var response = await SendCommand([0xA2, 0x17], timeoutInMs: 5000);
         if (response.Status == MessageReportStatus.Rejected)
         {
             return [];
@@ -490,7 +488,7 @@ public class CommandFetcher : MessageCommunicatorBase, ICommandFetcher
 
     public async Task<List<AreaTarget>?> GetAreaTargets()
     {
-        var response = await SendCommand([0x93, 0x17], responseTimeout: 1000);
+        var response = await SendCommand([0x93, 0x17], timeoutInMs: 1000);
         if (response.Status == MessageReportStatus.Rejected)
         {
             return null;

@@ -41,7 +41,7 @@ public static class CommandTypeHelper
         }
     }
 
-    public static List<CommandType> GetTargetTypeCommands(LoopIdentification loopIdentification)
+    public static List<CommandType> GetTargetTypeCommands(this LoopIdentification loopIdentification)
     {
         var commandTypes = loopIdentification switch
         {
@@ -111,7 +111,7 @@ public static class CommandTypeHelper
         }
     }
 
-    public static CommandType GetLoopDirectionTrigger(LoopIdentification loopIdentification)
+    public static CommandType GetLoopDirectionTrigger(this LoopIdentification loopIdentification)
     {
         switch (loopIdentification)
         {
@@ -129,7 +129,7 @@ public static class CommandTypeHelper
         }
     }
 
-    public static CommandType GetLoopOutputControl(LoopIdentification loopIdentification)
+    public static CommandType GetLoopOutputControl(this LoopIdentification loopIdentification)
     {
         switch (loopIdentification)
         {
@@ -147,7 +147,7 @@ public static class CommandTypeHelper
         }
     }
 
-    public static CommandType GetLoopOutputLogic(LoopIdentification loopIdentification)
+    public static CommandType GetLoopOutputLogic(this LoopIdentification loopIdentification)
     {
         switch (loopIdentification)
         {
@@ -183,7 +183,7 @@ public static class CommandTypeHelper
         }
     }
 
-    public static CommandType GetLoopMinPresenceTime(LoopIdentification loopIdentification)
+    public static CommandType GetLoopMinPresenceTime(this LoopIdentification loopIdentification)
     {
         switch (loopIdentification)
         {
@@ -201,7 +201,7 @@ public static class CommandTypeHelper
         }
     }
 
-    public static CommandType GetLoopMaxPresenceTime(LoopIdentification loopIdentification)
+    public static CommandType GetLoopMaxPresenceTime(this LoopIdentification loopIdentification)
     {
         switch (loopIdentification)
         {
@@ -327,7 +327,7 @@ public static class CommandTypeHelper
         }
     }
 
-    public static CommandType GetLoopParkMode(LoopIdentification loopIdentification)
+    public static CommandType GetLoopParkMode(this LoopIdentification loopIdentification)
     {
         switch (loopIdentification)
         {

@@ -6,186 +6,186 @@ namespace QUAVOVIK.Barracuda.Logic.Commands
 {
     public static class MessageReportWithDataCaster
     {
-        public static MessageReportWithData<TeachInType> GetStartTeachIn(IMessageReportWithData report)
+        public static MessageReportWithData<TeachInType> GetStartTeachIn(this IMessageReportWithData report)
         {
             return (MessageReportWithData<TeachInType>)report;
         }
 
-        public static MessageReportWithData<TeachInStatus> GetTeachInStatus(IMessageReportWithData report)
+        public static MessageReportWithData<TeachInStatus> GetTeachInStatus(this IMessageReportWithData report)
         {
             return (MessageReportWithData<TeachInStatus>)report;
         }
 
-        public static MessageReportWithData<byte> GetTeachInProgressBar(IMessageReportWithData report)
+        public static MessageReportWithData<byte> GetTeachInProgressBar(this IMessageReportWithData report)
         {
             return (MessageReportWithData<byte>)report;
         }
 
-        public static MessageReportWithData<byte> GetTeachInLoopSelection(IMessageReportWithData report)
+        public static MessageReportWithData<byte> GetTeachInLoopSelection(this IMessageReportWithData report)
         {
             return (MessageReportWithData<byte>)report;
         }
 
-        public static MessageReportWithData<byte> GetTeachInLoopType(IMessageReportWithData report)
+        public static MessageReportWithData<byte> GetTeachInLoopType(this IMessageReportWithData report)
         {
             return (MessageReportWithData<byte>)report;
         }
 
-        public static MessageReportWithData<TeachInLauncher> GetTeachInFirstLauncher(IMessageReportWithData report)
+        public static MessageReportWithData<TeachInLauncher> GetTeachInFirstLauncher(this IMessageReportWithData report)
         {
             return (MessageReportWithData<TeachInLauncher>)report;
         }
 
-        public static MessageReportWithData<TeachInLauncher> GetTeachInLastLauncher(IMessageReportWithData report)
+        public static MessageReportWithData<TeachInLauncher> GetTeachInLastLauncher(this IMessageReportWithData report)
         {
             return (MessageReportWithData<TeachInLauncher>)report;
         }
 
-        public static MessageReportWithData<FactoryResetType> GetFactoryReset(IMessageReportWithData report)
+        public static MessageReportWithData<FactoryResetType> GetFactoryReset(this IMessageReportWithData report)
         {
             return (MessageReportWithData<FactoryResetType>)report;
         }
 
-        public static MessageReportWithData<uint> GetOperatingTime(IMessageReportWithData report)
+        public static MessageReportWithData<uint> GetOperatingTime(this IMessageReportWithData report)
         {
             return (MessageReportWithData<uint>)report;
         }
 
-        public static MessageReportWithData<uint> GetPowerSupply(IMessageReportWithData report)
+        public static MessageReportWithData<uint> GetPowerSupply(this IMessageReportWithData report)
         {
             return (MessageReportWithData<uint>)report;
         }
 
-        public static MessageReportWithData<string> GetSensorName(IMessageReportWithData report)
+        public static MessageReportWithData<string> GetSensorName(this IMessageReportWithData report)
         {
             return (MessageReportWithData<string>)report;
         }
 
-        public static MessageReportWithData<uint> GetCanNumber(IMessageReportWithData report)
+        public static MessageReportWithData<uint> GetCanNumber(this IMessageReportWithData report)
         {
             return (MessageReportWithData<uint>)report;
         }
 
-        public static MessageReportWithData<uint> GetUserPassword(IMessageReportWithData report)
+        public static MessageReportWithData<uint> GetUserPassword(this IMessageReportWithData report)
         {
             return (MessageReportWithData<uint>)report;
         }
 
-        public static MessageReportWithData<uint> GetSoftwarePartNumber(IMessageReportWithData report)
+        public static MessageReportWithData<uint> GetSoftwarePartNumber(this IMessageReportWithData report)
         {
             return (MessageReportWithData<uint>)report;
         }
 
-        public static MessageReportWithData<ushort> GetSoftwareVersion(IMessageReportWithData report)
+        public static MessageReportWithData<ushort> GetSoftwareVersion(this IMessageReportWithData report)
         {
             return (MessageReportWithData<ushort>)report;
         }
 
-        public static MessageReportWithData<ushort> GetSoftwareRevision(IMessageReportWithData report)
+        public static MessageReportWithData<ushort> GetSoftwareRevision(this IMessageReportWithData report)
         {
             return (MessageReportWithData<ushort>)report;
         }
 
-        public static MessageReportWithData<uint> GetConfigurationPartNumber(IMessageReportWithData report)
+        public static MessageReportWithData<uint> GetConfigurationPartNumber(this IMessageReportWithData report)
         {
             return (MessageReportWithData<uint>)report;
         }
 
-        public static MessageReportWithData<byte> GetConfigurationVersion(IMessageReportWithData report)
+        public static MessageReportWithData<byte> GetConfigurationVersion(this IMessageReportWithData report)
         {
             return (MessageReportWithData<byte>)report;
         }
 
-        public static MessageReportWithData<ushort> GetSoftwarePrototype(IMessageReportWithData report)
+        public static MessageReportWithData<ushort> GetSoftwarePrototype(this IMessageReportWithData report)
         {
             return (MessageReportWithData<ushort>)report;
         }
 
-        public static MessageReportWithData<Activation> GetLoopActivation(IMessageReportWithData report)
+        public static MessageReportWithData<Activation> GetLoopActivation(this IMessageReportWithData report)
         {
             return (MessageReportWithData<Activation>)report;
         }
 
-        public static MessageReportWithData<ushort> GetLoopDepth(IMessageReportWithData report)
+        public static MessageReportWithData<ushort> GetLoopDepth(this IMessageReportWithData report)
         {
             return (MessageReportWithData<ushort>)report;
         }
 
-        public static MessageReportWithData<ushort> GetLoopWidth(IMessageReportWithData report)
+        public static MessageReportWithData<ushort> GetLoopWidth(this IMessageReportWithData report)
         {
             return (MessageReportWithData<ushort>)report;
         }
 
-        public static MessageReportWithData<short> GetLoopBoomOffset(IMessageReportWithData report)
+        public static MessageReportWithData<short> GetLoopBoomOffset(this IMessageReportWithData report)
         {
             return (MessageReportWithData<short>)report;
         }
 
-        public static MessageReportWithData<LoopUseType> GetLoopUseType(IMessageReportWithData report)
+        public static MessageReportWithData<LoopUseType> GetLoopUseType(this IMessageReportWithData report)
         {
             return (MessageReportWithData<LoopUseType>)report;
         }
-        public static MessageReportWithData<LoopDetectionType> GetLoopDetectionType(IMessageReportWithData report)
+        public static MessageReportWithData<LoopDetectionType> GetLoopDetectionType(this IMessageReportWithData report)
         {
             return (MessageReportWithData<LoopDetectionType>)report;
         }
 
-        public static MessageReportWithData<LoopOutputControl> GetLoopOutputControl(IMessageReportWithData report)
+        public static MessageReportWithData<LoopOutputControl> GetLoopOutputControl(this IMessageReportWithData report)
         {
             return (MessageReportWithData<LoopOutputControl>)report;
         }
 
-        public static MessageReportWithData<LoopMinPresenceTime> GetLoopMinPresenceTime(IMessageReportWithData report)
+        public static MessageReportWithData<LoopMinPresenceTime> GetLoopMinPresenceTime(this IMessageReportWithData report)
         {
             return (MessageReportWithData<LoopMinPresenceTime>)report;
         }
 
-        public static MessageReportWithData<LoopMaxActionTime> GetLoopMaxPresenceTime(IMessageReportWithData report)
+        public static MessageReportWithData<LoopMaxActionTime> GetLoopMaxPresenceTime(this IMessageReportWithData report)
         {
             return (MessageReportWithData<LoopMaxActionTime>)report;
         }
 
-        public static MessageReportWithData<LoopImmunity> GetLoopImmunity(IMessageReportWithData report)
+        public static MessageReportWithData<LoopImmunity> GetLoopImmunity(this IMessageReportWithData report)
         {
             return (MessageReportWithData<LoopImmunity>)report;
         }
 
-        public static MessageReportWithData<LoopHoldTime> GetLoopHoldTime(IMessageReportWithData report)
+        public static MessageReportWithData<LoopHoldTime> GetLoopHoldTime(this IMessageReportWithData report)
         {
             return (MessageReportWithData<LoopHoldTime>)report;
         }
 
-        public static MessageReportWithData<LoopOutputLogic> GetLoopOutputLogic(IMessageReportWithData report)
+        public static MessageReportWithData<LoopOutputLogic> GetLoopOutputLogic(this IMessageReportWithData report)
         {
             return (MessageReportWithData<LoopOutputLogic>)report;
         }
 
-        public static MessageReportWithData<short> GetLoopOffsetY(IMessageReportWithData report)
+        public static MessageReportWithData<short> GetLoopOffsetY(this IMessageReportWithData report)
         {
             return (MessageReportWithData<short>)report;
         }
 
-        public static MessageReportWithData<Activation> GetLoopTargetType(IMessageReportWithData report)
+        public static MessageReportWithData<Activation> GetLoopTargetType(this IMessageReportWithData report)
         {
             return (MessageReportWithData<Activation>)report;
         }
 
-        public static MessageReportWithData<LoopMaxActionTime> GetLoopMaxProtectionTime(IMessageReportWithData report)
+        public static MessageReportWithData<LoopMaxActionTime> GetLoopMaxProtectionTime(this IMessageReportWithData report)
         {
             return (MessageReportWithData<LoopMaxActionTime>)report;
         }
 
-        public static MessageReportWithData<byte> GetLoopDirectionTrigger(IMessageReportWithData report)
+        public static MessageReportWithData<byte> GetLoopDirectionTrigger(this IMessageReportWithData report)
         {
             return (MessageReportWithData<byte>)report;
         }
 
-        public static MessageReportWithData<byte> GetLoopDirection(IMessageReportWithData report)
+        public static MessageReportWithData<byte> GetLoopDirection(this IMessageReportWithData report)
         {
             return (MessageReportWithData<byte>)report;
         }
 
-        public static MessageReportWithData<LoopProtectiveSensitivity> GetLoopProtectiveSensitivity(IMessageReportWithData report)
+        public static MessageReportWithData<LoopProtectiveSensitivity> GetLoopProtectiveSensitivity(this IMessageReportWithData report)
         {
             var msgReport = (MessageReportWithData<LoopProtectiveSensitivity>)report;
             if (Enum.IsDefined(typeof(LoopProtectiveSensitivity), msgReport.Result.Value))
@@ -199,116 +199,116 @@ namespace QUAVOVIK.Barracuda.Logic.Commands
             }
         }
 
-        public static MessageReportWithData<LoopMaxActionTime> GetLoopMaxMotionStopTime(IMessageReportWithData report)
+        public static MessageReportWithData<LoopMaxActionTime> GetLoopMaxMotionStopTime(this IMessageReportWithData report)
         {
             return (MessageReportWithData<LoopMaxActionTime>)report;
         }
 
-        public static MessageReportWithData<LoopParkMode> GetLoopParkMode(IMessageReportWithData report)
+        public static MessageReportWithData<LoopParkMode> GetLoopParkMode(this IMessageReportWithData report)
         {
             return (MessageReportWithData<LoopParkMode>)report;
         }
 
-        public static MessageReportWithData<TestInputResponseType> GetTestInputResponse(IMessageReportWithData report)
+        public static MessageReportWithData<TestInputResponseType> GetTestInputResponse(this IMessageReportWithData report)
         {
             return (MessageReportWithData<TestInputResponseType>)report;
         }
 
-        public static MessageReportWithData<TestInputMode> GetTestInputMode(IMessageReportWithData report)
+        public static MessageReportWithData<TestInputMode> GetTestInputMode(this IMessageReportWithData report)
         {
             return (MessageReportWithData<TestInputMode>)report;
         }
 
-        public static MessageReportWithData<TestInputLogic> GetTestInputLogic(IMessageReportWithData report)
+        public static MessageReportWithData<TestInputLogic> GetTestInputLogic(this IMessageReportWithData report)
         {
             return (MessageReportWithData<TestInputLogic>)report;
         }
 
-        public static MessageReportWithData<LedBrightness> GetLedActivation(IMessageReportWithData report)
+        public static MessageReportWithData<LedBrightness> GetLedActivation(this IMessageReportWithData report)
         {
             return (MessageReportWithData<LedBrightness>)report;
         }
 
-        public static MessageReportWithData<Activation> GetServiceMode(IMessageReportWithData report)
+        public static MessageReportWithData<Activation> GetServiceMode(this IMessageReportWithData report)
         {
             return (MessageReportWithData<Activation>)report;
         }
 
-        public static MessageReportWithData<ushort> GetBoomLength(IMessageReportWithData report)
+        public static MessageReportWithData<ushort> GetBoomLength(this IMessageReportWithData report)
         {
             return (MessageReportWithData<ushort>)report;
         }
 
-        public static MessageReportWithData<byte> GetPreSettings(IMessageReportWithData report)
+        public static MessageReportWithData<byte> GetPreSettings(this IMessageReportWithData report)
         {
             return (MessageReportWithData<byte>)report;
         }
 
-        public static MessageReportWithData<short> GetPitchAngle(IMessageReportWithData report)
+        public static MessageReportWithData<short> GetPitchAngle(this IMessageReportWithData report)
         {
             return (MessageReportWithData<short>)report;
         }
 
-        public static MessageReportWithData<short> GetRollAngle(IMessageReportWithData report)
+        public static MessageReportWithData<short> GetRollAngle(this IMessageReportWithData report)
         {
             return (MessageReportWithData<short>)report;
         }
 
-        public static MessageReportWithData<short> GetYawAngle(IMessageReportWithData report)
+        public static MessageReportWithData<short> GetYawAngle(this IMessageReportWithData report)
         {
             return (MessageReportWithData<short>)report;
         }
 
-        public static MessageReportWithData<ushort> GetUnit(IMessageReportWithData report)
+        public static MessageReportWithData<ushort> GetUnit(this IMessageReportWithData report)
         {
             return (MessageReportWithData<ushort>)report;
         }
 
-        public static MessageReportWithData<ViewerTargetStatus> GetViewerTargetStatus(IMessageReportWithData report)
+        public static MessageReportWithData<ViewerTargetStatus> GetViewerTargetStatus(this IMessageReportWithData report)
         {
             return (MessageReportWithData<ViewerTargetStatus>)report;
         }
 
-        public static MessageReportWithData<short> GetSensorTemperature(IMessageReportWithData report)
+        public static MessageReportWithData<short> GetSensorTemperature(this IMessageReportWithData report)
         {
             return (MessageReportWithData<short>)report;
         }
 
-        public static MessageReportWithData<BackgroundAdaptations> GetBackgroundAdaptations(IMessageReportWithData report)
+        public static MessageReportWithData<BackgroundAdaptations> GetBackgroundAdaptations(this IMessageReportWithData report)
         {
             return (MessageReportWithData<BackgroundAdaptations>)report;
         }
 
-        public static MessageReportWithData<BoomFilterImmunity> GetBoomFilterImmunity(IMessageReportWithData report)
+        public static MessageReportWithData<BoomFilterImmunity> GetBoomFilterImmunity(this IMessageReportWithData report)
         {
             return (MessageReportWithData<BoomFilterImmunity>)report;
         }
 
-        public static MessageReportWithData<AntiMasking> GetAntiMasking(IMessageReportWithData report)
+        public static MessageReportWithData<AntiMasking> GetAntiMasking(this IMessageReportWithData report)
         {
             return (MessageReportWithData<AntiMasking>)report;
         }
 
-        public static MessageReportWithData<ushort> GetProtectionMinDepth(IMessageReportWithData report)
+        public static MessageReportWithData<ushort> GetProtectionMinDepth(this IMessageReportWithData report)
         {
             return (MessageReportWithData<ushort>)report;
         }
 
-        public static MessageReportWithData<ushort> GetProtectionMaxDepth(IMessageReportWithData report)
+        public static MessageReportWithData<ushort> GetProtectionMaxDepth(this IMessageReportWithData report)
         {
             return (MessageReportWithData<ushort>)report;
         }
 
-        public static MessageReportWithData<short> GetProtectionMinXOffset(IMessageReportWithData report)
+        public static MessageReportWithData<short> GetProtectionMinXOffset(this IMessageReportWithData report)
         {
             return (MessageReportWithData<short>)report;
         }
 
-        public static MessageReportWithData<short> GetProtectionMaxXOffset(IMessageReportWithData report)
+        public static MessageReportWithData<short> GetProtectionMaxXOffset(this IMessageReportWithData report)
         {
             return (MessageReportWithData<short>)report;
         }
-        public static MessageReportWithData<short> GetProtectionYOffset(IMessageReportWithData report)
+        public static MessageReportWithData<short> GetProtectionYOffset(this IMessageReportWithData report)
         {
             return (MessageReportWithData<short>)report;
         }

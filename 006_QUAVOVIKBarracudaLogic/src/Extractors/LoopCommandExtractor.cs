@@ -5,7 +5,7 @@ namespace QUAVOVIK.Barracuda.Logic.Extractors;
 
 public static class LoopCommandExtractor
 {
-	public static LoopCommandType GetLoopCommandFromTargetType(LoopTargetType targetType) =>
+	public static LoopCommandType GetLoopCommandFromTargetType(this LoopTargetType targetType) =>
 		targetType switch
 		{
 			LoopTargetType.LoopLeft => LoopCommandType.LoopPresenceThreshold,

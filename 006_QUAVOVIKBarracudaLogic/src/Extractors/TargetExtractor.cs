@@ -82,6 +82,28 @@ public static partial class TargetExtractor
     }
 
     /// <summary>
+    /// Function for converting the raw area target (13 bytes) to a common area data
+    /// </summary>
+    /// <param name="rawTarget">[0-1] min X, [2-3] min Y, [4-5] min Z, [6-7] max X, [8-9] max Y, [10-11] max Z (mm), [12] status</param>
+    /// <returns>Area target, null when the status is unknown</returns>
+    private static AreaTarget? ExtractAreaTarget(byte[] rawTarget)
+    {
+        if (rawTarget.Length < 13 || !Enum.IsDefined(typeof(AreaTargetStatus), rawTarget[12]))
+        {
+            return null;
+        }
+
+        return new AreaTarget()
+        {
+            MinX = BitConverter.ToInt16(rawTarget, 0),
+            MinY = BitConverter.ToInt16(rawTarget, 2),
+            MaxX = BitConverter.ToInt16(rawTarget, 6),
+            MaxY = BitConverter.ToInt16(rawTarget, 8),
+            Status = (AreaTargetStatus)rawTarget[12]
+        };
+    }
+
+    /// <summary>
     /// Get the color by status provided based on the status and the user setting
     /// </summary>
     /// <param name="targetStatus">AreaTargetStatus</param>

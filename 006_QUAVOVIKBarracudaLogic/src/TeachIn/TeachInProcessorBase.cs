@@ -4,7 +4,6 @@ using QUAVOVIK.Barracuda.Logic.Interfaces;
 using QUAVOVIK.Barracuda.Logic.Viewer;
 using QUAVOVIK.MAUI.Communication.BLE.Common.Logic.MessageManagement.Report;
 using System.Diagnostics;
-using QUAVOVIK.Barracuda.Domain.Dashboard;
 
 namespace QUAVOVIK.Barracuda.Logic.TeachIn
 {

@@ -14,5 +14,5 @@ public interface IViewerDataFetcher
     /// <returns>
     /// Boom length and Boom offset
     /// </returns>
-    Task<(ushort?, short?)> GetReferenceValues(bool force = false);
+    Task<(ushort? BoomReferenceInMm, short? YawAngle)> GetReferenceValues(bool force = false);
 }

@@ -141,9 +141,9 @@ public class ViewerDataFetcher : IViewerDataFetcher, ISensorCleanable
             }
 
             var boomLength = MessageReportWithDataCaster.GetBoomLength(values[CommandType.BoomUpdateT0Length]);
-            _boomReferenceInMm = boomLength.Status == MessageReportStatus.Success ? boomLength.Result : null;
+            _boomReferenceInMm = boomLength.Status == MessageReportStatus.Success ? boomLength.Result.Value : null;
             var yawAngle = MessageReportWithDataCaster.GetYawAngle(values[CommandType.SensorSetZeroSensor]);
-            _yawAngle = yawAngle.Status == MessageReportStatus.Success ? yawAngle.Result : null;
+            _yawAngle = yawAngle.Status == MessageReportStatus.Success ? yawAngle.Result.Value : null;
         }
         catch (Exception e)
         {
