@@ -18,7 +18,7 @@ using QUAVOVIK.Barracuda.Domain.Command;
 using QUAVOVIK.Barracuda.Domain.Command.Loop;
 using QUAVOVIK.Barracuda.Domain.Data;
 using QUAVOVIK.Barracuda.Domain.Dump;
-using QUAVOVIK.Barracuda.Domain.Dump.Parameters;
+using QUAVOVIK.MAUI.Ecosystem.Common.Domain.Report;
 using QUAVOVIK.Barracuda.Logic;
 using QUAVOVIK.Barracuda.Logic.Commands;
 using QUAVOVIK.Barracuda.Logic.Interfaces;

@@ -20,10 +20,10 @@ namespace QUAVOVIK.Barracuda.Diagnostics.Logic
     public class DiagnosticsReportInitializer : IDiagnosticsReportInitializer
     {
         private readonly ICommandFetcher _commandFetcher;
-        private readonly IEcosystemSupportZoneManager _ecosystemSupportZoneManager;
+        private readonly QUAVOVIK.Barracuda.Logic.Interfaces.IEcosystemSupportZoneManager _ecosystemSupportZoneManager;
 
         
-        public DiagnosticsReportInitializer(ICommandFetcher commandFetcher, IEcosystemSupportZoneManager supportZoneManager)
+        public DiagnosticsReportInitializer(ICommandFetcher commandFetcher, QUAVOVIK.Barracuda.Logic.Interfaces.IEcosystemSupportZoneManager supportZoneManager)
         {
             _commandFetcher = commandFetcher;
             _ecosystemSupportZoneManager = supportZoneManager;
