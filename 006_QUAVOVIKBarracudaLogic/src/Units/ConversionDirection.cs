@@ -6,5 +6,8 @@ public enum ConversionDirection
 {
     Unknown,
     FromSensor,
-    ToSensor
+    ToSensor,
+
+    // Name the callers use for the direction above
+    FromTechnicalUnit = FromSensor
 }

@@ -6,7 +6,14 @@ public enum UpdateViewerReason
      RefreshLoop,
      FlipViewer,
      DataUpdated,
-     ReferenceValuesUpdated
+     ReferenceValuesUpdated,
+
+     // Names the callers use for the reasons above
+     Loop = RefreshLoop,
+     WireOption = FlipViewer,
+     ManualZero = ReferenceValuesUpdated,
+     references_updated = ReferenceValuesUpdated,
+     SetBackgroundColorAndCrossTarget
 }
 
 public enum UpdateViewerDataReason
@@ -14,5 +21,17 @@ public enum UpdateViewerDataReason
     Unknown,
     RefreshAll,
     RefreshReferenceValues,
-    RefreshLoops
+    RefreshLoops,
+
+    // Names the callers use for the reasons above
+    Refresh = RefreshAll,
+    DefaultRefresh = RefreshAll,
+    ForceRefresh = RefreshAll,
+    General = RefreshAll,
+    Reset = RefreshAll,
+    UserAction = RefreshAll,
+    references_updated = RefreshReferenceValues,
+    LoopDimensions = RefreshLoops,
+    LoopModification = RefreshLoops,
+    ThresholdRefresh = RefreshLoops
 }
