@@ -138,6 +138,6 @@ public static class DependencyRecorder
 
     private static string GetCalvinixApiUrl()
     {
-        return "https://device-portal.example/api";
+        return Environment.GetEnvironmentVariable("QUAVOVIK_API_URL") is { Length: > 0 } apiUrl ? apiUrl : "https://device-portal.example/api";
     }
 }

@@ -4,5 +4,8 @@ public enum Operation
 {
     Unknown,
     Read,
-    Write
+    Write,
+
+    // Name a caller uses for the value above
+    Undefined = Unknown
 }

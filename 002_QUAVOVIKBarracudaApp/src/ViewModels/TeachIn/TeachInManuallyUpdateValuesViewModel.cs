@@ -189,7 +189,7 @@ namespace QUAVOVIK.Barracuda.App.ViewModels.TeachIn
             }
 
             this.ReferenceValuesUpdated = true;
-            _ecosystemDataCollector.Collect("ManualReferenceValues", $"Bypassing automatic edge learning [{this.BypassingAutomaticEdgeLearning}]", DataCollectingType.Settings);
+            _ecosystemDataCollector.Collect("ManualReferenceValues", $"Bypassing automatic edge learning [{this.BypassingAutomaticEdgeLearning}]", DataCollectingType.SettingValue);
             Views.Components.Viewer.MessengerMessage.MultiLoopViewerUpdater.UpdateViewersData(UpdateViewerDataReason.references_updated);
         }
     }

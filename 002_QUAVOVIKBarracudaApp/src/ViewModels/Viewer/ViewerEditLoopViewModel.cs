@@ -232,10 +232,10 @@ namespace QUAVOVIK.Barracuda.App.ViewModels.Viewer
                     short xOffset = MessageReportWithDataCaster.GetLoopBoomOffset(multiLoopData[CommandTypeHelper.GetLoopXOffset(_targetedLoop)]).Result.Value;
                     short yOffset = MessageReportWithDataCaster.GetLoopOffsetY(multiLoopData[CommandTypeHelper.GetLoopYOffset(_targetedLoop)]).Result.Value;
 
-                    LoopDepthValue = Convert.ToDouble(UnitsConverter.Convert(depth, ConversionDirection.FromTechnicalUnit, keepRawPrecision: true));
-                    LoopWidthValue = Convert.ToDouble(UnitsConverter.Convert(width, ConversionDirection.FromTechnicalUnit, keepRawPrecision: true));
-                    LoopXOffsetValue = Convert.ToDouble(UnitsConverter.Convert(xOffset, ConversionDirection.FromTechnicalUnit, keepRawPrecision: true));
-                    LoopYOffsetValue = Convert.ToDouble(UnitsConverter.Convert(yOffset, ConversionDirection.FromTechnicalUnit, keepRawPrecision: true));
+                    LoopDepthValue = Convert.ToDouble(UnitsConverter.Convert(depth, ConversionDirection.FromTechnicalUnit, metricValueInMeters: true));
+                    LoopWidthValue = Convert.ToDouble(UnitsConverter.Convert(width, ConversionDirection.FromTechnicalUnit, metricValueInMeters: true));
+                    LoopXOffsetValue = Convert.ToDouble(UnitsConverter.Convert(xOffset, ConversionDirection.FromTechnicalUnit, metricValueInMeters: true));
+                    LoopYOffsetValue = Convert.ToDouble(UnitsConverter.Convert(yOffset, ConversionDirection.FromTechnicalUnit, metricValueInMeters: true));
 
                     _updatingLoopInitialData = new LoopData
                     {
@@ -304,10 +304,10 @@ namespace QUAVOVIK.Barracuda.App.ViewModels.Viewer
         {
             if (!message.Value || _updatingLoopInitialData == null) return;
 
-            LoopDepthValue = Convert.ToDouble(UnitsConverter.Convert((decimal)_updatingLoopInitialData.Depth * 1000, UnitsSystem.Meter, UnitsSystem.Centimeter, keepRawPrecision: true));
-            LoopWidthValue = Convert.ToDouble(UnitsConverter.Convert((decimal)_updatingLoopInitialData.Width * 1000, UnitsSystem.Meter, UnitsSystem.Centimeter, keepRawPrecision: true));
-            LoopXOffsetValue = Convert.ToDouble(UnitsConverter.Convert((decimal)_updatingLoopInitialData.XOffset * 1000, UnitsSystem.Meter, UnitsSystem.Centimeter, keepRawPrecision: true));
-            LoopYOffsetValue = Convert.ToDouble(UnitsConverter.Convert((decimal)_updatingLoopInitialData.YOffset * 1000, UnitsSystem.Meter, UnitsSystem.Centimeter, keepRawPrecision: true));
+            LoopDepthValue = Convert.ToDouble(UnitsConverter.Convert((decimal)_updatingLoopInitialData.Depth * 1000, UnitsSystem.Meter, UnitsSystem.Centimeter, getMetricValueInMeters: true));
+            LoopWidthValue = Convert.ToDouble(UnitsConverter.Convert((decimal)_updatingLoopInitialData.Width * 1000, UnitsSystem.Meter, UnitsSystem.Centimeter, getMetricValueInMeters: true));
+            LoopXOffsetValue = Convert.ToDouble(UnitsConverter.Convert((decimal)_updatingLoopInitialData.XOffset * 1000, UnitsSystem.Meter, UnitsSystem.Centimeter, getMetricValueInMeters: true));
+            LoopYOffsetValue = Convert.ToDouble(UnitsConverter.Convert((decimal)_updatingLoopInitialData.YOffset * 1000, UnitsSystem.Meter, UnitsSystem.Centimeter, getMetricValueInMeters: true));
         }
 
         private async Task Previous()
