@@ -306,12 +306,11 @@ public class DiagnosticReportViewModel : BaseViewModel
         if (!ConnectivityHandler.IsInternetAvailable())
         {
             await PopupGenerator.Show(new MessagePopup(
-                text: CommonResources.POPUP_NO_INTERNET_ACTION_MESSAGE,
-                level: EnumAlertLevel.Warning.ToString(),
-                displayTitle: true,
-                firstButtonText: CommonResources.GENERAL_OK,
+                message: CommonResources.POPUP_NO_INTERNET_ACTION_MESSAGE,
+                alertLevel: EnumAlertLevel.Warning.ToString(),
+                okButtonText: CommonResources.GENERAL_OK,
                 title: CommonResources.POPUP_NO_INTERNET_TITLE,
-                lottieFile: "diag_no_internet_icon"));
+                icon: "diag_no_internet_icon"));
             return;
         }
 

@@ -1,21 +1,11 @@
-using QUAVOVIK.MAUI.CommonItems.Diagnostics.Entities;
-using QUAVOVIK.MAUI.CommonItems.Diagnostics.UI.BusinessLogics;
 using QUAVOVIK.MAUI.CommonItems.Diagnostics.UI.ViewModels;
 using QUAVOVIK.MAUI.CommonItems.LanguageSupport.Resources.Languages;
-using QUAVOVIK.MAUI.GUI.Common.Core.Helpers;
-using QUAVOVIK.MAUI.GUI.Common.Effects;
-using QUAVOVIK.MAUI.GUI.ControlsYS.Components;
 using QUAVOVIK.MAUI.GUI.CustomTools;
-using QUAVOVIK.MAUI.GUI.ORFints.BusinessLogics;
-using QUAVOVIK.MAUI.GUI.ORFints.Dtos;
-using QUAVOVIK.MAUI.Tools.Utilities.Dtos;
-using QUAVOVIK.MAUI.Tools.Utilities.Support.Logging;
 using CommunityToolkit.Maui.Views;
 using MauiPopup.Views;
 using Microsoft.Maui.Controls;
 using MvvmHelpers;
 using Telerik.Maui.Controls;
-using Telerik.Maui.Controls.DataStrip;
 
 namespace QUAVOVIK.MAUI.CommonItems.Diagnostics.UI.Views;
 

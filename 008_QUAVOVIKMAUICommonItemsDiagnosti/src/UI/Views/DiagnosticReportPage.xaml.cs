@@ -1,3 +1,4 @@
+using QUAVOVIK.MAUI.CommonItems.Diagnostics.Handlers;
 using QUAVOVIK.MAUI.CommonItems.Diagnostics.UI.ViewModels;
 using QUAVOVIK.MAUI.CommonItems.LanguageSupport.Resources.Languages;
 using QUAVOVIK.MAUI.GUI.CustomTools;
@@ -6,6 +7,34 @@ namespace QUAVOVIK.MAUI.CommonItems.Diagnostics.UI.Views;
 
 public partial class DiagnosticReportPage : ContentPage
 {
+	private readonly DiagnosticReportViewModel _viewModel;
+
+	protected override async void OnAppearing()
+	{
+		base.OnAppearing();
+		await _viewModel.Init();
+	}
+
+	private void DiagnosticMessage_OnTextChanged(object sender, TextChangedEventArgs e)
+	{
+		_viewModel.UpdateDiagnosticMessageLengthText();
+	}
+
+	private void InstallationNote_OnTextChanged(object sender, TextChangedEventArgs e)
+	{
+		_viewModel.UpdateInstallationNoteLengthText();
+	}
+
+	private void InstallDiagNote_Focused(object sender, FocusEventArgs e)
+	{
+		ScrollKeyboardHandler.Entry_Focused(ScrollKeyboardStackLayout);
+	}
+
+	private void Entry_Unfocused(object sender, FocusEventArgs e)
+	{
+		ScrollKeyboardHandler.Entry_Unfocused(ScrollKeyboardStackLayout, MainScrollView);
+	}
+
 	private static DataTemplate CreateSensorIdEntryTemplate()
 	{
 		return new DataTemplate(() =>
