@@ -138,14 +138,14 @@ internal class MyFavoritesViewModel : FavoriteCommonViewModelBase
     {
         //Retrieve name.
         string newFavoriteName = "";
-        newFavoriteName = await PopupGenerator.Show(
+        newFavoriteName = await PopupGenerator.Show<string>(
             new EditParameterPopup(
                 CommonResources.FAVORITES_CHOOSE_NAME,
                 newFavoriteName,
                 CommonResources.GENERAL_CONFIRM,
                 CommonResources.GENERAL_CANCEL,
-                inputTypeMaxLength: 30,
-                inputTypeName: CommonResources.FAVORITES_CONFIGURATION_NAME));
+                maxLength: 30,
+                parameterName: CommonResources.FAVORITES_CONFIGURATION_NAME));
 
         if (string.IsNullOrWhiteSpace(newFavoriteName))
         {
@@ -160,14 +160,14 @@ internal class MyFavoritesViewModel : FavoriteCommonViewModelBase
 
     public async Task UpdateFavoriteName(Ecosystem.Common.Domain.Favorite.Favorite favorite)
     {
-        string newName = await PopupGenerator.Show(
+        string newName = await PopupGenerator.Show<string>(
             new EditParameterPopup(
                 CommonResources.FAVORITES_EDIT_CONFIG_NAME,
                 favorite.Name,
                 CommonResources.GENERAL_CONFIRM,
                 CommonResources.GENERAL_CANCEL,
-                inputTypeMaxLength: 30,
-                inputTypeName: CommonResources.FAVORITES_CONFIGURATION_NAME));
+                maxLength: 30,
+                parameterName: CommonResources.FAVORITES_CONFIGURATION_NAME));
 
         if (string.IsNullOrWhiteSpace(newName))
         {
@@ -202,7 +202,7 @@ internal class MyFavoritesViewModel : FavoriteCommonViewModelBase
 
         LoadingInProgress = true;
         bool localDeleteSuccess = false;
-        CalvinixReport deleteSuccess = await _ecosystemFavoriteManager.DeleteFavoriteOrPresetAsync(favorite.Id);
+        CalvinixReport deleteSuccess = await _ecosystemFavoriteManager.DeleteFavoriteOrPresetAsync(favorite.Id, false);
 
         if (deleteSuccess.Status == CalvinixReportStatus.Success)
         {

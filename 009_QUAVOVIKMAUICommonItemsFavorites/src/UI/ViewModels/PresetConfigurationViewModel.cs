@@ -100,14 +100,14 @@ internal class PresetConfigurationViewModel : SharedFavoriteViewModelBase
     private async Task CreatePresetCommandAction()
     {
         //Retrieve name.
-        string newPresetName = await PopupGenerator.Show(
+        string newPresetName = await PopupGenerator.Show<string>(
             new EditParameterPopup(
                 CommonResources.FAVORITES_CHOOSE_NAME,
                 "",
                 CommonResources.GENERAL_CONFIRM,
                 CommonResources.GENERAL_CANCEL,
-                inputTypeMaxLength: 30,
-                inputTypeName: CommonResources.FAVORITES_CONFIGURATION_NAME));
+                maxLength: 30,
+                parameterName: CommonResources.FAVORITES_CONFIGURATION_NAME));
 
         if (string.IsNullOrWhiteSpace(newPresetName))
         {

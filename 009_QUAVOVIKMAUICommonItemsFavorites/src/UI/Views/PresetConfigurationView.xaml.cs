@@ -104,16 +104,16 @@ namespace QUAVOVIK.MAUI.CommonItems.Favorites.UI.Views
             switch (((FavoriteActionModel)result.Parameter).ActionType)
             {
                 case FavoritesActionType.Import:
-                    await _viewModel.Import(currentFavorite.Favorite.Id, showEditor: true);
+                    await _viewModel.Import(currentFavorite.Favorite.Id, true);
                     break;
                 case FavoritesActionType.ImportApply:
-                    await _viewModel.Apply(currentFavorite.Favorite, true, showEditor: true);
+                    await _viewModel.Apply(currentFavorite.Favorite, true, true);
                     break;
                 case FavoritesActionType.Apply:
-                    await _viewModel.Apply(currentFavorite.Favorite);
+                    await _viewModel.Apply(currentFavorite.Favorite, true, false);
                     break;
                 case FavoritesActionType.Delete:
-                    await _viewModel.Delete(currentFavorite.Favorite);
+                    await _viewModel.Delete(currentFavorite.Favorite, true);
                     break;
             }
         }

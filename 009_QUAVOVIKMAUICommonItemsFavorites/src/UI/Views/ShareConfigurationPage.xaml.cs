@@ -1,6 +1,7 @@
 using QUAVOVIK.MAUI.CommonItems.Favorites.Logic;
 using QUAVOVIK.MAUI.CommonItems.Favorites.UI.Views.Popups;
 using QUAVOVIK.MAUI.DataCollect;
+using QUAVOVIK.MAUI.DataCollect.Domain;
 using QUAVOVIK.MAUI.Ecosystem.Common.Domain.Favorite;
 using QUAVOVIK.MAUI.Ecosystem.Common.Domain.Report;
 using QUAVOVIK.MAUI.GUI.Common.SnackBar;
@@ -178,7 +179,7 @@ public partial class ShareConfigurationPage
         CalvinixReportWithData<List<SharingFavoriteResult>> response = await _ecosystemFavoriteManager.ShareFavoriteAsync(sharingFavorite);
         if (ConnectivityHandler.IsInternetAvailable())
         {
-            _ecosystemDataCollector.Collect("favorite_shared_id", sharingFavorite.IdFavorite);
+            _ecosystemDataCollector.Collect("favorite_shared_id", sharingFavorite.IdFavorite, DataCollectingType.Action);
         }
 
         switch (response.Status)

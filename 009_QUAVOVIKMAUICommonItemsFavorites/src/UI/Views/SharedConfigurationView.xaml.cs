@@ -96,13 +96,13 @@ public partial class SharedConfigurationView : ContentView
         switch (selectedFavorite.ActionType)
         {
             case FavoritesActionType.Import:
-                await _viewModel.Import(currentFavorite.Favorite.Id);
+                await _viewModel.Import(currentFavorite.Favorite.Id, false);
                 break;
             case FavoritesActionType.ImportApply:
                 await _viewModel.Apply(currentFavorite.Favorite, false, true);
                 break;
             case FavoritesActionType.Apply:
-                await _viewModel.Apply(currentFavorite.Favorite);
+                await _viewModel.Apply(currentFavorite.Favorite, false, false);
                 break;
             case FavoritesActionType.Delete:
                 await _viewModel.DeleteSharing(currentFavorite.Favorite);
