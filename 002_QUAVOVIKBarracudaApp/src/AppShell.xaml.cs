@@ -40,6 +40,7 @@ public partial class AppShell : Shell
         Routing.RegisterRoute("ViewerEditLoopPage", typeof(Views.Viewer.ViewerEditLoopPage));
         Routing.RegisterRoute("NavigationMenuContentPage", typeof(NavigationMenuContentPage));
         Routing.RegisterRoute("LogsPage", typeof(LogsPage));
+        Routing.RegisterRoute("DevPage", typeof(DevPage));
 
         Routing.RegisterRoute("WorkInProgressPage", typeof(WorkInProgressPage));
         Routing.RegisterRoute("UserFeedbackPage", typeof(Views.UserFeedback.UserFeedbackPage));
