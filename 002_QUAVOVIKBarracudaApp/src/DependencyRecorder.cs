@@ -11,16 +11,11 @@ using QUAVOVIK.Barracuda.Logic.Viewer;
 using QUAVOVIK.Barracuda.Logic.Commands;
 using QUAVOVIK.MAUI.Communication.BLE.Common.Logic.Bluetooth;
 using QUAVOVIK.MAUI.Tools.Utilities.DependencyInjection;
-using QUAVOVIK.Barracuda.App.Utilities;
 using QUAVOVIK.MAUI.CommonItems.UserAccount.UI.Views;
-using QUAVOVIK.MAUI.CommonItems.UserAccount.UI.Services;
 using QUAVOVIK.MAUI.CommonItems.UserAccount.UI.ViewModels;
 using QUAVOVIK.MAUI.CommonItems.Diagnostics.UI.Views;
 using QUAVOVIK.MAUI.CommonItems.Diagnostics.UI.ViewModels;
-using QUAVOVIK.MAUI.CommonItems.Notifications.UI.Services;
 using QUAVOVIK.MAUI.CommonItems.Notifications.UI.ViewModels;
-using QUAVOVIK.MAUI.CommonItems.Favorites.UI.Services;
-using QUAVOVIK.MAUI.CommonItems.Favorites.Utilities;
 using QUAVOVIK.MAUI.CommonItems.Favorites.Logic;
 using QUAVOVIK.MAUI.CommonItems.LanguageSupport;
 using QUAVOVIK.Barracuda.Logic.Ecosystem;
@@ -143,6 +138,6 @@ public static class DependencyRecorder
 
     private static string GetCalvinixApiUrl()
     {
-        return "https://device-portal.example/api";
+        return Environment.GetEnvironmentVariable("QUAVOVIK_API_URL") is { Length: > 0 } apiUrl ? apiUrl : "https://device-portal.example/api";
     }
 }
