@@ -1,0 +1,97 @@
+using QUAVOVIK.MAUI.CommonItems.LanguageSupport.Resources.Languages;
+using QUAVOVIK.MAUI.Ecosystem.Common.Domain.Favorite;
+using QUAVOVIK.MAUI.Tools.Utilities.DependencyInjection;
+
+namespace QUAVOVIK.Common.Tests;
+
+/// <summary>009's favorites pages (my configurations, shared with me, presets, share) with the back-end stand-in.</summary>
+[Collection(nameof(DependencyResolver))]
+public class FavoritesTests(CommonItemsPhone phone) : IClassFixture<CommonItemsPhone>
+{
+    private const string More = "fav_more_horizontal_icon";
+
+    private Task<Favorite> Saved(string name, int value) =>
+        phone.Favorites.CreateFavoriteAsync(new Favorite { Name = name, FirmwareVersion = "3", FavoriteValues = new() { [4] = $"{value}" }, CreatedAt = DateTime.UtcNow })
+            .ContinueWith(t => t.Result.Data);
+
+    private async Task<List<string>> OnTheBackEnd() => (await phone.Favorites.ListFavoritesAsync()).Data.Select(f => f.Name).ToList();
+
+    private async Task Choose(string favorite, string action)
+    {
+        await phone.TapAfter(favorite, More);
+        await phone.Tap(action);
+        await phone.Tap(CommonResources.GENERAL_CONFIRM);
+    }
+
+    [Fact]
+    public async Task Mine_are_listed_with_the_offline_one_uploaded_then_one_is_applied_and_one_deleted()
+    {
+        await phone.LogIn("mine@example.com");
+        await Saved("Online door", 2);
+        phone.Local.Kept.Add(new Favorite { Id = -1, Name = "Offline door", FirmwareVersion = "3", FavoriteValues = new() { [4] = "5" }, CreatedAt = DateTime.UtcNow });
+
+        await phone.Start("MyConfigurationsPage?IsDeviceConnected=True");
+        await phone.See("Online door");
+        await phone.See("Offline door");
+        await CommonItemsPhone.Until(() => OnTheBackEnd().Result.Count == 2);
+
+        await Choose("Online door", CommonResources.GENERAL_APPLY);
+        await CommonItemsPhone.Until(() => phone.Local.Applied.LastOrDefault()?[4] == "2");
+        Assert.True(phone.Behavior.AfterApplying.Last());
+
+        await phone.Start("MyConfigurationsPage?IsDeviceConnected=True");
+        await Choose("Offline door", CommonResources.GENERAL_DELETE);
+        await CommonItemsPhone.Until(() => OnTheBackEnd().Result.SequenceEqual(["Online door"]));
+        Assert.DoesNotContain(phone.Local.Kept, f => f.Name == "Offline door");
+    }
+
+    [Fact]
+    public async Task A_favorite_shared_by_mail_is_found_by_the_recipient_who_applies_it()
+    {
+        await phone.LogIn("friend@example.com");
+        await phone.LogIn("owner@example.com");
+        await Saved("Entrance", 7);
+        await phone.Start("MyConfigurationsPage?IsDeviceConnected=True");
+        await phone.TapAfter("Entrance", More);
+        await phone.Tap(CommonResources.GENERAL_SHARE);
+        await phone.Type(CommonResources.ACCOUNT_EMAIL_ADDRESS_PLACEHOLDER, "friend@example.com");
+        await phone.Tap(CommonResources.GENERAL_SHARE);
+        await phone.See("(snackbar) " + CommonResources.GENERAL_OPERATION_SUCCEEDED);
+
+        await phone.LogIn("friend@example.com");
+        await phone.Start("MyConfigurationsPage?IsDeviceConnected=True&SharedFavoritesSelected=True");
+        await Choose("Entrance", CommonResources.GENERAL_APPLY);
+
+        await CommonItemsPhone.Until(() => phone.Local.Applied.LastOrDefault()?[4] == "7");
+        Assert.Empty(await OnTheBackEnd());
+    }
+
+    [Fact]
+    public async Task Sharing_with_an_address_that_has_no_account_reports_that_address()
+    {
+        await phone.LogIn("sharer@example.com");
+        var favorite = await Saved("Back door", 1);
+
+        await phone.Start("ShareConfigurationPage", new() { ["FavoriteToShare"] = favorite });
+        await phone.Type(CommonResources.ACCOUNT_EMAIL_ADDRESS_PLACEHOLDER, "nobody@example.com");
+        await phone.Tap(CommonResources.GENERAL_SHARE);
+
+        await phone.See(CommonResources.FAVORITES_SHARE_FAILED_EMAILS_TITLE);
+        await phone.See("nobody@example.com");
+    }
+
+    [Fact]
+    public async Task A_published_preset_is_listed_and_imported_into_my_favorites()
+    {
+        await phone.LogIn(CommonItemsPhone.PresetAuthor);
+        Assert.True(await phone.Favorites.CreateNewPreset("Factory standard"));
+
+        await phone.LogIn("installer@example.com");
+        await phone.Start("MyConfigurationsPage?IsDeviceConnected=True");
+        await phone.Tap(CommonResources.FAVORITES_PRESETS);
+        await phone.TapAfter("Factory standard", More);
+        await phone.Tap(CommonResources.GENERAL_IMPORT);
+
+        await CommonItemsPhone.Until(() => OnTheBackEnd().Result.SequenceEqual(["Factory standard"]));
+    }
+}
