@@ -5,9 +5,12 @@ using EcosystemServer;
 using HeadlessHost;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.Extensions.DependencyInjection;
+using MvvmHelpers;
 using QUAVOVIK.MAUI.CommonItems.Diagnostics;
 using QUAVOVIK.MAUI.CommonItems.Diagnostics.Domain;
 using QUAVOVIK.MAUI.CommonItems.Diagnostics.Logic;
+using QUAVOVIK.MAUI.CommonItems.Diagnostics.UI.Models;
+using QUAVOVIK.MAUI.CommonItems.Diagnostics.UI.ViewModels;
 using QUAVOVIK.MAUI.CommonItems.Favorites;
 using QUAVOVIK.MAUI.CommonItems.Favorites.Domain;
 using QUAVOVIK.MAUI.CommonItems.Favorites.Logic;
@@ -18,6 +21,7 @@ using QUAVOVIK.MAUI.Ecosystem.Common.Domain.Favorite;
 using QUAVOVIK.MAUI.Ecosystem.Common.Domain.Report;
 using QUAVOVIK.MAUI.Ecosystem.Common.Domain.User;
 using QUAVOVIK.MAUI.Ecosystem.Common.Logic;
+using QUAVOVIK.MAUI.GUI.CustomTools.Models;
 using QUAVOVIK.MAUI.Tools.Utilities.DependencyInjection;
 using Telerik.Maui.Controls.Compatibility;
 
@@ -112,6 +116,29 @@ public sealed class CommonItemsPhone : IAsyncLifetime
         }
     }
 
+    /// <summary>The app's diagnostics views: the sensor's values and event log.</summary>
+    public sealed class SensorGeneral : DiagnosticGeneralCommonViewModel
+    {
+        public override Task InitDataFromSensor()
+        {
+            SensorData = [new ConfigurationListItem { Text = "Serial number", SideText = "SN-0042" }];
+            return Task.CompletedTask;
+        }
+    }
+
+    public sealed class SensorSettings : DiagnosticSettingsCommonViewModel
+    {
+        public override Task<ObservableRangeCollection<DiagnosticDataModel>> LoadData() =>
+            Task.FromResult(new ObservableRangeCollection<DiagnosticDataModel> { new() { GroupName = "Opening", TranslatedName = "Hold time", TranslatedValue = "3 s" } });
+    }
+
+    public sealed class SensorLog : DiagnosticSensorLogCommonViewModel
+    {
+        public override Task<List<SensorEventLogModel>> GetSensorEventLogs() =>
+            Task.FromResult(new List<SensorEventLogModel> { new() { ErrorId = 12, ErrorName = "Motor blocked", Date = new DateTime(2026, 1, 2), Occurred = 3, TranslatedErrorDetails = "The motor stalls" } });
+        public override Task<bool> ResetLogs() => Task.FromResult(true);
+    }
+
     public ReportSender Reports { get; } = new();
     public LocalFavorites Local { get; } = new();
     public Behaviors Behavior { get; } = new();
@@ -169,6 +196,9 @@ public sealed class CommonItemsPhone : IAsyncLifetime
             builder.Services.AddSingleton<ILocalFavoriteManager>(Local);
             builder.Services.AddSingleton<IEcosystemFavoriteManager>(Favorites);
             builder.Services.AddSingleton<ISpecificFavoritesBehaviors>(Behavior);
+            builder.Services.AddTransient<DiagnosticGeneralCommonViewModel, SensorGeneral>();
+            builder.Services.AddTransient<DiagnosticSettingsCommonViewModel, SensorSettings>();
+            builder.Services.AddTransient<DiagnosticSensorLogCommonViewModel, SensorLog>();
             DataCollectDependencyRecorder.Register(builder, Url);
             CommonDiagnosticsInitializer.RegisterDependencyInjection(builder, Url);
             CommonFavoritesInitializer.RegisterDependencyInjection(builder, Url);

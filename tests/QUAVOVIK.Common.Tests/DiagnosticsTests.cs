@@ -4,10 +4,25 @@ using SkiaSharp;
 
 namespace QUAVOVIK.Common.Tests;
 
-/// <summary>008's report page (DiagnosticReportPage and DiagnosticReportViewModel) as the user fills it in.</summary>
+/// <summary>008's diagnostics pages with the app's views of the sensor, and the report page as the user fills it in.</summary>
 [Collection(nameof(DependencyResolver))]
-public class DiagnosticsReportTests(CommonItemsPhone phone) : IClassFixture<CommonItemsPhone>
+public class DiagnosticsTests(CommonItemsPhone phone) : IClassFixture<CommonItemsPhone>
 {
+    [Fact]
+    public async Task The_tabs_show_the_sensors_values_settings_and_log_and_an_event_opens_its_details()
+    {
+        await phone.Start("DiagnosticsPage");
+        await phone.See("SN-0042");
+        await phone.Tap(CommonResources.DIAGNOSTICS_ALL_SETTINGS);
+        await phone.See("3 s");
+        await phone.Tap(CommonResources.DIAGNOSTICS_EVENT_LOGS);
+        await phone.Tap("12 : Motor blocked");
+
+        var details = await phone.See("The motor stalls");
+        Assert.Contains(CommonResources.DIAGNOSTICS_EVENT_DETAILS_TITLE, details.Text);
+        Assert.Contains(string.Format(CommonResources.DIAGNOSTICS_EVENT_LOGS_NO_RECOMMENDATION, 12), details.Text);
+    }
+
     private static string Photo(string name)
     {
         var path = Path.Combine(Path.GetTempPath(), $"{name}-{Guid.NewGuid():N}.jpg");
