@@ -1,7 +1,10 @@
 // Stand-in for CommunityToolkit.Maui (the API before v12): Popup, closed with Close()/Close(result), and
-// Page.ShowPopupAsync(popup), which presents the popup's Content as a modal ContentPage (with the popup's
-// BindingContext) and completes with the result given to Close, popping that page.
-using System.Linq;
+// Page.ShowPopupAsync(popup), which shows the popup over the app's pages and completes with the result given to
+// Close. As in the toolkit, a popup is an overlay outside MAUI's navigation stacks: the open popups are kept in
+// Popup.OpenPopups (the top one last), each with the page that showed it as its parent (so its Content binds to its
+// BindingContext); the static Opened/Closed events (sender: the popup) let the platform draw and drive them.
+using System;
+using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 using Microsoft.Maui.Controls;
@@ -25,7 +28,25 @@ public class Popup : Element
     public static readonly BindableProperty VerticalOptionsProperty =
         BindableProperty.Create(nameof(VerticalOptions), typeof(LayoutAlignment), typeof(Popup), LayoutAlignment.Center);
 
-    private readonly TaskCompletionSource<object> _result = new();
+    private static readonly List<Popup> _open = new();
+
+    private readonly TaskCompletionSource<object> _result = new(TaskCreationOptions.RunContinuationsAsynchronously);
+
+    public static event EventHandler Opened;
+
+    public static event EventHandler Closed;
+
+    // The popups on show, the top one last.
+    public static IReadOnlyList<Popup> OpenPopups
+    {
+        get
+        {
+            lock (_open)
+            {
+                return _open.ToArray();
+            }
+        }
+    }
 
     public View Content
     {
@@ -51,19 +72,46 @@ public class Popup : Element
         set => SetValue(VerticalOptionsProperty, value);
     }
 
-    // The page presenting the popup while it is shown.
-    internal ContentPage Presenter { get; set; }
-
     internal Task<object> Result => _result.Task;
 
     public void Close() => Close(null);
 
     public void Close(object result)
     {
-        if (_result.TrySetResult(result))
+        if (!_result.TrySetResult(result))
         {
-            _ = PopupExtensions.DismissAsync(this);
+            return;
         }
+
+        bool wasOpen;
+
+        lock (_open)
+        {
+            wasOpen = _open.Remove(this);
+        }
+
+        if (wasOpen)
+        {
+            Closed?.Invoke(this, EventArgs.Empty);
+        }
+    }
+
+    // Puts the popup on top of the others, unless it is closed already.
+    internal void Show(Page page)
+    {
+        Parent = page;
+
+        lock (_open)
+        {
+            if (Result.IsCompleted || _open.Contains(this))
+            {
+                return;
+            }
+
+            _open.Add(this);
+        }
+
+        Opened?.Invoke(this, EventArgs.Empty);
     }
 
     private void OnContentChanged(View oldContent, View newContent)
@@ -73,7 +121,7 @@ public class Popup : Element
             RemoveLogicalChild(oldContent);
         }
 
-        if (newContent != null && Presenter == null)
+        if (newContent != null)
         {
             AddLogicalChild(newContent);
         }
@@ -82,49 +130,9 @@ public class Popup : Element
 
 public static class PopupExtensions
 {
-    public static async Task<object> ShowPopupAsync(this Page page, Popup popup, CancellationToken token = default)
+    public static Task<object> ShowPopupAsync(this Page page, Popup popup, CancellationToken token = default)
     {
-        var content = popup.Content;
-
-        if (content != null)
-        {
-            popup.RemoveLogicalChild(content);
-        }
-
-        var presenter = new ContentPage { Content = content, BackgroundColor = popup.Color };
-        presenter.SetBinding(BindableObject.BindingContextProperty, new Binding(nameof(BindableObject.BindingContext), source: popup));
-        popup.Presenter = presenter;
-
-        // Closed while a page was pushed over it: it leaves when it is on top again.
-        presenter.Appearing += async (_, _) =>
-        {
-            if (popup.Result.IsCompleted)
-            {
-                await DismissAsync(popup);
-            }
-        };
-
-        var navigation = page.Navigation;
-        await navigation.PushModalAsync(presenter, false);
-
-        if (popup.Result.IsCompleted)
-        {
-            await DismissAsync(popup);
-        }
-
-        return await popup.Result.WaitAsync(token);
-    }
-
-    // Pops the popup's page when it is the top modal page (a page pushed over it, or a navigation that already
-    // removed it, leaves nothing to pop).
-    internal static async Task DismissAsync(Popup popup)
-    {
-        var presenter = popup.Presenter;
-        var navigation = presenter?.Navigation;
-
-        if (navigation != null && navigation.ModalStack.LastOrDefault() == presenter)
-        {
-            await navigation.PopModalAsync(false);
-        }
+        popup.Show(page);
+        return popup.Result.WaitAsync(token);
     }
 }

@@ -1,5 +1,8 @@
-// Headless stand-in for the phone platform: the reusable set-up (UI thread and dispatcher, Essentials, trivial
-// handlers and MauiContext, alert answering) that the console host and tests share.
+// Headless stand-in for the phone platform: the reusable set-up (UI thread and dispatcher, culture, Essentials,
+// named font sizes, trivial handlers and MauiContext, alert answering, snackbars and popups) that the console host
+// and tests share.
+using System.Collections;
+using System.Globalization;
 using System.Reflection;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Maui.ApplicationModel;
@@ -50,11 +53,20 @@ public static class HeadlessPlatform
     /// <paramref name="dataFolder"/> keeps preferences, secure storage, app data and cache;
     /// <paramref name="app"/> gives AppInfo its name and version.
     /// Environment: QUAVOVIK_HOST_PLATFORM (iOS by default, or Android), QUAVOVIK_HOST_LOCATION ("lat,lon").
+    /// A phone always has a region: when the culture is the invariant one (e.g. LANG=C), the process gets
+    /// <see cref="DefaultCulture"/>.
     /// The UI thread starts once per process; a later call only points the Essentials at another data folder.
     /// </summary>
     public static void Start(string dataFolder, Assembly app = null)
     {
         DataFolder = Directory.CreateDirectory(dataFolder).FullName;
+        if (CultureInfo.CurrentCulture.Name == "")
+        {
+            var culture = new CultureInfo(DefaultCulture);
+            CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = culture;
+            CultureInfo.CurrentCulture = CultureInfo.CurrentUICulture = culture;
+            culture.ClearCachedData(); // RegionInfo.CurrentRegion keeps the first region it was asked for
+        }
         if (Ui == null)
         {
             Ui = new UiThread();
@@ -62,7 +74,10 @@ public static class HeadlessPlatform
             DispatcherProvider.SetCurrent(dispatcher);
             CallInternal(typeof(MainThread), "SetCustomImplementation",
                 (Func<bool>)(() => Ui.IsCurrent), (Action<Action>)(a => dispatcher.Dispatch(a)));
-            WatchSnackbars();
+            WatchOverlays();
+#pragma warning disable CS0612 // Device.GetNamedSize's service, obsolete as the callers' API is
+            DependencyService.RegisterSingleton<IFontNamedSizeService>(new NamedSizes());
+#pragma warning restore CS0612
         }
 
         var launchers = new PrintingLaunchers();
@@ -84,6 +99,9 @@ public static class HeadlessPlatform
             new HeadlessGeolocation(Environment.GetEnvironmentVariable("QUAVOVIK_HOST_LOCATION")));
         CallInternal(typeof(MediaPicker), "SetDefault", new TypedPathMediaPicker());
     }
+
+    /// <summary>The culture of a phone whose culture is the invariant one: the apps' default language.</summary>
+    public const string DefaultCulture = "en-GB";
 
     static void CallInternal(Type type, string method, params object[] args) =>
         type.GetMethod(method, BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public)!.Invoke(null, args);
@@ -149,6 +167,7 @@ public static class HeadlessPlatform
         window.DescendantRemoved += (_, _) => Schedule();
         window.ModalPushed += (_, _) => Schedule();
         window.ModalPopped += (_, _) => Schedule();
+        PopupsChanged += Schedule;
         window.PropertyChanged += (_, e) =>
         {
             if (e.PropertyName == nameof(Window.Page))
@@ -163,22 +182,22 @@ public static class HeadlessPlatform
     /// <summary>
     /// Listens to the static Shown/Dismissed events of the types named Snackbar or Toast (the CommunityToolkit.Maui
     /// stand-in raises them, sender = the snackbar with Text, ActionButtonText, Action): prints each one as it
-    /// arrives and keeps the one on show for the screen.
+    /// arrives and keeps the one on show for the screen. Likewise finds the types named Popup that keep their open
+    /// popups in a static OpenPopups list (top one last) and follow their static Opened/Closed events: see <see cref="Popups"/>.
     /// </summary>
-    public static void WatchSnackbars()
+    public static void WatchOverlays()
     {
         if (!_watchingLoads)
         {
             _watchingLoads = true;
-            AppDomain.CurrentDomain.AssemblyLoad += (_, e) => WatchSnackbars([e.LoadedAssembly]);
+            AppDomain.CurrentDomain.AssemblyLoad += (_, e) => WatchOverlays([e.LoadedAssembly]);
         }
-        WatchSnackbars(AppDomain.CurrentDomain.GetAssemblies());
+        WatchOverlays(AppDomain.CurrentDomain.GetAssemblies());
     }
 
-    static void WatchSnackbars(IEnumerable<Assembly> assemblies)
+    static void WatchOverlays(IEnumerable<Assembly> assemblies)
     {
-        var shown = typeof(HeadlessPlatform).GetMethod(nameof(OnSnackbarShown), BindingFlags.Static | BindingFlags.NonPublic)!;
-        var dismissed = typeof(HeadlessPlatform).GetMethod(nameof(OnSnackbarDismissed), BindingFlags.Static | BindingFlags.NonPublic)!;
+        MethodInfo Handler(string name) => typeof(HeadlessPlatform).GetMethod(name, BindingFlags.Static | BindingFlags.NonPublic)!;
         var types = assemblies
             .Where(a => !a.IsDynamic)
             .SelectMany(a =>
@@ -186,14 +205,45 @@ public static class HeadlessPlatform
                 try { return a.GetExportedTypes(); }
                 catch (Exception) { return []; }
             })
-            .Where(t => t.Name is "Snackbar" or "Toast");
+            .Where(t => t.Name is "Snackbar" or "Toast" or "Popup");
         foreach (var type in types)
         {
-            foreach (var (name, handler) in new[] { ("Shown", shown), ("Dismissed", dismissed) })
+            if (type.Name == "Popup")
+            {
+                if (type.GetProperty("OpenPopups", BindingFlags.Public | BindingFlags.Static) is not { } open)
+                    continue;
+                lock (PopupLists)
+                    if (!PopupLists.Contains(open))
+                        PopupLists.Add(open);
+            }
+            var events = type.Name == "Popup"
+                ? new[] { ("Opened", Handler(nameof(OnPopupsChanged))), ("Closed", Handler(nameof(OnPopupsChanged))) }
+                : new[] { ("Shown", Handler(nameof(OnSnackbarShown))), ("Dismissed", Handler(nameof(OnSnackbarDismissed))) };
+            foreach (var (name, handler) in events)
                 if (type.GetEvent(name, BindingFlags.Public | BindingFlags.Static) is { } e && Watch(e))
                     e.AddEventHandler(null, Delegate.CreateDelegate(e.EventHandlerType!, handler));
         }
     }
+
+    static readonly List<PropertyInfo> PopupLists = new();
+
+    /// <summary>The popups open now (an overlay over the pages, off the navigation stacks), the top one last.</summary>
+    public static IReadOnlyList<Element> Popups
+    {
+        get
+        {
+            lock (PopupLists)
+                return PopupLists.SelectMany(p => ((IEnumerable)p.GetValue(null)).OfType<Element>()).ToList();
+        }
+    }
+
+    /// <summary>Closes the popup with the result, as its own Close(result) does.</summary>
+    public static void ClosePopup(Element popup, object result = null) =>
+        popup.GetType().GetMethod("Close", BindingFlags.Public | BindingFlags.Instance, [typeof(object)])!.Invoke(popup, [result]);
+
+    static event Action PopupsChanged;
+
+    static void OnPopupsChanged(object sender, EventArgs e) => PopupsChanged?.Invoke();
 
     static readonly HashSet<EventInfo> Watched = new();
     static bool _watchingLoads;
@@ -227,28 +277,28 @@ public static class HeadlessPlatform
     }
 
     /// <summary>
-    /// Does what the platform does for the pages on screen: gives them handlers (so alerts can show) and sends
-    /// Loaded (Unloaded to pages that left). Runs by itself after each change of the window's pages; call it
+    /// Does what the platform does for the pages and popups on screen: gives the pages handlers (so alerts can show)
+    /// and sends Loaded (Unloaded to those that left). Runs by itself after each change of the window's pages; call it
     /// on the UI thread to be sure before reading the screen.
     /// </summary>
     public static void ShowPages(Window window)
     {
         if (window?.Handler?.MauiContext is not { } context)
             return;
-        var now = ScreenReader.PagesOnScreen(window).Distinct().ToList();
+        var now = ScreenReader.PagesOnScreen(window).Distinct().Concat<Element>(Popups).ToList();
         var before = OnScreen.GetOrCreateValue(window);
         foreach (var gone in before.Except(now).ToList())
             SendUnloaded(gone);
         before.Clear();
-        foreach (var page in now)
+        foreach (var shown in now)
         {
-            Attach(page, context);
-            SendLoaded(page);
-            before.Add(page);
+            Attach(shown, context);
+            SendLoaded(shown);
+            before.Add(shown);
         }
     }
 
-    static readonly System.Runtime.CompilerServices.ConditionalWeakTable<Window, HashSet<Page>> OnScreen = new();
+    static readonly System.Runtime.CompilerServices.ConditionalWeakTable<Window, HashSet<Element>> OnScreen = new();
 
     static readonly MethodInfo SendUnloadedMethod = typeof(VisualElement).GetMethod("SendUnloaded",
         BindingFlags.Instance | BindingFlags.NonPublic, Type.EmptyTypes);
@@ -361,6 +411,17 @@ sealed class HeadlessWindowHandler : ElementHandler<IWindow, object>
 
     protected override object CreatePlatformElement() => new();
 }
+
+#pragma warning disable CS0612
+/// <summary>Font sizes by name for Device.GetNamedSize, which a platform gives.</summary>
+sealed class NamedSizes : IFontNamedSizeService
+{
+    public double GetNamedSize(NamedSize size, Type targetElementType, bool useOldSizes) => size switch
+    {
+        NamedSize.Micro => 10, NamedSize.Small => 12, NamedSize.Large => 22, _ => 16,
+    };
+}
+#pragma warning restore CS0612
 
 sealed class HeadlessApplicationHandler : ElementHandler<IApplication, object>
 {

@@ -256,7 +256,7 @@ sealed class ConsolePhone
           toggle <label>                 switch, check box, radio button
           pick <label or placeholder> = <item>   picker (also dates yyyy-mm-dd, times, numbers)
           answer <text>                  alert/action sheet button, or the prompt's reply
-          back                           phone back button (cancels an open question)
+          back                           phone back button (cancels an open question, closes the top popup)
           go <route>                     Shell.GoToAsync(route), e.g. go //MainPage or go ..
           pickfile <path>                the file a photo/media picker gets
           sensor drop                    the simulated sensor loses its BLE connection

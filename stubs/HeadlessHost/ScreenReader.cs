@@ -1,5 +1,5 @@
-// Headless stand-in for the phone platform: reads the screen (the page on top and its visual tree) as text,
-// numbering what can be tapped, typed into, toggled or picked. Generic: by MAUI base types and common property names.
+// Headless stand-in for the phone platform: reads the screen (the open popups, top one first, then the page on top
+// and its visual tree) as text, numbering what can be tapped, typed into, toggled or picked. Generic: by MAUI base types and common property names.
 using System.Collections;
 using System.Reflection;
 using System.Runtime.CompilerServices;
@@ -132,6 +132,17 @@ public sealed class ScreenReader
             header += $"  [{location}]";
         _sink.Add((header, null, -1));
 
+        // The popups lie over the page: the top one first, so that a tap or a typed text reaches it first.
+        var popups = HeadlessPlatform.Popups;
+        foreach (var popup in popups.Reverse())
+        {
+            Add($"~~ popup {popup.GetType().Name} ~~", null);
+            _indent++;
+            Walk(GetProperty(popup, "Content") as Element, 0);
+            _indent--;
+        }
+        if (popups.Count > 0)
+            Add("~~ under the popup ~~", null);
         Walk(top, 0);
         foreach (var item in top.ToolbarItems)
             Add($"(toolbar) {item.Text}{Disabled(item.IsEnabled)}",
@@ -206,7 +217,7 @@ public sealed class ScreenReader
         switch (element)
         {
             case Label label:
-                AddText(label.FormattedText is { } formatted ? string.Concat(formatted.Spans.Select(s => s.Text)) : label.Text, label);
+                AddText(TextOf(label), label);
                 foreach (var span in label.FormattedText?.Spans.Where(s => s.GestureRecognizers.OfType<TapGestureRecognizer>().Any()) ?? [])
                     Add($"(link) {span.Text}", new Target { Kind = TargetKind.Tappable, Text = span.Text, Element = label, Item = span });
                 return;
@@ -416,13 +427,17 @@ public sealed class ScreenReader
         return (before is { Length: > 0 } ? before : null, after is { Length: > 0 } ? after : null);
     }
 
+    /// <summary>A label's text, or the text of its FormattedText's spans.</summary>
+    static string TextOf(Label label) =>
+        label.FormattedText is { } formatted ? string.Concat(formatted.Spans.Select(s => s.Text)) : label.Text;
+
     /// <summary>The first label text in the element, "" if a control comes first, null if neither.</summary>
     static string FirstText(Element element)
     {
         if (element is VisualElement { IsVisible: false })
             return null;
         if (element is Label label)
-            return string.IsNullOrWhiteSpace(label.Text) ? null : label.Text;
+            return string.IsNullOrWhiteSpace(TextOf(label)) ? null : TextOf(label);
         if (element is InputView or Button or ImageButton or Picker or DatePicker or TimePicker or Slider or Stepper || ToggleState(element) != null)
             return "";
         return ((IVisualTreeElement)element).GetVisualChildren().OfType<Element>().Select(FirstText).FirstOrDefault(t => t != null);
@@ -441,11 +456,17 @@ public sealed class ScreenReader
         public int GetHashCode(object o) => o is ValueType ? o.GetHashCode() : RuntimeHelpers.GetHashCode(o);
     }
 
-    /// <summary>The view (or cell) of an item, made from the item template with the item as its BindingContext.</summary>
+    /// <summary>
+    /// The view (or cell) of an item: the control's own one when it realizes its items as children (with their tap
+    /// gestures), else made from the item template with the item as its BindingContext.
+    /// </summary>
     internal static Element Render(Element owner, object item, DataTemplate template, bool header = false)
     {
         if (template == null || item == null)
             return null;
+        if (!header && ((IVisualTreeElement)owner).GetVisualChildren().OfType<View>()
+                .FirstOrDefault(v => SameItem.Instance.Equals(v.BindingContext, item)) is { } own)
+            return own;
         var cache = (header ? RenderedHeaders : Rendered).GetValue(owner, _ => new Dictionary<object, Element>(SameItem.Instance));
         if (cache.TryGetValue(item, out var done))
             return done;

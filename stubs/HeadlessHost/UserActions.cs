@@ -103,7 +103,8 @@ public static class UserActions
             : ((IVisualTreeElement)element).GetVisualChildren().OfType<Element>().Select(FirstTappable).FirstOrDefault(v => v != null);
 
     /// <summary>
-    /// Taps a list item: a ListView notifies the row tap; an item whose view has tap gestures fires them;
+    /// Taps a list item: a ListView notifies the row tap; an item whose view has tap gestures (also the control's own
+    /// item view, see ScreenReader.Render) fires them;
     /// else the item gets selected (SelectedItem / SelectedItems), which raises the control's own selection events.
     /// </summary>
     static string TapItem(Target target)
@@ -233,9 +234,17 @@ public static class UserActions
             ? ScreenReader.GetProperty(item, path)?.ToString() ?? ""
             : item?.ToString() ?? "";
 
-    /// <summary>The phone's back button: the modal page on top (or the page) handles it, else the top page is popped.</summary>
+    /// <summary>
+    /// The phone's back button: closes the top popup (with a null result); else the modal page on top (or the page)
+    /// handles it, else the top page is popped.
+    /// </summary>
     public static async Task<string> Back(Window window)
     {
+        if (HeadlessPlatform.Popups.LastOrDefault() is { } popup)
+        {
+            HeadlessPlatform.ClosePopup(popup);
+            return null;
+        }
         var root = window.Page;
         if (root == null)
             return "(no page)";

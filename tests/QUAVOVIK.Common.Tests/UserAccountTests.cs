@@ -63,17 +63,6 @@ public sealed class AccountPhone : IAsyncLifetime
             new(new Shell { Items = { new ShellContent { Route = "Home", Title = "Home", Content = new ContentPage { Title = "Home" } } } });
     }
 
-#pragma warning disable CS0612 // Device.GetNamedSize's service, obsolete as the callers' API is
-    /// <summary>Font sizes by name for Device.GetNamedSize (019's popups and sticky button), which a platform gives.</summary>
-    private sealed class NamedSizes : Microsoft.Maui.Controls.Internals.IFontNamedSizeService
-    {
-        public double GetNamedSize(NamedSize size, Type targetElementType, bool useOldSizes) => size switch
-        {
-            NamedSize.Micro => 10, NamedSize.Small => 12, NamedSize.Large => 22, _ => 16,
-        };
-    }
-#pragma warning restore CS0612
-
     /// <summary>The e-mails the back end sends (it writes them on the console).</summary>
     private sealed class Mailbox(TextWriter console) : StringWriter
     {
@@ -101,9 +90,6 @@ public sealed class AccountPhone : IAsyncLifetime
     public async Task InitializeAsync()
     {
         Console.SetOut(_mailbox);
-#pragma warning disable CS0612
-        DependencyService.RegisterSingleton<Microsoft.Maui.Controls.Internals.IFontNamedSizeService>(new NamedSizes());
-#pragma warning restore CS0612
         await _server.InitializeAsync();
         CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = new CultureInfo("en-BE");
         HeadlessPlatform.Start(Path.Combine(Path.GetTempPath(), "quavovik-account-tests", Guid.NewGuid().ToString("N")), GetType().Assembly);
@@ -140,6 +126,8 @@ public sealed class AccountPhone : IAsyncLifetime
         DependencyResolver.SetServiceProvider(_app.Services);
         await HeadlessPlatform.Ui.InvokeAsync(async () =>
         {
+            foreach (var popup in HeadlessPlatform.Popups)
+                HeadlessPlatform.ClosePopup(popup);
             while (Shell.Current.Navigation.ModalStack.Count > 0)
                 await Shell.Current.Navigation.PopModalAsync(false);
             await Shell.Current.GoToAsync("//Home", false);
@@ -256,8 +244,7 @@ public class UserAccountTests(AccountPhone phone) : IClassFixture<AccountPhone>
         Assert.False(string.IsNullOrEmpty(saved.Token));
     }
 
-    [Fact(Skip = "stubs/CommunityToolkit.Maui shows a Popup as a modal page, so Shell pushes CaptchaPage modally over the loader "
-                 + "and NewAccountPasswordViewModel does not find it in Shell.Current.Navigation.NavigationStack; passes once popups stay off the stacks")]
+    [Fact]
     public async Task An_account_is_created_through_every_step_confirmed_with_the_mailed_code_and_logs_in()
     {
         await phone.Start("LoginPage");
