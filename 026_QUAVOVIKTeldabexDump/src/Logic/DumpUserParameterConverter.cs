@@ -1,7 +1,6 @@
 using System.Collections.Immutable;
 using QUAVOVIK.Teldabex.Domain.Commands;
 using QUAVOVIK.Teldabex.Domain.Dump;
-using QUAVOVIK.Teldabex.Domain.Helpers;
 
 namespace QUAVOVIK.Teldabex.Dump.Logic;
 

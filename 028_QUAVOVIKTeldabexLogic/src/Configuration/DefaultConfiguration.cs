@@ -1,5 +1,3 @@
-using QUAVOVIK.MAUI.Tools.Utilities.Configuration;
-
 namespace QUAVOVIK.Teldabex.Logic.Configuration;
 
 public static class DefaultConfiguration

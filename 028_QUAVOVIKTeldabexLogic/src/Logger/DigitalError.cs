@@ -1,5 +1,3 @@
-using QUAVOVIK.MAUI.Logging.Sentry.Logger;
-
 namespace QUAVOVIK.Teldabex.Logic.Logger;
 
 public enum DigitalError

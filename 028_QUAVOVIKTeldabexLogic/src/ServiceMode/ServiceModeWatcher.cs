@@ -1,5 +1,4 @@
 using QUAVOVIK.MAUI.Communication.BLE.Common.Logic.MessageManagement.Report;
-using QUAVOVIK.MAUI.Ecosystem.Common.Interfaces.DI;
 using QUAVOVIK.MAUI.Tools.Utilities.DependencyInjection;
 using QUAVOVIK.Teldabex.Domain.CommunicationData;
 using QUAVOVIK.Teldabex.Domain.Commands;

@@ -3,6 +3,7 @@ using QUAVOVIK.Teldabex.Dump;
 using QUAVOVIK.Teldabex.Domain;
 using QUAVOVIK.Teldabex.Domain.CommunicationData;
 using QUAVOVIK.Teldabex.Domain.Data;
+using QUAVOVIK.Teldabex.Domain.TeachIn;
 using QUAVOVIK.Teldabex.Logic.Interfaces;
 using QUAVOVIK.Teldabex.Logic.TeachIn.Interfaces;
 using MetroLog;
@@ -23,5 +24,7 @@ namespace QUAVOVIK.Teldabex.Logic.TeachIn
                 )
         {
         }
+
+        public Task<TeachInStepReport> StartTeachIn() => StartTeachIn(TeachInType.Auto);
     }
 }

@@ -1,4 +1,5 @@
 using MetroLog;
+using QUAVOVIK.MAUI.Communication.BLE.Common.Logic.MessageManagement.Report;
 
 namespace QUAVOVIK.Teldabex.Logic.TeachIn;
 
@@ -138,7 +139,7 @@ public class DoorDataProcessor : Interfaces.IDoorDataProcessor
         return doorData;
     }
 
-    public async Task<(bool Status, string? Error)> UpdateDoorData(Domain.Data.DoorDataType dataType, object newValue)
+    public async Task<(bool Result, string? Error)> UpdateDoorData(Domain.Data.DoorDataType dataType, object newValue)
     {
         newValue = dataType switch
         {

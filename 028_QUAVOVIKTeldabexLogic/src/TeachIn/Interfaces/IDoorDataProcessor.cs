@@ -6,7 +6,7 @@ namespace QUAVOVIK.Teldabex.Logic.TeachIn.Interfaces;
 public interface IDoorDataProcessor
 {
     Task<List<DoorData>> GetDoorData();
-    Task<(bool doorConfigUpdated, string nextStep)> UpdateDoorData(DoorDataType dataType, object newValue);
+    Task<(bool Result, string? Error)> UpdateDoorData(DoorDataType dataType, object newValue);
 
     CommandType GetCommand(DoorDataType doorDataType);
 }

@@ -1,0 +1,38 @@
+using QUAVOVIK.MAUI.Tools.Utilities.DependencyInjection;
+using QUAVOVIK.Teldabex.Domain.Commands;
+using QUAVOVIK.Teldabex.Dump.Logic.Interface;
+
+namespace QUAVOVIK.Teldabex.Logic.Commands;
+
+/// <summary>
+/// Tells which commands the connected sensor accepts: a command whose user parameter is disabled in the dump is not sent
+/// </summary>
+public static class CommandFilterHelper
+{
+    private static readonly IDumpDataCache DumpDataCache = DependencyResolver.Resolve<IDumpDataCache>();
+
+    public static async Task<List<CommandType>> GetEnabledCommands(List<CommandType> commands)
+    {
+        List<CommandType> validCommands = new List<CommandType>();
+        foreach (var commandType in commands)
+        {
+            if (await IsEnabled(commandType))
+            {
+                validCommands.Add(commandType);
+            }
+        }
+
+        return validCommands;
+    }
+
+    public static async Task<bool> IsEnabled(CommandType command)
+    {
+        var relatedUserParam = ((ExtendedCommandInfo)AllCommands.GetCommandInfo(command)).RelatedUserParameter;
+        if (!relatedUserParam.HasValue)
+        {
+            return true;
+        }
+
+        return await DumpDataCache.IsParamEnabled(relatedUserParam.Value);
+    }
+}
