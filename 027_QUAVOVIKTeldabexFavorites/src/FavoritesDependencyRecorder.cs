@@ -1,6 +1,5 @@
 using QUAVOVIK.MAUI.CommonItems.Favorites.Logic;
 using QUAVOVIK.MAUI.Ecosystem.Common.Domain;
-using QUAVOVIK.MAUI.Ecosystem.Common.Extensions;
 using QUAVOVIK.MAUI.Ecosystem.Common.Logic;
 using QUAVOVIK.Teldabex.Favorites.Logic;
 using Microsoft.Extensions.DependencyInjection;

@@ -58,12 +58,10 @@ public static class SafetyParametersManager
 
         bool result = await PopupGenerator.Show(new SafetyConfirmationPopup(
             title: CommonResources.SAFETY_POPUP_CONFIRMATION_TITLE,
-            parametersToConfirm: safetyPopupItems,
+            safetyDictionary: safetyPopupItems,
             message: CommonResources.SAFETY_POPUP_CONFIRMATION_MESSAGE,
-            shouldDisplayParameters: true,
-            dumpTitle: "", // Leave this empty
-            yesPlaceholder: CommonResources.GENERAL_CONFIRM,
-            noPlaceholder: CommonResources.GENERAL_CANCEL
+            okButtonText: CommonResources.GENERAL_CONFIRM,
+            cancelButtonText: CommonResources.GENERAL_CANCEL
         ));
 
         return (result, safetyPopupItems.Count);

@@ -1,5 +1,4 @@
 using QUAVOVIK.MAUI.GUI.Common.ListItem;
-using QUAVOVIK.MAUI.GUI.Common.Model;
 using QUAVOVIK.MAUI.GUI.CustomTools.Models;
 using QUAVOVIK.Teldabex.Domain.Commands;
 using QUAVOVIK.Teldabex.Domain.Dump;

@@ -3,7 +3,6 @@ using QUAVOVIK.MAUI.Ecosystem.Common.Domain;
 using QUAVOVIK.MAUI.Ecosystem.Common.Domain.Favorite;
 using QUAVOVIK.MAUI.Ecosystem.Common.Domain.Report;
 using QUAVOVIK.MAUI.Ecosystem.Common.Logic;
-using QUAVOVIK.MAUI.GUI.Common.ValueConvertor;
 using QUAVOVIK.MAUI.Tools.Utilities.DependencyInjection;
 using QUAVOVIK.Teldabex.Dump.Logic.Interface;
 using QUAVOVIK.Teldabex.Logic.Commands;

@@ -12,6 +12,7 @@ using QUAVOVIK.Teldabex.Domain.CommunicationData;
 using QUAVOVIK.Teldabex.Domain.Commands;
 using QUAVOVIK.Teldabex.Domain.Data;
 using QUAVOVIK.Teldabex.Domain.Dump;
+using QUAVOVIK.Teldabex.Dump.Domain;
 using QUAVOVIK.Teldabex.Dump.Logic.Interface;
 using QUAVOVIK.Teldabex.Logic.Commands;
 using QUAVOVIK.Teldabex.Logic.Helpers;
@@ -80,7 +81,7 @@ public class LocalFavoriteManager : ILocalFavoriteManager
                 Name = name,
                 FirmwareVersion = firmwareVersion.Result!.Value.ToString(),
                 FavoriteValues = dumpResult.Dump
-                .Where(x => x.IsEnabled && x.DumpDataCheckType != DumpDataCheckTypes.None)
+                .Where(x => x.IsEnabled && x.DumpDataCheckType != DumpDataCheckType.NoCheck)
                 .ToDictionary(
                 dumpData => (int)dumpData.UserParameter,
                 dumpData => dumpData.CurrentValue.ToString()!

@@ -1,6 +1,5 @@
 using QUAVOVIK.MAUI.Common.SensorSettings.UI.ViewModels;
 using QUAVOVIK.MAUI.CommonItems.LanguageSupport.Resources.Languages;
-using QUAVOVIK.MAUI.GUI.Common.Resources;
 using QUAVOVIK.MAUI.Tools.Utilities.DependencyInjection;
 using CommunityToolkit.Maui.Extensions;
 using CommunityToolkit.Mvvm.Messaging;
