@@ -3,6 +3,7 @@ namespace QUAVOVIK.Teldabex.Logic.Targets;
 public enum AreaTargetStatus : byte
 {
     Disable = 0x00,
+    KeepOut_Okay = 0x01,
     Side_Screen_Safety_Left_No_Detection = 0x02,
     Side_Screen_Safety_Left_Detection = 0x03,
     Safety_No_Detection = 0x04,

@@ -531,7 +531,7 @@ public class ViewerManager : IViewerManager, IDisposable
             AreaTargetStatus.Push_Button_2_No_Detection or AreaTargetStatus.Push_Button_2_Detection => DoorDataType.VirtualButton2,
             AreaTargetStatus.Push_Button_3_No_Detection or AreaTargetStatus.Push_Button_3_Detection => DoorDataType.VirtualButton3,
             AreaTargetStatus.Push_Button_4_No_Detection or AreaTargetStatus.Push_Button_4_Detection => DoorDataType.VirtualButton4,
-            _ => 0
+            _ => default
         };
 
         if (doorDataType == 0) return;

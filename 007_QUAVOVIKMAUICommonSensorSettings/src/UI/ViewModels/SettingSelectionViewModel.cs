@@ -6,6 +6,7 @@ using CommunityToolkit.Mvvm.Messaging;
 using Microsoft.Maui.Controls;
 using MvvmHelpers;
 using MvvmHelpers.Commands;
+using Command = MvvmHelpers.Commands.Command;
 
 namespace QUAVOVIK.MAUI.Common.SensorSettings.UI.ViewModels;
 

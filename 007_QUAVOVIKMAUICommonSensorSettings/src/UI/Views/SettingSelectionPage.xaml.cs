@@ -1,7 +1,6 @@
 using QUAVOVIK.MAUI.Common.SensorSettings.UI.ViewModels;
 using QUAVOVIK.MAUI.CommonItems.LanguageSupport.Resources.Languages;
 using QUAVOVIK.MAUI.Tools.Utilities.DependencyInjection;
-using CommunityToolkit.Maui.Extensions;
 using CommunityToolkit.Mvvm.Messaging;
 using MvvmHelpers.Commands;
 using Telerik.Maui;
