@@ -31,6 +31,7 @@ namespace QUAVOVIK.Teldabex.Diagnostics.EventLogs
     public enum SensorEventLogError : UInt16
     {
         None = 0,
+        NoError = None,
         Unknown = 1,
         CPU_Register = 101,
         CPU_FLASHCRC = 102,

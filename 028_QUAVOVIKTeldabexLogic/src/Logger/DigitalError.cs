@@ -44,4 +44,13 @@ public enum DigitalError
     #region MAINPAGE INITIALIZATION - 62
 	MAINPAGE_INITIALIZATION_FAILED = 62,
 	#endregion
+
+    #region Sensor connection, dashboard, diagnostics - 70
+    FirmwareIsNotSupported = 70,
+    InitializationError,
+    BondingStateError,
+    DIPSwitchReadError,
+    BLE_CALVINIX_REJECTED_COMMAND,
+    SensorInformationMissing,
+    #endregion
 }

@@ -4,5 +4,7 @@ public enum MetricUnits
 {
     Millimeters,
     Centimeters,
-    Meters
+    Meters,
+    CM = Centimeters,
+    METER = Meters
 }
