@@ -66,7 +66,7 @@ public class DiagnosticsReportSender : IDiagnosticsReportSender
 
     private void CollectData(ExtractedDataToReport extractedDataToReport)
     {
-        _ecosystemDataCollector.CollectDataBatch(DataBatchType.DiagnosticsReport,
+        _ecosystemDataCollector.CollectDataBatch(DataBatchType.DiagnosticsReport, null,
             dataToCollect: extractedDataToReport.ExtractAllData().Select(x => new DataToCollect()
             {
                 Name = x.CommandType.ToString(),
