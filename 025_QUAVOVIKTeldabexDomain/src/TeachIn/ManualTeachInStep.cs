@@ -15,7 +15,7 @@ public enum ManualTeachInStep
     MOVE_LEFT_SAFETY_OPENING = OpeningLeftWidth,
     MOVE_RIGHT_SAFETY_CLOSING = SafetyRightWidth,
     MOVE_RIGHT_SAFETY_OPENING = OpeningRightWidth,
-    EnableManualAccess = 2,
+    EnableManualAccess = Init,
     CloseMinWidth = 3,
     CloseMaxWidth = 4,
     LearnOptical = 5,

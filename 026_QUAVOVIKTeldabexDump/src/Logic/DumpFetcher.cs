@@ -27,7 +27,8 @@ public class DumpFetcher : MessageCommunicatorBase, IDumpFetcher
         try
         {
             var dump = new List<DumpData>();
-            var toDump = Enum.GetValues<UserParameter>().ToList();
+            // Parameters past 100 are the web app's (as in DumpDataCache): the sensor dumps only its own, by a one-byte id
+            var toDump = Enum.GetValues<UserParameter>().Where(x => (int)x <= 100).ToList();
             if (excludedUserParameters != null)
             {
                 toDump = toDump.Except(excludedUserParameters).ToList();

@@ -13,10 +13,12 @@ public static class CommandFilterHelper
 
     public static async Task<List<CommandType>> GetEnabledCommands(List<CommandType> commands)
     {
+        var addressedCommands = AllCommands.GetAllCommands();
         List<CommandType> validCommands = new List<CommandType>();
         foreach (var commandType in commands)
         {
-            if (await IsEnabled(commandType))
+            // A command that AllCommands does not address can't be read from this sensor
+            if (addressedCommands.ContainsKey(commandType) && await IsEnabled(commandType))
             {
                 validCommands.Add(commandType);
             }

@@ -1,0 +1,283 @@
+using CommunityToolkit.Mvvm.Messaging;
+using Microsoft.Extensions.DependencyInjection;
+using Plugin.BLE.Simulation;
+using QUAVOVIK.MAUI.Communication.BLE.Common;
+using QUAVOVIK.MAUI.Communication.BLE.Common.Logic;
+using QUAVOVIK.MAUI.Communication.BLE.Common.Logic.Bluetooth;
+using QUAVOVIK.MAUI.Communication.BLE.Common.Logic.MessageManagement.Report;
+using QUAVOVIK.MAUI.DataCollect;
+using QUAVOVIK.MAUI.Tools.Utilities;
+using QUAVOVIK.MAUI.Tools.Utilities.DependencyInjection;
+using QUAVOVIK.Teldabex.Diagnostics;
+using QUAVOVIK.Teldabex.Diagnostics.EventLogs;
+using QUAVOVIK.Teldabex.Domain.Command.Detection;
+using QUAVOVIK.Teldabex.Domain.Commands;
+using QUAVOVIK.Teldabex.Domain.CommunicationData;
+using QUAVOVIK.Teldabex.Domain.Data;
+using QUAVOVIK.Teldabex.Domain.Data.Settings;
+using QUAVOVIK.Teldabex.Domain.Dump;
+using QUAVOVIK.Teldabex.Domain.TeachIn;
+using QUAVOVIK.Teldabex.Dump;
+using QUAVOVIK.Teldabex.Dump.Domain;
+using QUAVOVIK.Teldabex.Dump.Logic;
+using QUAVOVIK.Teldabex.Dump.Logic.Interface;
+using QUAVOVIK.Teldabex.Dump.Logic.Mock;
+using QUAVOVIK.Teldabex.Logic;
+using QUAVOVIK.Teldabex.Logic.Commands;
+using QUAVOVIK.Teldabex.Logic.DipSwitch;
+using QUAVOVIK.Teldabex.Logic.Interfaces;
+using QUAVOVIK.Teldabex.Logic.Mock;
+using QUAVOVIK.Teldabex.Logic.Settings;
+using QUAVOVIK.Teldabex.Logic.TeachIn.Interfaces;
+using QUAVOVIK.Teldabex.Logic.Targets;
+using QUAVOVIK.Teldabex.Logic.Units;
+using QUAVOVIK.Teldabex.Logic.User;
+
+namespace QUAVOVIK.Teldabex.Tests;
+
+// 026/028/024 services talk to the simulated Teldabex sensor through 014; the BLE stack is process-wide, so these run
+// in the same collection as the BLE glue tests, one after the other.
+[Collection(nameof(BluetoothGlueTests))]
+public class LogicTests
+{
+    private const string Api = "http://127.0.0.1";
+
+    // The Teldabex library recorders, real mode, as the app's MauiProgram calls them
+    private static readonly Lazy<IServiceProvider> App = new(() =>
+    {
+        var builder = MauiApp.CreateBuilder();
+        ToolsUtilitiesDependencyRecorder.Register(builder);
+        DataCollectDependencyRecorder.Register(builder, Api, mockMode: true);
+        BleCommonLogicDependencyRecorder.Register(builder);
+        DumpManagementDependencyRecorder.Register(builder);
+        LogicDependencyRecorder.Register(builder, Api);
+        DiagnosticsDependencyRecorder.Register(builder, Api);
+        CommonBluetoothInitializer.Initialize();
+        return builder.Build().Services;
+    });
+
+    private static async Task Connected()
+    {
+        DependencyResolver.SetServiceProvider(App.Value);
+        AppSessionContext.CurrentFirmwareVersion = 95;
+        Assert.True((await DependencyResolver.Resolve<IBluetoothCommunicator>().ConnectToDevice(SimulatedSensors.Teldabex.Id)).Success);
+    }
+
+    private static Task Disconnect() => DependencyResolver.Resolve<IBluetoothCommunicator>().DisconnectFromDevice();
+
+    private static T Resolve<T>() => DependencyResolver.Resolve<T>();
+
+    private static void SetOnSensor(CommandType command, params byte[] value)
+    {
+        var info = AllCommands.GetCommandInfo(command);
+        SimulatedSensors.Teldabex.SetValue(info.Index, info.SubIndex, value);
+    }
+
+    [Fact]
+    public async Task Value_written_by_the_writer_is_read_back_by_the_fetcher_and_unaddressed_commands_are_left_out()
+    {
+        await Connected();
+
+        var write = await Resolve<ICommandWriter>().Write(CommandType.GetDevicePairingName, "Entrance");
+        var name = await Resolve<ICommandFetcher>().Get<string>(CommandType.SensorName);
+        var read = await Resolve<ICommandFetcher>().GetMultiData([CommandType.SensorName, CommandType.Configuration_Beam_number]);
+        await Disconnect();
+
+        Assert.Equal(MessageReportStatus.Success, write.Status);
+        Assert.Equal("Entrance", name.Result.Value);
+        Assert.Equal("Entrance", Assert.Single(read).Value.DataAs<string>().Result.Value);
+    }
+
+    [Fact]
+    public async Task Dump_loaded_at_connection_from_firmware_95_answers_without_the_sensor()
+    {
+        await Connected();
+        var cache = Resolve<IDumpDataCache>();
+
+        Assert.True(await cache.Initialize(95));
+        await Disconnect();
+        var cached = await cache.GetDumpData([UserParameter.A1_Width, UserParameter.KitModeOnly]);
+        await cache.Initialize(94);
+        var afterOldFirmware = await cache.GetDumpData([UserParameter.A1_Width]);
+
+        Assert.Equal([UserParameter.A1_Width, UserParameter.KitModeOnly], cached.Select(x => x.UserParameter));
+        Assert.All(cached, x => Assert.True(x.IsEnabled && !x.IsSafety));
+        Assert.Empty(afterOldFirmware);
+    }
+
+    [Fact]
+    public async Task Favorite_dump_reads_every_sensor_parameter_one_by_one()
+    {
+        await Connected();
+        var progress = new List<DumpProgressionData>();
+        var recipient = new object();
+        WeakReferenceMessenger.Default.Register<DumpProgressionMessage>(recipient, (_, m) => progress.Add(m.Value));
+
+        var excluded = AllCommands.GetFavoriteRelatedUserParams(false);
+        var dump = await Resolve<IDumpFetcher>().GetDump(excluded);
+        await Disconnect();
+        WeakReferenceMessenger.Default.UnregisterAll(recipient);
+
+        Assert.True(dump.Success);
+        Assert.Equal(Enum.GetValues<UserParameter>().Where(x => (int)x <= 100).Except(excluded).Order(), dump.Dump.Select(x => x.UserParameter).Order());
+        Assert.True(progress.Last().Completed && !progress.Last().Failed);
+    }
+
+    [Fact]
+    public void Valid_enum_values_of_a_parameter_are_the_enabled_bits_of_its_dump()
+    {
+        var cache = new DumpDataCache(new OneParameterDump(new DumpData
+            { UserParameter = UserParameter.R_Direction, DumpDataCheckType = DumpDataCheckType.EnabledValues, EnabledValues = 0b101 }));
+
+        var values = cache.GetValidEnumValuesFromDumpData<RadarDirection>(UserParameter.R_Direction).Result;
+
+        Assert.Equal(Enum.GetValues<RadarDirection>().Where(x => (int)x is 0 or 2), values);
+    }
+
+    private sealed class OneParameterDump(DumpData data) : IDumpFetcher
+    {
+        public Task<DumpReport> GetDump(List<UserParameter> excludedUserParameters = null) => throw new NotSupportedException();
+        public Task<DumpData> GetCurrentDumpValue(UserParameter userParameter) => Task.FromResult(data);
+        public Task<List<DumpData>> GetCurrentDumpValues(List<UserParameter> userParameters) => Task.FromResult(new List<DumpData> { data });
+    }
+
+    [Fact]
+    public void Mock_mode_registers_the_projects_mocks_and_real_mode_the_sensor_services()
+    {
+        Type Registered<T>(bool mockMode)
+        {
+            var builder = MauiApp.CreateBuilder();
+            LogicDependencyRecorder.Register(builder, Api, mockMode);
+            DumpManagementDependencyRecorder.Register(builder, mockMode);
+            return builder.Services.Single(x => x.ServiceType == typeof(T)).ImplementationType;
+        }
+
+        Assert.Equal([typeof(CommandFetcherMock), typeof(CommandWriterMock), typeof(DumpFetcherMock), typeof(DumpDataCacheMock)],
+            [Registered<ICommandFetcher>(true), Registered<ICommandWriter>(true), Registered<IDumpFetcher>(true), Registered<IDumpDataCache>(true)]);
+        Assert.Equal([typeof(CommandFetcher), typeof(CommandWriter), typeof(DumpFetcher), typeof(DumpDataCache)],
+            [Registered<ICommandFetcher>(false), Registered<ICommandWriter>(false), Registered<IDumpFetcher>(false), Registered<IDumpDataCache>(false)]);
+    }
+
+    [Fact]
+    public async Task Automatic_teach_in_is_started_with_its_type_and_followed_through_the_sensor_status()
+    {
+        await Connected();
+        var teachIn = Resolve<IAutomaticTeachInProcessor>();
+
+        var start = await teachIn.StartTeachIn();
+        var written = await Resolve<ICommandFetcher>().Get<TeachInType>(CommandType.TeachInControl);
+        SetOnSensor(CommandType.TeachInStatus, (byte)TeachInStatus.Learning);
+        var inProgress = await teachIn.TeachInAlreadyInProgress();
+        var learning = await teachIn.WaitStatus(TeachInStatus.Learning, 1000);
+        var notDone = await teachIn.WaitStatus(TeachInStatus.Done, 300);
+        SetOnSensor(CommandType.TeachInStatus, (byte)TeachInStatus.LearnFail);
+        var error = await teachIn.TeachInInError();
+        SetOnSensor(CommandType.TeachInStatus, (byte)TeachInStatus.Pending);
+        await Disconnect();
+
+        Assert.True(start.Success);
+        Assert.Equal(TeachInType.Auto, written.Result.Value);
+        Assert.True(inProgress);
+        Assert.True(learning.Success);
+        Assert.Equal("A timeout occurred", notDone.ErrorMessage);
+        Assert.Equal((true, TeachInStatus.LearnFail), error);
+    }
+
+    [Fact]
+    public async Task Manual_teach_in_starts_with_the_manual_type()
+    {
+        await Connected();
+
+        var start = await Resolve<IManualTeachInProcessor>().ProcessTeachInStep(ManualTeachInStep.START);
+        var written = await Resolve<ICommandFetcher>().Get<TeachInType>(CommandType.TeachInControl);
+        await Disconnect();
+
+        Assert.True(start.Success);
+        Assert.Equal(TeachInType.Manual, written.Result.Value);
+    }
+
+    [Fact]
+    public async Task Left_door_widths_are_stored_negative_in_millimetres_and_shown_in_centimetres()
+    {
+        await Connected();
+        var doorData = Resolve<IDoorDataProcessor>();
+
+        var update = await doorData.UpdateDoorData(DoorDataType.LeftOffset, (short)120);
+        var stored = await Resolve<ICommandFetcher>().Get<short>(CommandType.GetDoorLeftOffset);
+        var shown = await doorData.GetDoorData();
+        await Disconnect();
+
+        Assert.Equal((true, null), update);
+        Assert.Equal(-1200, stored.Result.Value);
+        Assert.Equal(120, shown.Single(x => x.Type == DoorDataType.LeftOffset).Value);
+    }
+
+    [Fact]
+    public async Task Dip_switches_read_inverted_before_firmware_87()
+    {
+        await Connected();
+        SetOnSensor(CommandType.DipsInTrol, (byte)DipSwitchStatus.DIP3);
+
+        var dip3 = await DipSwitchFetcher.IsEnabled(DipSwitchStatus.DIP3);
+        var dip1 = await DipSwitchFetcher.IsEnabled(DipSwitchStatus.DIP1);
+        AppSessionContext.CurrentFirmwareVersion = 86;
+        var dip3OldFirmware = await DipSwitchFetcher.IsEnabled(DipSwitchStatus.DIP3);
+        SetOnSensor(CommandType.DipsInTrol, 0);
+        await Disconnect();
+
+        Assert.Equal((true, false, false), (dip3, dip1, dip3OldFirmware));
+    }
+
+    [Fact]
+    public void Settings_stay_in_update_until_every_tab_is_applied()
+    {
+        SettingsUpdateTracker.SetStatus(SettingsTabType.OPENING_TAB, true);
+        SettingsUpdateTracker.SetStatus(SettingsTabType.Safety, true);
+        SettingsUpdateTracker.SetStatus(SettingsTabType.Opening, false);
+        var oneTabLeft = SettingsUpdateTracker.UpdateInProgress;
+        SettingsUpdateTracker.SetStatus(SettingsTabType.SAFETY, false);
+
+        Assert.True(oneTabLeft);
+        Assert.False(SettingsUpdateTracker.UpdateInProgress);
+    }
+
+    [Fact]
+    public void Area_targets_are_read_from_13_byte_records_and_keep_out_or_unknown_statuses_skipped()
+    {
+        // Header [93 17] [version] [count (LE)], then [min X, min Y, min Z, max X, max Y, max Z (mm, LE)] [status]
+        byte[] Record(short minX, short maxX, byte status) =>
+            new[] { minX, (short)0, (short)0, maxX, (short)0, (short)0 }.SelectMany(BitConverter.GetBytes).Append(status).ToArray();
+        byte[] frame = new byte[] { 0x93, 0x17, 0x01, 3, 0 }
+            .Concat(Record(-394, 165, (byte)AreaTargetStatus.Safety_Object))
+            .Concat(Record(0, 10, (byte)AreaTargetStatus.KeepOut_Okay))
+            .Concat(Record(0, 10, 0xEE)).ToArray();
+
+        var target = Assert.Single(TargetExtractor.ExtractAreaTargets(frame));
+
+        Assert.Equal((0.559f, DetectionZone.FrontSafety, true), (target.Width, target.Zone.Value, target.IsObjectDetection()));
+    }
+
+    [Fact]
+    public void Units_are_converted_between_metric_and_imperial_through_millimetres()
+    {
+        Assert.Equal(33m, UnitsConverter.Convert(833m, UnitsSystem.Metric, UnitsSystem.US, MetricUnits.Millimeters, MetricUnits.Millimeters));
+        Assert.Equal(83.3m, UnitsConverter.Convert(32.8m, UnitsSystem.US, UnitsSystem.Metric, MetricUnits.Millimeters, MetricUnits.CM));
+        Assert.Equal(0.833m, UnitsConverter.Convert(83.3m, UnitsSystem.Metric, UnitsSystem.Metric, MetricUnits.CM, MetricUnits.METER));
+    }
+
+    [Fact]
+    public async Task Event_log_is_read_from_the_sensor_and_reset_through_the_diagnostic_mode()
+    {
+        await Connected();
+        var eventLogs = Resolve<IEventLogsProcessor>();
+
+        var logs = await eventLogs.GetLogs();
+        var reset = await eventLogs.ResetLogs();
+        var mode = await Resolve<ICommandFetcher>().Get<byte>(CommandType.DIAGNOSTIC_MODE);
+        await Disconnect();
+
+        Assert.Empty(logs);
+        Assert.Equal(MessageReportStatus.Success, reset.Status);
+        Assert.Equal(1, mode.Result.Value);
+    }
+}
