@@ -116,6 +116,15 @@ public static class MockDatabase
         _initialDatabase.Add(CommandType.OpeningPresetting, PresettingType.Disabled);
         _initialDatabase.Add(CommandType.Schedule, BiStateActivation.Enabled);
 
+        _initialDatabase.Add(CommandType.P_DetectionsCount, 0u);
+        _initialDatabase.Add(CommandType.DiagnosticDi, 0u);
+        _initialDatabase.Add(CommandType.P_DInput, 0u);
+        _initialDatabase.Add(CommandType.P_DOutput, 0u);
+        _initialDatabase.Add(CommandType.D_Output2, (ushort)0);
+        _initialDatabase.Add(CommandType.OutputsStatus, 0u);
+        _initialDatabase.Add(CommandType.RFunctionPreset, BiStateActivation.Disabled);
+        _initialDatabase.Add(CommandType.D_Stop, BiStateActivation.Disabled);
+
         _database = new Dictionary<CommandType, object>(_initialDatabase);
 
         var missingValues = AllCommands.GetAllCommands()
