@@ -2,15 +2,10 @@ using QUAVOVIK.MAUI.Communication.BLE.Common.Logic.MessageManagement.Report;
 using QUAVOVIK.MAUI.Tools.Utilities.DependencyInjection;
 using QUAVOVIK.MAUI.Viewer3D.Logic.Abstract;
 using QUAVOVIK.MAUI.Viewer3D.Models;
-using QUAVOVIK.MAUI.Viewer3D.Models.ApiContent;
-using QUAVOVIK.MAUI.Viewer3D.Models.Enumeration;
 using QUAVOVIK.Teldabex.Domain.Command.Detection;
-using QUAVOVIK.Teldabex.Domain.Command.Distance;
-using QUAVOVIK.Teldabex.Domain.Command.MeasurementModes;
 using QUAVOVIK.Teldabex.Domain.Commands;
 using QUAVOVIK.Teldabex.Domain.CommunicationData;
 using QUAVOVIK.Teldabex.Domain.Data;
-using QUAVOVIK.Teldabex.Domain.Enumeration;
 using QUAVOVIK.Teldabex.Logic.Interfaces;
 using QUAVOVIK.Teldabex.Logic.Targets;
 using CommunityToolkit.Mvvm.Messaging;
@@ -536,7 +531,7 @@ public class ViewerManager : IViewerManager, IDisposable
             AreaTargetStatus.Push_Button_2_No_Detection or AreaTargetStatus.Push_Button_2_Detection => DoorDataType.VirtualButton2,
             AreaTargetStatus.Push_Button_3_No_Detection or AreaTargetStatus.Push_Button_3_Detection => DoorDataType.VirtualButton3,
             AreaTargetStatus.Push_Button_4_No_Detection or AreaTargetStatus.Push_Button_4_Detection => DoorDataType.VirtualButton4,
-            _ => 0
+            _ => default
         };
 
         if (doorDataType == 0) return;
