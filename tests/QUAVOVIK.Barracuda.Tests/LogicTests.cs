@@ -89,6 +89,21 @@ public class LogicTests
     }
 
     [Fact]
+    public async Task Dump_for_a_favorite_reads_each_functional_parameter_once_but_the_excluded_ones()
+    {
+        await Connected();
+
+        var dump = await DependencyResolver.Resolve<IDumpFetcher>().GetDump([UserParameter.AntiMasking]);
+        await Disconnect();
+
+        Assert.True(dump.Success);
+        var parameters = dump.Dump.Select(x => x.UserParameter).ToList();
+        Assert.Equal(Enum.GetValues<UserParameter>().Where(x => (int)x <= 100).Distinct().Count() - 1, parameters.Distinct().Count());
+        Assert.Equal(parameters.Count, parameters.Distinct().Count());
+        Assert.DoesNotContain(UserParameter.AntiMasking, parameters);
+    }
+
+    [Fact]
     public async Task Teach_in_starts_only_when_available_and_waits_for_the_sensor_status()
     {
         await Connected();

@@ -23,7 +23,7 @@ public class DumpFetcher : MessageCommunicatorBase, IDumpFetcher
         try
         {
             var dump = new List<DumpData>();
-            var userParamTake = Enum.GetValues<UserParameter>().ToList();
+            var userParamTake = Enum.GetValues<UserParameter>().Distinct().Where(x => (int)x <= 100).ToList();
 
             // Exclude the unwanted user parameters
             if (excludedUserParameters != null)
