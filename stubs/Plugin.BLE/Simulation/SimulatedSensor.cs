@@ -33,13 +33,20 @@ public sealed class SimulatedSensor
     private readonly ProtocolEncoder _encoder = new(new ProtocolEncoderOptions
         { ProtocolVersion = 0x2, DeviceAddress = 0x00, ReservedChannel = 0x00, ChecksumType = ChecksumType.ShortCRC });
 
-    internal SimulatedSensor(string name, short productId, Guid id, int rssi)
+    internal SimulatedSensor(string name, short productId, Guid id, int rssi, SensorFirmware firmware)
     {
         Name = name;
+        Firmware = firmware;
         ProductId = productId;
         // Manufacturer data: company 0x0B0F then the product id, both little-endian
         Device = new SimulatedDevice(this, id, name, rssi, new byte[] { 0x0F, 0x0B }.Concat(BitConverter.GetBytes(productId)).ToArray());
+        firmware.Start(this);
     }
+
+    /// <summary>
+    /// What the sensor's firmware does of its own: its identity values, the flows a write starts, its dump and log
+    /// </summary>
+    public SensorFirmware Firmware { get; }
 
     public Guid Id => Device.Id;
 
@@ -103,6 +110,7 @@ public sealed class SimulatedSensor
                 break;
             case GcidCommandType.Write:
                 SetValue(request.Index, request.SubIndex, request.Data);
+                Firmware.OnWrite(this, request.Index, request.SubIndex, request.Data);
                 break;
             default:
                 answer.Type = GcidCommandType.Abort;
@@ -135,7 +143,7 @@ public sealed class SimulatedSensor
     /// [4B 00] [user parameter]... answered [4B 00] [01] then a 33-byte record per user parameter:
     /// [0] parameter, [1] enabled, [2] check type, [3] data type, [4] safety, [5] pending, [6] dip, [7-8] enabled values,
     /// [9-12] min, [13-16] max, [17-20] factory value, [21-24] current value, [25-28] pending value, [29-32] preset.
-    /// Every parameter is enabled, unchecked and not safety-related, its values zero.
+    /// The firmware fills each record.
     /// </summary>
     private byte[] HandleDump(byte[] payload)
     {
@@ -145,6 +153,7 @@ public sealed class SimulatedSensor
             byte[] record = new byte[DumpRecordSize];
             record[0] = parameter;
             record[1] = 1;
+            Firmware.FillDumpRecord(this, parameter, record);
             answer.AddRange(record);
         }
 
@@ -152,11 +161,11 @@ public sealed class SimulatedSensor
     }
 
     /// <summary>
-    /// [4C 00] answered [4C 00] [01] then 6-byte records (device, error id, count, days): the log is empty
+    /// [4C 00] answered [4C 00] [01] then the firmware's 6-byte records (device, error id, count, days)
     /// </summary>
     private byte[] HandleEventLog(byte[] payload)
     {
-        return _encoder.Encode(new byte[] { payload[0], payload[1], AnswerVersion });
+        return _encoder.Encode(new byte[] { payload[0], payload[1], AnswerVersion }.Concat(Firmware.EventLog(this).SelectMany(r => r)).ToArray());
     }
 
     /// <summary>
@@ -189,7 +198,7 @@ public sealed class SimulatedSensor
         return answer.ToArray();
     }
 
-    private byte[] ReadValue(ushort index, byte subIndex)
+    internal byte[] ReadValue(ushort index, byte subIndex)
     {
         lock (_values)
         {

@@ -9,12 +9,12 @@ public static class SimulatedSensors
     /// <summary>
     /// Barracuda sensor: product id 2 (Barracuda app scans for it)
     /// </summary>
-    public static SimulatedSensor Barracuda { get; } = new("Barracuda", 2, Guid.Parse("0b0f0002-0000-0000-0000-000000000001"), -45);
+    public static SimulatedSensor Barracuda { get; } = new("Barracuda", 2, Guid.Parse("0b0f0002-0000-0000-0000-000000000001"), -45, new BarracudaFirmware());
 
     /// <summary>
     /// Teldabex "inside" sensor: product id 0x1001 (bytes 01 10; Teldabex app scans for 1, 0x1001 and 0x2001)
     /// </summary>
-    public static SimulatedSensor Teldabex { get; } = new("Teldabex", 0x1001, Guid.Parse("0b0f1001-0000-0000-0000-000000000001"), -60);
+    public static SimulatedSensor Teldabex { get; } = new("Teldabex", 0x1001, Guid.Parse("0b0f1001-0000-0000-0000-000000000001"), -60, new TeldabexFirmware());
 
     public static IReadOnlyList<SimulatedSensor> All { get; } = new[] { Barracuda, Teldabex };
 
