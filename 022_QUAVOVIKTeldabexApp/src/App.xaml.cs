@@ -2,6 +2,7 @@ using Microsoft.Maui.Controls.PlatformConfiguration.AndroidSpecific;
 using static Microsoft.Maui.Controls.NavigableElement;
 using static Microsoft.Maui.Controls.Page;
 using static Microsoft.Maui.Controls.PlatformConfiguration.AndroidSpecific.Application;
+using Application = Microsoft.Maui.Controls.Application;
 
 
 namespace QUAVOVIK.Teldabex.App;
@@ -31,6 +32,7 @@ public partial class App : Application
     public App()
     {
         InitializeComponent();
+        Resources["ListPickerItemTemplate"] = CreateListPickerItemTemplate();
         MainPage = new AppShell();
         UserAppTheme = AppTheme.Light;
         MetroLog.Maui.LogController.InitializeNavigation(async (page) => await MainPage.Navigation.PushModalAsync(page),

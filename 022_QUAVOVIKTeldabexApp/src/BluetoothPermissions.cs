@@ -1,4 +1,3 @@
-using QUAVOVIK.MAUI.CommonItems.ViewModels.Permissions;
 
 public class BluetoothPermissions : CommonBluetoothPermissions
 {

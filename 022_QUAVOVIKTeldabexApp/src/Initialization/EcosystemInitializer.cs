@@ -3,16 +3,11 @@
  * once, on first use of the class, and kept for the app's lifetime. Callers only need
  * SetUserToken, which updates them all.
  */
-using QUAVOVIK.MAUI.CommonItems.Diagnostics.Utilities.Logger;
 using QUAVOVIK.MAUI.CommonItems.Favorites.Logic;
 using QUAVOVIK.MAUI.CommonItems.Notifications.Logic;
-using QUAVOVIK.MAUI.CommonItems.UserAccount.Data;
 using QUAVOVIK.MAUI.CommonItems.UserAccount.Logic;
 using QUAVOVIK.MAUI.DataCollect;
-using QUAVOVIK.MAUI.Ecosystem.Common.Abstract;
 using QUAVOVIK.MAUI.Tools.Utilities.DependencyInjection;
-using QUAVOVIK.Teldabex.Communication.BLE.Core;
-using QUAVOVIK.Teldabex.Communication.BLE.Utilities.RequestDispatcher;
 using QUAVOVIK.Teldabex.Domain.CommunicationData;
 using QUAVOVIK.Teldabex.Logic;
 using QUAVOVIK.Teldabex.Logic.ServiceMode;

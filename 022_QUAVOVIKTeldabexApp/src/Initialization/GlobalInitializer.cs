@@ -2,17 +2,12 @@
  * Sets up the shared user-account component at startup. It supplies the terms-of-use and
  * privacy-policy links from app resources, plus the action to run when the user disconnects.
  */
-using QUAVOVIK.MAUI.CommonItems.Diagnostics.Tools.Services;
-using QUAVOVIK.MAUI.CommonItems.Diagnostics.Utilities.Logger;
 using QUAVOVIK.MAUI.CommonItems.UserAccount;
-using QUAVOVIK.MAUI.CommonItems.UserAccount.Data;
 using QUAVOVIK.MAUI.Tools.Utilities.DependencyInjection;
 using QUAVOVIK.Teldabex.App.Helpers;
 using QUAVOVIK.Teldabex.App.Resources.Languages;
 using QUAVOVIK.Teldabex.Logic.Interfaces;
 using QUAVOVIK.Teldabex.Logic.ServiceMode;
-using QUAVOVIK.Teldabex.Logic.Services;
-using QUAVOVIK.Teldabex.Logic.ServiceProvider;
 
 namespace QUAVOVIK.Teldabex.App.Initialization
 {

@@ -8,7 +8,6 @@
 using QUAVOVIK.MAUI.GUI.Common.ListItem;
 using QUAVOVIK.MAUI.Tools.Utilities;
 using QUAVOVIK.Teldabex.Domain.Commands;
-using QUAVOVIK.Teldabex.Domain.Tools.StatusParser.Types;
 using System.Collections;
 using System.Linq;
 

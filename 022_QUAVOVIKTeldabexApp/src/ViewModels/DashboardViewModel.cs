@@ -12,7 +12,6 @@ using QUAVOVIK.MAUI.Common.SensorSettings;
 using QUAVOVIK.MAUI.Communication.BLE.Common.Logic.MessageManagement.Report;
 using QUAVOVIK.MAUI.CommonItems.Notifications.Domain;
 using QUAVOVIK.MAUI.CommonItems.Notifications.Logic;
-using QUAVOVIK.MAUI.CommonItems.Notifications.Ui;
 using QUAVOVIK.MAUI.CommonItems.UserAccount.Logic;
 using QUAVOVIK.MAUI.Ecosystem.Common.Domain.App;
 using QUAVOVIK.MAUI.Ecosystem.Common.Domain.Notification;

@@ -1,17 +1,14 @@
 using System.Diagnostics.CodeAnalysis;
 using System.Threading.Tasks;
 using QUAVOVIK.MAUI.CommonItems.LanguageSupport.Resources.Languages;
-using QUAVOVIK.MAUI.CommonItems.Notifications.Models;
 using QUAVOVIK.MAUI.CommonItems.UserAccount.Logic;
 using QUAVOVIK.MAUI.Communication.BLE.Common.Logic.MessageManagement.Report;
 using QUAVOVIK.MAUI.Ecosystem.Common;
 using QUAVOVIK.MAUI.Ecosystem.Common.Domain.App;
-using QUAVOVIK.MAUI.Ecosystem.Common.Domain.NotificationSetting;
 using QUAVOVIK.MAUI.Ecosystem.Common.Domain.Report;
 using QUAVOVIK.MAUI.Ecosystem.Common.Domain.UserFeedback;
 using QUAVOVIK.MAUI.Ecosystem.Common.Interface;
 using QUAVOVIK.MAUI.GUI.Common.ListItem;
-using QUAVOVIK.MAUI.GUI.Common.Placeholder;
 using QUAVOVIK.MAUI.GUI.Common.SnackBar;
 using QUAVOVIK.MAUI.GUI.CustomTools;
 using QUAVOVIK.MAUI.GUI.CustomTools.Enums;
@@ -305,7 +302,8 @@ public class NavigationMenuContentViewModel : BleMvvmHelpersCommonBaseViewModel 
         var settingsListDataSource = new ObservableRangeCollection<ConfigurationListItem> {
             new() {Icon = "menu_profile", Text = CommonResources.MENU_PROFILE, Parameter = MenuItemType.UserProfile},
             new() {Icon = "notification_icon", Text = AppResources.NOTIFICATION_TITLE , Parameter = MenuItemType.Notifications},
-            new() {Icon = "menu_notification_settings", Text = CommonResources.MENU_NOTIFICATIONS_SETTINGS, Parameter = MenuItemType.NotificationSettings}
+            new() {Icon = "menu_notification_settings", Text = CommonResources.MENU_NOTIFICATIONS_SETTINGS, Parameter = MenuItemType.NotificationSettings},
+            new() {Icon = "menu_news_tips", Text = CommonResources.MENU_NEWS_TIPS, Parameter = MenuItemType.NewsAndTips}
         };
         return settingsListDataSource;
     }
@@ -329,6 +327,9 @@ public class NavigationMenuContentViewModel : BleMvvmHelpersCommonBaseViewModel 
 
     private void SetAdminList() {
         var isAdmin = AppSessionContext.AdminUser;
+        AdminDataSource = isAdmin
+            ? new ObservableRangeCollection<ConfigurationListItem> { new() {Icon = "dev_settings", Text = "Admin options", Parameter = MenuItemType.Admin} }
+            : new ObservableRangeCollection<ConfigurationListItem>();
     }
 
 

@@ -5,10 +5,7 @@ using CommunityToolkit.Maui.Core;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using QUAVOVIK.Teldabex.App.Resources.Languages;
-using QUAVOVIK.Teldabex.Domain.Entities;
-using QUAVOVIK.Teldabex.Logic.Abstraction;
 using Microsoft.Extensions.DependencyInjection;
-using QUAVOVIK.MAUI.Logging.Abstraction;
 using QUAVOVIK.Teldabex.Dump.Logic;
 
 namespace QUAVOVIK.Teldabex.App.ViewModels;

@@ -2,7 +2,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Runtime.CompilerServices;
 using QUAVOVIK.MAUI.CommonItems.LanguageSupport.Resources.Languages;
 using QUAVOVIK.Teldabex.App.Resources.Languages;
-using QUAVOVIK.Teldabex.App.Services.Navigation;
 using QUAVOVIK.Teldabex.App.ViewModels;
 using QUAVOVIK.MAUI.GUI.CustomTools;
 using Microsoft.Maui;
@@ -22,13 +21,6 @@ namespace QUAVOVIK.Teldabex.App.Views
         private RadComboBox RadarFieldShapeComboBox;
         private StackLayout ThresholdSection;
         private StickyButton ApplyStickyButton;
-
-        public ViewerPage()
-        {
-            InitializeComponent();
-            OpeningSection.IsVisible = Preferences.Default.Get(PreferenceKeys.IsRadarOpeningVisiblePreferenceKey, PreferencesDefaultValues.IsRadarOpeningVisible);
-            ThresholdSection.IsVisible = Preferences.Default.Get(PreferenceKeys.IsThresholdSafetyVisiblePreferenceKey, PreferencesDefaultValues.IsThresholdSafetyVisible);
-        }
 
         [MemberNotNull(nameof(busyIndicator), nameof(Refresher), nameof(MainScrollView), nameof(OpeningSection), nameof(RadarFieldShapeComboBox), nameof(ThresholdSection), nameof(ApplyStickyButton))]
         private void InitializeComponent()
@@ -269,32 +261,12 @@ namespace QUAVOVIK.Teldabex.App.Views
             target.SetValue(property, FindResource(key));
         }
 
-        private void ViewerPage_OnLoaded(object? sender, EventArgs e)
-        {
-            SetApplyStickyButtonPosition();
-        }
-
-        private void Refresher_OnRefreshing(object? sender, EventArgs e)
-        {
-            if (BindingContext is not ViewerViewModel model)
-                return;
-            model.IsRefreshing = false;
-
-            MainScrollView.ScrollToAsync(0, 0, false);
-            busyIndicator.Focus();
-        }
-
         private void SetApplyStickyButtonPosition()
         {
             double x = 0;
             double y = this.Height - ApplyStickyButton.Height - 100;
             var rect = new Rect(new Point(x, y), new Size(-1, -1));
             AbsoluteLayout.SetLayoutBounds(ApplyStickyButton, rect);
-        }
-
-        private void MainScrollView_OnScrolled(object? sender, ScrolledEventArgs e)
-        {
-            SetApplyStickyButtonPosition();
         }
 
         private void RadarFieldShapeComboBox_OnTouchDown(object? sender, EventArgs e)
@@ -307,12 +279,5 @@ namespace QUAVOVIK.Teldabex.App.Views
             MainScrollView.IsEnabled = true;
         }
 
-        private void ConfigurationSlider_OnValueChangedEvent(object sender, EventArgs e)
-        {
-            if (BindingContext is not ViewerViewModel model)
-                return;
-
-            model.SliderConfigurationChangedCommand.Execute(sender);
-        }
     }
 }

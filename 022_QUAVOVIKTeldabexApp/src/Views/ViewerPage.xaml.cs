@@ -1,12 +1,10 @@
 using System.Threading.Tasks;
 using QUAVOVIK.MAUI.GUI.CustomTools;
 using QUAVOVIK.MAUI.GUI.CustomTools.Enums;
-using QUAVOVIK.MAUI.Tools.Utilities.BaseTypes;
 using QUAVOVIK.MAUI.Tools.Utilities.DependencyInjection;
 using QUAVOVIK.MAUI.Viewer3D.Logic;
 using QUAVOVIK.Teldabex.App.Resources.Languages;
 using QUAVOVIK.Teldabex.App.ViewModels;
-using QUAVOVIK.Teldabex.App.ViewModels.Dialogs;
 using QUAVOVIK.Teldabex.Logic.Settings;
 using CommunityToolkit.Mvvm.Messaging;
 using System.Collections.Generic;

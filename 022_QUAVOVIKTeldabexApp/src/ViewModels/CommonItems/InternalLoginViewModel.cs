@@ -2,6 +2,8 @@ using QUAVOVIK.MAUI.CommonItems.UserAccount.Domain;
 using QUAVOVIK.MAUI.CommonItems.UserAccount.UI.ViewModels;
 using QUAVOVIK.Teldabex.App.Initialization;
 using QUAVOVIK.Teldabex.App.Models;
+using QUAVOVIK.Teldabex.App.Views;
+using QUAVOVIK.Teldabex.App.Views.Main;
 using QUAVOVIK.Teldabex.App.Resources.Languages;
 using QUAVOVIK.Teldabex.Logic.User;
 using System.Globalization;

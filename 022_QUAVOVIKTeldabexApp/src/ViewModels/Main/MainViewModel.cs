@@ -11,6 +11,10 @@ using QUAVOVIK.Teldabex.Logic.User;
 using QUAVOVIK.MAUI.CommonItems.UserAccount.Logic;
 using QUAVOVIK.MAUI.DataCollect;
 using Microsoft.Maui.Controls;
+using QUAVOVIK.Teldabex.App.Views;
+using QUAVOVIK.Teldabex.App.Views.Main;
+using QUAVOVIK.Teldabex.App.Views.Others;
+using QUAVOVIK.MAUI.CommonItems.UserAccount.UI.Views;
 
 namespace QUAVOVIK.Teldabex.App.ViewModels.Main;
 
@@ -59,17 +63,17 @@ public class MainViewModel : MvvmHelpersCommonBaseViewModel
         if (!_bluetoothCommunicator.IsBluetoothStateValid().Success)
             return;
         
-        await Shell.Current.GoToAsync(nameof(Pages.Main.SearchDevicePage));
+        await Shell.Current.GoToAsync(nameof(SearchDevicePage));
     }
 
     private async Task CreateAccount()
     {
-        await Shell.Current.GoToAsync(nameof(Pages.Main.NewAccountLanguagePickerPage));
+        await Shell.Current.GoToAsync(nameof(NewAccountLanguagePickerPage));
     }
 
     private async Task OpenNavigationMenu()
     {
-        await Shell.Current.GoToAsync(nameof(Pages.NavigationMenu.NavigationMenuPage),
+        await Shell.Current.GoToAsync(nameof(NavigationMenuPage),
             new Dictionary<string, object>()
             {
                 { "OpeningMode", NavigationMenuOpeningMode.UserConnectedSensorNotConnected }
@@ -88,6 +92,6 @@ public class MainViewModel : MvvmHelpersCommonBaseViewModel
         
         _adminOptionCounter = 0;
         
-        await GoToPage(nameof(Pages.Dev.DevPage));
+        await GoToPage(nameof(DevPage));
     }
 }

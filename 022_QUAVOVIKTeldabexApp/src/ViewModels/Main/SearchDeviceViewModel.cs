@@ -18,27 +18,21 @@ using QUAVOVIK.Teldabex.App.Helpers;
 using QUAVOVIK.Teldabex.App.Models;
 using QUAVOVIK.Teldabex.App.Models.Tabs;
 using QUAVOVIK.Teldabex.App.Resources.Languages;
-using QUAVOVIK.Teldabex.App.Services.Navigation;
 using QUAVOVIK.Teldabex.App.ViewModels.Common;
-using QUAVOVIK.Teldabex.App.Views.Dashboard;
 using QUAVOVIK.Teldabex.App.Views.Main;
-using QUAVOVIK.Teldabex.App.Views.Routing;
 using QUAVOVIK.Teldabex.Communication.BLE.Logic;
 using QUAVOVIK.Teldabex.Diagnostics.EventLogs;
 using QUAVOVIK.Teldabex.Domain.Commands;
-using QUAVOVIK.Teldabex.Domain.Commons;
 using QUAVOVIK.Teldabex.Domain.CommunicationData;
 using QUAVOVIK.Teldabex.Dump;
 using QUAVOVIK.Teldabex.Dump.Logic.Interface;
 using QUAVOVIK.Teldabex.Logic;
-using QUAVOVIK.Teldabex.Logic.Intf;
 using QUAVOVIK.Teldabex.Logic.Interfaces;
 using QUAVOVIK.Teldabex.Logic.Logger;
 using QUAVOVIK.Teldabex.Logic.ServiceMode;
 using QUAVOVIK.Teldabex.Logic.Units;
 using QUAVOVIK.Teldabex.Logic.User;
 using QUAVOVIK.Teldabex.Logic.Viewer;
-using CommunityToolkit.Maui.Extensions;
 using CommunityToolkit.Maui.Views;
 using CommunityToolkit.Mvvm.Messaging;
 using MauiPopup.Views;
@@ -49,7 +43,6 @@ using Microsoft.Maui.Controls;
 using Microsoft.Maui.Devices.Sensors;
 using QUAVOVIK.MAUI.Viewer3D.Logic;
 using Colors = Microsoft.Maui.Graphics.Colors;
-using QUAVOVIK.MAUI.Logging.Sentry.Model.Log;
 
 namespace QUAVOVIK.Teldabex.App.ViewModels.Main
 {

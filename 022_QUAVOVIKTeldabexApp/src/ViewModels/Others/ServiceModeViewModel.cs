@@ -6,15 +6,12 @@
  */
 using QUAVOVIK.MAUI.CommonItems.LanguageSupport.Resources.Languages;
 using QUAVOVIK.MAUI.GUI.Common.SnackBar;
-using QUAVOVIK.MAUI.GUI.Common.Utils.LoadingManagement;
 using QUAVOVIK.MAUI.GUI.CustomTools;
-using QUAVOVIK.MAUI.Logging.Sentry.Management;
 using QUAVOVIK.Teldabex.App.ViewModels.Common;
 using QUAVOVIK.Teldabex.Domain.CommunicationData;
 using QUAVOVIK.Teldabex.Domain.Commands;
 using QUAVOVIK.Teldabex.Logic.Interfaces;
 using QUAVOVIK.Teldabex.Logic.ServiceMode;
-using QUAVOVIK.Teldabex.Logic.Managers;
 using System;
 using System.Threading.Tasks;
 using CommunityToolkit.Mvvm.Input;

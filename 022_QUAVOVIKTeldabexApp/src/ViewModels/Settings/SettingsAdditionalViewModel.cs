@@ -13,7 +13,6 @@ using QUAVOVIK.MAUI.CommonItems.LanguageSupport.Resources.Languages;
 using QUAVOVIK.MAUI.Communication.BLE.Common.Logic.MessageManagement.Report;
 using QUAVOVIK.MAUI.Common.SensorSettings.Models;
 using QUAVOVIK.MAUI.GUI.Common.ListItem;
-using QUAVOVIK.MAUI.GUI.Common.Models;
 using QUAVOVIK.MAUI.GUI.Common.SnackBar;
 using QUAVOVIK.MAUI.GUI.CustomTools.Models;
 using QUAVOVIK.Teldabex.App.Models;

@@ -7,7 +7,6 @@ using QUAVOVIK.Teldabex.Domain.CommunicationData;
 using QUAVOVIK.Teldabex.Domain.Commands;
 using QUAVOVIK.Teldabex.Domain.TeachIn;
 using QUAVOVIK.Teldabex.Logic.Interfaces;
-using QUAVOVIK.Teldabex.Logic.TeachIn.Automatic;
 using QUAVOVIK.Teldabex.Logic.TeachIn.Interfaces;
 using QUAVOVIK.Teldabex.Logic.Viewer;
 using CommunityToolkit.Mvvm.Messaging;

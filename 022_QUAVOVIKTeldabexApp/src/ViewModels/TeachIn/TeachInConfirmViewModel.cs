@@ -9,7 +9,6 @@
  * RetryCommand runs InitData again.
  */
 using QUAVOVIK.MAUI.CommonItems.LanguageSupport.Resources.Languages;
-using QUAVOVIK.MAUI.CommonItems.LanguageSupport.Resources.Languages.ViewModels.TeachInConfirmViewModel;
 using QUAVOVIK.MAUI.GUI.Common.LoaderPopup;
 using QUAVOVIK.MAUI.GUI.Common.SnackBar;
 using QUAVOVIK.MAUI.Tools.Utilities.Connectivity;

@@ -8,10 +8,8 @@ using CommunityToolkit.Mvvm.Messaging;
 using MvvmHelpers.Commands;
 using QUAVOVIK.MAUI.Communication.BLE.Common.Logic.MessageManagement.Report;
 using QUAVOVIK.MAUI.GUI.Common.SnackBar;
-using QUAVOVIK.MAUI.Logging.Sentry.Logic;
 using QUAVOVIK.Teldabex.Domain.Commands;
 using Microsoft.Extensions.DependencyInjection;
-using QUAVOVIK.Teldabex.Domain.Tools;
 
 namespace QUAVOVIK.Teldabex.App.ViewModels.TeachIn;
 

@@ -17,6 +17,7 @@ using QUAVOVIK.Teldabex.App.Resources.Languages;
 using QUAVOVIK.Teldabex.App.ViewModels.Common;
 using QUAVOVIK.Teldabex.Domain.Commands;
 using QUAVOVIK.Teldabex.Domain.CommunicationData;
+using TeachInType = QUAVOVIK.Teldabex.App.Models.TeachInType;
 using QUAVOVIK.Teldabex.Logic.DipSwitch;
 using QUAVOVIK.Teldabex.Logic.Interfaces;
 using CommunityToolkit.Mvvm.ComponentModel;

@@ -1,7 +1,6 @@
 using QUAVOVIK.MAUI.Ecosystem.Common.Interface;
 using QUAVOVIK.MAUI.GUI.Common.SnackBar;
 using QUAVOVIK.Teldabex.App.Resources.Languages;
-using QUAVOVIK.Teldabex.App.Service.NavigationManager;
 using QUAVOVIK.Teldabex.App.ViewModels.Common;
 using QUAVOVIK.Teldabex.Domain.CommunicationData;
 using QUAVOVIK.Teldabex.Domain.TeachIn;

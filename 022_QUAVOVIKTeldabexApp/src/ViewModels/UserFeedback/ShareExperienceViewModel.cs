@@ -8,6 +8,7 @@
  */
 using QUAVOVIK.MAUI.CommonItems.UserAccount.Logic;
 using QUAVOVIK.Teldabex.App.ViewModels.Common;
+using QUAVOVIK.Teldabex.App.Views.Main;
 using MvvmHelpers.Commands;
 using System.Collections.Generic;
 using Command = MvvmHelpers.Commands.Command;
@@ -107,7 +108,7 @@ namespace QUAVOVIK.Teldabex.App.ViewModels.UserFeedback
 
         private async void SkipStep()
         {
-            await GoDynamicallyBackTo(nameof(MainPage.MainTabbedPage));
+            await GoDynamicallyBackTo(nameof(MainTabbedPage));
         }
 
         private async void OpenPrivacyPolicy()

@@ -3,6 +3,7 @@
  * the main tabbed page through GoDynamicallyBackTo.
  */
 using QUAVOVIK.Teldabex.App.ViewModels.Common;
+using QUAVOVIK.Teldabex.App.Views.Main;
 using MvvmHelpers.Commands;
 
 namespace QUAVOVIK.Teldabex.App.ViewModels.UserFeedback
@@ -18,7 +19,7 @@ namespace QUAVOVIK.Teldabex.App.ViewModels.UserFeedback
 
         private async Task Finish()
         {
-            await GoDynamicallyBackTo(nameof(MainPage.MainTabbedPage));
+            await GoDynamicallyBackTo(nameof(MainTabbedPage));
         }
     }
 }

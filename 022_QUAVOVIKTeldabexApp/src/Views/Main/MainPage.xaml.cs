@@ -1,8 +1,6 @@
 using System;
 using QUAVOVIK.MAUI.Tools.Utilities.DependencyInjection;
-using QUAVOVIK.MAUI.Tools.Utilities.Extensions;
 using QUAVOVIK.Teldabex.App.ViewModels.Main;
-using QUAVOVIK.Teldabex.Domain.Models;
 
 namespace QUAVOVIK.Teldabex.App.Views.Main
 {

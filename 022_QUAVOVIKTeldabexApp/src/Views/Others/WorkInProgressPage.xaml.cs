@@ -1,7 +1,7 @@
 namespace QUAVOVIK.Teldabex.App.Views.Others;
 
-using App.ViewModels.Others;
-using MAUI.Tools.Utilities.DependencyInjection;
+using QUAVOVIK.Teldabex.App.ViewModels.Others;
+using QUAVOVIK.MAUI.Tools.Utilities.DependencyInjection;
 
 public partial class WorkInProgressPage : ContentPage
 {

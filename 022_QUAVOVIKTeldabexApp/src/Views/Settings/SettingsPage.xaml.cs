@@ -12,7 +12,6 @@ using QUAVOVIK.Teldabex.Domain.Data.Settings;
 using QUAVOVIK.Teldabex.Domain.ServiceMode;
 using QUAVOVIK.Teldabex.Logic.Interfaces;
 using QUAVOVIK.Teldabex.Logic.Settings;
-using QUAVOVIK.Teldabex.Logic.Utilities.Layout;
 using QUAVOVIK.MAUI.Communication.BLE.Common.Logic.MessageManagement.Report;
 using QUAVOVIK.MAUI.GUI.CustomTools;
 using QUAVOVIK.MAUI.GUI.CustomTools.Enums;
@@ -21,7 +20,6 @@ using QUAVOVIK.Teldabex.App.Resources.Languages;
 using QUAVOVIK.MAUI.CommonItems.LanguageSupport.Resources.Languages;
 using QUAVOVIK.MAUI.Tools.Utilities.DependencyInjection;
 using CommunityToolkit.Mvvm.Messaging;
-using MvvmCross.Base;
 using Microsoft.Maui;
 using Telerik.Maui.Controls;
 

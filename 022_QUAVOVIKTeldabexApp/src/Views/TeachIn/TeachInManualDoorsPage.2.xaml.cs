@@ -18,7 +18,6 @@ public partial class TeachInManualDoorsPage : ContentPage
     public TeachInManualDoorsPage(TeachInManualDoorsViewModel viewModel)
     {
         InitializeComponent();
-        Das.WriteInformation(this, "Loaded");
         BindingContext = viewModel;
     }
 
