@@ -77,7 +77,7 @@ public partial class SettingsAdditionalViewModel :SettingsCommonViewModel
     /// <summary>
     /// get selected settings data
     /// </summary>
-    public override (List<ListPickerItemModel> AvailableItems, object CurrentValue) GetSelectedSettingData(ConfigurationListItem selectedSetting)
+    public override (List<ListPickerItemModel> availableItems, object selectedItem) GetSelectedSettingData(ConfigurationListItem selectedSetting)
     {
         // Throws KeyNotFoundException if the row's Parameter has no entry, which cannot happen for
         // rows built by this class because each row is added only after a TryGetValue succeeds.

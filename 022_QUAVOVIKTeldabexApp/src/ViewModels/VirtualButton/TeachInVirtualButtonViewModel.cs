@@ -25,6 +25,7 @@ using CommunityToolkit.Mvvm.Input;
 using MetroLog;
 using Microsoft.Maui.Controls;
 using MvvmHelpers.Commands;
+using Command = MvvmHelpers.Commands.Command;
 
 namespace QUAVOVIK.Teldabex.App.ViewModels.VirtualButton;
 
