@@ -94,7 +94,7 @@ namespace QUAVOVIK.Teldabex.App.Notifiers
             ShowErrorPage();
 
             var okChosen =
-                await PopupGenerator.Show(new MessagePopup(Resources.Languages.AppResources.POPUP_BLUETOOTH_PERMISSION_REQUIRED, EnumAlertLevel.Warning.ToString(), twoChoices: true, labelConfirm1: MAUI.CommonItems.LanguageSupport.Resources.Languages.CommonResources.GENERAL_OK, labelConfirm2: MAUI.CommonItems.LanguageSupport.Resources.Languages.CommonResources.GENERAL_GO_SETTINGS, title1: MAUI.CommonItems.LanguageSupport.Resources.Languages.CommonResources.GENERAL_WARNING));
+                await PopupGenerator.Show(new MessagePopup(Resources.Languages.AppResources.POPUP_BLUETOOTH_PERMISSION_REQUIRED, EnumAlertLevel.Warning.ToString(), okButtonText: MAUI.CommonItems.LanguageSupport.Resources.Languages.CommonResources.GENERAL_OK, cancelButtonText: MAUI.CommonItems.LanguageSupport.Resources.Languages.CommonResources.GENERAL_GO_SETTINGS, title: MAUI.CommonItems.LanguageSupport.Resources.Languages.CommonResources.GENERAL_WARNING));
 
             // A false result is treated as the settings choice, and it opens the app's settings
             // screen.
@@ -187,11 +187,10 @@ namespace QUAVOVIK.Teldabex.App.Notifiers
                     // Si la reconnection échoue
                     var newDecision = await PopupGenerator.Show(
                         new MessagePopup(Resources.Languages.AppResources.DEVICE_RECONNECTION_FAILED,
-                            EnumAlertLevel.Critical.ToString(), twoChoices: false,
-                            labelConfirm1: MAUI.CommonItems.LanguageSupport.Resources.Languages.CommonResources
+                            EnumAlertLevel.Critical.ToString(), okButtonText: MAUI.CommonItems.LanguageSupport.Resources.Languages.CommonResources
                                 .GENERAL_RETRY,
-                            labelConfirm2: MAUI.CommonItems.LanguageSupport.Resources.Languages.CommonResources
-                                .GENERAL_GO_TO_HOME, title1: Resources.Languages.AppResources.DEVICE_RECONNECTION_FAILED_TITLE)
+                            cancelButtonText: MAUI.CommonItems.LanguageSupport.Resources.Languages.CommonResources
+                                .GENERAL_GO_TO_HOME, title: Resources.Languages.AppResources.DEVICE_RECONNECTION_FAILED_TITLE)
                     );
 
                     // A true result is treated as retry. The guard is cleared first, otherwise the

@@ -94,7 +94,7 @@ public class EditNameViewModel : BaseViewModel
     {
         // The maximum-characters rule is formatted from MaxNameLength. The other rules are fixed
         // resource strings that match the allowed character classes.
-        await PopupGenerator.Show(new MessagePopup(null, Enums.EnumAlertLevel.NORMAL.ToString(), true, CommonResources.GENERAL_UNDERSTAND, "", CommonResources.RULES_SENSOR_NAME_TITLE, "", new List<string>()
+        await PopupGenerator.Show(new MessagePopup(null, QUAVOVIK.MAUI.GUI.CustomTools.Enums.EnumAlertLevel.NORMAL.ToString(), true, CommonResources.GENERAL_UNDERSTAND, "", CommonResources.RULES_SENSOR_NAME_TITLE, "", new List<string>()
         {
             string.Format(CommonResources.RULES_MAX_CHARACTERS, MaxNameLength),
             CommonResources.RULES_CONTAIN_UPPERCASE,

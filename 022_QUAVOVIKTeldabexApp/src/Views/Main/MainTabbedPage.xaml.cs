@@ -117,11 +117,10 @@ public partial class MainTabbedPage : ISensorSingletonCleanable
             new MessagePopup(
                 message: AppResources.LEAVING_PAGE_DISCARD_DATA_MESSAGE,
                 alertLevel: EnumAlertLevel.Question.ToString(),
-                showCancel: true,
-                okText: Languages.CommonResources.GENERAL_GO_BACK,
-                cancelText: Languages.CommonResources.GENERAL_DISCARD,
+                okButtonText: Languages.CommonResources.GENERAL_GO_BACK,
+                cancelButtonText: Languages.CommonResources.GENERAL_DISCARD,
                 title: AppResources.LEAVING_PAGE_DISCARD_DATA_MESSAGE_TITLE,
-                isInfoOnly: ""));
+                icon: ""));
             if (confirmed)
             {
                 _backFromConfirmationPopup = true;
@@ -224,11 +223,10 @@ public partial class MainTabbedPage : ISensorSingletonCleanable
                 new MessagePopup(
                     message: AppResources.WARNING_TEACH_IN_NOT_DONE_VIEWER_PAGE,
                     alertLevel: EnumAlertLevel.Question.ToString(),
-                    showCancel: true,
-                    okText: Languages.CommonResources.GENERAL_GO_BACK,
-                    cancelText: string.Empty,
+                    okButtonText: Languages.CommonResources.GENERAL_GO_BACK,
+                    cancelButtonText: string.Empty,
                     title: AppResources.WARNING_TEACH_IN_NOT_DONE_TITLE,
-                    isInfoOnly: ""));
+                    icon: ""));
 
             TabView.SelectedIndex = _previousOrCurrentSelectedTabbedIndex;
             return true;
@@ -240,11 +238,10 @@ public partial class MainTabbedPage : ISensorSingletonCleanable
             new MessagePopup(
                 message: AppResources.LEAVING_PAGE_DISCARD_DATA_MESSAGE,
                 alertLevel: EnumAlertLevel.Question.ToString(),
-                showCancel: true,
-                okText: Languages.CommonResources.GENERAL_GO_BACK,
-                cancelText: Languages.CommonResources.GENERAL_DISCARD,
+                okButtonText: Languages.CommonResources.GENERAL_GO_BACK,
+                cancelButtonText: Languages.CommonResources.GENERAL_DISCARD,
                 title: AppResources.LEAVING_PAGE_DISCARD_DATA_MESSAGE_TITLE,
-                isInfoOnly: ""));
+                icon: ""));
             if (confirmed)
             {
                 _backFromConfirmationPopup = true;
