@@ -3,6 +3,7 @@ using QUAVOVIK.MAUI.CommonItems.Notifications.UI.ViewModels;
 using QUAVOVIK.MAUI.Ecosystem.Common.Domain.Notification;
 using QUAVOVIK.MAUI.GUI.Common.SnackBar;
 using QUAVOVIK.Teldabex.App.Models;
+using QUAVOVIK.Teldabex.App.Views.Others;
 
 namespace QUAVOVIK.Teldabex.App.ViewModels.CommonItems
 {

@@ -81,7 +81,7 @@ public abstract class SettingsCommonViewModel : BleCommonBaseViewModel, ISetting
     protected async Task Apply(List<SettingData> settings)
     {
         // Settings validation by user in case of special settings values
-        var settingsValidationByUser = await SafetyParametersManager.ValidateParameters(ExtractParametersToSafetyValidation());
+        (bool isConfirmed, int selectedOption) settingsValidationByUser = await SafetyParametersManager.ValidateParameters(ExtractParametersToSafetyValidation());
         if (!settingsValidationByUser.isConfirmed)
             return;
 

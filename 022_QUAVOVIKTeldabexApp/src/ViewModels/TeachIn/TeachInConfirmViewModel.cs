@@ -9,6 +9,7 @@
  * RetryCommand runs InitData again.
  */
 using QUAVOVIK.MAUI.CommonItems.LanguageSupport.Resources.Languages;
+using QUAVOVIK.MAUI.Communication.BLE.Common.Logic.MessageManagement.Report;
 using QUAVOVIK.MAUI.GUI.Common.LoaderPopup;
 using QUAVOVIK.MAUI.GUI.Common.SnackBar;
 using QUAVOVIK.MAUI.Tools.Utilities.Connectivity;

@@ -623,12 +623,12 @@ public class TeachInManualDoorsViewModel : TeachInViewModelBase
     private async Task<bool> CheckIfError()
     {
         var status = await _manualTeachInProcessor.TeachInInError();
-        if (!status.Error)
+        if (!status.teachInError)
         {
             return false;
         }
 
-        HandleTeachInErrorStatus(status.Status);
+        HandleTeachInErrorStatus(status.TeachInStatus);
 
         return true;
     }

@@ -9,6 +9,7 @@
 namespace QUAVOVIK.Teldabex.App.ViewModels.TeachIn;
 
 using QUAVOVIK.MAUI.CommonItems.LanguageSupport.Resources.Languages;
+using QUAVOVIK.MAUI.Communication.BLE.Common.Logic.MessageManagement.Report;
 using QUAVOVIK.MAUI.GUI.CustomTools;
 using QUAVOVIK.MAUI.GUI.CustomTools.Models;
 

@@ -12,6 +12,7 @@ using QUAVOVIK.MAUI.DataCollect.Domain;
 using QUAVOVIK.MAUI.GUI.Common.LoaderPopup;
 using QUAVOVIK.MAUI.GUI.Common.SnackBar;
 using QUAVOVIK.Teldabex.App.ViewModels.Common;
+using QUAVOVIK.Teldabex.App.Views.UserFeedback;
 using QUAVOVIK.Teldabex.Diagnostics.Domain;
 using QUAVOVIK.Teldabex.Diagnostics.Extractors;
 using CommunityToolkit.Maui.Views;

@@ -9,6 +9,7 @@
 using QUAVOVIK.MAUI.CommonItems.UserAccount.Logic;
 using QUAVOVIK.Teldabex.App.ViewModels.Common;
 using QUAVOVIK.Teldabex.App.Views.Main;
+using QUAVOVIK.Teldabex.App.Views.UserFeedback;
 using MvvmHelpers.Commands;
 using System.Collections.Generic;
 using Command = MvvmHelpers.Commands.Command;

@@ -109,9 +109,9 @@ public partial class SettingsPage
     /// </summary>
     public void ClearTabs()
     {
-       _openingSettingsTabView?.DisposeIfDisposable();
-       _safetySettingsTabView?.DisposeIfDisposable();
-       _additionalSettingsView?.DisposeIfDisposable();
+       (_openingSettingsTabView as IDisposable)?.Dispose();
+       (_safetySettingsTabView as IDisposable)?.Dispose();
+       (_additionalSettingsView as IDisposable)?.Dispose();
 
        _additionalSettingsView = null;
        _safetySettingsTabView = null;

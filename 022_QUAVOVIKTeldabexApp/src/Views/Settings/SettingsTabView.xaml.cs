@@ -15,7 +15,6 @@ using MetroLog;
 
 namespace QUAVOVIK.Teldabex.App.Views.Settings;
 
-[XamlFilePath("Views/Settings/SettingsTabView.xaml")]
 public partial class SettingsTabView : ContentView
 {
     private readonly ILogger _logger = LoggerFactory.GetLogger(nameof(SettingsTabView));

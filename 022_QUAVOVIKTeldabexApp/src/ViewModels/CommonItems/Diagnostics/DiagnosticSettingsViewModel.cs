@@ -57,7 +57,7 @@ public class DiagnosticSettingsViewModel : DiagnosticSettingsCommonViewModel
 
     public override Task AfterDataLoaded(ObservableRangeCollection<DiagnosticDataModel> loadedData)
     {
-        _ecosystemDataCollector.CollectDataBatch(DataBatchType.DiagnosticData, null, dataList: loadedData.Select(x => new DataToCollect
+        _ecosystemDataCollector.CollectDataBatch(DataBatchType.DiagnosticData, null, dataToCollect: loadedData.Select(x => new DataToCollect
         {
             Name = x.CommandType,
             Value = x.RawValue,
