@@ -1,3 +1,4 @@
+using QUAVOVIK.Teldabex.App.Handlers;
 using QUAVOVIK.MAUI.GUI.CustomTools;
 using QUAVOVIK.MAUI.Logging.Sentry;
 using QUAVOVIK.MAUI.Tools.Utilities.DependencyInjection;
@@ -8,6 +9,10 @@ namespace QUAVOVIK.Teldabex.App;
 
 public static class MauiProgram
 {
+    // The only DSN the code names (App.6) is a placeholder: Sentry stays off until a real one is given.
+    private const string SentryDsn = "";
+    private const string SentryEnvironment = "Dev";
+
     public static MauiApp CreateMauiApp()
     {
         var builder = MauiApp.CreateBuilder();
@@ -16,10 +21,11 @@ public static class MauiProgram
             .UseCustomTools()
             .UseTelerik();
 
-        DefaultSentryInitializer.Initialize(builder, "https://YOUR_SENTRY_KEY@sentry.example/YOUR_PROJECT_ID");
+        DefaultSentryInitializer.Initialize(builder, SentryDsn, SentryEnvironment);
 
         // The admin simulation switch: the sensor is simulated, the ecosystem stays real.
         DependencyRecorder.Register(builder, App.IsMockMode);
+        FormHandler.RemoveBorders();
 
         var app = builder.Build();
 
