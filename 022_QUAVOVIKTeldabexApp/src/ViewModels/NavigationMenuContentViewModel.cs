@@ -1,17 +1,14 @@
 using System.Diagnostics.CodeAnalysis;
 using System.Threading.Tasks;
 using QUAVOVIK.MAUI.CommonItems.LanguageSupport.Resources.Languages;
-using QUAVOVIK.MAUI.CommonItems.Notifications.Models;
 using QUAVOVIK.MAUI.CommonItems.UserAccount.Logic;
 using QUAVOVIK.MAUI.Communication.BLE.Common.Logic.MessageManagement.Report;
 using QUAVOVIK.MAUI.Ecosystem.Common;
 using QUAVOVIK.MAUI.Ecosystem.Common.Domain.App;
-using QUAVOVIK.MAUI.Ecosystem.Common.Domain.NotificationSetting;
 using QUAVOVIK.MAUI.Ecosystem.Common.Domain.Report;
 using QUAVOVIK.MAUI.Ecosystem.Common.Domain.UserFeedback;
 using QUAVOVIK.MAUI.Ecosystem.Common.Interface;
 using QUAVOVIK.MAUI.GUI.Common.ListItem;
-using QUAVOVIK.MAUI.GUI.Common.Placeholder;
 using QUAVOVIK.MAUI.GUI.Common.SnackBar;
 using QUAVOVIK.MAUI.GUI.CustomTools;
 using QUAVOVIK.MAUI.GUI.CustomTools.Enums;
@@ -22,6 +19,12 @@ using QUAVOVIK.Teldabex.App.Models;
 using QUAVOVIK.Teldabex.App.Resources.Languages;
 using QUAVOVIK.Teldabex.App.ViewModels.Common;
 using QUAVOVIK.Teldabex.App.Views;
+using QUAVOVIK.Teldabex.App.Views.Help;
+using QUAVOVIK.Teldabex.App.Views.Others;
+using QUAVOVIK.MAUI.CommonItems.UserAccount.UI.Views.AccountUpdate;
+using QUAVOVIK.MAUI.CommonItems.Notifications.UI.Views;
+using QUAVOVIK.MAUI.CommonItems.Diagnostics.UI.Views;
+using QUAVOVIK.MAUI.Common.SensorSettings.UI.Views;
 using QUAVOVIK.Teldabex.Domain.Commands;
 using QUAVOVIK.Teldabex.Domain.CommunicationData;
 using QUAVOVIK.Teldabex.Domain.Data;
@@ -305,7 +308,8 @@ public class NavigationMenuContentViewModel : BleMvvmHelpersCommonBaseViewModel 
         var settingsListDataSource = new ObservableRangeCollection<ConfigurationListItem> {
             new() {Icon = "menu_profile", Text = CommonResources.MENU_PROFILE, Parameter = MenuItemType.UserProfile},
             new() {Icon = "notification_icon", Text = AppResources.NOTIFICATION_TITLE , Parameter = MenuItemType.Notifications},
-            new() {Icon = "menu_notification_settings", Text = CommonResources.MENU_NOTIFICATIONS_SETTINGS, Parameter = MenuItemType.NotificationSettings}
+            new() {Icon = "menu_notification_settings", Text = CommonResources.MENU_NOTIFICATIONS_SETTINGS, Parameter = MenuItemType.NotificationSettings},
+            new() {Icon = "menu_news_tips", Text = CommonResources.MENU_NEWS_TIPS, Parameter = MenuItemType.NewsAndTips}
         };
         return settingsListDataSource;
     }
@@ -329,6 +333,9 @@ public class NavigationMenuContentViewModel : BleMvvmHelpersCommonBaseViewModel 
 
     private void SetAdminList() {
         var isAdmin = AppSessionContext.AdminUser;
+        AdminDataSource = isAdmin
+            ? new ObservableRangeCollection<ConfigurationListItem> { new() {Icon = "dev_settings", Text = "Admin options", Parameter = MenuItemType.Admin} }
+            : new ObservableRangeCollection<ConfigurationListItem>();
     }
 
 

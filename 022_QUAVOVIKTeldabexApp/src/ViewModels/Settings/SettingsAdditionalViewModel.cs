@@ -13,7 +13,6 @@ using QUAVOVIK.MAUI.CommonItems.LanguageSupport.Resources.Languages;
 using QUAVOVIK.MAUI.Communication.BLE.Common.Logic.MessageManagement.Report;
 using QUAVOVIK.MAUI.Common.SensorSettings.Models;
 using QUAVOVIK.MAUI.GUI.Common.ListItem;
-using QUAVOVIK.MAUI.GUI.Common.Models;
 using QUAVOVIK.MAUI.GUI.Common.SnackBar;
 using QUAVOVIK.MAUI.GUI.CustomTools.Models;
 using QUAVOVIK.Teldabex.App.Models;
@@ -78,7 +77,7 @@ public partial class SettingsAdditionalViewModel :SettingsCommonViewModel
     /// <summary>
     /// get selected settings data
     /// </summary>
-    public override (List<ListPickerItemModel> AvailableItems, object CurrentValue) GetSelectedSettingData(ConfigurationListItem selectedSetting)
+    public override (List<ListPickerItemModel> availableItems, object selectedItem) GetSelectedSettingData(ConfigurationListItem selectedSetting)
     {
         // Throws KeyNotFoundException if the row's Parameter has no entry, which cannot happen for
         // rows built by this class because each row is added only after a TryGetValue succeeds.

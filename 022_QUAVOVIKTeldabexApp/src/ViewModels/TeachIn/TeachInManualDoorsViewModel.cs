@@ -4,10 +4,8 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using QUAVOVIK.MAUI.Communication.BLE.Common.Logic.MessageManagement.Report;
-using QUAVOVIK.MAUI.Ecosystem.Common.ViewModels;
 using QUAVOVIK.MAUI.GUI.Common.LoaderPopup;
 using QUAVOVIK.MAUI.GUI.Common.SnackBar;
-using QUAVOVIK.MAUI.GUI.Common.StatusBar;
 using QUAVOVIK.Teldabex.App.Resources.Languages;
 using QUAVOVIK.Teldabex.Domain.Commands;
 using QUAVOVIK.Teldabex.Domain.CommunicationData;
@@ -625,12 +623,12 @@ public class TeachInManualDoorsViewModel : TeachInViewModelBase
     private async Task<bool> CheckIfError()
     {
         var status = await _manualTeachInProcessor.TeachInInError();
-        if (!status.Error)
+        if (!status.teachInError)
         {
             return false;
         }
 
-        HandleTeachInErrorStatus(status.Status);
+        HandleTeachInErrorStatus(status.TeachInStatus);
 
         return true;
     }

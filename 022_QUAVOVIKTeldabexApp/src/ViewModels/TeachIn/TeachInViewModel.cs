@@ -9,6 +9,7 @@
 namespace QUAVOVIK.Teldabex.App.ViewModels.TeachIn;
 
 using QUAVOVIK.MAUI.CommonItems.LanguageSupport.Resources.Languages;
+using QUAVOVIK.MAUI.Communication.BLE.Common.Logic.MessageManagement.Report;
 using QUAVOVIK.MAUI.GUI.CustomTools;
 using QUAVOVIK.MAUI.GUI.CustomTools.Models;
 
@@ -17,6 +18,7 @@ using QUAVOVIK.Teldabex.App.Resources.Languages;
 using QUAVOVIK.Teldabex.App.ViewModels.Common;
 using QUAVOVIK.Teldabex.Domain.Commands;
 using QUAVOVIK.Teldabex.Domain.CommunicationData;
+using TeachInType = QUAVOVIK.Teldabex.App.Models.TeachInType;
 using QUAVOVIK.Teldabex.Logic.DipSwitch;
 using QUAVOVIK.Teldabex.Logic.Interfaces;
 using CommunityToolkit.Mvvm.ComponentModel;

@@ -8,6 +8,8 @@
  */
 using QUAVOVIK.MAUI.CommonItems.UserAccount.Logic;
 using QUAVOVIK.Teldabex.App.ViewModels.Common;
+using QUAVOVIK.Teldabex.App.Views.Main;
+using QUAVOVIK.Teldabex.App.Views.UserFeedback;
 using MvvmHelpers.Commands;
 using System.Collections.Generic;
 using Command = MvvmHelpers.Commands.Command;
@@ -107,7 +109,7 @@ namespace QUAVOVIK.Teldabex.App.ViewModels.UserFeedback
 
         private async void SkipStep()
         {
-            await GoDynamicallyBackTo(nameof(MainPage.MainTabbedPage));
+            await GoDynamicallyBackTo(nameof(MainTabbedPage));
         }
 
         private async void OpenPrivacyPolicy()
