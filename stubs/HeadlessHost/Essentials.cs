@@ -247,8 +247,8 @@ sealed class HeadlessAppInfo : IAppInfo
 
 sealed class HeadlessConnectivity : IConnectivity
 {
-    public IEnumerable<ConnectionProfile> ConnectionProfiles => [ConnectionProfile.Ethernet];
-    public NetworkAccess NetworkAccess => NetworkAccess.Internet;
+    public IEnumerable<ConnectionProfile> ConnectionProfiles => NetworkAccess == NetworkAccess.None ? [] : [ConnectionProfile.Ethernet];
+    public NetworkAccess NetworkAccess => HeadlessPlatform.NetworkAccess;
     public event EventHandler<ConnectivityChangedEventArgs> ConnectivityChanged;
 }
 

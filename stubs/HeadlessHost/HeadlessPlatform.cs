@@ -35,6 +35,9 @@ public static class HeadlessPlatform
 
     public static string DataFolder { get; private set; }
 
+    /// <summary>The phone's network access (Connectivity): the internet by default; None puts the phone offline.</summary>
+    public static NetworkAccess NetworkAccess { get; set; } = NetworkAccess.Internet;
+
     /// <summary>Where the phone's own messages go (what a launcher would open, …).</summary>
     public static Action<string> Output { get; set; } = Console.WriteLine;
 

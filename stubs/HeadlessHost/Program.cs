@@ -260,6 +260,7 @@ sealed class ConsolePhone
           go <route>                     Shell.GoToAsync(route), e.g. go //MainPage or go ..
           pickfile <path>                the file a photo/media picker gets
           sensor drop                    the simulated sensor loses its BLE connection
+          network off | network on       the phone loses / gets back its internet access
           show | wait <seconds> | quit
         """;
 
@@ -311,6 +312,9 @@ sealed class ConsolePhone
                 return Ui(() => UserActions.Go(_window, rest));
             case "sensor" when rest.Equals("drop", StringComparison.OrdinalIgnoreCase):
                 return SensorDrop();
+            case "network" when rest is "on" or "off":
+                HeadlessPlatform.NetworkAccess = rest == "on" ? Microsoft.Maui.Networking.NetworkAccess.Internet : Microsoft.Maui.Networking.NetworkAccess.None;
+                return $"[phone] internet {rest}";
         }
         return Help;
     }

@@ -388,9 +388,25 @@ public sealed class ScreenReader
         FileImageSource file => file.File,
         UriImageSource uri => uri.Uri?.ToString(),
         FontImageSource font => "glyph " + font.Glyph,
+        StreamImageSource stream => SavedPicture(stream),
         null => null,
         _ => source.GetType().Name,
     };
+
+    /// <summary>A picture drawn in memory (the captcha): written to the data folder for the user to look at.</summary>
+    static string SavedPicture(StreamImageSource source)
+    {
+        using var stream = source.Stream?.Invoke(CancellationToken.None).GetAwaiter().GetResult();
+        if (stream == null)
+            return nameof(StreamImageSource);
+        using var bytes = new MemoryStream();
+        stream.CopyTo(bytes);
+        var folder = Directory.CreateDirectory(Path.Combine(HeadlessPlatform.DataFolder ?? Path.GetTempPath(), "pictures")).FullName;
+        var path = Path.Combine(folder, Convert.ToHexString(System.Security.Cryptography.SHA1.HashData(bytes.ToArray()))[..12] + ".png");
+        if (!File.Exists(path))
+            File.WriteAllBytes(path, bytes.ToArray());
+        return path;
+    }
 
     internal static object GetProperty(object target, string name)
     {

@@ -1,4 +1,11 @@
+using System.Net;
+using System.Net.Sockets;
+using HeadlessHost;
 using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Maui.Networking;
+using QUAVOVIK.MAUI.CommonItems.UserAccount;
+using QUAVOVIK.MAUI.CommonItems.UserAccount.Logic;
+using QUAVOVIK.MAUI.Ecosystem.Common.Domain.Report;
 using QUAVOVIK.MAUI.Tools.Utilities;
 using QUAVOVIK.MAUI.Tools.Utilities.DependencyInjection;
 using QUAVOVIK.MAUI.Tools.Utilities.ErrorManagement;
@@ -63,5 +70,29 @@ public class ToolsUtilitiesTests
         Assert.Equal(7, DataTypeConverter.Convert<int>([0x07]));
         Assert.Equal(Mode.Loop, DataTypeConverter.Convert<Mode>([0x02, 0x01]));
         Assert.Equal("V1.2", DataTypeConverter.Convert<string>("V1.2\0\0"u8.ToArray()));
+    }
+
+    [Fact]
+    public async Task Without_internet_a_manager_call_returns_the_no_internet_status_and_sends_nothing()
+    {
+        var backEnd = new TcpListener(IPAddress.Loopback, 0);
+        backEnd.Start();
+        var builder = MauiApp.CreateBuilder();
+        CommonUserAccountInitializer.RegisterDependencyInjection(builder, $"http://127.0.0.1:{((IPEndPoint)backEnd.LocalEndpoint).Port}");
+        var users = builder.Build().Services.GetRequiredService<IEcosystemUserManager>();
+        HeadlessPlatform.Start(HeadlessPlatform.DataFolder ?? Path.Combine(Path.GetTempPath(), "quavovik-offline-tests"));
+        HeadlessPlatform.NetworkAccess = NetworkAccess.None;
+        try
+        {
+            var logon = await users.LogonUser("ann@example.com", "Secret-1");
+
+            Assert.Equal(CalvinixReportStatus.NO_INTERNET, logon.Status);
+            Assert.False(backEnd.Pending());
+        }
+        finally
+        {
+            HeadlessPlatform.NetworkAccess = NetworkAccess.Internet;
+            backEnd.Stop();
+        }
     }
 }
