@@ -123,8 +123,8 @@ public sealed class ScreenReader
         var chain = Chain(modals.Count > 0 ? modals[^1] : root).ToList();
         var top = chain[^1];
         var shell = chain.OfType<Shell>().FirstOrDefault();
-        var title = chain.Select(p => p.Title).LastOrDefault(t => !string.IsNullOrWhiteSpace(t))
-                    ?? shell?.CurrentItem?.CurrentItem?.CurrentItem?.Title ?? top.GetType().Name;
+        var title = chain.Where(p => p is not Shell).Select(p => p.Title).LastOrDefault(t => !string.IsNullOrWhiteSpace(t))
+                    ?? top.GetType().Name;
         var header = $"== {title} ==";
         if (modals.Count > 0)
             header += $"  (modal {modals.Count})";
