@@ -1,7 +1,7 @@
 /*
  * Part of the back-end stand-in (see Program.cs): option lists (countries, languages, unit systems), support zones,
- * notifications, diagnostics reports with photos, collected data and batches, the user feedback form and the
- * application version check.
+ * notifications (and the back office's news, tips and links), diagnostics reports with photos, collected data and
+ * batches, the user feedback form and the application version check.
  */
 using System.Globalization;
 using QUAVOVIK.MAUI.Ecosystem.Common.Domain.Notification;
@@ -69,6 +69,16 @@ internal static class OtherEndpoints
 
         app.MapDelete("v2/user/my/notification/{id:long}", (long id, HttpContext context) => store.Authorized(context, me =>
             store.Notifications.RemoveAll(n => n.OwnerId == me.User.Id && n.Notification.NotificationId == id) == 0 ? Results.NotFound() : Results.Ok()));
+
+        // The back office publishes news, tips and links to every account; news and tips only to those who want them.
+        app.MapPost("backoffice/notification", (NotificationDTO notification) => store.Anonymous(() =>
+        {
+            var category = (NotificationCategory)notification.CategoryId;
+            foreach (var account in store.Accounts.Where(a => category is not (NotificationCategory.News or NotificationCategory.Tips)
+                         || !EcosystemStore.Same(a.User.Parameters?.FirstOrDefault(p => p.Name == "NOTIFICATION_NEWS_TIPS")?.Value, "False")))
+                store.Notify(account, category, notification.Title, notification.Content, notification.Data);
+            return Results.Ok();
+        }));
 
         app.MapPost("v2/application/report/send", async (HttpRequest request) =>
         {
