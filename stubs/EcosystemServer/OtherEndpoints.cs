@@ -119,16 +119,20 @@ internal static class OtherEndpoints
 
         app.MapGet("v2/userFeedback", (HttpRequest request) =>
             Results.Ok(new UserFeedbackDTO { FormUrl = $"{request.Scheme}://{request.Host}/feedback", IsEnable = true }));
+        // The feedback form, as a form service serves it: the page posts the answers to .../responses, which answers the
+        // response's id (the apps' page script catches it).
         app.MapGet("feedback", () => Results.Content(
-            "<html><body><form method=\"post\"><p>Your feedback</p><textarea name=\"text\"></textarea><button>Send</button></form></body></html>", "text/html"));
-        app.MapPost("feedback", async (HttpRequest request) =>
+            "<html><body><form onsubmit=\"var r=new XMLHttpRequest();r.open('POST','/feedback/responses');" +
+            "r.setRequestHeader('Content-Type','application/x-www-form-urlencoded');r.send('text='+encodeURIComponent(this.text.value));return false;\">" +
+            "<p>Your feedback</p><textarea name=\"text\"></textarea><button>Send</button></form></body></html>", "text/html"));
+        app.MapPost("feedback/responses", async (HttpRequest request) =>
         {
             var text = (await request.ReadFormAsync())["text"].ToString();
             lock (store.Sync)
             {
                 store.Feedback.Add(text);
+                return Results.Ok(new { id = store.Feedback.Count.ToString() });
             }
-            return Results.Content("<html><body><p>Thank you.</p></body></html>", "text/html");
         });
 
         // The latest version is a setting (LatestAppVersion); without it every version is the latest.

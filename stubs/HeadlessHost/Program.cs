@@ -258,6 +258,7 @@ sealed class ConsolePhone
           answer <text>                  alert/action sheet button, or the prompt's reply
           back                           phone back button (cancels an open question, closes the top popup)
           go <route>                     Shell.GoToAsync(route), e.g. go //MainPage or go ..
+          web <url>                      the web page on screen goes to the URL (a link or its script)
           pickfile <path>                the file a photo/media picker gets
           sensor drop                    the simulated sensor loses its BLE connection
           show | wait <seconds> | quit
@@ -309,6 +310,8 @@ sealed class ConsolePhone
                 return Ui(() => UserActions.Back(_window));
             case "go" when rest.Length > 0:
                 return Ui(() => UserActions.Go(_window, rest));
+            case "web" when rest.Length > 0:
+                return Ui(() => UserActions.Web(_window, rest));
             case "sensor" when rest.Equals("drop", StringComparison.OrdinalIgnoreCase):
                 return SensorDrop();
         }

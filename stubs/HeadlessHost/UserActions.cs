@@ -258,6 +258,25 @@ public static class UserActions
         return root.SendBackButtonPressed() ? null : "(nothing to go back to: the app would close)";
     }
 
+    /// <summary>
+    /// The web page on screen goes to the URL (a link in it, or its script, does so): Navigating, then unless that is
+    /// cancelled the new source and Navigated, as a platform web view reports them.
+    /// </summary>
+    public static string Web(Window window, string url)
+    {
+        var web = ScreenReader.PagesOnScreen(window).Reverse().SelectMany(p => p.GetVisualTreeDescendants()).OfType<WebView>().FirstOrDefault();
+        if (web == null)
+            return "(no web page on screen)";
+        IWebViewController controller = web;
+        var navigating = new WebNavigatingEventArgs(WebNavigationEvent.NewPage, web.Source, url);
+        controller.SendNavigating(navigating);
+        if (navigating.Cancel)
+            return null;
+        web.Source = url;
+        controller.SendNavigated(new WebNavigatedEventArgs(WebNavigationEvent.NewPage, web.Source, url, WebNavigationResult.Success));
+        return null;
+    }
+
     /// <summary>Follows a Shell route (Shell.GoToAsync), e.g. "//MainPage" or "DetailsPage?Id=3" or "..".</summary>
     public static async Task<string> Go(Window window, string route)
     {

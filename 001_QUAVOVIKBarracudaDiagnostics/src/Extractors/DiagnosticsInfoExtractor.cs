@@ -353,8 +353,10 @@ namespace QUAVOVIK.Barracuda.Diagnostics.Extractors
                 // Resource keys combine the parameter's numeric value with its name. For example,
                 // a parameter named X with value 7 gives "PARAMETER_7_X" for its label and, with
                 // raw value 2, "PARAMETER_7_X_2" for its value text.
-                var paramName = $"PARAMETER_{(int)extractedData.parameter}_{extractedData.parameter}";
-                var paramResult = $"PARAMETER_{(int)extractedData.parameter}_{extractedData.parameter}_{extractedData.value}";
+                // Spellings share values: the keys use the name declared first for the value
+                var name = typeof(UserParameter).GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static).First(f => f.GetValue(null).Equals(extractedData.parameter)).Name;
+                var paramName = $"PARAMETER_{(int)extractedData.parameter}_{name}";
+                var paramResult = $"PARAMETER_{(int)extractedData.parameter}_{name}_{extractedData.value}";
                 
                 // A key with no resource falls back to the parameter name for the label and to the
                 // raw string for the value. That raw string is what ExtractSensorData later parses
@@ -364,7 +366,7 @@ namespace QUAVOVIK.Barracuda.Diagnostics.Extractors
                     CommandType = key,
                     UserParameter = extractedData.parameter,
                     RawValue = extractedData.value,
-                    TranslatedName = DiagnosticsResources.ResourceManager.GetString(paramName, DiagnosticsResources.Culture) ?? extractedData.parameter.ToString(),
+                    TranslatedName = DiagnosticsResources.ResourceManager.GetString(paramName, DiagnosticsResources.Culture) ?? name,
                     TranslatedValue = DiagnosticsResources.ResourceManager.GetString(paramResult, DiagnosticsResources.Culture) ?? extractedData.value,
                     Suffix = GetTranslatedUnitValue(key, unitsSystem)
                 });
