@@ -151,7 +151,7 @@ public class DumpDataCache : IDumpDataCache
         }
 
         var validValues = new List<T>();
-        foreach (T enumValue in Enum.GetValues(typeof(T)))
+        foreach (T enumValue in Enum.GetValues(typeof(T)).Cast<T>().Distinct())
         {
             int bitPosition = Convert.ToInt32(enumValue);
             int bitValue = 1 << bitPosition;

@@ -203,23 +203,23 @@ namespace QUAVOVIK.Barracuda.Logic.Loops
     {
       return new LoopLimitations
       {
-        GlobalMinWidthAllowed = (float)(float)UnitsConverter.Convert((decimal)rawLimitations.GlobalMinWidthAllowed, UnitsSystem.Imperial, UnitsSystem.Metric, true),
-        GlobalMaxWidthAllowed = (float)(float)UnitsConverter.Convert((decimal)rawLimitations.GlobalMaxWidthAllowed, UnitsSystem.Imperial, UnitsSystem.Metric, true),
+        GlobalMinWidthAllowed = (float)(float)UnitsConverter.Convert((decimal)rawLimitations.GlobalMinWidthAllowed, UnitsSystem.Metric, UnitsSystem.Default, true),
+        GlobalMaxWidthAllowed = (float)(float)UnitsConverter.Convert((decimal)rawLimitations.GlobalMaxWidthAllowed, UnitsSystem.Metric, UnitsSystem.Default, true),
 
-        GlobalMinDepthAllowed = (float)(float)UnitsConverter.Convert((decimal)rawLimitations.GlobalMinDepthAllowed, UnitsSystem.Imperial, UnitsSystem.Metric, true),
-        GlobalMaxDepthAllowed = (float)(float)UnitsConverter.Convert((decimal)rawLimitations.GlobalMaxDepthAllowed, UnitsSystem.Imperial, UnitsSystem.Metric, true),
+        GlobalMinDepthAllowed = (float)(float)UnitsConverter.Convert((decimal)rawLimitations.GlobalMinDepthAllowed, UnitsSystem.Metric, UnitsSystem.Default, true),
+        GlobalMaxDepthAllowed = (float)(float)UnitsConverter.Convert((decimal)rawLimitations.GlobalMaxDepthAllowed, UnitsSystem.Metric, UnitsSystem.Default, true),
 
-        MinDepth = (double)UnitsConverter.Convert((decimal)rawLimitations.MinDepth, UnitsSystem.Imperial, UnitsSystem.Metric, true),
-        MaxDepth = (double)UnitsConverter.Convert((decimal)rawLimitations.MaxDepth, UnitsSystem.Imperial, UnitsSystem.Metric, true),
+        MinDepth = (double)UnitsConverter.Convert((decimal)rawLimitations.MinDepth, UnitsSystem.Metric, UnitsSystem.Default, true),
+        MaxDepth = (double)UnitsConverter.Convert((decimal)rawLimitations.MaxDepth, UnitsSystem.Metric, UnitsSystem.Default, true),
 
-        MinWidth = (double)UnitsConverter.Convert((decimal)rawLimitations.MinWidth, UnitsSystem.Imperial, UnitsSystem.Metric, true),
-        MaxWidth = (double)UnitsConverter.Convert((decimal)rawLimitations.MaxWidth, UnitsSystem.Imperial, UnitsSystem.Metric, true),
+        MinWidth = (double)UnitsConverter.Convert((decimal)rawLimitations.MinWidth, UnitsSystem.Metric, UnitsSystem.Default, true),
+        MaxWidth = (double)UnitsConverter.Convert((decimal)rawLimitations.MaxWidth, UnitsSystem.Metric, UnitsSystem.Default, true),
 
-        MinXOffset = (double)UnitsConverter.Convert((decimal)rawLimitations.MinXOffset, UnitsSystem.Imperial, UnitsSystem.Metric, true),
-        MaxXOffset = (double)UnitsConverter.Convert((decimal)rawLimitations.MaxXOffset, UnitsSystem.Imperial, UnitsSystem.Metric, true),
+        MinXOffset = (double)UnitsConverter.Convert((decimal)rawLimitations.MinXOffset, UnitsSystem.Metric, UnitsSystem.Default, true),
+        MaxXOffset = (double)UnitsConverter.Convert((decimal)rawLimitations.MaxXOffset, UnitsSystem.Metric, UnitsSystem.Default, true),
 
-        MinYOffset = (double)UnitsConverter.Convert((decimal)rawLimitations.MinYOffset, UnitsSystem.Imperial, UnitsSystem.Metric, true),
-        MaxYOffset = (double)UnitsConverter.Convert((decimal)rawLimitations.MaxYOffset, UnitsSystem.Imperial, UnitsSystem.Metric, true)
+        MinYOffset = (double)UnitsConverter.Convert((decimal)rawLimitations.MinYOffset, UnitsSystem.Metric, UnitsSystem.Default, true),
+        MaxYOffset = (double)UnitsConverter.Convert((decimal)rawLimitations.MaxYOffset, UnitsSystem.Metric, UnitsSystem.Default, true)
       };
     }
   }

@@ -29,4 +29,9 @@ public abstract class SensorFirmware
     /// Event-log records, 6 bytes each: by default the log is empty
     /// </summary>
     public virtual IEnumerable<byte[]> EventLog(SimulatedSensor sensor) => [];
+
+    /// <summary>
+    /// Live targets answer to the command (0x17A2 FMCW, 0x1793 areas), after its [command] [version] header: by default nothing in view
+    /// </summary>
+    public virtual byte[] Targets(SimulatedSensor sensor, ushort command) => null;
 }

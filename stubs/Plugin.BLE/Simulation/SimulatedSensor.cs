@@ -169,15 +169,12 @@ public sealed class SimulatedSensor
     }
 
     /// <summary>
-    /// Live targets (FMCW: count at [6], size at [7]; areas: count at [3-4]): nothing in view
+    /// Live targets (FMCW: count at [6], size at [7]; areas: count at [3-4]) as the firmware sees them, by default nothing in view
     /// </summary>
     private byte[] HandleTargets(byte[] payload)
     {
-        byte[] answer = new byte[8];
-        answer[0] = payload[0];
-        answer[1] = payload[1];
-        answer[2] = AnswerVersion;
-        return _encoder.Encode(answer);
+        byte[] targets = Firmware.Targets(this, BitConverter.ToUInt16(payload, 0)) ?? new byte[5];
+        return _encoder.Encode(new byte[] { payload[0], payload[1], AnswerVersion }.Concat(targets).ToArray());
     }
 
     /// <summary>

@@ -138,8 +138,8 @@ namespace QUAVOVIK.Barracuda.App.ViewModels.TeachIn
             this.DataType = unitsSystem == UnitsSystem.metric ? CommonResources.GENERAL_UNITS_METER_SHORT : CommonResources.GENERAL_UNITS_INCH_SHORT;
             this.DataStringFormat = unitsSystem == UnitsSystem.metric ? "0.00" : "N0";
             this.BoomLengthStep = (double)UnitsConverter.GetUnitsStep(true);
-            this.MinBoomLength = (double)UnitsConverter.Convert(1500, UnitsSystem.metric, UnitsSystem.imperial, true);
-            this.MaxBoomLength = (double)UnitsConverter.Convert(7000, UnitsSystem.metric, UnitsSystem.imperial, true); ;
+            this.MinBoomLength = (double)UnitsConverter.Convert(1500, UnitsSystem.metric, UnitsSystem.Default, true);
+            this.MaxBoomLength = (double)UnitsConverter.Convert(7000, UnitsSystem.metric, UnitsSystem.Default, true); ;
 
             WeakReferenceMessenger.Default.Register<TeachInResultMessage>(this, (m, e) =>
             {

@@ -292,7 +292,7 @@ namespace QUAVOVIK.Barracuda.App.ViewModels.TeachIn
 
             string boomUnits = UnitsConverter.GetUserUnitsSystem() == UnitsSystem.International ? CommonResources.GENERAL_UNITS_METER_SHORT : CommonResources.GENERAL_UNITS_INCH_SHORT;
             _boomLengthInMm = referenceValues.Item1 != null ? (float)referenceValues.Item1 : 0;
-            BoomLengthText = referenceValues.Item1 != null ? $"{Math.Round(UnitsConverter.Convert((decimal)referenceValues.Item1, UnitsSystem.International, UnitsSystem.Imperial, true), 1)} {boomUnits}" : "N/A";
+            BoomLengthText = referenceValues.Item1 != null ? $"{Math.Round(UnitsConverter.Convert((decimal)referenceValues.Item1, UnitsSystem.International, UnitsSystem.Default, true), 1)} {boomUnits}" : "N/A";
         }
 
         #endregion
@@ -683,7 +683,7 @@ namespace QUAVOVIK.Barracuda.App.ViewModels.TeachIn
                 await this.GoToPage("TeachInManuallyUpdateValuesPage", new Dictionary<string, object>
                 {
                     { "BypassingAutomaticEdgeLearning", true },
-                    { "BoomReference", UnitsConverter.Convert((decimal)_boomLengthInMm, UnitsSystem.International, UnitsSystem.Imperial, true) },
+                    { "BoomReference", UnitsConverter.Convert((decimal)_boomLengthInMm, UnitsSystem.International, UnitsSystem.Default, true) },
                     { "YawAngle", _yawAngle }
                 }, true);
             }
@@ -808,7 +808,7 @@ namespace QUAVOVIK.Barracuda.App.ViewModels.TeachIn
         {
             this.GoToPage("TeachInManuallyUpdateValuesPage", new Dictionary<string, object>
                 {
-                    { "BoomReference", UnitsConverter.Convert((decimal)_boomLengthInMm, UnitsSystem.International, UnitsSystem.Imperial, true) },
+                    { "BoomReference", UnitsConverter.Convert((decimal)_boomLengthInMm, UnitsSystem.International, UnitsSystem.Default, true) },
                     { "YawAngle", _yawAngle }
                 }, true);
         }

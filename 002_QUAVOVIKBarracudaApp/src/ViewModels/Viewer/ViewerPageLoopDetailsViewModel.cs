@@ -154,8 +154,8 @@ namespace QUAVOVIK.Barracuda.App.ViewModels.Viewer
 
         private string GetLoopDimensions(LoopData loopData)
         {
-            string depth = UnitsConverter.ConvertToString((decimal)loopData.Depth, UnitsSystem.Metric, UnitsSystem.Imperial, true);
-            string width = UnitsConverter.ConvertToString((decimal)loopData.Width, UnitsSystem.Metric, UnitsSystem.Imperial, true);
+            string depth = UnitsConverter.ConvertToString((decimal)loopData.Depth, UnitsSystem.Metric, UnitsSystem.Default, true);
+            string width = UnitsConverter.ConvertToString((decimal)loopData.Width, UnitsSystem.Metric, UnitsSystem.Default, true);
             return $"{depth} x {width} {(UnitsConverter.GetUserUnitsSystem() == UnitsSystem.Metric ? CommonResources.GENERAL_UNITS_METER_SHORT : CommonResources.GENERAL_UNITS_INCH_SHORT)}";
         }
     }

@@ -264,7 +264,7 @@ public abstract class DesignerBase : BindableObject, IDrawable
         var units = UnitsConverter.GetUserUnitsSystem() == UnitsSystem.Metric
             ? CommonResources.GENERAL_UNITS_METER_SHORT
             : CommonResources.GENERAL_UNITS_INCH_SHORT;
-        var height = UnitsConverter.ConvertToString((decimal)HeightInMeters, UnitsSystem.Metric, UnitsSystem.Imperial, true);
+        var height = UnitsConverter.ConvertToString((decimal)HeightInMeters, UnitsSystem.Metric, UnitsSystem.Default, true);
         return $"{AppResources.VIEWER_SCALE} {height} {units}";
     }
 }
