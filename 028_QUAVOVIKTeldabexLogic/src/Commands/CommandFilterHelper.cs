@@ -30,7 +30,8 @@ public static class CommandFilterHelper
     public static async Task<bool> IsEnabled(CommandType command)
     {
         var relatedUserParam = ((ExtendedCommandInfo)AllCommands.GetCommandInfo(command)).RelatedUserParameter;
-        if (!relatedUserParam.HasValue)
+        // Parameters above the dump's range (web app only, e.g. the teach-in status) are not described by the dump
+        if (!relatedUserParam.HasValue || (int)relatedUserParam.Value > 100)
         {
             return true;
         }
