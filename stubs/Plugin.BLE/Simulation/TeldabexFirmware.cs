@@ -41,6 +41,8 @@ public sealed class TeldabexFirmware : SensorFirmware
         Set(sensor, 20460, 2, U16, version % 10);
         Set(sensor, 20460, 3, U16, version);
         Set(sensor, 8201, 4, U8, 16);              // interface: Teldabex H
+        Set(sensor, 8194, 10, S16, -4000);         // installation range, left (negative) and right (mm)
+        Set(sensor, 8194, 11, S16, 4000);
         Set(sensor, 8204, 1, U8, 0);               // DIP switches present: none; their setting confirmed
         Set(sensor, 20435, 3, U8, 1);
         sensor.SetValue(20462, 1, System.Text.Encoding.ASCII.GetBytes(sensor.Name));
