@@ -56,6 +56,6 @@ public enum DoorDataType
     VirtualButton3 = VirtualPushButton3,
     VirtualButton4 = VirtualPushButton4,
     BeamRadarDetection = 0x10,
-    OPENING_LEFT = 0x11,
-    OPENING_RIGHT = 0x12,
+    OPENING_LEFT = SideScreenLeftStart,
+    OPENING_RIGHT = SideScreenRightStart,
 }
