@@ -345,7 +345,8 @@ namespace QUAVOVIK.Teldabex.Diagnostics.Extractors
                     CommandType = analysis.Key,
                     UserParameter = key,
                     RawValue = result,
-                    TranslatedName = analysis.Key.ToString(),
+                    // Spellings share values: the name declared first for the value
+                    TranslatedName = typeof(CommandType).GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static).First(f => f.GetValue(null).Equals(analysis.Key)).Name,
                     TranslatedValue = result,
                     Suffix = GetTranslatedUnitValue(analysis.Key, unitsSystem)
                 });

@@ -38,8 +38,8 @@ namespace QUAVOVIK.Teldabex.App.ViewModels.CommonItems.Diagnostics
             var operatingTimeReport = data[CommandType.OperatingTime].DataAs<uint>();
             var powerSupplyReport = data[CommandType.PowerSupply].DataAs<uint>();
             var canAddressReport = data[CommandType.AdressCAN].DataAs<uint>();
-            var revision = data[CommandType.FirmwareRevision].DataAs<byte>();
-            var version = data[CommandType.FirmwareVersion].DataAs<byte>();
+            var revision = data[CommandType.FirmwareRevision].DataAs<ushort>();
+            var version = data[CommandType.FirmwareVersion].DataAs<ushort>();
             var sensorStateReport = data[CommandType.SensorState].DataAs<byte>();
 
             string revisionStr = revision.Status == MessageReportStatus.Success ? revision.Result.Value.ToString() : "N/A";
