@@ -261,6 +261,7 @@ sealed class ConsolePhone
           web <url>                      the web page on screen goes to the URL (a link or its script)
           pickfile <path>                the file a photo/media picker gets
           sensor drop                    the simulated sensor loses its BLE connection
+          network off | network on       the phone loses / gets back its internet access
           show | wait <seconds> | quit
         """;
 
@@ -314,6 +315,9 @@ sealed class ConsolePhone
                 return Ui(() => UserActions.Web(_window, rest));
             case "sensor" when rest.Equals("drop", StringComparison.OrdinalIgnoreCase):
                 return SensorDrop();
+            case "network" when rest is "on" or "off":
+                HeadlessPlatform.NetworkAccess = rest == "on" ? Microsoft.Maui.Networking.NetworkAccess.Internet : Microsoft.Maui.Networking.NetworkAccess.None;
+                return $"[phone] internet {rest}";
         }
         return Help;
     }
