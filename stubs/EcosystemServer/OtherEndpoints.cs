@@ -1,7 +1,7 @@
 /*
  * Part of the back-end stand-in (see Program.cs): option lists (countries, languages, unit systems), support zones,
- * notifications, diagnostics reports with photos, collected data and batches, the user feedback form and the
- * application version check.
+ * notifications (and the back office's news, tips and links), diagnostics reports with photos, collected data and
+ * batches, the user feedback form and the application version check.
  */
 using System.Globalization;
 using QUAVOVIK.MAUI.Ecosystem.Common.Domain.Notification;
@@ -70,6 +70,16 @@ internal static class OtherEndpoints
         app.MapDelete("v2/user/my/notification/{id:long}", (long id, HttpContext context) => store.Authorized(context, me =>
             store.Notifications.RemoveAll(n => n.OwnerId == me.User.Id && n.Notification.NotificationId == id) == 0 ? Results.NotFound() : Results.Ok()));
 
+        // The back office publishes news, tips and links to every account; news and tips only to those who want them.
+        app.MapPost("backoffice/notification", (NotificationDTO notification) => store.Anonymous(() =>
+        {
+            var category = (NotificationCategory)notification.CategoryId;
+            foreach (var account in store.Accounts.Where(a => category is not (NotificationCategory.News or NotificationCategory.Tips)
+                         || !EcosystemStore.Same(a.User.Parameters?.FirstOrDefault(p => p.Name == "NOTIFICATION_NEWS_TIPS")?.Value, "False")))
+                store.Notify(account, category, notification.Title, notification.Content, notification.Data);
+            return Results.Ok();
+        }));
+
         app.MapPost("v2/application/report/send", async (HttpRequest request) =>
         {
             var form = await request.ReadFormAsync();
@@ -109,16 +119,20 @@ internal static class OtherEndpoints
 
         app.MapGet("v2/userFeedback", (HttpRequest request) =>
             Results.Ok(new UserFeedbackDTO { FormUrl = $"{request.Scheme}://{request.Host}/feedback", IsEnable = true }));
+        // The feedback form, as a form service serves it: the page posts the answers to .../responses, which answers the
+        // response's id (the apps' page script catches it).
         app.MapGet("feedback", () => Results.Content(
-            "<html><body><form method=\"post\"><p>Your feedback</p><textarea name=\"text\"></textarea><button>Send</button></form></body></html>", "text/html"));
-        app.MapPost("feedback", async (HttpRequest request) =>
+            "<html><body><form onsubmit=\"var r=new XMLHttpRequest();r.open('POST','/feedback/responses');" +
+            "r.setRequestHeader('Content-Type','application/x-www-form-urlencoded');r.send('text='+encodeURIComponent(this.text.value));return false;\">" +
+            "<p>Your feedback</p><textarea name=\"text\"></textarea><button>Send</button></form></body></html>", "text/html"));
+        app.MapPost("feedback/responses", async (HttpRequest request) =>
         {
             var text = (await request.ReadFormAsync())["text"].ToString();
             lock (store.Sync)
             {
                 store.Feedback.Add(text);
+                return Results.Ok(new { id = store.Feedback.Count.ToString() });
             }
-            return Results.Content("<html><body><p>Thank you.</p></body></html>", "text/html");
         });
 
         // The latest version is a setting (LatestAppVersion); without it every version is the latest.
