@@ -618,7 +618,7 @@ public enum UserParameter
 
     AuxActivation = 560,
 
-    BackgroundAdaptations = 561,
+    BackgroundAdaptations = BackgroundAdaptation,
 
     BattStop = 562,
 

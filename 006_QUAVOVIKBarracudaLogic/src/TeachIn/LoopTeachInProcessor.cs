@@ -152,7 +152,7 @@ namespace QUAVOVIK.Barracuda.Logic.TeachIn
                 if (loopData == null)
                     return new LoopDataReport() {  Status = GlobalReportStatus.UnableToRetrieve };
 
-                foreach (LoopIdentification targetedLoop in Enum.GetValues(typeof(LoopIdentification)))
+                foreach (LoopIdentification targetedLoop in Enum.GetValues<LoopIdentification>().Distinct())
                 {
                     if (targetedLoop == LoopIdentification.NotSpecified) continue;
 

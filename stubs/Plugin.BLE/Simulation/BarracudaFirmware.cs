@@ -25,7 +25,8 @@ public sealed class BarracudaFirmware : SensorFirmware
 
     private readonly object _sync = new();
     private readonly List<byte[]> _eventLog = new();
-    private bool _installed, _boomAnswered, _loopTypeChosen;
+    private bool _boomAnswered, _loopTypeChosen;
+    private byte _idle = Initial; // the status an aborted flow goes back to
     private int _flow;
 
     public override void Start(SimulatedSensor sensor)
@@ -58,7 +59,7 @@ public sealed class BarracudaFirmware : SensorFirmware
             _eventLog.Add(Record(2, 304, 1, 40));  // communication lost
         }
         lock (_sync)
-            SetStatus(sensor, Initial);
+            SetStatus(sensor, _idle = Initial);
     }
 
     public override void OnWrite(SimulatedSensor sensor, ushort index, byte subIndex, byte[] value)
@@ -69,6 +70,7 @@ public sealed class BarracudaFirmware : SensorFirmware
             {
                 case (TeachIn, StartSub):
                     _boomAnswered = _loopTypeChosen = false;
+                    _idle = Status(sensor) is Initial or Installed ? Status(sensor) : _idle;
                     SetStatus(sensor, value[0] == 1 ? WaitingEnvironment : value[0] == 2 ? LoopSelector : Status(sensor));
                     break;
                 case (TeachIn, CommandSub):
@@ -86,11 +88,10 @@ public sealed class BarracudaFirmware : SensorFirmware
                 case (8195, 1):                       // factory reset: every parameter back, no teach-in
                     foreach (var p in Parameters)
                         sensor.SetValue(p.Index, p.SubIndex, Bytes(p.DataType, p.Factory));
-                    _installed = false;
-                    SetStatus(sensor, Initial);
+                    SetStatus(sensor, _idle = Initial);
                     break;
-                case (8195, 2) when value[0] is >= 1 and <= 4: // loop reset: 1-3 one loop, 4 all
-                    foreach (var p in Parameters.Where(p => LoopOf(p.Id) is { } loop && (value[0] == 4 || loop == value[0])))
+                case (8195, 2) when value[0] is >= 1 and <= 7: // loop reset: 1-3 (saved values 5-6) one loop, 4 (configuration 7) all
+                    foreach (var p in Parameters.Where(p => LoopOf(p.Id) is { } loop && (value[0] % 4 == 0 || value[0] == 7 || loop == value[0] % 4)))
                         sensor.SetValue(p.Index, p.SubIndex, Bytes(p.DataType, p.Factory));
                     break;
                 case (20467, 11):                     // event log cleared
@@ -158,7 +159,7 @@ public sealed class BarracudaFirmware : SensorFirmware
         if (command == Abort)
         {
             Set(sensor, TeachIn, ProgressSub, U8, 0);
-            SetStatus(sensor, _installed ? Installed : Initial);
+            SetStatus(sensor, _idle);
             return;
         }
 
@@ -191,8 +192,7 @@ public sealed class BarracudaFirmware : SensorFirmware
                 Run(sensor, EdgePositioning, 2000, InstallSaving, () => { Set(sensor, 8193, 7, U16, 4000); Set(sensor, 8194, 9, S16, 92); });
                 break;
             case InstallSaving:
-                _installed = true;
-                SetStatus(sensor, Installed);
+                SetStatus(sensor, _idle = Installed);
                 break;
             case LoopSelected when _loopTypeChosen:
                 SetStatus(sensor, LoopWaiting);
@@ -202,7 +202,7 @@ public sealed class BarracudaFirmware : SensorFirmware
                 break;
             case LoopSaving:                                                // the learnt loop is enabled
                 Set(sensor, 8200, sensor.ReadValue(TeachIn, LoopSub)[0], U8, 1);
-                SetStatus(sensor, Installed);
+                SetStatus(sensor, _idle);
                 break;
         }
     }

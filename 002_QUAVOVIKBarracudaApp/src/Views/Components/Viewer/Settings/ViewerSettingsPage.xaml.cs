@@ -21,7 +21,7 @@ public partial class ViewerSettingsPage : BasePopupPage
         ShowAllLoopsSwitch.IsToggled = viewerSettings.ShowAllLoops;
         SingleLoopOptions.IsVisible = !isMultiLoopViewer;
 
-        ViewerTargetStatusPicker.ItemsSource = Enum.GetValues<ViewerTargetStatus>();
+        ViewerTargetStatusPicker.ItemsSource = Enum.GetValues<ViewerTargetStatus>().Distinct().ToList();
         ViewerTargetStatusPicker.SelectedItem = viewerSettings.ViewerTargetStatus;
         ViewerTargetStatusPicker.IsVisible = showRealTimeTargetsSettings;
     }
