@@ -211,13 +211,16 @@ public sealed class TeldabexFirmware : SensorFirmware
         new(26, 8196, 14, U8, Values, 0, 0x0007, 0),
         new(27, 8199, 8, U8, Values, 0, 0x0002, 1),      // radar teach-in
         new(29, 8196, 20, U8, Values, 0, 0x03FF, 0),     // bell hold time
+        new(31, 8195, 1, U8, Values, 0, 0x000E, 0),      // reset type (partial, full, factory)
         new(32, 8199, 11, U8, Values, 0, 0x000F, 0),     // radar door standstill filter
+        new(33, 20467, 11, U8, NoCheck, 0, 0, 0),        // event log reset
         new(34, TeachIn, StartSub, U8, Values, 0, 0x0016, 0),
         new(35, 8192, 8, U8, Values, 0, 0x003F, 1),      // door type
         new(36, 8193, 1, U16, NoCheck, 0, 0, 0),         // output delay time
         new(42, 8196, 16, U8, Values, 0, 0x0003, 0),     // service mode
         new(44, 8199, 12, U8, Values, 0, 0x0003, 0),     // radar function preset
         new(45, 8194, 1, S16, NoCheck, 0, 0, 0),         // motor counts (pitch, roll, yaw)
+        new(46, 8195, 3, U8, Values, 0, 0x007F, 0),      // tilt motor action
         new(47, 8194, 2, S16, NoCheck, 0, 0, 0),
         new(48, 8194, 3, S16, NoCheck, 0, 0, 0),
         new(50, 8195, 2, U8, Values, 0, 0x000E, 1),      // presetting type
