@@ -158,7 +158,7 @@ public class DumpDataCache : IDumpDataCache
         }
         
         var availableValues = new List<T>();
-        foreach (var enumValue in Enum.GetValues(typeof(T)))
+        foreach (var enumValue in Enum.GetValues(typeof(T)).Cast<object>().Distinct()) // spellings sharing a value count once
         {
             var enumIndex = Convert.ToInt32(enumValue);
             if ((mask.Value & (1 << enumIndex)) != 0)
