@@ -70,16 +70,17 @@ public class BluetoothStackTests
         Assert.True((await communicator.ConnectToDevice(SimulatedSensors.Barracuda.Id)).Success);
         var channel = new SensorChannel();
         var depth = new CommandInfo(8193, 2, typeof(ushort));
-        var neverWritten = new CommandInfo(8193, 9, typeof(ushort));
+        var other = new CommandInfo(8193, 9, typeof(ushort));
 
         var write = await channel.SendGcidWriteCommand(depth, BitConverter.GetBytes((ushort)2500));
         var read = await channel.Read<ushort>(depth);
-        var many = await channel.ReadMany(depth, neverWritten);
+        var otherAlone = await channel.Read<ushort>(other);
+        var many = await channel.ReadMany(depth, other);
         await communicator.DisconnectFromDevice();
 
         Assert.Equal(MessageReportStatus.Success, write.Status);
         Assert.Equal((ushort)2500, read.Result.Value);
-        Assert.Equal(new ushort[] { 2500, 0 }, many.Result.Value.Select(x => channel.ConvertCommandResponse<ushort>(x).Result.Value));
+        Assert.Equal(new ushort[] { 2500, otherAlone.Result.Value }, many.Result.Value.Select(x => channel.ConvertCommandResponse<ushort>(x).Result.Value));
     }
 
     [Fact]

@@ -274,9 +274,11 @@ public class LogicTests
         var logs = await eventLogs.GetLogs();
         var reset = await eventLogs.ResetLogs();
         var mode = await Resolve<ICommandFetcher>().Get<byte>(CommandType.DIAGNOSTIC_MODE);
+        var afterReset = await eventLogs.GetLogs();
         await Disconnect();
 
-        Assert.Empty(logs);
+        Assert.NotEmpty(logs);
+        Assert.Empty(afterReset);
         Assert.Equal(MessageReportStatus.Success, reset.Status);
         Assert.Equal(1, mode.Result.Value);
     }
