@@ -43,6 +43,8 @@ public class LogicTests
         builder.Services.AddScoped<ICommandFetcher, CommandFetcher>();
         builder.Services.AddScoped<ICommandWriter, CommandWriter>();
         builder.Services.AddScoped<ITeachInProcessor, TeachInProcessor>();
+        builder.Services.AddTransient<IEventLogsProcessor, EventLogsProcessor>();
+        builder.Services.AddSingleton<ILoopDimensionRulesFetcher, LoopDimensionRulesFetcher>();
         CommonBluetoothInitializer.Initialize();
         return builder.Build().Services;
     });
@@ -147,6 +149,73 @@ public class LogicTests
         WeakReferenceMessenger.Default.UnregisterAll(recipient);
 
         Assert.Equal([false, true], validations);
+    }
+
+    [Fact]
+    public async Task Commands_whose_parameter_the_dump_does_not_enable_are_left_out_of_reads_and_writes()
+    {
+        await Connected();
+
+        // Loop1_Depth has no user parameter; LoopEnable's parameter is not one the sensor's dump enables
+        var read = await DependencyResolver.Resolve<ICommandFetcher>().GetMultiData([CommandType.Loop1_Depth, CommandType.LoopEnable]);
+        var write = await DependencyResolver.Resolve<ICommandWriter>().Write(CommandType.LoopEnable, Activation.Enabled);
+        await Disconnect();
+
+        Assert.Equal([CommandType.Loop1_Depth], read!.Keys);
+        Assert.Equal("Command not enabled", write.ErrorMessage);
+    }
+
+    [Fact]
+    public async Task Each_target_type_is_written_to_its_own_entry_of_the_loop()
+    {
+        await Connected();
+        LoopTargetType[] types = [LoopTargetType.Pedestrian, LoopTargetType.Car, LoopTargetType.Bike, LoopTargetType.Truck, LoopTargetType.Moto];
+        async Task<List<CommandType>> Select(params LoopTargetType[] selected)
+        {
+            foreach (var type in types)
+                await DependencyResolver.Resolve<ICommandWriter>().Write(LoopIdentification.Loop2, type.GetLoopCommandFromTargetType(),
+                    selected.Contains(type) ? Activation.Activated : Activation.Deactivated);
+            var read = await DependencyResolver.Resolve<ICommandFetcher>().GetMultiData(LoopIdentification.Loop2.GetTargetTypeCommands());
+            return read!.Where(x => x.Value.GetLoopTargetType().Result.Value == Activation.Activated).Select(x => x.Key).ToList();
+        }
+
+        var none = await Select();
+        var car = await Select(LoopTargetType.Car);
+        await Select(types);
+        await Disconnect();
+
+        Assert.Empty(none);
+        Assert.Equal([CommandType.LoopTargetTypeCarParam2], car);
+    }
+
+    [Fact]
+    public async Task Loop_limits_are_the_dump_ranges_in_meters_and_protection_loops_keep_their_own()
+    {
+        await Connected();
+        var rules = DependencyResolver.Resolve<ILoopDimensionRulesFetcher>();
+
+        var motion = await rules.GetRules(LoopIdentification.Loop2, LoopDetectionType.Motion);
+        var protection = await rules.GetRules(LoopIdentification.Loop2, LoopDetectionType.Protection);
+        await Disconnect();
+
+        // Depth 1000-7000, width 1500-7000, X offset -7000-4000 mm; the depth allowed is the X offset range turned over
+        Assert.Equal((1d, 7d, 1.5d, 7d, -7d, 4d, -4d, 7d), (motion.MinDepth, motion.MaxDepth, motion.MinWidth, motion.MaxWidth,
+            motion.MinXOffset, motion.MaxXOffset, motion.GlobalMinDepthAllowed, motion.GlobalMaxDepthAllowed));
+        Assert.Equal((1d, 2d, -1d, -0.25d, 0.25d, 1d), (protection.MinDepth, protection.MaxDepth, protection.MinXOffset, protection.MaxXOffset,
+            protection.GlobalMinDepthAllowed, protection.GlobalMaxDepthAllowed));
+    }
+
+    [Fact]
+    public async Task Event_log_records_read_from_the_sensor_become_entries_with_their_error_count_and_age()
+    {
+        await Connected();
+
+        var logs = await DependencyResolver.Resolve<IEventLogsProcessor>().GetLogs();
+        await Disconnect();
+
+        Assert.Equal([(1, EventLogError.POWER_LOW, 2, 12), (1, EventLogError.MASKING, 5, 3), (2, EventLogError.SDC_COMLOST, 1, 40)],
+            logs.Select(x => ((int)x.Device, x.Error, (int)x.Count, (int)x.Days)));
+        Assert.Equal(DateTime.UtcNow.Date.AddDays(-40), logs[2].Date);
     }
 
     [Fact]
