@@ -7,6 +7,7 @@
  */
 using QUAVOVIK.Barracuda.Diagnostics.Extractors;
 using QUAVOVIK.Barracuda.Logic.Helper;
+using QUAVOVIK.MAUI.Tools.Utilities.Helpers;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Graphics;
 using QUAVOVIK.MAUI.CommonItems.Diagnostics.Domain;

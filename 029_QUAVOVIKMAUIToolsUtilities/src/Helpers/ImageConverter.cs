@@ -1,47 +1,48 @@
-/*
- * Reads the bytes of the picture an Image shows, whether it comes from a file, a URL or a stream,
- * e.g. to attach a photo to a diagnostics report (same behaviour as Barracuda Logic's ImageConverter,
- * here for the apps that do not reference Barracuda).
- */
+using Microsoft.Maui.Controls;
+
 namespace QUAVOVIK.MAUI.Tools.Utilities.Helpers;
 
 public static class ImageConverter
 {
-    /// <summary>
-    /// Returns the picture's bytes, or null when its source is of another kind or the URL does not answer.
-    /// </summary>
-    public static async Task<byte[]?> GetBytesFromImage(Image image) =>
-        image.Source switch
-        {
-            FileImageSource fileSource => await GetBytesFromFileAsync(fileSource.File),
-            UriImageSource uriSource => await GetBytesFromUriAsync(uriSource.Uri),
-            StreamImageSource streamSource => await ConvertStreamToByteArrayAsync(await streamSource.Stream(CancellationToken.None)),
-            _ => null
-        };
+	public static async Task<byte[]?> GetBytesFromImage(Image image) =>
+		image.Source switch
+		{
+			FileImageSource fileSource => await GetBytesFromFileAsync(fileSource.File),
+			UriImageSource uriSource => await GetBytesFromUriAsync(uriSource.Uri),
+			StreamImageSource streamSource => await GetBytesFromStreamAsync(await streamSource.Stream(CancellationToken.None)),
+			_ => null
+		};
 
-    private static async Task<byte[]> GetBytesFromFileAsync(string filePath)
-    {
-        await using var stream = File.OpenRead(filePath);
-        return await ConvertStreamToByteArrayAsync(stream);
-    }
+	private static async Task<byte[]> GetBytesFromFileAsync(string filePath)
+	{
+		await using var stream = File.OpenRead(filePath);
+		return await ConvertStreamToByteArrayAsync(stream);
+	}
 
-    private static async Task<byte[]?> GetBytesFromUriAsync(Uri uri)
-    {
-        using var httpClient = new HttpClient();
-        var response = await httpClient.GetAsync(uri);
-        if (!response.IsSuccessStatusCode)
-        {
-            return null;
-        }
+	private static async Task<byte[]?> GetBytesFromUriAsync(Uri uri)
+	{
+		using var httpClient = new HttpClient();
+		var response = await httpClient.GetAsync(uri);
 
-        await using var stream = await response.Content.ReadAsStreamAsync();
-        return await ConvertStreamToByteArrayAsync(stream);
-    }
+		if (!response.IsSuccessStatusCode)
+		{
+			return null;
+		}
 
-    private static async Task<byte[]> ConvertStreamToByteArrayAsync(Stream stream)
-    {
-        using var memoryStream = new MemoryStream();
-        await stream.CopyToAsync(memoryStream);
-        return memoryStream.ToArray();
-    }
+		await using var stream = await response.Content.ReadAsStreamAsync();
+
+		return await ConvertStreamToByteArrayAsync(stream);
+	}
+
+	private static async Task<byte[]> GetBytesFromStreamAsync(Stream stream)
+	{
+		return await ConvertStreamToByteArrayAsync(stream);
+	}
+
+	private static async Task<byte[]> ConvertStreamToByteArrayAsync(Stream stream)
+	{
+		using var memoryStream = new MemoryStream();
+		await stream.CopyToAsync(memoryStream);
+		return memoryStream.ToArray();
+	}
 }
