@@ -23,6 +23,7 @@ using QUAVOVIK.MAUI.Ecosystem.Common.Domain.User;
 using QUAVOVIK.MAUI.Ecosystem.Common.Logic;
 using QUAVOVIK.MAUI.GUI.CustomTools.Models;
 using QUAVOVIK.MAUI.Tools.Utilities.DependencyInjection;
+using QUAVOVIK.Tests;
 using Telerik.Maui.Controls.Compatibility;
 
 namespace QUAVOVIK.Common.Tests;
@@ -32,12 +33,11 @@ namespace QUAVOVIK.Common.Tests;
 /// joins them; the parts the apps give (report sender, local favorites, the ecosystem favorites manager, the
 /// product's behaviours) are the small classes below.
 /// </summary>
-public sealed class CommonItemsPhone : IAsyncLifetime
+public sealed class CommonItemsPhone : PhoneScreen, IAsyncLifetime
 {
     public const string PresetAuthor = "presets@example.com";
     private WebApplication _server;
     private MauiApp _app;
-    private Window _window;
 
     internal EcosystemStore Store { get; } = new();
     public string Url { get; private set; }
@@ -244,31 +244,6 @@ public sealed class CommonItemsPhone : IAsyncLifetime
         });
     }
 
-    public Screen Read() => HeadlessPlatform.Ui.Invoke(() =>
-    {
-        HeadlessPlatform.ShowPages(_window);
-        return ScreenReader.Read(_window);
-    });
-
-    /// <summary>Waits until the screen shows the text (10 s at most) and returns it.</summary>
-    public async Task<Screen> See(string text)
-    {
-        for (var i = 0; i < 100; i++)
-        {
-            var screen = Read();
-            if (screen.Text.Contains(text))
-                return screen;
-            await Task.Delay(100);
-        }
-        throw new Xunit.Sdk.XunitException($"\"{text}\" not seen on the screen:\n{Read().Text}");
-    }
-
-    public async Task Type(string entry, string text) =>
-        Do(UserActions.Find((await See(entry)).Targets, entry, TargetKind.Entry), t => UserActions.Type(t, text));
-
-    public async Task Tap(string text) =>
-        Do(UserActions.Find((await See(text)).Targets, text, TargetKind.Button, TargetKind.Tappable, TargetKind.Item), UserActions.Tap);
-
     /// <summary>Taps the first target named <paramref name="text"/> that comes after the line showing <paramref name="after"/>.</summary>
     public async Task TapAfter(string after, string text)
     {
@@ -276,18 +251,5 @@ public sealed class CommonItemsPhone : IAsyncLifetime
         var line = screen.Text.Split('\n').First(l => l.Contains(after));
         var from = screen.Text.IndexOf(line, StringComparison.Ordinal);
         Do(screen.Targets.FirstOrDefault(t => t.Text == text && screen.Text.IndexOf($"#{t.Number} ", StringComparison.Ordinal) > from), UserActions.Tap);
-    }
-
-    private static void Do(Target target, Func<Target, string> action)
-    {
-        Assert.NotNull(target);
-        HeadlessPlatform.Ui.Invoke(() => action(target));
-    }
-
-    public static async Task Until(Func<bool> condition)
-    {
-        for (var i = 0; i < 100 && !condition(); i++)
-            await Task.Delay(100);
-        Assert.True(condition());
     }
 }

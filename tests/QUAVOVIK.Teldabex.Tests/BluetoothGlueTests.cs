@@ -1,3 +1,4 @@
+using HeadlessHost;
 using Microsoft.Extensions.DependencyInjection;
 using Plugin.BLE.Abstractions.Contracts;
 using Plugin.BLE.Simulation;
@@ -17,22 +18,11 @@ namespace QUAVOVIK.Teldabex.Tests;
 [Collection(nameof(BluetoothGlueTests))]
 public class BluetoothGlueTests
 {
-    private sealed record Phone(DevicePlatform Platform) : IDeviceInfo
-    {
-        public string Model => "Simulated";
-        public string Manufacturer => "Simulated";
-        public string Name => "Simulated";
-        public string VersionString => "1.0";
-        public Version Version => new(1, 0);
-        public DeviceIdiom Idiom => DeviceIdiom.Phone;
-        public DeviceType DeviceType => DeviceType.Virtual;
-    }
-
     // 023's recorder; the app's MainViewModel calls Initialize
     private static readonly Lazy<IServiceProvider> App = new(() =>
     {
         typeof(DeviceInfo).GetMethod("SetCurrent", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic)!
-            .Invoke(null, [new Phone(DevicePlatform.iOS)]);
+            .Invoke(null, [new HeadlessDeviceInfo(DevicePlatform.iOS)]);
         var builder = MauiApp.CreateBuilder();
         ToolsUtilitiesDependencyRecorder.Register(builder);
         DataCollectDependencyRecorder.Register(builder, "http://127.0.0.1", mockMode: true);

@@ -12,11 +12,10 @@ namespace QUAVOVIK.Tests;
 /// An app on the headless phone (stubs/HeadlessHost), built once through its own MauiProgram against the back-end
 /// stand-in (stubs/EcosystemServer) run in this process; the tests read its screen, tap and type as the user does.
 /// </summary>
-public abstract class AppPhone(Func<MauiApp> createMauiApp, Func<Page> appShell) : IAsyncLifetime
+public abstract class AppPhone(Func<MauiApp> createMauiApp, Func<Page> appShell) : PhoneScreen, IAsyncLifetime
 {
     private WebApplication _server;
     private MauiApp _app;
-    private Window _window;
 
     public async Task InitializeAsync()
     {
@@ -62,31 +61,6 @@ public abstract class AppPhone(Func<MauiApp> createMauiApp, Func<Page> appShell)
         });
     }
 
-    public Screen Read() => HeadlessPlatform.Ui.Invoke(() =>
-    {
-        HeadlessPlatform.ShowPages(_window);
-        return ScreenReader.Read(_window);
-    });
-
-    /// <summary>Waits until the screen shows the text (10 s at most) and returns it.</summary>
-    public async Task<Screen> See(string text)
-    {
-        for (var i = 0; i < 100; i++)
-        {
-            var screen = Read();
-            if (screen.Text.Contains(text))
-                return screen;
-            await Task.Delay(100);
-        }
-        throw new Xunit.Sdk.XunitException($"\"{text}\" not seen on the screen:\n{Read().Text}");
-    }
-
-    public async Task Type(string entry, string text) =>
-        Do(UserActions.Find((await See(entry)).Targets, entry, TargetKind.Entry), t => UserActions.Type(t, text));
-
-    public async Task Tap(string text) =>
-        Do(UserActions.Find((await See(text)).Targets, text, TargetKind.Button, TargetKind.Tappable, TargetKind.Item), UserActions.Tap);
-
     /// <summary>Toggles the first check box or switch on the screen that shows the text.</summary>
     public async Task ToggleFirst(string text) =>
         Do((await See(text)).Targets.FirstOrDefault(t => t.Kind == TargetKind.Toggle), UserActions.Toggle);
@@ -105,12 +79,6 @@ public abstract class AppPhone(Func<MauiApp> createMauiApp, Func<Page> appShell)
         var targets = (await See(entryText)).Targets.ToList();
         var entry = targets.FindIndex(t => t.Element is Entry e && e.Text == entryText);
         Do(targets.Skip(entry + 1).First(t => t.Kind == TargetKind.Tappable), UserActions.Tap);
-    }
-
-    private static void Do(Target target, Func<Target, string> action)
-    {
-        Assert.NotNull(target);
-        HeadlessPlatform.Ui.Invoke(() => action(target));
     }
 
     /// <summary>The view model of the page on top.</summary>
@@ -163,12 +131,5 @@ public abstract class AppPhone(Func<MauiApp> createMauiApp, Func<Page> appShell)
     {
         lock (_mailbox.Mails)
             return _mailbox.Mails.Last(m => m.StartsWith($"[e-mail to {email}]")).Split(' ')[^1];
-    }
-
-    public static async Task Until(Func<bool> condition)
-    {
-        for (var i = 0; i < 100 && !condition(); i++)
-            await Task.Delay(100);
-        Assert.True(condition());
     }
 }

@@ -15,16 +15,9 @@ public sealed class BarracudaFirmware : SensorFirmware
         LoopSaving = 0x0C, BoomQuestion = 0x0D, BoomDown = 0x0E, BoomUp = 0x0F;
     private const byte Abort = 1, Resume = 2, Cancel = 3;
 
-    // Data types and check types of a dump record
-    private const byte U8 = 0, U16 = 2, S16 = 3, U32 = 4;
-    private const byte NoCheck = 0, Range = 1, Values = 2;
-
-    private sealed record Parameter(byte Id, ushort Index, byte SubIndex, byte DataType, byte Check, int Min, int Max, int Factory);
-
     private static readonly List<Parameter> Parameters = Table();
 
     private readonly object _sync = new();
-    private readonly List<byte[]> _eventLog = new();
     private bool _boomAnswered, _loopTypeChosen;
     private byte _idle = Initial; // the status an aborted flow goes back to
     private int _flow;
@@ -102,33 +95,8 @@ public sealed class BarracudaFirmware : SensorFirmware
         }
     }
 
-    public override void FillDumpRecord(SimulatedSensor sensor, byte parameter, byte[] record)
-    {
-        var p = Parameters.FirstOrDefault(x => x.Id == parameter);
-        if (p == null)
-        {
-            record[1] = 0; // not a parameter of this sensor
-            return;
-        }
-
-        record[2] = p.Check;
-        record[3] = p.DataType;
-        if (p.Check == Values)
-            BitConverter.GetBytes((ushort)p.Max).CopyTo(record, 7);
-        else if (p.Check == Range)
-        {
-            BitConverter.GetBytes(p.Min).CopyTo(record, 9);
-            BitConverter.GetBytes(p.Max).CopyTo(record, 13);
-        }
-        BitConverter.GetBytes(p.Factory).CopyTo(record, 17);
-        BitConverter.GetBytes(Value(sensor, p.Index, p.SubIndex, p.DataType)).CopyTo(record, 21);
-    }
-
-    public override IEnumerable<byte[]> EventLog(SimulatedSensor sensor)
-    {
-        lock (_eventLog)
-            return _eventLog.ToList();
-    }
+    public override void FillDumpRecord(SimulatedSensor sensor, byte parameter, byte[] record) =>
+        FillDumpRecord(Parameters.FirstOrDefault(x => x.Id == parameter), p => Value(sensor, p.Index, p.SubIndex, p.DataType), record);
 
     /// <summary>
     /// Area targets: each enabled loop's area (X from its offset over its depth, Y from its offset over its width), and one
@@ -245,15 +213,6 @@ public sealed class BarracudaFirmware : SensorFirmware
 
     private static byte Status(SimulatedSensor sensor) => sensor.ReadValue(TeachIn, StatusSub)[0];
 
-    private static void Set(SimulatedSensor sensor, ushort index, byte subIndex, byte type, int value) => sensor.SetValue(index, subIndex, Bytes(type, value));
-
-    private static byte[] Bytes(byte type, int value) => type switch
-    {
-        U8 => [(byte)value],
-        U16 or S16 => BitConverter.GetBytes((short)value),
-        _ => BitConverter.GetBytes(value)
-    };
-
     /// <summary>
     /// The stored value of an entry as a number of its type (signed types sign-extended)
     /// </summary>
@@ -268,9 +227,6 @@ public sealed class BarracudaFirmware : SensorFirmware
             _ => BitConverter.ToInt32(raw)
         };
     }
-
-    private static byte[] Record(byte device, ushort error, byte count, ushort days) =>
-        new[] { device }.Concat(BitConverter.GetBytes(error)).Append(count).Concat(BitConverter.GetBytes(days)).ToArray();
 
     private static byte[] Area(int minX, int minY, int maxX, int maxY, byte status) =>
         new[] { minX, minY, 0, maxX, maxY, 0 }.SelectMany(v => BitConverter.GetBytes((short)v)).Append(status).ToArray();

@@ -19,16 +19,9 @@ public sealed class TeldabexFirmware : SensorFirmware
     // Door widths (mm, index 8194): the manual teach-in asks for them one after the other
     private const byte LeftSafety = 4, LeftOpening = 8, RightSafety = 6, RightOpening = 9;
 
-    // Data types and check types of a dump record
-    private const byte U8 = 0, U16 = 2, S16 = 3, U32 = 4;
-    private const byte NoCheck = 0, Range = 1, Values = 2;
-
-    private sealed record Parameter(byte Id, ushort Index, byte SubIndex, byte DataType, byte Check, int Min, int Max, int Factory);
-
     private static readonly List<Parameter> Parameters = Table();
 
     private readonly object _sync = new();
-    private readonly List<byte[]> _eventLog = new();
     private byte _statusBeforeFlow;
     private int _flow;
 
@@ -111,34 +104,12 @@ public sealed class TeldabexFirmware : SensorFirmware
         }
     }
 
-    public override void FillDumpRecord(SimulatedSensor sensor, byte parameter, byte[] record)
-    {
-        var p = Parameters.FirstOrDefault(x => x.Id == parameter);
-        if (p == null)
+    public override void FillDumpRecord(SimulatedSensor sensor, byte parameter, byte[] record) =>
+        FillDumpRecord(Parameters.FirstOrDefault(x => x.Id == parameter), p =>
         {
-            record[1] = 0; // not a parameter of this sensor
-            return;
-        }
-
-        record[2] = p.Check;
-        record[3] = p.DataType;
-        if (p.Check == Values)
-            BitConverter.GetBytes((ushort)p.Max).CopyTo(record, 7);
-        else if (p.Check == Range)
-        {
-            BitConverter.GetBytes(p.Min).CopyTo(record, 9);
-            BitConverter.GetBytes(p.Max).CopyTo(record, 13);
-        }
-        BitConverter.GetBytes(p.Factory).CopyTo(record, 17);
-        byte[] raw = sensor.ReadValue(p.Index, p.SubIndex).Concat(new byte[4]).ToArray();
-        BitConverter.GetBytes(p.DataType == S16 ? BitConverter.ToInt16(raw) : BitConverter.ToInt32(raw)).CopyTo(record, 21);
-    }
-
-    public override IEnumerable<byte[]> EventLog(SimulatedSensor sensor)
-    {
-        lock (_eventLog)
-            return _eventLog.ToList();
-    }
+            byte[] raw = sensor.ReadValue(p.Index, p.SubIndex).Concat(new byte[4]).ToArray();
+            return p.DataType == S16 ? BitConverter.ToInt16(raw) : BitConverter.ToInt32(raw);
+        }, record);
 
     /// <summary>
     /// A step that takes time: the entry shows the running status, then the next one follows (and the action after it),
@@ -168,17 +139,6 @@ public sealed class TeldabexFirmware : SensorFirmware
 
     private static byte Value(SimulatedSensor sensor, ushort index, byte subIndex) => sensor.ReadValue(index, subIndex)[0];
 
-    private static void Set(SimulatedSensor sensor, ushort index, byte subIndex, byte type, int value) => sensor.SetValue(index, subIndex, Bytes(type, value));
-
-    private static byte[] Bytes(byte type, int value) => type switch
-    {
-        U8 => [(byte)value],
-        U16 or S16 => BitConverter.GetBytes((short)value),
-        _ => BitConverter.GetBytes(value)
-    };
-
-    private static byte[] Record(byte device, ushort error, byte count, ushort days) =>
-        new[] { device }.Concat(BitConverter.GetBytes(error)).Append(count).Concat(BitConverter.GetBytes(days)).ToArray();
 
     /// <summary>
     /// The user parameters (dump id), the entry each is kept in, its check (value range, or allowed enum values as a bit

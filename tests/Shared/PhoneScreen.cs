@@ -1,0 +1,50 @@
+using HeadlessHost;
+
+namespace QUAVOVIK.Tests;
+
+/// <summary>
+/// A window on the headless phone (stubs/HeadlessHost) as the tests use it: its screen read as text, waited for, typed
+/// into and tapped as the user does.
+/// </summary>
+public abstract class PhoneScreen
+{
+    protected Window _window;
+
+    public Screen Read() => HeadlessPlatform.Ui.Invoke(() =>
+    {
+        HeadlessPlatform.ShowPages(_window);
+        return ScreenReader.Read(_window);
+    });
+
+    /// <summary>Waits until the screen shows the text (10 s at most) and returns it.</summary>
+    public async Task<Screen> See(string text)
+    {
+        for (var i = 0; i < 100; i++)
+        {
+            var screen = Read();
+            if (screen.Text.Contains(text))
+                return screen;
+            await Task.Delay(100);
+        }
+        throw new Xunit.Sdk.XunitException($"\"{text}\" not seen on the screen:\n{Read().Text}");
+    }
+
+    public async Task Type(string entry, string text) =>
+        Do(UserActions.Find((await See(entry)).Targets, entry, TargetKind.Entry), t => UserActions.Type(t, text));
+
+    public async Task Tap(string text) =>
+        Do(UserActions.Find((await See(text)).Targets, text, TargetKind.Button, TargetKind.Tappable, TargetKind.Item), UserActions.Tap);
+
+    protected static void Do(Target target, Func<Target, string> action)
+    {
+        Assert.NotNull(target);
+        HeadlessPlatform.Ui.Invoke(() => action(target));
+    }
+
+    public static async Task Until(Func<bool> condition)
+    {
+        for (var i = 0; i < 100 && !condition(); i++)
+            await Task.Delay(100);
+        Assert.True(condition());
+    }
+}
