@@ -44,6 +44,7 @@ public static class DependencyRecorder
         mauiAppBuilder.Services.AddTransient<NavigationMenuContentViewModel>();
         mauiAppBuilder.Services.AddTransient<ViewerViewModel>();
         mauiAppBuilder.Services.AddTransient<ChangeBluetoothPasswordPage>();
+        mauiAppBuilder.Services.AddTransient<ChangeBluetoothPasswordViewModel>();
         mauiAppBuilder.Services.AddTransient<TeachInPage>();
         mauiAppBuilder.Services.AddTransient<TeachInViewModel>();
         mauiAppBuilder.Services.AddTransient<TeachInAutoPage>();

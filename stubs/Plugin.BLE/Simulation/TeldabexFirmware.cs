@@ -228,7 +228,7 @@ public sealed class TeldabexFirmware : SensorFirmware
         new(52, 8203, 1, U32, NoCheck, 0, 0, 1250),      // operating time (h), supply (0.1 V)
         new(53, 8203, 2, U32, NoCheck, 0, 0, 240),
         new(54, 20461, 4, U32, NoCheck, 0, 0, 20250311), // CAN number
-        new(55, 20445, 1, U32, Range, 0, 999999, 0),     // Bluetooth password
+        new(55, 20445, 1, U32, Range, 100000, 999999, 123456), // Bluetooth password
         new(56, 20461, 1, U32, NoCheck, 0, 0, 2016001),  // software part number; versions (set at start); configuration
         new(57, 20460, 1, U16, NoCheck, 0, 0, 0),
         new(58, 20460, 2, U16, NoCheck, 0, 0, 0),
