@@ -258,8 +258,10 @@ sealed class ConsolePhone
           answer <text>                  alert/action sheet button, or the prompt's reply
           back                           phone back button (cancels an open question, closes the top popup)
           go <route>                     Shell.GoToAsync(route), e.g. go //MainPage or go ..
+          web <url>                      the web page on screen goes to the URL (a link or its script)
           pickfile <path>                the file a photo/media picker gets
           sensor drop                    the simulated sensor loses its BLE connection
+          network off | network on       the phone loses / gets back its internet access
           show | wait <seconds> | quit
         """;
 
@@ -309,8 +311,13 @@ sealed class ConsolePhone
                 return Ui(() => UserActions.Back(_window));
             case "go" when rest.Length > 0:
                 return Ui(() => UserActions.Go(_window, rest));
+            case "web" when rest.Length > 0:
+                return Ui(() => UserActions.Web(_window, rest));
             case "sensor" when rest.Equals("drop", StringComparison.OrdinalIgnoreCase):
                 return SensorDrop();
+            case "network" when rest is "on" or "off":
+                HeadlessPlatform.NetworkAccess = rest == "on" ? Microsoft.Maui.Networking.NetworkAccess.Internet : Microsoft.Maui.Networking.NetworkAccess.None;
+                return $"[phone] internet {rest}";
         }
         return Help;
     }
