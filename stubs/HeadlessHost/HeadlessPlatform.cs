@@ -296,6 +296,12 @@ public static class HeadlessPlatform
         foreach (var shown in now)
         {
             Attach(shown, context);
+            // web views on screen load their page (pages served on this machine) and answer scripts
+            foreach (var web in ((IVisualTreeElement)shown).GetVisualTreeDescendants().OfType<WebView>().Where(w => w.Handler == null))
+            {
+                web.Handler = new HeadlessWebViewHandler();
+                web.Handler.SetMauiContext(context);
+            }
             SendLoaded(shown);
             before.Add(shown);
         }
@@ -405,6 +411,31 @@ sealed class HeadlessViewHandler : ViewHandler<IView, object>
 
     public HeadlessViewHandler() : base(Mapper, Commands) { }
 
+    protected override object CreatePlatformView() => new();
+}
+
+// A web view: a page served on this machine (the app's own local server) is fetched and reported Navigated as a
+// platform web view does; pages elsewhere (no internet here) stay unloaded. Scripts run nowhere and return nothing.
+sealed class HeadlessWebViewHandler : ViewHandler<IView, object>
+{
+    static readonly System.Net.Http.HttpClient Http = new();
+    static void Load(IView view)
+    {
+        if (view is WebView { Source: UrlWebViewSource { Url: { } url } } web && Uri.TryCreate(url, UriKind.Absolute, out var uri) && uri.IsLoopback)
+            Task.Run(async () =>
+            {
+                bool ok;
+                try { ok = (await Http.GetAsync(uri)).IsSuccessStatusCode; } catch (HttpRequestException) { ok = false; }
+                HeadlessPlatform.Ui.Post(_ => ((IWebView)web).Navigated(WebNavigationEvent.NewPage, url, ok ? WebNavigationResult.Success : WebNavigationResult.Failure), null);
+            });
+    }
+    static readonly PropertyMapper<IView, HeadlessWebViewHandler> Mapper = new() { [nameof(IWebView.Source)] = (h, v) => Load(v) };
+    static readonly CommandMapper<IView, HeadlessWebViewHandler> Commands = new()
+    {
+        [nameof(IWebView.EvaluateJavaScriptAsync)] = (h, v, r) => ((EvaluateJavaScriptAsyncRequest)r).SetResult(null),
+        [nameof(IWebView.Reload)] = (h, v, r) => Load(v),
+    };
+    public HeadlessWebViewHandler() : base(Mapper, Commands) { }
     protected override object CreatePlatformView() => new();
 }
 

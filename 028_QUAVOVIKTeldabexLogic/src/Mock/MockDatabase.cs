@@ -21,7 +21,7 @@ public static class MockDatabase
         _initialDatabase.Add(CommandType.DeviceTypeQ, 0xF5u);
         _initialDatabase.Add(CommandType.SystemName, "My_Fake_Device");
         _initialDatabase.Add(CommandType.SerialNumber, (uint)154896245);
-        _initialDatabase.Add(CommandType.FirmwareVersion, (uint)456789);
+        _initialDatabase.Add(CommandType.FirmwareVersion, (ushort)45678);
         _initialDatabase.Add(CommandType.PowerOnTime, 0u);
         _initialDatabase.Add(CommandType.BusWarningCount, (ushort)0);
         _initialDatabase.Add(CommandType.BusInvalidCount, (ushort)0);
@@ -145,7 +145,9 @@ public static class MockDatabase
 
     public static T GetData<T>(CommandType commandType)
     {
-        return (T)_database.GetValueOrDefault(commandType);
+        // seeds kept under another name of the same command may hold another type than the command reads
+        var value = _database.GetValueOrDefault(commandType);
+        return value is T or null ? (T)value : (T)(typeof(T).IsEnum ? Enum.ToObject(typeof(T), value) : Convert.ChangeType(value, typeof(T)));
     }
 
     public static void UpdateData(CommandType commandType,  object newValue)
