@@ -18,10 +18,17 @@ public abstract class AppPhone(Func<MauiApp> createMauiApp, Func<Page> appShell)
     private MauiApp _app;
     private Window _window;
 
+    /// <summary>The account the back end lets publish presets.</summary>
+    public const string PresetAuthor = "presets@example.com";
+
+    /// <summary>What the back end holds, and its address.</summary>
+    internal EcosystemStore Store { get; } = new();
+    public string Url => _server.Urls.First();
+
     public async Task InitializeAsync()
     {
         Console.SetOut(_mailbox);
-        _server = ServerApp.Create(["--urls", "http://127.0.0.1:0"]);
+        _server = ServerApp.Create(["--urls", "http://127.0.0.1:0", "--Admins=" + PresetAuthor], Store);
         await _server.StartAsync();
         Environment.SetEnvironmentVariable("QUAVOVIK_API_URL", _server.Urls.First());
         HeadlessPlatform.Start(NewDataFolder(), createMauiApp.Method.DeclaringType!.Assembly);
@@ -127,7 +134,7 @@ public abstract class AppPhone(Func<MauiApp> createMauiApp, Func<Page> appShell)
     public async Task SignUp(string email, string password)
     {
         var users = new Users(_server.Urls.First());
-        await users.RegisterUser(new User { Email = email, Password = password, Firstname = "Ann", Lastname = "Lee", CountryIsoCode = "BE", Phone = "+32470000000" });
+        await users.RegisterUser(new User { Email = email, Password = password, Firstname = "Ann", Lastname = "Lee", Company = "Doors Inc", CountryIsoCode = "BE", Phone = "+32470000000" });
         await users.TrustUser(email, LastMailWord(email));
     }
 

@@ -63,7 +63,8 @@ internal class DataBatchCollectProcessor : DataCollectProcessorBase
                         DataCollection = new QUAVOVIK.MAUI.Ecosystem.Common.Domain.DataCollecting.DataToCollect()
                         {
                             Device = Device,
-                            Data = dataBatchToSend.Data.Select(data => new
+                            // Spellings share values: a value read under two names is collected once
+                            Data = dataBatchToSend.Data.DistinctBy(data => data.Name).Select(data => new
                                 {
                                     data.Name,
                                     Value = new DataInfo()

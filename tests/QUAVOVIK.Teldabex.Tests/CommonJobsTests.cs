@@ -1,0 +1,25 @@
+using Plugin.BLE.Simulation;
+using QUAVOVIK.MAUI.Tools.Utilities.DependencyInjection;
+using QUAVOVIK.Teldabex.App.Resources.Languages;
+using QUAVOVIK.Teldabex.Domain.Dump;
+using QUAVOVIK.Teldabex.Logic.Commands;
+using QUAVOVIK.Teldabex.Logic.Interfaces;
+
+namespace QUAVOVIK.Teldabex.Tests;
+
+// One app per process, whose BLE stack the other tests share: one after the other.
+[Collection(nameof(BluetoothGlueTests))]
+public class CommonJobsTests(TeldabexPhone phone) : QUAVOVIK.Tests.CommonJobsTests(phone), IClassFixture<TeldabexPhone>
+{
+    protected override SimulatedSensor Sensor => SimulatedSensors.Teldabex;
+    protected override string NotificationsItem => AppResources.NOTIFICATION_TITLE;
+    protected override string FavoritesItem => AppResources.MENU_FAVORITES;
+    protected override (string Conditions, string Privacy) Legal => (AppResources.URL_CONDITION_OF_USE, AppResources.URL_PRIVACY_POLICY);
+    protected override (string General, string Setting, string Event) Shown => ("20250311", "HorizontalUncoveredZone", "7 : Unknown");
+
+    // The right opening width (user parameter 66, mm)
+    protected override async Task<object> Setting() =>
+        (await DependencyResolver.Resolve<ICommandFetcher>().Get<short>(AllCommands.GetCommandDetailsFromUserParam((UserParameter)66).Item1)).Result.Value;
+
+    protected override void ChangeSetting() => Sensor.SetValue(8194, 6, BitConverter.GetBytes((short)2000));
+}
