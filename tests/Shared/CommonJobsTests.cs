@@ -152,9 +152,10 @@ public abstract class CommonJobsTests(AppPhone phone)
         await Connected(friend);
         await phone.Tap("notification_icon");
         await phone.Tap("Gate A");
-        await phone.See(CommonResources.FAVORITES_CREATED_BY);
+        await phone.See(string.Format(CommonResources.FAVORITES_CREATED_BY, "Ann Lee"));
         await phone.Tap(CommonResources.FAVORITES_PRESETS);
-        await Choose("Factory gate", CommonResources.GENERAL_IMPORT);
+        await TapAfter("Factory gate", More);
+        await phone.Tap(CommonResources.GENERAL_IMPORT);
         await AppPhone.Until(() => Favorites(friend).Result.SequenceEqual(["Factory gate"]));
     }
 
@@ -202,7 +203,7 @@ public abstract class CommonJobsTests(AppPhone phone)
         await AddPhoto();
         await phone.See("1/5");
         await phone.Tap(CommonResources.GENERAL_SEND);
-        await phone.See("(snackbar) " + CommonResources.GENERAL_OPERATION_SUCCEEDED);
+        await AppPhone.Until(() => { lock (phone.Store.Sync) return phone.Store.Reports.Count > sent; });
 
         DiagnosticsReportRecord report;
         lock (phone.Store.Sync)
@@ -274,6 +275,7 @@ public abstract class CommonJobsTests(AppPhone phone)
         await LoggedIn("help@example.com");
         await phone.Tap("menu_tab_icon");
         await phone.Tap(CommonResources.HELP_NAVIGATION_TITLE);
+        await phone.See("North America");
         await Act(CommonResources.HELP_SELECT_REGION, t => UserActions.Pick(t, "North America"), TargetKind.Picker);
         await phone.Tap(CommonResources.MENU_CONTACT_SUPPORT);
         await phone.Tap(CommonResources.MENU_SEND_EMAIL);

@@ -1128,7 +1128,7 @@ public enum UserParameter
 
     WakeUpGuardId = 815,
 
-    WordPassword = 816,
+    WordPassword = UserPassword,
 
     YawAlarm = 817,
 

@@ -176,6 +176,7 @@ namespace QUAVOVIK.Barracuda.Favorites.Logic
         {
             return new List<UserParameter>
             {
+                UserParameter.UserPassword,
                 UserParameter.JingleVersion,
                 UserParameter.TypeOfLcd,
 

@@ -210,6 +210,11 @@ public class LocalFavoriteManager : ILocalFavoriteManager
         }
 
         // Handle safety parameters
+        // (none in the favorite: nothing to read back and confirm; the multiple read refuses an empty request)
+        if (requestedUserParameters.Count == 0)
+        {
+            return true;
+        }
 
         var currentSafetyStateResponses = await _commandFetcher.GetMultiData(requestedUserParameters.Keys.ToList());
 

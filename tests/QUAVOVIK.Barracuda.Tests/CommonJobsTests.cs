@@ -1,0 +1,27 @@
+using Plugin.BLE.Simulation;
+using QUAVOVIK.Barracuda.App.Resources.Languages;
+using QUAVOVIK.Barracuda.Domain.Command.Loop;
+using QUAVOVIK.Barracuda.Logic.Interfaces;
+using QUAVOVIK.MAUI.Tools.Utilities.DependencyInjection;
+
+namespace QUAVOVIK.Barracuda.Tests;
+
+// One app per process, whose BLE stack the other tests share: one after the other.
+[Collection(nameof(BluetoothGlueTests))]
+public class CommonJobsTests(BarracudaPhone phone) : QUAVOVIK.Tests.CommonJobsTests(phone), IClassFixture<BarracudaPhone>
+{
+    protected override SimulatedSensor Sensor => SimulatedSensors.Barracuda;
+    protected override string NotificationsItem => AppResources.NOTIFICATION_TITLE;
+    protected override string FavoritesItem => AppResources.MENU_FAVORITES;
+    protected override (string Conditions, string Privacy) Legal => (AppResources.URL_CONDITION_OF_USE, AppResources.URL_PRIVACY_POLICY);
+    protected override (string General, string Setting, string Event) Shown => ("20240117", "LED Intensity", "203 : POWER_LOW");
+
+    // Installed already (teach-in status 8198/2): the home page, not the first set-up
+    protected override void PrepareSensor() => Sensor.SetValue(8198, 2, [1]);
+
+    // The depth of loop 1 (user parameter 3, mm)
+    protected override async Task<object> Setting() =>
+        (await DependencyResolver.Resolve<ICommandFetcher>().GetLoopDepth(LoopIdentification.Loop1)).Result.Value;
+
+    protected override void ChangeSetting() => Sensor.SetValue(8193, 2, BitConverter.GetBytes((ushort)4500));
+}
