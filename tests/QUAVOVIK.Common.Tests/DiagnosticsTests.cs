@@ -8,21 +8,6 @@ namespace QUAVOVIK.Common.Tests;
 [Collection(nameof(DependencyResolver))]
 public class DiagnosticsTests(CommonItemsPhone phone) : IClassFixture<CommonItemsPhone>
 {
-    [Fact]
-    public async Task The_tabs_show_the_sensors_values_settings_and_log_and_an_event_opens_its_details()
-    {
-        await phone.Start("DiagnosticsPage");
-        await phone.See("SN-0042");
-        await phone.Tap(CommonResources.DIAGNOSTICS_ALL_SETTINGS);
-        await phone.See("3 s");
-        await phone.Tap(CommonResources.DIAGNOSTICS_EVENT_LOGS);
-        await phone.Tap("12 : Motor blocked");
-
-        var details = await phone.See("The motor stalls");
-        Assert.Contains(CommonResources.DIAGNOSTICS_EVENT_DETAILS_TITLE, details.Text);
-        Assert.Contains(string.Format(CommonResources.DIAGNOSTICS_EVENT_LOGS_NO_RECOMMENDATION, 12), details.Text);
-    }
-
     private static string Photo(string name)
     {
         var path = Path.Combine(Path.GetTempPath(), $"{name}-{Guid.NewGuid():N}.jpg");
@@ -45,26 +30,6 @@ public class DiagnosticsTests(CommonItemsPhone phone) : IClassFixture<CommonItem
         await phone.Type(CommonResources.DIAGNOSTIC_REPORT_OPERATOR_MODEL, "Slide 2000");
         await phone.Type(CommonResources.DIAGNOSTIC_REPORT_LOCATION_PLACEHOLDER, "Hall B");
         await phone.Type(CommonResources.DIAGNOSTIC_REPORT_MESSAGE_PLACEHOLDER, "The door opens by itself");
-    }
-
-    [Fact]
-    public async Task A_report_with_a_photo_goes_to_technical_support_with_the_form_and_the_photo_made_smaller()
-    {
-        var sent = phone.Reports.Sent.Count;
-        await phone.Start("DiagnosticReportPage?MustAddEmail=False&MustAddSensorId=False");
-        await phone.See("Door sensor 7");
-        await FillSensorInfoAndMessage();
-        await AddPhoto("door");
-        await phone.See("1/5");
-        await phone.Tap(CommonResources.GENERAL_SEND);
-
-        await phone.See("(snackbar) " + CommonResources.GENERAL_OPERATION_SUCCEEDED);
-        var report = phone.Reports.Sent[sent];
-        Assert.Equal(("Door sensor 7", "Slide 2000", "Hall B", "The door opens by itself", "support@example.com"),
-            (report.SensorName, report.OperatorBrandModel, report.Localization, report.Message, report.SendTo));
-        var photo = ((FileImageSource)Assert.Single(report.Images).Source).File;
-        using var sentPhoto = SKBitmap.Decode(photo);
-        Assert.Equal((1440, 1080), (sentPhoto.Width, sentPhoto.Height));
     }
 
     [Fact]

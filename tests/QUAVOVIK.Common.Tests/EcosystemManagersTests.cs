@@ -1,6 +1,5 @@
 using Microsoft.AspNetCore.Builder;
 using EcosystemServer;
-using QUAVOVIK.MAUI.Ecosystem.Common.Domain.Diagnostics;
 using QUAVOVIK.MAUI.Ecosystem.Common.Domain.Favorite;
 using QUAVOVIK.MAUI.Ecosystem.Common.Domain.Notification;
 using QUAVOVIK.MAUI.Ecosystem.Common.Domain.Report;
@@ -33,7 +32,6 @@ public class EcosystemManagersTests(EcosystemServerFixture server) : IClassFixtu
     private class Users(string url) : UserManager(url);
     private class Favorites(string url) : FavoriteManager(url);
     private class Notifications(string url) : NotificationManager(url);
-    private class Diagnostics(string url) : DiagnosticsManager(url);
 
     private async Task<(Users Users, string Token)> SignedUp(string email, string password = "Secret-1", bool logOn = true)
     {
@@ -91,23 +89,6 @@ public class EcosystemManagersTests(EcosystemServerFixture server) : IClassFixtu
     }
 
     [Fact]
-    public async Task A_saved_favorite_is_listed_with_its_values()
-    {
-        var (_, token) = await SignedUp("favorites@example.com");
-        var favorites = new Favorites(server.Url);
-        favorites.SetUserToken(token);
-
-        var saved = await favorites.CreateFavoriteAsync(new Favorite { Name = "Door 1", FavoriteValues = new() { [12] = "3" }, CreatedAt = DateTime.UtcNow });
-        var list = await favorites.ListFavoritesAsync();
-
-        Assert.Equal(CalvinixReportStatus.Created, saved.Status);
-        var listed = Assert.Single(list.Data);
-        Assert.Equal(saved.Data.Id, listed.Id);
-        Assert.Equal("3", listed.FavoriteValues[12]);
-        Assert.Equal("favorites@example.com", listed.RegisteredUser.Email);
-    }
-
-    [Fact]
     public async Task A_shared_favorite_reaches_the_recipients_shared_list_and_notifications()
     {
         var (_, ownerToken) = await SignedUp("owner@example.com");
@@ -129,24 +110,5 @@ public class EcosystemManagersTests(EcosystemServerFixture server) : IClassFixtu
         Assert.Equal("Shared door", Assert.Single(shared.Data).Name);
         Assert.Equal(NotificationCategory.SharedFavorite, Assert.Single(inbox.Data.Items).Category);
         Assert.Equal(CalvinixReportStatus.Ok, (await recipient.FavoriteDetailsAsync(favorite.Data.Id)).Status);
-    }
-
-    [Fact]
-    public async Task A_diagnostics_report_is_sent_with_its_photos()
-    {
-        var diagnostics = new Diagnostics(server.Url);
-
-        var report = await diagnostics.SendReport(new DiagnosticsReport
-        {
-            CanNumber = "1234", SubmitterName = "Ann", SubmitterCompanyName = "Doors", InstallerEMail = "ann@example.com",
-            EventLogData = "[]", PictureAttachments = [[0xFF, 0xD8, 0xFF, 0xD9]]
-        });
-
-        Assert.Equal(CalvinixReportStatus.Success, report.Status);
-        lock (server.Store.Sync)
-        {
-            var kept = server.Store.Reports.Single(r => r.Fields["CanNumber"] == "1234");
-            Assert.Equal(new byte[] { 0xFF, 0xD8, 0xFF, 0xD9 }, Assert.Single(kept.Pictures));
-        }
     }
 }

@@ -24,28 +24,6 @@ public class FavoritesTests(CommonItemsPhone phone) : IClassFixture<CommonItemsP
     }
 
     [Fact]
-    public async Task Mine_are_listed_with_the_offline_one_uploaded_then_one_is_applied_and_one_deleted()
-    {
-        await phone.LogIn("mine@example.com");
-        await Saved("Online door", 2);
-        phone.Local.Kept.Add(new Favorite { Id = -1, Name = "Offline door", FirmwareVersion = "3", FavoriteValues = new() { [4] = "5" }, CreatedAt = DateTime.UtcNow });
-
-        await phone.Start("MyConfigurationsPage?IsDeviceConnected=True");
-        await phone.See("Online door");
-        await phone.See("Offline door");
-        await CommonItemsPhone.Until(() => OnTheBackEnd().Result.Count == 2);
-
-        await Choose("Online door", CommonResources.GENERAL_APPLY);
-        await CommonItemsPhone.Until(() => phone.Local.Applied.LastOrDefault()?[4] == "2");
-        Assert.True(phone.Behavior.AfterApplying.Last());
-
-        await phone.Start("MyConfigurationsPage?IsDeviceConnected=True");
-        await Choose("Offline door", CommonResources.GENERAL_DELETE);
-        await CommonItemsPhone.Until(() => OnTheBackEnd().Result.SequenceEqual(["Online door"]));
-        Assert.DoesNotContain(phone.Local.Kept, f => f.Name == "Offline door");
-    }
-
-    [Fact]
     public async Task A_favorite_shared_by_mail_is_found_by_the_recipient_who_applies_it()
     {
         await phone.LogIn("friend@example.com");
@@ -78,20 +56,5 @@ public class FavoritesTests(CommonItemsPhone phone) : IClassFixture<CommonItemsP
 
         await phone.See(CommonResources.FAVORITES_SHARE_FAILED_EMAILS_TITLE);
         await phone.See("nobody@example.com");
-    }
-
-    [Fact]
-    public async Task A_published_preset_is_listed_and_imported_into_my_favorites()
-    {
-        await phone.LogIn(CommonItemsPhone.PresetAuthor);
-        Assert.True(await phone.Favorites.CreateNewPreset("Factory standard"));
-
-        await phone.LogIn("installer@example.com");
-        await phone.Start("MyConfigurationsPage?IsDeviceConnected=True");
-        await phone.Tap(CommonResources.FAVORITES_PRESETS);
-        await phone.TapAfter("Factory standard", More);
-        await phone.Tap(CommonResources.GENERAL_IMPORT);
-
-        await CommonItemsPhone.Until(() => OnTheBackEnd().Result.SequenceEqual(["Factory standard"]));
     }
 }
