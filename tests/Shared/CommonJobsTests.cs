@@ -15,8 +15,17 @@ namespace QUAVOVIK.Tests;
 /// The jobs both apps give through the shared libraries (favorites, diagnostics, notifications, user feedback, help),
 /// each run as the user runs it in the app on the headless phone, with the simulated sensor and the back-end stand-in.
 /// </summary>
-public abstract class CommonJobsTests(AppPhone phone)
+public abstract class CommonJobsTests(AppPhone phone) : IAsyncLifetime
 {
+    public Task InitializeAsync() => Task.CompletedTask;
+
+    /// <summary>The tests after this one (of any class: the app is shared) find the sensor not connected.</summary>
+    public async Task DisposeAsync()
+    {
+        if (DependencyResolver.Resolve<IBluetoothCommunicator>().IsDeviceConnected())
+            await DependencyResolver.Resolve<IBluetoothCommunicator>().DisconnectFromDevice();
+    }
+
     protected const string More = "fav_more_horizontal_icon";
     protected readonly List<string> Said = new();
 

@@ -66,7 +66,8 @@ internal sealed class SimulatedCharacteristic : ICharacteristic
         return Task.CompletedTask;
     }
 
-    internal void StopUpdates() => _updating = false;
+    // The connection ended: as on a phone, its subscribers hear nothing of a later connection (they subscribe again)
+    internal void StopUpdates() => (_updating, ValueUpdated) = (false, null);
 
     internal void Notify(byte[] value)
     {
