@@ -34,7 +34,7 @@ internal class DataCollectProcessor : DataCollectProcessorBase
         
         if (_dataToCollectWaitingList.Any(x => x.Name == key))
         {
-            var data = _dataToCollectWaitingList.SingleOrDefault(x => x.Name == key);
+            var data = _dataToCollectWaitingList.FirstOrDefault(x => x.Name == key);
             
             if (data != null)
             {

@@ -9,7 +9,7 @@ namespace QUAVOVIK.Teldabex.Logic.Commands;
 /// </summary>
 public static class CommandFilterHelper
 {
-    private static readonly IDumpDataCache DumpDataCache = DependencyResolver.Resolve<IDumpDataCache>();
+    private static IDumpDataCache DumpDataCache => DependencyResolver.Resolve<IDumpDataCache>();
 
     public static async Task<List<CommandType>> GetEnabledCommands(List<CommandType> commands)
     {

@@ -66,7 +66,12 @@ internal sealed class SimulatedCharacteristic : ICharacteristic
         return Task.CompletedTask;
     }
 
-    internal void StopUpdates() => _updating = false;
+    // the connection is over: its subscribers hear nothing more (a new connection subscribes anew)
+    internal void StopUpdates()
+    {
+        _updating = false;
+        ValueUpdated = null;
+    }
 
     internal void Notify(byte[] value)
     {
