@@ -9,8 +9,6 @@ using QUAVOVIK.Tests;
 
 namespace QUAVOVIK.Teldabex.Tests;
 
-public sealed class TeldabexPhone() : AppPhone(MauiProgram.CreateMauiApp, () => new AppShell());
-
 // One app per process, whose BLE stack the other tests share: one after the other.
 [Collection(nameof(BluetoothGlueTests))]
 public class AccountTests(TeldabexPhone phone) : IClassFixture<TeldabexPhone>

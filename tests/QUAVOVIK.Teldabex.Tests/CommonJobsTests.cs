@@ -17,6 +17,13 @@ public class CommonJobsTests(TeldabexPhone phone) : QUAVOVIK.Tests.CommonJobsTes
     protected override (string Conditions, string Privacy) Legal => (AppResources.URL_CONDITION_OF_USE, AppResources.URL_PRIVACY_POLICY);
     protected override (string General, string Setting, string Event) Shown => ("20250311", "HorizontalUncoveredZone", "7 : Unknown");
 
+    // The sensor in its factory state, its teach-in done (other tests change it)
+    protected override void PrepareSensor()
+    {
+        Sensor.Firmware.Start(Sensor);
+        Sensor.SetValue(8198, 2, [2]);
+    }
+
     // The right opening width (user parameter 66, mm)
     protected override async Task<object> Setting() =>
         (await DependencyResolver.Resolve<ICommandFetcher>().Get<short>(AllCommands.GetCommandDetailsFromUserParam((UserParameter)66).Item1)).Result.Value;

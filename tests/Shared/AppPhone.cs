@@ -2,6 +2,7 @@ using EcosystemServer;
 using HeadlessHost;
 using Microsoft.AspNetCore.Builder;
 using QUAVOVIK.MAUI.CommonItems.LanguageSupport.Resources.Languages;
+using QUAVOVIK.MAUI.Communication.BLE.Common.Logic.Bluetooth;
 using QUAVOVIK.MAUI.Ecosystem.Common.Domain.User;
 using QUAVOVIK.MAUI.Ecosystem.Common.Logic;
 using QUAVOVIK.MAUI.Tools.Utilities.DependencyInjection;
@@ -38,6 +39,10 @@ public abstract class AppPhone(Func<MauiApp> createMauiApp, Func<Page> appShell)
 
     public async Task DisposeAsync()
     {
+        // the sensor is left free for the next class's app: a connected sensor does not advertise
+        var communicator = _app.Services.GetService<IBluetoothCommunicator>();
+        if (communicator?.IsDeviceConnected() == true)
+            await communicator.DisconnectFromDevice();
         await _server.DisposeAsync();
         Console.SetOut(_mailbox.Console);
     }
