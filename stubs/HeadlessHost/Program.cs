@@ -252,6 +252,7 @@ sealed class ConsolePhone
     const string Help = """
         commands:
           tap <text> | tap #<n>          button, list item, tappable label, tab, toolbar or menu item
+          tap <text or #n> @ <x>,<y>     a tap at that point of it (a dial, a drawing)
           type <label or placeholder> = <text>
           toggle <label>                 switch, check box, radio button
           pick <label or placeholder> = <item>   picker (also dates yyyy-mm-dd, times, numbers)
@@ -261,6 +262,7 @@ sealed class ConsolePhone
           web <url>                      the web page on screen goes to the URL (a link or its script)
           pickfile <path>                the file a photo/media picker gets
           sensor drop                    the simulated sensor loses its BLE connection
+          bluetooth off | bluetooth on   the phone's Bluetooth is switched off / on
           network off | network on       the phone loses / gets back its internet access
           show | wait <seconds> | quit
         """;
@@ -288,6 +290,9 @@ sealed class ConsolePhone
                 }
                 return Read().Text == _shown?.Text ? "" : null;
             case "tap" when rest.Length > 0:
+                if (rest.LastIndexOf('@') is var at and > 0 && rest[(at + 1)..].Split(',') is [var x, var y]
+                    && double.TryParse(x, System.Globalization.CultureInfo.InvariantCulture, out var px) && double.TryParse(y, System.Globalization.CultureInfo.InvariantCulture, out var py))
+                    return Act(rest[..at].Trim(), t => UserActions.TapAt(t, new Point(px, py)));
                 return Act(rest, t => UserActions.Tap(t));
             case "type" when right != null:
                 return Act(left, t => UserActions.Type(t, right), TargetKind.Entry);
@@ -315,6 +320,8 @@ sealed class ConsolePhone
                 return Ui(() => UserActions.Web(_window, rest));
             case "sensor" when rest.Equals("drop", StringComparison.OrdinalIgnoreCase):
                 return SensorDrop();
+            case "bluetooth" when rest is "on" or "off":
+                return BluetoothState(rest);
             case "network" when rest is "on" or "off":
                 HeadlessPlatform.NetworkAccess = rest == "on" ? Microsoft.Maui.Networking.NetworkAccess.Internet : Microsoft.Maui.Networking.NetworkAccess.None;
                 return $"[phone] internet {rest}";
@@ -335,6 +342,16 @@ sealed class ConsolePhone
         if (kinds.Length > 0 && !kinds.Contains(target.Kind))
             return $"(#{target.Number} is not a {string.Join("/", kinds).ToLowerInvariant()})";
         return Ui(() => action(target));
+    }
+
+    /// <summary>Hook into the BLE stand-in (stubs/Plugin.BLE): SimulatedSensors.SetBluetoothState(On/Off), the phone's Bluetooth.</summary>
+    static string BluetoothState(string state)
+    {
+        var set = Type.GetType("Plugin.BLE.Simulation.SimulatedSensors, Plugin.BLE")?.GetMethod("SetBluetoothState");
+        if (set == null)
+            return "(no simulated Bluetooth here)";
+        set.Invoke(null, [Enum.Parse(set.GetParameters()[0].ParameterType, state, true)]);
+        return $"[phone] Bluetooth {state}";
     }
 
     /// <summary>

@@ -242,7 +242,10 @@ public sealed class ScreenReader
                 return;
             case Picker picker:
                 var pickerLabel = LabelFor(picker);
-                Add($"(pick) {(string.IsNullOrEmpty(picker.Title) ? pickerLabel : picker.Title)}: {(picker.SelectedIndex >= 0 && picker.SelectedIndex < picker.Items.Count ? picker.Items[picker.SelectedIndex] : "-")}  {{{string.Join(" | ", picker.Items)}}}",
+                var pickedItems = GetProperty(picker, "SelectedItems") is IList { Count: > 0 } many // a multiple-choice picker shows its choices
+                    ? string.Join(", ", many.Cast<object>().Select(i => picker.ItemsSource?.IndexOf(i) is >= 0 and var n && n < picker.Items.Count ? picker.Items[n] : GetProperty(i, "Name") ?? i))
+                    : null;
+                Add($"(pick) {(string.IsNullOrEmpty(picker.Title) ? pickerLabel : picker.Title)}: {pickedItems ?? (picker.SelectedIndex >= 0 && picker.SelectedIndex < picker.Items.Count ? picker.Items[picker.SelectedIndex] : "-")}  {{{string.Join(" | ", picker.Items)}}}",
                     new Target { Kind = TargetKind.Picker, Text = picker.Title, Label = pickerLabel, Element = picker });
                 return;
             case DatePicker date:

@@ -97,6 +97,17 @@ public static class UserActions
         return taps.Count > 0;
     }
 
+    /// <summary>Taps the target at a point of it (the position its tap gestures read).</summary>
+    public static string TapAt(Target target, Point point)
+    {
+        if (target.Element is not View { IsEnabled: true } view)
+            return "(nothing happens)";
+        var taps = view.GestureRecognizers.OfType<TapGestureRecognizer>().ToList();
+        foreach (var tap in taps)
+            SendTapped.Invoke(tap, [view, (Func<IElement, Point?>)(_ => point)]);
+        return taps.Count > 0 ? null : "(nothing happens)";
+    }
+
     static View FirstTappable(Element element) =>
         element is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().Any()
             ? view

@@ -10,11 +10,8 @@ using QUAVOVIK.Tests;
 
 namespace QUAVOVIK.Barracuda.Tests;
 
-public sealed class BarracudaPhone() : AppPhone(MauiProgram.CreateMauiApp, () => new AppShell());
-
-// One app per process, whose BLE stack the other tests share: one after the other.
-[Collection(nameof(BluetoothGlueTests))]
-public class AccountTests(BarracudaPhone phone) : IClassFixture<BarracudaPhone>
+[Collection("App")]
+public class AccountTests(BarracudaPhone phone)
 {
     private static string Hi(string firstname) => string.Format(CommonResources.DEVICE_LIST_HI_MESSAGE, firstname);
 

@@ -302,8 +302,8 @@ public sealed class BarracudaFirmware : SensorFirmware
             new(39, 8196, 10, U8, Values, 0, 0x07, 0),
             new(40, 8196, 6, U8, Values, 0, 0x03, 0),
             new(41, 8195, 1, U8, Values, 0, 0x7E, 0),           // factory reset
-            new(44, 8203, 1, U32, NoCheck, 0, 0, 0),            // operating time, power supply
-            new(45, 8203, 2, U32, NoCheck, 0, 0, 0),
+            new(44, 8203, 1, U32, NoCheck, 0, 0, 480),          // operating time (h), power supply (0.1 V): a reset keeps them
+            new(45, 8203, 2, U32, NoCheck, 0, 0, 240),
             new(47, 20445, 1, U32, Range, 100000, 999999, 123456), // Bluetooth password
             new(57, 8196, 12, U8, Values, 0, 0x03, 0),          // service mode
             new(58, 8193, 7, U16, Range, 1000, 7000, 0),        // boom length
@@ -323,7 +323,7 @@ public sealed class BarracudaFirmware : SensorFirmware
                 new((byte)(2 + 12 * j), 8200, n, U8, Values, 0, 0x03, n == 1 ? 1 : 0),           // activation
                 new((byte)(3 + 12 * j), 8193, (byte)(2 * n), U16, Range, 1000, 7000, 2000),       // depth
                 new((byte)(4 + 12 * j), 8193, (byte)(2 * n - 1), U16, Range, 1500, 7000, 3000),   // width
-                new((byte)(5 + 12 * j), 8194, (byte)(2 * n - 1), S16, Range, -7000, 4000, 2500 * j), // X offset
+                new((byte)(5 + 12 * j), 8194, (byte)(2 * n - 1), S16, Range, -7000, 4000, n == 3 ? -1000 : 2500 * j), // X offset (loop 3 protects: at the boom)
                 new((byte)(6 + 12 * j), 8200, (byte)(18 + n), U8, Values, 0, 0xFF, 0),            // use type
                 new((byte)(7 + 12 * j), 8200, (byte)(3 + n), U8, Values, 0, 0x0E, 3 - j),         // detection: motion, presence, protection
                 new((byte)(8 + 12 * j), 8196, (byte)(6 + n), U8, Values, 0, 0x07, 2),             // output control
@@ -335,7 +335,7 @@ public sealed class BarracudaFirmware : SensorFirmware
                 new((byte)(53 + n), 8194, (byte)(2 * n), S16, Range, 0, 7000, 0),                 // Y offset
                 new((byte)(78 + n), 8200, (byte)(36 + n), U8, Values, 0, 0x3FF, 0),               // max protection time
                 new((byte)(81 + n), 8200, (byte)(39 + n), U8, Values, 0, 0x07, 0),                // direction trigger
-                new((byte)(84 + n), 8200, (byte)(42 + n), U8, Range, 0, 255, 0),                  // direction
+                new((byte)(84 + n), 8200, (byte)(42 + n), U8, Range, 0, 255, 0xFF),               // direction: all eight
                 new((byte)(87 + n), 8200, (byte)(45 + n), U8, Values, 0, 0x07, 1),                // protective sensitivity
                 new((byte)(90 + n), 8200, (byte)(48 + n), U8, Values, 0, 0x3FF, 0),               // max stop time
                 new((byte)(94 + n), 8200, (byte)(52 + n), U8, Values, 0, 0x07, 0),                // park mode
