@@ -11,7 +11,6 @@ using QUAVOVIK.Tests;
 using Xunit.Abstractions;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
-[assembly: TestCollectionOrderer("QUAVOVIK.Barracuda.Tests.AppFirst", "QUAVOVIK.Barracuda.Tests")]
 
 namespace QUAVOVIK.Barracuda.Tests;
 
@@ -153,12 +152,6 @@ public sealed class BarracudaPhone : AppPhone, IAsyncLifetime
     public static T Resolve<T>() => DependencyResolver.Resolve<T>();
 }
 
-// One app per process: its tests one after the other, before the tests that build BLE stacks of their own.
+// One app per process: its tests one after the other.
 [CollectionDefinition("App")]
 public class AppCollection : ICollectionFixture<BarracudaPhone>;
-
-public class AppFirst : ITestCollectionOrderer
-{
-    public IEnumerable<ITestCollection> OrderTestCollections(IEnumerable<ITestCollection> collections) =>
-        collections.OrderBy(c => c.DisplayName == "App" ? 0 : 1);
-}

@@ -6,7 +6,6 @@ using QUAVOVIK.MAUI.Tools.Utilities.DependencyInjection;
 
 namespace QUAVOVIK.Barracuda.Tests;
 
-// One app per process, whose BLE stack the other tests share: one after the other.
 [Collection(nameof(BluetoothGlueTests))]
 public class CommonJobsTests(BarracudaPhone phone) : QUAVOVIK.Tests.CommonJobsTests(phone), IClassFixture<BarracudaPhone>
 {
@@ -16,8 +15,12 @@ public class CommonJobsTests(BarracudaPhone phone) : QUAVOVIK.Tests.CommonJobsTe
     protected override (string Conditions, string Privacy) Legal => (AppResources.URL_CONDITION_OF_USE, AppResources.URL_PRIVACY_POLICY);
     protected override (string General, string Setting, string Event) Shown => ("20240117", "LED Intensity", "203 : POWER_LOW");
 
-    // Installed already (teach-in status 8198/2): the home page, not the first set-up
-    protected override void PrepareSensor() => Sensor.SetValue(8198, 2, [1]);
+    // In its factory state (other tests change it), installed already (teach-in status 8198/2): the home page, not the first set-up
+    protected override void PrepareSensor()
+    {
+        Sensor.Firmware.Start(Sensor);
+        Sensor.SetValue(8198, 2, [1]);
+    }
 
     // The depth of loop 1 (user parameter 3, mm)
     protected override async Task<object> Setting() =>

@@ -251,7 +251,7 @@ public class JobTests(BarracudaPhone phone)
         await phone.Tap("MENU_LOOPS_RESET");
         await phone.Tap("GENERAL_CONFIRM");
         await phone.See("(snackbar) GENERAL_OPERATION_SUCCEEDED");
-        Assert.Equal((ushort)2000, await Sensor(f => f.GetLoopDepth(LoopIdentification.Loop1)));
+        await Reaches(f => f.GetLoopDepth(LoopIdentification.Loop1), (ushort)2000);
         await phone.Tap("MENU_FACTORY_RESET");
         await phone.Tap("GENERAL_CONFIRM");
 
