@@ -251,7 +251,7 @@ public abstract class CommonJobsTests(AppPhone phone) : IAsyncLifetime
         await phone.Tap(CommonResources.MENU_NOTIFICATIONS_SETTINGS);
         await phone.See($"[ ] {CommonResources.NOTIFICATION_SETTINGS_NEWS_AND_TIPS}");
         await phone.See($"[x] {CommonResources.NOTIFICATION_SETTINGS_FAVORITES}");
-        Assert.Equal("False", (await phone.Profile("notified@example.com", "Secret-1")).Parameters.Single(p => p.Name == "NOTIFICATION_NEWS_TIPS").Value);
+        await AppPhone.Until(() => phone.Profile("notified@example.com", "Secret-1").Result.Parameters.Single(p => p.Name == "NOTIFICATION_NEWS_TIPS").Value == "False");
     }
 
     [Fact]
