@@ -144,6 +144,7 @@ public abstract class CommonJobsTests(AppPhone phone) : IAsyncLifetime
         await Choose("Gate A", CommonResources.GENERAL_APPLY);
         await phone.See(CommonResources.FAVORITES_APPLY_IN_PROGRESS);
         await AppPhone.Until(() => Setting().Result.Equals(saved));
+        await phone.See("Configuration applied successfully.");
 
         await Back();
         await Choose("Gate B", CommonResources.GENERAL_DELETE);

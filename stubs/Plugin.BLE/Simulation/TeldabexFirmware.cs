@@ -175,7 +175,7 @@ public sealed class TeldabexFirmware : SensorFirmware
         new(32, 8199, 11, U8, Values, 0, 0x000F, 0),     // radar door standstill filter
         new(33, 20467, 11, U8, NoCheck, 0, 0, 0),        // event log reset
         new(34, TeachIn, StartSub, U8, Values, 0, 0x0016, 0),
-        new(35, 8192, 8, U8, Values, 0, 0x003F, 1),      // door type
+        new(35, 8192, 8, U8, NoCheck, 0, 0, 1),          // door type (read only)
         new(36, 8193, 1, U16, NoCheck, 0, 0, 0),         // output delay time
         new(42, 8196, 16, U8, Values, 0, 0x0003, 0),     // service mode
         new(44, 8199, 12, U8, Values, 0, 0x0003, 0),     // radar function preset
@@ -218,6 +218,6 @@ public sealed class TeldabexFirmware : SensorFirmware
         new(92, 8196, 10, U8, Values, 0, 0x0006, 1),     // aux output configuration
         new(93, 8219, 8, U8, Values, 0, 0x0003, 0),      // kit mode
         new(94, 8200, 10, U8, Values, 0, 0x000E, 1),     // background adaptation
-        new(95, 8192, 9, U8, Values, 0, 0x0003, 0),      // mounting side
+        new(95, 8192, 9, U8, NoCheck, 0, 0, 0),          // mounting side (read only)
     ];
 }
