@@ -1,6 +1,5 @@
 using QUAVOVIK.MAUI.CommonItems.LanguageSupport.Resources.Languages;
 using QUAVOVIK.MAUI.Tools.Utilities.DependencyInjection;
-using SkiaSharp;
 
 namespace QUAVOVIK.Common.Tests;
 
@@ -8,28 +7,11 @@ namespace QUAVOVIK.Common.Tests;
 [Collection(nameof(DependencyResolver))]
 public class DiagnosticsTests(CommonItemsPhone phone) : IClassFixture<CommonItemsPhone>
 {
-    private static string Photo(string name)
-    {
-        var path = Path.Combine(Path.GetTempPath(), $"{name}-{Guid.NewGuid():N}.jpg");
-        using var bitmap = new SKBitmap(4000, 3000);
-        bitmap.Erase(SKColors.SteelBlue);
-        using var file = File.Create(path);
-        bitmap.Encode(file, SKEncodedImageFormat.Jpeg, 95);
-        return path;
-    }
-
     private async Task AddPhoto(string name)
     {
-        phone.PhotoToPick = Photo(name);
+        phone.PhotoToPick = QUAVOVIK.Tests.PhoneScreen.Photo(name);
         await phone.Tap(CommonResources.GENERAL_ADD_PHOTO);
         await phone.Tap(CommonResources.GENERAL_PHOTO_GALLERY);
-    }
-
-    private async Task FillSensorInfoAndMessage()
-    {
-        await phone.Type(CommonResources.DIAGNOSTIC_REPORT_OPERATOR_MODEL, "Slide 2000");
-        await phone.Type(CommonResources.DIAGNOSTIC_REPORT_LOCATION_PLACEHOLDER, "Hall B");
-        await phone.Type(CommonResources.DIAGNOSTIC_REPORT_MESSAGE_PLACEHOLDER, "The door opens by itself");
     }
 
     [Fact]
@@ -41,7 +23,7 @@ public class DiagnosticsTests(CommonItemsPhone phone) : IClassFixture<CommonItem
         await phone.Tap(CommonResources.GENERAL_SEND);
         await phone.See("(snackbar) " + CommonResources.DIAGNOSTICS_INVALID_DATA);
 
-        await FillSensorInfoAndMessage();
+        await phone.FillReport();
         await phone.Type(CommonResources.ACCOUNT_EMAIL_ADDRESS_PLACEHOLDER, "ann.example.com");
         await phone.Tap(CommonResources.GENERAL_SEND);
         await phone.See(CommonResources.VALIDATION_INCORRECT_FORMAT);

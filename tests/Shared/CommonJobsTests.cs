@@ -169,29 +169,12 @@ public abstract class CommonJobsTests(AppPhone phone) : IAsyncLifetime
         await AppPhone.Until(() => Favorites(friend).Result.SequenceEqual(["Factory gate"]));
     }
 
-    protected static string Photo()
-    {
-        var path = Path.Combine(Path.GetTempPath(), $"door-{Guid.NewGuid():N}.jpg");
-        using var bitmap = new SKBitmap(4000, 3000);
-        bitmap.Erase(SKColors.SteelBlue);
-        using var file = File.Create(path);
-        bitmap.Encode(file, SKEncodedImageFormat.Jpeg, 95);
-        return path;
-    }
-
     protected async Task AddPhoto()
     {
-        var photo = Photo();
+        var photo = PhoneScreen.Photo();
         HeadlessPlatform.Ask = q => Task.FromResult(q.Kind == QuestionKind.MediaPicker ? photo : null);
         await phone.Tap(CommonResources.GENERAL_ADD_PHOTO);
         await phone.Tap(CommonResources.GENERAL_PHOTO_GALLERY);
-    }
-
-    protected async Task FillReport()
-    {
-        await phone.Type(CommonResources.DIAGNOSTIC_REPORT_OPERATOR_MODEL, "Slide 2000");
-        await phone.Type(CommonResources.DIAGNOSTIC_REPORT_LOCATION_PLACEHOLDER, "Hall B");
-        await phone.Type(CommonResources.DIAGNOSTIC_REPORT_MESSAGE_PLACEHOLDER, "The door opens by itself");
     }
 
     [Fact]
@@ -209,7 +192,7 @@ public abstract class CommonJobsTests(AppPhone phone) : IAsyncLifetime
 
         var sent = phone.Store.Reports.Count;
         await phone.Tap(CommonResources.DIAGNOSTICS_SEND_REPORT);
-        await FillReport();
+        await phone.FillReport();
         await AddPhoto();
         await phone.See("1/5");
         await phone.Tap(CommonResources.GENERAL_SEND);

@@ -1,4 +1,6 @@
 using HeadlessHost;
+using QUAVOVIK.MAUI.CommonItems.LanguageSupport.Resources.Languages;
+using SkiaSharp;
 
 namespace QUAVOVIK.Tests;
 
@@ -46,5 +48,24 @@ public abstract class PhoneScreen
         for (var i = 0; i < 100 && !condition(); i++)
             await Task.Delay(100);
         Assert.True(condition());
+    }
+
+    /// <summary>A camera-sized photo on disk, as the phone's gallery gives it.</summary>
+    public static string Photo(string name = "door")
+    {
+        var path = Path.Combine(Path.GetTempPath(), $"{name}-{Guid.NewGuid():N}.jpg");
+        using var bitmap = new SKBitmap(4000, 3000);
+        bitmap.Erase(SKColors.SteelBlue);
+        using var file = File.Create(path);
+        bitmap.Encode(file, SKEncodedImageFormat.Jpeg, 95);
+        return path;
+    }
+
+    /// <summary>Fills the diagnostics report's sensor details and message.</summary>
+    public async Task FillReport()
+    {
+        await Type(CommonResources.DIAGNOSTIC_REPORT_OPERATOR_MODEL, "Slide 2000");
+        await Type(CommonResources.DIAGNOSTIC_REPORT_LOCATION_PLACEHOLDER, "Hall B");
+        await Type(CommonResources.DIAGNOSTIC_REPORT_MESSAGE_PLACEHOLDER, "The door opens by itself");
     }
 }
