@@ -5,6 +5,7 @@ using Plugin.BLE.Abstractions.Contracts;
 using Plugin.BLE.Simulation;
 using QUAVOVIK.MAUI.CommonItems.LanguageSupport.Resources.Languages;
 using QUAVOVIK.MAUI.Communication.BLE.Common.Logic.Bluetooth;
+using QUAVOVIK.MAUI.GUI.CustomTools;
 using QUAVOVIK.MAUI.Tools.Utilities.DependencyInjection;
 using QUAVOVIK.Teldabex.App;
 using QUAVOVIK.Teldabex.App.Helpers;
@@ -101,6 +102,9 @@ public class JobsTests(TeldabexPhone phone) : IClassFixture<TeldabexPhone>
 
     private async Task Apply()
     {
+        // the button slides in for half a second (StickyButton.Show): an apply done before then does not hide it
+        await AppPhone.Until(() => HeadlessPlatform.Ui.Invoke(() => ((IVisualTreeElement)phone.Read().Page).GetVisualTreeDescendants()
+            .OfType<StickyButton>().Any(b => b is { IsVisible: true, Opacity: 1, TranslationY: 0 })));
         await phone.Tap(CommonResources.GENERAL_APPLY);
         await AppPhone.Until(() => !phone.Read().Targets.Any(t => t.Kind == TargetKind.Button && t.Text == CommonResources.GENERAL_APPLY));
     }
@@ -175,6 +179,42 @@ public class JobsTests(TeldabexPhone phone) : IClassFixture<TeldabexPhone>
     }
 
     [Fact]
+    public async Task Automatic_teach_in_opens_the_confirm_page_whose_adjusted_width_reaches_the_sensor()
+    {
+        await Connect(teachInDone: false);
+        await phone.Tap(AppResources.MENU_TEACH_IN);
+        await phone.Tap(AppResources.TEACH_IN_START_AUTO);
+        await phone.Tap(CommonResources.GENERAL_START);
+        await phone.See(AppResources.TEACH_IN_CONFIRM);
+        await Loaded();
+        await Pick(AppResources.VIEWER_RIGHT_WIDTH, "180");
+        await phone.Tap(CommonResources.GENERAL_CONFIRM);
+        await AppPhone.Until(() => phone.Read().Page.GetType().Name != "TeachInConfirmPage");
+        Assert.Equal(180, await DoorData(DoorDataType.RIGHT_MAX_WIDTH));
+    }
+
+    [Fact]
+    public async Task Manual_teach_in_takes_the_tilt_then_each_door_width()
+    {
+        await Connect(teachInDone: false);
+        await phone.Tap(AppResources.MENU_TEACH_IN);
+        await phone.Tap(AppResources.TEACH_IN_START_MANUAL);
+        await phone.Tap(CommonResources.GENERAL_YES);
+        await phone.See(AppResources.TEACH_IN_MANUAL_USE_SPOTFINDER);
+        await phone.Tap(CommonResources.GENERAL_CONFIRM);
+        await phone.Tap(CommonResources.GENERAL_START);
+        foreach (var (step, width) in new[] { (AppResources.TEACH_IN_MANUAL_THRESHOLD_SAFETY_LEFT_WIDTH, "120"), (AppResources.TEACH_IN_MANUAL_THRESHOLD_OPENING_LEFT_WIDTH, "40"),
+                     (AppResources.TEACH_IN_MANUAL_THRESHOLD_SAFETY_RIGHT_WIDTH, "210"), (AppResources.TEACH_IN_MANUAL_THRESHOLD_OPENING_RIGHT_WIDTH, "50") })
+        {
+            await Pick(step, width);
+            await phone.Tap(CommonResources.GENERAL_NEXT);
+        }
+
+        await phone.See(AppResources.TEACH_IN_CONFIRM);
+        Assert.Equal((120, 210), (await DoorData(DoorDataType.LEFT_MAX_WIDTH), await DoorData(DoorDataType.RIGHT_MAX_WIDTH)));
+    }
+
+    [Fact]
     public async Task Partial_reset_leaves_the_door_to_learn_and_the_door_teach_in_learns_it()
     {
         await Connect();
@@ -211,6 +251,59 @@ public class JobsTests(TeldabexPhone phone) : IClassFixture<TeldabexPhone>
         await phone.Tap(AppResources.VOB_RESET_ALL_BUTTONS);
         await phone.Tap(CommonResources.GENERAL_CONFIRM);
         await AppPhone.Until(() => !phone.Read().Text.Contains("VOB 1"));
+    }
+
+    [Fact]
+    public async Task Settings_tabs_apply_opening_safety_and_additional_values_that_are_read_back()
+    {
+        await Connect();
+        await Tab(AppResources.SETTINGS_TITLE);
+        await phone.Tap(AppResources.SETTINGS_OPENING_HOLDTIME);
+        await phone.Tap($"5 {CommonResources.GENERAL_SECONDS_SHORT}");
+        await Apply();
+        await Tab(AppResources.SETTINGS_SAFETY);
+        await Act(AppResources.SETTINGS_SAFETY_FOG_FILTER, UserActions.Toggle, TargetKind.Toggle);
+        await Apply();
+        await Tab(AppResources.SETTINGS_ADDITIONAL_SETTINGS, last: true);
+        await phone.Tap(AppResources.SETTINGS_ADDITIONAL_AUXILIARY_FUNCTION);
+        await phone.Tap(AppResources.SETTINGS_ADDITIONAL_AUX_OUTPUT_CONDITION_BELL);
+        await Apply();
+
+        await Tab(AppResources.TITLE_HOME);
+        await Reconnect();
+        await Tab(AppResources.SETTINGS_TITLE);
+        await phone.See($"5 {CommonResources.GENERAL_SECONDS_SHORT}");
+        await Tab(AppResources.SETTINGS_SAFETY);
+        await phone.See($"[x] {AppResources.SETTINGS_SAFETY_FOG_FILTER}");
+        await Tab(AppResources.SETTINGS_ADDITIONAL_SETTINGS, last: true);
+        await phone.See(AppResources.SETTINGS_ADDITIONAL_AUX_OUTPUT_CONDITION_BELL);
+    }
+
+    [Fact]
+    public async Task Radar_teach_in_is_confirmed_back_on_the_settings()
+    {
+        await Connect();
+        await Tab(AppResources.SETTINGS_TITLE);
+        await phone.Tap(AppResources.SETTINGS_OPENING_RADAR_TEACH_IN);
+        await phone.Tap(CommonResources.GENERAL_CONFIRM);
+        await phone.See(AppResources.RADAR_CALIBRATION_SUCCESS_MESSAGE);
+        await phone.See(AppResources.SETTINGS_OPENING_HOLDTIME);
+    }
+
+    [Fact]
+    public async Task Viewer_applies_the_field_width_read_back_and_its_3D_page_is_served_locally()
+    {
+        await Connect();
+        await Tab(AppResources.TITLE_VIEWER);
+        await Loaded();
+        await Pick(AppResources.VIEWER_RIGHT_WIDTH, "200");
+        await Apply();
+        await Tab(AppResources.TITLE_HOME);
+        await Reconnect();
+        await Tab(AppResources.TITLE_VIEWER);
+        await phone.See($"{AppResources.VIEWER_RIGHT_WIDTH}: 200");
+        using var http = new HttpClient();
+        Assert.True((await http.GetAsync("http://localhost:8080/html/viewer3D.html")).IsSuccessStatusCode);
     }
 
     [Fact]
@@ -287,7 +380,7 @@ public class JobsTests(TeldabexPhone phone) : IClassFixture<TeldabexPhone>
 }
 
 /// <summary>The app started again after the admin page switched simulation mode on (the switch is read at start).</summary>
-public sealed class SimulationPhone() : AppPhone(StartSimulated, () => new AppShell())
+public sealed class SimulationPhone() : TeldabexAppPhone(StartSimulated)
 {
     public static readonly FieldInfo Cached = typeof(QUAVOVIK.Teldabex.App.App).GetField("_isMockMode", BindingFlags.Static | BindingFlags.NonPublic)!;
 

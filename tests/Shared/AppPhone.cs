@@ -25,7 +25,10 @@ public abstract class AppPhone(Func<MauiApp> createMauiApp, Func<Page> appShell)
     internal EcosystemStore Store { get; } = new();
     public string Url => _server.Urls.First();
 
-    public async Task InitializeAsync()
+    /// <summary>The app's own services.</summary>
+    protected IServiceProvider Services => _app.Services;
+
+    public virtual async Task InitializeAsync()
     {
         Console.SetOut(_mailbox);
         _server = ServerApp.Create(["--urls", "http://127.0.0.1:0", "--Admins=" + PresetAuthor], Store);
@@ -37,7 +40,7 @@ public abstract class AppPhone(Func<MauiApp> createMauiApp, Func<Page> appShell)
         _window = HeadlessPlatform.OpenWindow(_app);
     }
 
-    public async Task DisposeAsync()
+    public virtual async Task DisposeAsync()
     {
         // the sensor is left free for the next class's app: a connected sensor does not advertise
         var communicator = _app.Services.GetService<IBluetoothCommunicator>();
