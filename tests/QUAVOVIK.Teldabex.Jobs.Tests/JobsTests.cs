@@ -303,7 +303,8 @@ public class JobsTests(TeldabexPhone phone) : IClassFixture<TeldabexPhone>
         await Tab(AppResources.TITLE_VIEWER);
         await phone.See($"{AppResources.VIEWER_RIGHT_WIDTH}: 200");
         using var http = new HttpClient();
-        Assert.True((await http.GetAsync("http://localhost:8080/html/viewer3D.html")).IsSuccessStatusCode);
+        foreach (var path in new[] { "html/viewer3D.html", "jslibrary/scene.js" })
+            Assert.True((await http.GetAsync("http://localhost:8080/" + path)).IsSuccessStatusCode);
     }
 
     [Fact]

@@ -66,6 +66,8 @@ public abstract class CommonJobsTests(AppPhone phone) : IAsyncLifetime
         await phone.Tap(CommonResources.DEVICE_LIST_SEARCH_SENSOR);
         await phone.Tap(Sensor.Name);
         await phone.See(CommonResources.GENERAL_DISCONNECT);
+        // the connection ends with its loader: a tab chosen before then is turned back to the sensor's home
+        await AppPhone.Until(() => !phone.Read().Text.Contains("~~ popup LoaderPopupPage"));
     }
 
     protected Task OpenMenu() => phone.Tap("menu_tab_disabled_icon");
@@ -276,7 +278,7 @@ public abstract class CommonJobsTests(AppPhone phone) : IAsyncLifetime
                 return JsonSerializer.Serialize<object>(phone.Store.Data, new JsonSerializerOptions { IncludeFields = true }).Contains($"\"freeIdentifier\":\"{id}\"");
         });
         await phone.Tap(CommonResources.GENERAL_FINISH);
-        await phone.See(CommonResources.GENERAL_DISCONNECT);
+        await AppPhone.Until(() => phone.Read().Page.GetType().Name == "MainTabbedPage");
     }
 
     [Fact]
