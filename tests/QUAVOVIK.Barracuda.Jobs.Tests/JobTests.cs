@@ -25,7 +25,7 @@ public class JobTests(BarracudaPhone phone)
     private static Task Reaches<T>(Func<ICommandFetcher, Task<MessageReportWithData<T>>> read, T expected) =>
         AppPhone.Until(() => Equals(Sensor(read).GetAwaiter().GetResult(), expected));
 
-    private const int Settings = 1, Viewer = 2, Loop1 = 4, Loop2 = 5, Loop3 = 6, Other = 7; // tabs: home, settings, viewer, menu, then the settings' loops
+    private const int Home = 0, Settings = 1, Viewer = 2, Loop1 = 4, Loop2 = 5, Loop3 = 6, Other = 7; // tabs: home, settings, viewer, menu, then the settings' loops
 
     [Fact]
     public async Task B01_Scanning_lists_the_sensor_and_tapping_it_opens_its_home_with_its_data()
@@ -159,7 +159,12 @@ public class JobTests(BarracudaPhone phone)
         await phone.Pick("MENU_LED_INTENSITY", "75");
         await phone.Tap("GENERAL_APPLY");
         await phone.Gone("GENERAL_APPLY");
-        await phone.Connect();
+        await phone.Tab(Home);
+        await phone.Tap("GENERAL_DISCONNECT");
+        await phone.Tap("GENERAL_DISCONNECT");
+        await phone.Tap("DEVICE_LIST_SEARCH_SENSOR"); // connected again in the same app run: its home is built anew
+        await phone.Tap("Barracuda");
+        await phone.SeeLong("MENU_FACTORY_RESET");
         await phone.Tab(Settings);
         await phone.Tab(Other);
 

@@ -35,6 +35,8 @@ namespace QUAVOVIK.Barracuda.App.Views
 		
 		private void LedActivationChanged(object sender, ToggledEventArgs e)
 		{
+			if (!IsLoaded) return; // the switch taking the view model's value as the page is built (each connection) is no user's toggle
+
 			_viewModel.LedActivationChanged(e.Value);
 		}
 		
