@@ -21,7 +21,7 @@ public class JobTests(BarracudaPhone phone)
     private static async Task<T> Sensor<T>(Func<ICommandFetcher, Task<MessageReportWithData<T>>> read) =>
         (await read(Resolve<ICommandFetcher>())).Result!.Value;
 
-    /// <summary>Waits until the sensor holds the value (the page's apply button may come back as the page reloads).</summary>
+    /// <summary>Waits until the sensor holds the value (an apply tapped within the 500 ms of its button's show animation leaves the button shown: StickyButton's own Show/Hide).</summary>
     private static Task Reaches<T>(Func<ICommandFetcher, Task<MessageReportWithData<T>>> read, T expected) =>
         AppPhone.Until(() => Equals(Sensor(read).GetAwaiter().GetResult(), expected));
 
@@ -135,6 +135,10 @@ public class JobTests(BarracudaPhone phone)
         await phone.Tap("GENERAL_HIGH");
         await phone.Tap("GENERAL_APPLY");
         await Reaches(f => f.GetLoopProtectiveSensitivity(LoopIdentification.Loop3), LoopProtectiveSensitivity.High);
+        await phone.Tab(Loop1);
+        await phone.Pick("LOOP_CONFIG_TARGET_TYPE", "TARGET_TYPE_TRUCK"); // the motion loop's target types: a multiple choice
+        await phone.Tap("GENERAL_APPLY");
+        await Reaches(f => f.GetLoopTargetType(LoopIdentification.Loop1, LoopTargetType.Truck), Activation.Disable);
         await phone.Connect();
         await phone.Tab(Settings);
         await phone.Tab(Loop2);
