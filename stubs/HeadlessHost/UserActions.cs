@@ -161,6 +161,8 @@ public static class UserActions
             case InputView { IsEnabled: false } or InputView { IsReadOnly: true }:
                 return "(read-only)";
             case InputView input:
+                input.PropertyChanged -= NoNullText;
+                input.PropertyChanged += NoNullText;
                 ((IView)input).IsFocused = true;
                 input.Text = text;
                 ((IView)input).IsFocused = false;
@@ -173,6 +175,13 @@ public static class UserActions
                 return null;
         }
         return "(not an input)";
+    }
+
+    /// <summary>A platform text box holds no null: where the app sets the input's text to null, it reports its empty text back.</summary>
+    static void NoNullText(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+    {
+        if (e.PropertyName == nameof(InputView.Text) && sender is InputView { Text: null } input)
+            input.Text = "";
     }
 
     public static string Toggle(Target target)
