@@ -21,11 +21,11 @@ public class JobTests(BarracudaPhone phone)
     private static async Task<T> Sensor<T>(Func<ICommandFetcher, Task<MessageReportWithData<T>>> read) =>
         (await read(Resolve<ICommandFetcher>())).Result!.Value;
 
-    /// <summary>Waits until the sensor holds the value (the page's apply button may come back as the page reloads).</summary>
+    /// <summary>Waits until the sensor holds the value (an apply tapped within the 500 ms of its button's show animation leaves the button shown: StickyButton's own Show/Hide).</summary>
     private static Task Reaches<T>(Func<ICommandFetcher, Task<MessageReportWithData<T>>> read, T expected) =>
         AppPhone.Until(() => Equals(Sensor(read).GetAwaiter().GetResult(), expected));
 
-    private const int Settings = 1, Viewer = 2, Loop1 = 4, Loop2 = 5, Loop3 = 6, Other = 7; // tabs: home, settings, viewer, menu, then the settings' loops
+    private const int Home = 0, Settings = 1, Viewer = 2, Loop1 = 4, Loop2 = 5, Loop3 = 6, Other = 7; // tabs: home, settings, viewer, menu, then the settings' loops
 
     [Fact]
     public async Task B01_Scanning_lists_the_sensor_and_tapping_it_opens_its_home_with_its_data()
@@ -135,6 +135,10 @@ public class JobTests(BarracudaPhone phone)
         await phone.Tap("GENERAL_HIGH");
         await phone.Tap("GENERAL_APPLY");
         await Reaches(f => f.GetLoopProtectiveSensitivity(LoopIdentification.Loop3), LoopProtectiveSensitivity.High);
+        await phone.Tab(Loop1);
+        await phone.Pick("LOOP_CONFIG_TARGET_TYPE", "TARGET_TYPE_TRUCK"); // the motion loop's target types: a multiple choice
+        await phone.Tap("GENERAL_APPLY");
+        await Reaches(f => f.GetLoopTargetType(LoopIdentification.Loop1, LoopTargetType.Truck), Activation.Disable);
         await phone.Connect();
         await phone.Tab(Settings);
         await phone.Tab(Loop2);
@@ -159,7 +163,12 @@ public class JobTests(BarracudaPhone phone)
         await phone.Pick("MENU_LED_INTENSITY", "75");
         await phone.Tap("GENERAL_APPLY");
         await phone.Gone("GENERAL_APPLY");
-        await phone.Connect();
+        await phone.Tab(Home);
+        await phone.Tap("GENERAL_DISCONNECT");
+        await phone.Tap("GENERAL_DISCONNECT");
+        await phone.Tap("DEVICE_LIST_SEARCH_SENSOR"); // connected again in the same app run: its home is built anew
+        await phone.Tap("Barracuda");
+        await phone.SeeLong("MENU_FACTORY_RESET");
         await phone.Tab(Settings);
         await phone.Tab(Other);
 
