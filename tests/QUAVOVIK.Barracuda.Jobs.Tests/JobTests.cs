@@ -135,7 +135,11 @@ public class JobTests(BarracudaPhone phone)
         await phone.Tap("GENERAL_HIGH");
         await phone.Tap("GENERAL_APPLY");
         await Reaches(f => f.GetLoopProtectiveSensitivity(LoopIdentification.Loop3), LoopProtectiveSensitivity.High);
-        await phone.Tab(Loop1);
+        for (var i = 0; i < 100 && !phone.Read().Text.Contains("LOOP_CONFIG_DIRECTION_TYPE"); i++) // the page keeps its tab while it applies
+        {
+            await phone.Tab(Loop1);
+            await Task.Delay(200);
+        }
         await phone.Pick("LOOP_CONFIG_TARGET_TYPE", "TARGET_TYPE_TRUCK"); // the motion loop's target types: a multiple choice
         await phone.Tap("GENERAL_APPLY");
         await Reaches(f => f.GetLoopTargetType(LoopIdentification.Loop1, LoopTargetType.Truck), Activation.Disable);
