@@ -18,10 +18,10 @@ public abstract class PhoneScreen
         return ScreenReader.Read(_window);
     });
 
-    /// <summary>Waits until the screen shows the text (10 s at most) and returns it.</summary>
+    /// <summary>Waits until the screen shows the text (20 s at most: the test processes share the machine) and returns it.</summary>
     public async Task<Screen> See(string text)
     {
-        for (var i = 0; i < 100; i++)
+        for (var i = 0; i < 200; i++)
         {
             var screen = Read();
             if (screen.Text.Contains(text))
@@ -45,7 +45,7 @@ public abstract class PhoneScreen
 
     public static async Task Until(Func<bool> condition)
     {
-        for (var i = 0; i < 100 && !condition(); i++)
+        for (var i = 0; i < 200 && !condition(); i++)
             await Task.Delay(100);
         Assert.True(condition());
     }
