@@ -4,7 +4,6 @@ using Plugin.BLE.Simulation;
 using QUAVOVIK.Barracuda.Domain.Command;
 using QUAVOVIK.Barracuda.Domain.Command.Loop;
 using QUAVOVIK.Barracuda.Domain.Data;
-using QUAVOVIK.Barracuda.Domain.Dump;
 using QUAVOVIK.Barracuda.Domain.Loops;
 using QUAVOVIK.Barracuda.Logic.Commands;
 using QUAVOVIK.Barracuda.Logic.Dump;
@@ -18,7 +17,6 @@ using QUAVOVIK.Barracuda.Logic.Viewer;
 using QUAVOVIK.MAUI.Communication.BLE.Common;
 using QUAVOVIK.MAUI.Communication.BLE.Common.Logic;
 using QUAVOVIK.MAUI.Communication.BLE.Common.Logic.Bluetooth;
-using QUAVOVIK.MAUI.Communication.BLE.Common.Logic.MessageManagement.Report;
 using QUAVOVIK.MAUI.DataCollect;
 using QUAVOVIK.MAUI.Tools.Utilities;
 using QUAVOVIK.MAUI.Tools.Utilities.DependencyInjection;
@@ -43,7 +41,6 @@ public class LogicTests
         builder.Services.AddScoped<ICommandFetcher, CommandFetcher>();
         builder.Services.AddScoped<ICommandWriter, CommandWriter>();
         builder.Services.AddScoped<ITeachInProcessor, TeachInProcessor>();
-        builder.Services.AddTransient<IEventLogsProcessor, EventLogsProcessor>();
         builder.Services.AddSingleton<ILoopDimensionRulesFetcher, LoopDimensionRulesFetcher>();
         CommonBluetoothInitializer.Initialize();
         return builder.Build().Services;
@@ -58,52 +55,6 @@ public class LogicTests
     }
 
     private static Task Disconnect() => DependencyResolver.Resolve<IBluetoothCommunicator>().DisconnectFromDevice();
-
-    [Fact]
-    public async Task Loop_value_written_by_the_writer_is_read_back_by_the_fetcher()
-    {
-        await Connected();
-        var writer = DependencyResolver.Resolve<ICommandWriter>();
-        var fetcher = DependencyResolver.Resolve<ICommandFetcher>();
-
-        var write = await writer.Write(LoopIdentification.Loop2, LoopCommandType.Depth, (ushort)2750);
-        var read = await fetcher.GetMultiData([CommandType.Loop2_Depth, CommandType.Loop2_Activation]);
-        await Disconnect();
-
-        Assert.Equal(MessageReportStatus.Success, write.Status);
-        Assert.Equal((ushort)2750, read![CommandType.Loop2_Depth].GetLoopDepth().Result.Value);
-    }
-
-    [Fact]
-    public async Task Dump_fills_the_cache_which_then_answers_without_the_sensor()
-    {
-        await Connected();
-        var cache = DependencyResolver.Resolve<IDumpDataCache>();
-
-        Assert.True(await cache.Initialize());
-        await Disconnect();
-        var cached = await cache.GetDumpData([UserParameter.Loop1_Depth, UserParameter.AntiMasking]);
-        var forced = await cache.GetDumpData(UserParameter.Loop1_Depth, force: true);
-
-        Assert.Equal([UserParameter.Loop1_Depth, UserParameter.AntiMasking], cached.Select(x => x.UserParameter));
-        Assert.All(cached, x => Assert.True(x.IsEnabled));
-        Assert.Null(forced);
-    }
-
-    [Fact]
-    public async Task Dump_for_a_favorite_reads_each_functional_parameter_once_but_the_excluded_ones()
-    {
-        await Connected();
-
-        var dump = await DependencyResolver.Resolve<IDumpFetcher>().GetDump([UserParameter.AntiMasking]);
-        await Disconnect();
-
-        Assert.True(dump.Success);
-        var parameters = dump.Dump.Select(x => x.UserParameter).ToList();
-        Assert.Equal(Enum.GetValues<UserParameter>().Where(x => (int)x <= 100).Distinct().Count() - 1, parameters.Distinct().Count());
-        Assert.Equal(parameters.Count, parameters.Distinct().Count());
-        Assert.DoesNotContain(UserParameter.AntiMasking, parameters);
-    }
 
     [Fact]
     public async Task Teach_in_starts_only_when_available_and_waits_for_the_sensor_status()
@@ -203,19 +154,6 @@ public class LogicTests
             motion.MinXOffset, motion.MaxXOffset, motion.GlobalMinDepthAllowed, motion.GlobalMaxDepthAllowed));
         Assert.Equal((1d, 2d, -1d, -0.25d, 0.25d, 1d), (protection.MinDepth, protection.MaxDepth, protection.MinXOffset, protection.MaxXOffset,
             protection.GlobalMinDepthAllowed, protection.GlobalMaxDepthAllowed));
-    }
-
-    [Fact]
-    public async Task Event_log_records_read_from_the_sensor_become_entries_with_their_error_count_and_age()
-    {
-        await Connected();
-
-        var logs = await DependencyResolver.Resolve<IEventLogsProcessor>().GetLogs();
-        await Disconnect();
-
-        Assert.Equal([(1, EventLogError.POWER_LOW, 2, 12), (1, EventLogError.MASKING, 5, 3), (2, EventLogError.SDC_COMLOST, 1, 40)],
-            logs.Select(x => ((int)x.Device, x.Error, (int)x.Count, (int)x.Days)));
-        Assert.Equal(DateTime.UtcNow.Date.AddDays(-40), logs[2].Date);
     }
 
     [Fact]

@@ -5,12 +5,9 @@ using EcosystemServer;
 using HeadlessHost;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.Extensions.DependencyInjection;
-using MvvmHelpers;
 using QUAVOVIK.MAUI.CommonItems.Diagnostics;
 using QUAVOVIK.MAUI.CommonItems.Diagnostics.Domain;
 using QUAVOVIK.MAUI.CommonItems.Diagnostics.Logic;
-using QUAVOVIK.MAUI.CommonItems.Diagnostics.UI.Models;
-using QUAVOVIK.MAUI.CommonItems.Diagnostics.UI.ViewModels;
 using QUAVOVIK.MAUI.CommonItems.Favorites;
 using QUAVOVIK.MAUI.CommonItems.Favorites.Domain;
 using QUAVOVIK.MAUI.CommonItems.Favorites.Logic;
@@ -21,7 +18,6 @@ using QUAVOVIK.MAUI.Ecosystem.Common.Domain.Favorite;
 using QUAVOVIK.MAUI.Ecosystem.Common.Domain.Report;
 using QUAVOVIK.MAUI.Ecosystem.Common.Domain.User;
 using QUAVOVIK.MAUI.Ecosystem.Common.Logic;
-using QUAVOVIK.MAUI.GUI.CustomTools.Models;
 using QUAVOVIK.MAUI.Tools.Utilities.DependencyInjection;
 using QUAVOVIK.Tests;
 using Telerik.Maui.Controls.Compatibility;
@@ -35,7 +31,6 @@ namespace QUAVOVIK.Common.Tests;
 /// </summary>
 public sealed class CommonItemsPhone : PhoneScreen, IAsyncLifetime
 {
-    public const string PresetAuthor = "presets@example.com";
     private WebApplication _server;
     private MauiApp _app;
 
@@ -105,38 +100,10 @@ public sealed class CommonItemsPhone : PhoneScreen, IAsyncLifetime
 
     public sealed class Behaviors : ISpecificFavoritesBehaviors
     {
-        public readonly List<bool> AfterApplying = new();
         public bool CanCreatePreset => true;
         public ushort CurrentFirmwareVersion => 3;
         public Task ShowLoadingPopup() => Task.CompletedTask;
-        public Task AfterApplyingFavorite(bool success)
-        {
-            AfterApplying.Add(success);
-            return Task.CompletedTask;
-        }
-    }
-
-    /// <summary>The app's diagnostics views: the sensor's values and event log.</summary>
-    public sealed class SensorGeneral : DiagnosticGeneralCommonViewModel
-    {
-        public override Task InitDataFromSensor()
-        {
-            SensorData = [new ConfigurationListItem { Text = "Serial number", SideText = "SN-0042" }];
-            return Task.CompletedTask;
-        }
-    }
-
-    public sealed class SensorSettings : DiagnosticSettingsCommonViewModel
-    {
-        public override Task<ObservableRangeCollection<DiagnosticDataModel>> LoadData() =>
-            Task.FromResult(new ObservableRangeCollection<DiagnosticDataModel> { new() { GroupName = "Opening", TranslatedName = "Hold time", TranslatedValue = "3 s" } });
-    }
-
-    public sealed class SensorLog : DiagnosticSensorLogCommonViewModel
-    {
-        public override Task<List<SensorEventLogModel>> GetSensorEventLogs() =>
-            Task.FromResult(new List<SensorEventLogModel> { new() { ErrorId = 12, ErrorName = "Motor blocked", Date = new DateTime(2026, 1, 2), Occurred = 3, TranslatedErrorDetails = "The motor stalls" } });
-        public override Task<bool> ResetLogs() => Task.FromResult(true);
+        public Task AfterApplyingFavorite(bool success) => Task.CompletedTask;
     }
 
     public ReportSender Reports { get; } = new();
@@ -176,7 +143,7 @@ public sealed class CommonItemsPhone : PhoneScreen, IAsyncLifetime
 
     public async Task InitializeAsync()
     {
-        _server = ServerApp.Create(["--urls", "http://127.0.0.1:0", "--Admins=" + PresetAuthor], Store);
+        _server = ServerApp.Create(["--urls", "http://127.0.0.1:0"], Store);
         await _server.StartAsync();
         Url = _server.Urls.First();
 #pragma warning disable CS0612
@@ -196,9 +163,6 @@ public sealed class CommonItemsPhone : PhoneScreen, IAsyncLifetime
             builder.Services.AddSingleton<ILocalFavoriteManager>(Local);
             builder.Services.AddSingleton<IEcosystemFavoriteManager>(Favorites);
             builder.Services.AddSingleton<ISpecificFavoritesBehaviors>(Behavior);
-            builder.Services.AddTransient<DiagnosticGeneralCommonViewModel, SensorGeneral>();
-            builder.Services.AddTransient<DiagnosticSettingsCommonViewModel, SensorSettings>();
-            builder.Services.AddTransient<DiagnosticSensorLogCommonViewModel, SensorLog>();
             DataCollectDependencyRecorder.Register(builder, Url);
             CommonDiagnosticsInitializer.RegisterDependencyInjection(builder, Url);
             CommonFavoritesInitializer.RegisterDependencyInjection(builder, Url);

@@ -23,18 +23,15 @@ public class FavoritesTests(CommonItemsPhone phone) : IClassFixture<CommonItemsP
         await phone.Tap(CommonResources.GENERAL_CONFIRM);
     }
 
+    // Sharing itself is the favorites job's (CommonJobsTests); applying from the shared list takes SharedFavoriteViewModelBase's branch
+    // that reads the favorite from the back end and applies it without importing it among the user's own.
     [Fact]
-    public async Task A_favorite_shared_by_mail_is_found_by_the_recipient_who_applies_it()
+    public async Task A_favorite_shared_with_the_user_is_applied_from_the_shared_list_without_joining_their_own()
     {
         await phone.LogIn("friend@example.com");
         await phone.LogIn("owner@example.com");
-        await Saved("Entrance", 7);
-        await phone.Start("MyConfigurationsPage?IsDeviceConnected=True");
-        await phone.TapAfter("Entrance", More);
-        await phone.Tap(CommonResources.GENERAL_SHARE);
-        await phone.Type(CommonResources.ACCOUNT_EMAIL_ADDRESS_PLACEHOLDER, "friend@example.com");
-        await phone.Tap(CommonResources.GENERAL_SHARE);
-        await phone.See("(snackbar) " + CommonResources.GENERAL_OPERATION_SUCCEEDED);
+        var favorite = await Saved("Entrance", 7);
+        await phone.Favorites.ShareFavoriteAsync(new SharingFavorite { IdFavorite = favorite.Id, Emails = ["friend@example.com"] });
 
         await phone.LogIn("friend@example.com");
         await phone.Start("MyConfigurationsPage?IsDeviceConnected=True&SharedFavoritesSelected=True");

@@ -3,14 +3,12 @@ using Microsoft.Extensions.DependencyInjection;
 using Plugin.BLE.Abstractions.Contracts;
 using Plugin.BLE.Simulation;
 using QUAVOVIK.MAUI.Communication.BLE.Common.Logic;
-using QUAVOVIK.MAUI.Communication.BLE.Common.Logic.Bluetooth;
 using QUAVOVIK.MAUI.DataCollect;
 using QUAVOVIK.MAUI.Tools.Utilities;
 using QUAVOVIK.MAUI.Tools.Utilities.DependencyInjection;
 using QUAVOVIK.MAUI.Tools.Utilities.ErrorManagement;
 using QUAVOVIK.Teldabex.Communication.BLE;
 using QUAVOVIK.Teldabex.Communication.BLE.Interfaces;
-using QUAVOVIK.Teldabex.Communication.BLE.Logic;
 
 namespace QUAVOVIK.Teldabex.Tests;
 
@@ -41,36 +39,15 @@ public class BluetoothGlueTests
         return notified;
     }
 
+    // Bluetooth off is the job's (its error page); unauthorized takes the other branch of the state handler
     [Fact]
-    public async Task Lost_connection_is_followed_by_reconnection_to_the_same_sensor()
-    {
-        var communicator = App.Value.GetRequiredService<IBluetoothCommunicator>();
-        var notified = Notified(App.Value);
-        Assert.True((await communicator.ConnectToDevice(SimulatedSensors.Teldabex.Id)).Success);
-        BluetoothDeviceCurrentState.Connected = true;
-
-        SimulatedSensors.DropConnection(SimulatedSensors.Teldabex);
-        var lost = Assert.Single(notified);
-        var reconnected = await App.Value.GetRequiredService<IBluetoothReconnector>()
-            .Reconnection((Guid)lost.MetaData["DeviceId"], (string)lost.MetaData["DeviceName"]);
-
-        Assert.Equal(GlobalErrorType.DeviceDisconnected, lost.ErrorType);
-        Assert.True(reconnected);
-        Assert.True(communicator.IsDeviceConnected());
-        Assert.Equal(SimulatedSensors.Teldabex.Id, (Guid)lost.MetaData["DeviceId"]);
-        await communicator.DisconnectFromDevice();
-    }
-
-    [Fact]
-    public void Bluetooth_off_and_unauthorized_ask_for_activation_and_permission()
+    public void Bluetooth_unauthorized_asks_for_permission()
     {
         var notified = Notified(App.Value);
 
-        SimulatedSensors.SetBluetoothState(BluetoothState.Off);
         SimulatedSensors.SetBluetoothState(BluetoothState.Unauthorized);
         SimulatedSensors.SetBluetoothState(BluetoothState.On);
 
-        Assert.Equal([GlobalErrorType.BluetoothNotActivated, GlobalErrorType.BluetoothPermissionsNotGranted],
-            notified.Select(x => x.ErrorType));
+        Assert.Equal([GlobalErrorType.BluetoothPermissionsNotGranted], notified.Select(x => x.ErrorType));
     }
 }

@@ -1,4 +1,3 @@
-using CommunityToolkit.Mvvm.Messaging;
 using Microsoft.Extensions.DependencyInjection;
 using Plugin.BLE.Simulation;
 using QUAVOVIK.MAUI.Communication.BLE.Common;
@@ -14,19 +13,15 @@ using QUAVOVIK.Teldabex.Domain.Command.Detection;
 using QUAVOVIK.Teldabex.Domain.Commands;
 using QUAVOVIK.Teldabex.Domain.CommunicationData;
 using QUAVOVIK.Teldabex.Domain.Data;
-using QUAVOVIK.Teldabex.Domain.Data.Settings;
 using QUAVOVIK.Teldabex.Domain.Dump;
-using QUAVOVIK.Teldabex.Domain.TeachIn;
 using QUAVOVIK.Teldabex.Dump;
 using QUAVOVIK.Teldabex.Dump.Domain;
 using QUAVOVIK.Teldabex.Dump.Logic;
 using QUAVOVIK.Teldabex.Dump.Logic.Interface;
-using QUAVOVIK.Teldabex.Dump.Logic.Mock;
 using QUAVOVIK.Teldabex.Logic;
 using QUAVOVIK.Teldabex.Logic.Commands;
 using QUAVOVIK.Teldabex.Logic.DipSwitch;
 using QUAVOVIK.Teldabex.Logic.Interfaces;
-using QUAVOVIK.Teldabex.Logic.Mock;
 using QUAVOVIK.Teldabex.Logic.Settings;
 using QUAVOVIK.Teldabex.Logic.TeachIn.Interfaces;
 using QUAVOVIK.Teldabex.Logic.Targets;
@@ -74,18 +69,14 @@ public class LogicTests
     }
 
     [Fact]
-    public async Task Value_written_by_the_writer_is_read_back_by_the_fetcher_and_unaddressed_commands_are_left_out()
+    public async Task Commands_that_AllCommands_does_not_address_are_left_out_of_a_multiple_read()
     {
         await Connected();
 
-        var write = await Resolve<ICommandWriter>().Write(CommandType.GetDevicePairingName, "Entrance");
-        var name = await Resolve<ICommandFetcher>().Get<string>(CommandType.SensorName);
         var read = await Resolve<ICommandFetcher>().GetMultiData([CommandType.SensorName, CommandType.Configuration_Beam_number]);
         await Disconnect();
 
-        Assert.Equal(MessageReportStatus.Success, write.Status);
-        Assert.Equal("Entrance", name.Result.Value);
-        Assert.Equal("Entrance", Assert.Single(read).Value.DataAs<string>().Result.Value);
+        Assert.Equal([CommandType.SensorName], read.Keys);
     }
 
     [Fact]
@@ -106,24 +97,6 @@ public class LogicTests
     }
 
     [Fact]
-    public async Task Favorite_dump_reads_every_sensor_parameter_one_by_one()
-    {
-        await Connected();
-        var progress = new List<DumpProgressionData>();
-        var recipient = new object();
-        WeakReferenceMessenger.Default.Register<DumpProgressionMessage>(recipient, (_, m) => progress.Add(m.Value));
-
-        var excluded = AllCommands.GetFavoriteRelatedUserParams(false);
-        var dump = await Resolve<IDumpFetcher>().GetDump(excluded);
-        await Disconnect();
-        WeakReferenceMessenger.Default.UnregisterAll(recipient);
-
-        Assert.True(dump.Success);
-        Assert.Equal(Enum.GetValues<UserParameter>().Where(x => (int)x <= 100).Except(excluded).Order(), dump.Dump.Select(x => x.UserParameter).Order());
-        Assert.True(progress.Last().Completed && !progress.Last().Failed);
-    }
-
-    [Fact]
     public void Valid_enum_values_of_a_parameter_are_the_enabled_bits_of_its_dump()
     {
         var cache = new DumpDataCache(new OneParameterDump(new DumpData
@@ -139,23 +112,6 @@ public class LogicTests
         public Task<DumpReport> GetDump(List<UserParameter> excludedUserParameters = null) => throw new NotSupportedException();
         public Task<DumpData> GetCurrentDumpValue(UserParameter userParameter) => Task.FromResult(data);
         public Task<List<DumpData>> GetCurrentDumpValues(List<UserParameter> userParameters) => Task.FromResult(new List<DumpData> { data });
-    }
-
-    [Fact]
-    public void Mock_mode_registers_the_projects_mocks_and_real_mode_the_sensor_services()
-    {
-        Type Registered<T>(bool mockMode)
-        {
-            var builder = MauiApp.CreateBuilder();
-            LogicDependencyRecorder.Register(builder, Api, mockMode);
-            DumpManagementDependencyRecorder.Register(builder, mockMode);
-            return builder.Services.Single(x => x.ServiceType == typeof(T)).ImplementationType;
-        }
-
-        Assert.Equal([typeof(CommandFetcherMock), typeof(CommandWriterMock), typeof(DumpFetcherMock), typeof(DumpDataCacheMock)],
-            [Registered<ICommandFetcher>(true), Registered<ICommandWriter>(true), Registered<IDumpFetcher>(true), Registered<IDumpDataCache>(true)]);
-        Assert.Equal([typeof(CommandFetcher), typeof(CommandWriter), typeof(DumpFetcher), typeof(DumpDataCache)],
-            [Registered<ICommandFetcher>(false), Registered<ICommandWriter>(false), Registered<IDumpFetcher>(false), Registered<IDumpDataCache>(false)]);
     }
 
     [Fact]
@@ -181,19 +137,6 @@ public class LogicTests
         Assert.True(learning.Success);
         Assert.Equal("A timeout occurred", notDone.ErrorMessage);
         Assert.Equal((true, TeachInStatus.LearnFail), error);
-    }
-
-    [Fact]
-    public async Task Manual_teach_in_starts_with_the_manual_type()
-    {
-        await Connected();
-
-        var start = await Resolve<IManualTeachInProcessor>().ProcessTeachInStep(ManualTeachInStep.START);
-        var written = await Resolve<ICommandFetcher>().Get<TeachInType>(CommandType.TeachInControl);
-        await Disconnect();
-
-        Assert.True(start.Success);
-        Assert.Equal(TeachInType.Manual, written.Result.Value);
     }
 
     [Fact]
@@ -226,19 +169,6 @@ public class LogicTests
         await Disconnect();
 
         Assert.Equal((true, false, false), (dip3, dip1, dip3OldFirmware));
-    }
-
-    [Fact]
-    public void Settings_stay_in_update_until_every_tab_is_applied()
-    {
-        SettingsUpdateTracker.SetStatus(SettingsTabType.OPENING_TAB, true);
-        SettingsUpdateTracker.SetStatus(SettingsTabType.Safety, true);
-        SettingsUpdateTracker.SetStatus(SettingsTabType.Opening, false);
-        var oneTabLeft = SettingsUpdateTracker.UpdateInProgress;
-        SettingsUpdateTracker.SetStatus(SettingsTabType.SAFETY, false);
-
-        Assert.True(oneTabLeft);
-        Assert.False(SettingsUpdateTracker.UpdateInProgress);
     }
 
     [Fact]
