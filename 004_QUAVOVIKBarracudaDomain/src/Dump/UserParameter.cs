@@ -524,54 +524,6 @@ public enum UserParameter
 
     #region Parameters of other parameter sets (above 100: not part of the functional dump)
 
-    AbsenceAuxActivation = 514,
-
-    AbsenceLoop1Activation = 515,
-
-    AbsenceLoop1DetectionType = 516,
-
-    AbsenceLoop1EspThreshold = 517,
-
-    AbsenceLoop1HoldTime = 518,
-
-    AbsenceLoop1Immunity = 519,
-
-    AbsenceLoop1LimitSpeed = 520,
-
-    AbsenceLoop1MaxActionTime = 521,
-
-    AbsenceLoop1MaxRMS = 522,
-
-    AbsenceLoop1MaxSpan = 523,
-
-    AbsenceLoop1MinPresenceTime = 524,
-
-    AbsenceLoop1MinRMS = 525,
-
-    AbsenceLoop1MinSpan = 526,
-
-    AbsenceLoop1OutputControl = 527,
-
-    AbsenceLoop1OutputLogic = 528,
-
-    AbsenceLoop1ProtectiveSensitivity = 529,
-
-    AbsenceLoop1SG = 530,
-
-    AbsenceLoop1Threshold = 531,
-
-    AbsenceLoop1UseType = 532,
-
-    AbsenceLoop2Activation = 533,
-
-    AbsenceLoop2SG = 534,
-
-    AbsenceLoop3Activation = 535,
-
-    AbsenceLoop4Activation = 536,
-
-    AbsenceSilentInterval = 537,
-
     AddressA = 538,
 
     AddressB = 539,
@@ -616,8 +568,6 @@ public enum UserParameter
 
     AutostabilizationMode = 559,
 
-    AuxActivation = 560,
-
     BackgroundAdaptations = BackgroundAdaptation,
 
     BattStop = 562,
@@ -649,10 +599,6 @@ public enum UserParameter
     BooleanTrue = 575,
 
     BoomAlignLarge = 576,
-
-    BoomFilterActivation = 577,
-
-    BoomFilterTime = 578,
 
     BoomNoiseLevel = 579,
 
@@ -790,41 +736,11 @@ public enum UserParameter
 
     LongBoundExtend = 646,
 
-    Loop1EspThreshold = 647,
-
-    Loop1LimitSpeed = 648,
-
-    Loop1MaxActionTime = 649,
-
-    Loop1MaxRMS = 650,
-
-    Loop1MaxSpan = 651,
-
-    Loop1MinRMS = 652,
-
-    Loop1MinSpan = 653,
-
-    Loop1Offset = 654,
-
-    Loop1ProtectiveSensitivity = 655,
-
-    Loop1SG = 656,
-
     Loop1TeachIn = 657,
-
-    Loop1Threshold = 658,
-
-    Loop2Offset = 659,
-
-    Loop2SG = 660,
 
     Loop2TeachIn = 661,
 
-    Loop3Offset = 662,
-
     Loop3TeachIn = 663,
-
-    Loop4Activation = 664,
 
     LoopAnd = 665,
 
@@ -903,58 +819,6 @@ public enum UserParameter
     NameC = 702,
 
     NetworkStatus = 703,
-
-    NormalAuxActivation = 704,
-
-    NormalBrightness = 705,
-
-    NormalLoop1Activation = 706,
-
-    NormalLoop1DetectionType = 707,
-
-    NormalLoop1EspThreshold = 708,
-
-    NormalLoop1HoldTime = 709,
-
-    NormalLoop1Immunity = 710,
-
-    NormalLoop1LimitSpeed = 711,
-
-    NormalLoop1MaxActionTime = 712,
-
-    NormalLoop1MaxRMS = 713,
-
-    NormalLoop1MaxSpan = 714,
-
-    NormalLoop1MinPresenceTime = 715,
-
-    NormalLoop1MinRMS = 716,
-
-    NormalLoop1MinSpan = 717,
-
-    NormalLoop1OutputControl = 718,
-
-    NormalLoop1OutputLogic = 719,
-
-    NormalLoop1ProtectiveSensitivity = 720,
-
-    NormalLoop1SG = 721,
-
-    NormalLoop1Threshold = 722,
-
-    NormalLoop1UseType = 723,
-
-    NormalLoop2Activation = 724,
-
-    NormalLoop2SG = 725,
-
-    NormalLoop3Activation = 726,
-
-    NormalLoop4Activation = 727,
-
-    NormalSilentInterval = 728,
-
-    NormalTI = 729,
 
     NozzleOptimization = 730,
 
@@ -1091,8 +955,6 @@ public enum UserParameter
     SerialCommOption = 796,
 
     SerialModemBaudrate = 797,
-
-    SilentInterval = 798,
 
     SimCardIccid = 799,
 
