@@ -280,6 +280,26 @@ public class JobsTests(TeldabexPhone phone) : IClassFixture<TeldabexPhone>
     }
 
     [Fact]
+    public async Task Diagnostics_settings_list_the_opening_output_and_door_settings_the_sensor_holds()
+    {
+        await Connect();
+        Sensor.SetValue(8193, 1, BitConverter.GetBytes((ushort)2200)); // height (mm)
+        await Tab(AppResources.SETTINGS_TITLE);
+        await Tab(AppResources.SETTINGS_SAFETY);
+        await phone.Tap(AppResources.SETTINGS_SAFETY_OUTPUT_CONTROL);
+        await phone.Tap(CommonResources.GENERAL_ON);
+        await Apply();
+        await Tab(AppResources.TITLE_HOME);
+        await phone.Tap(CommonResources.MENU_DIAGNOSTIC);
+        await phone.See(CommonResources.DIAGNOSTICS_BATTERY_LEVEL);
+        Assert.DoesNotContain($"{97 * 0.1} V", phone.Read().Text); // the firmware version is no battery level
+        await phone.Tap(CommonResources.DIAGNOSTICS_ALL_SETTINGS);
+        foreach (var entry in new[] { "MinObjectSize | TenCentimeters", "A_OutputControl | On", "B_OutputControl | Off", $"Height | 220 {CommonResources.GENERAL_CENTIMETERS_SHORT}" })
+            await phone.See(entry);
+        Assert.Equal(2, phone.Read().Text.Split("HorizontalUncoveredZone").Length); // listed once
+    }
+
+    [Fact]
     public async Task Radar_teach_in_is_confirmed_back_on_the_settings()
     {
         await Connect();

@@ -80,7 +80,7 @@ namespace QUAVOVIK.Teldabex.App.ViewModels.CommonItems.Diagnostics
             var idReport = data[CommandType.FirmwareID].DataAs<uint>();
             var versionReport = data[CommandType.FirmwareVersion].DataAs<ushort>();
             var partVersionReport = data[CommandType.FirmwareRevision].DataAs<ushort>();
-            var batteryLevel = data[CommandType.BatteryLevel].DataAs<ushort>();
+            var batteryLevel = data.GetValueOrDefault(CommandType.BatteryLevel)?.DataAs<ushort>();
 
             SoftwareData = new()
             {
@@ -92,7 +92,7 @@ namespace QUAVOVIK.Teldabex.App.ViewModels.CommonItems.Diagnostics
                 new()
                 {
                     Text = CommonResources.DIAGNOSTICS_BATTERY_LEVEL,
-                    SideText = batteryLevel.Status == MessageReportStatus.Success ? $"{batteryLevel.Result.Value * 0.1} V" : "N/A"
+                    SideText = batteryLevel?.Status == MessageReportStatus.Success ? $"{batteryLevel.Result.Value * 0.1} V" : "N/A"
                 },
                 new()
                 {
