@@ -131,6 +131,11 @@ public class JobsTests(TeldabexPhone phone) : IClassFixture<TeldabexPhone>
             await SignIn();
             await SearchAndConnect(dashboard: false);
             await phone.See(string.Format(AppResources.FIRMWARE_NOT_SUPPORTED_MESSAGE, 83));
+            // understood: the sensor let go, and the next tap on it connects again (refused again)
+            await phone.Tap(CommonResources.GENERAL_UNDERSTAND);
+            Assert.False(Resolve<IBluetoothCommunicator>().IsDeviceConnected());
+            await Act(Sensor.Name, UserActions.Tap, TargetKind.Tappable);
+            await AppPhone.Until(() => phone.Read().Page.GetType().Name == "FirmwareNotSupportedPage");
         }
         finally
         {

@@ -284,6 +284,8 @@ namespace QUAVOVIK.Teldabex.App.ViewModels.Main
                                 loader.Close();
                                 return;
                             }
+                            await SensorDisconnector.DisconnectFromSensor();
+                            _connectionInProgress = false;
                             loader.Close();
                             DigitalLogger.LogError(DigitalError.FirmwareIsNotSupported);
 
