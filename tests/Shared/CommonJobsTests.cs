@@ -231,6 +231,7 @@ public abstract class CommonJobsTests(AppPhone phone) : IAsyncLifetime
 
         await OpenMenu();
         await phone.Tap(CommonResources.MENU_NOTIFICATIONS_SETTINGS);
+        await phone.See($"[x] {CommonResources.NOTIFICATION_SETTINGS_NEWS_AND_TIPS}");
         await Act(CommonResources.NOTIFICATION_SETTINGS_NEWS_AND_TIPS, UserActions.Toggle, TargetKind.Toggle);
         await phone.Tap(CommonResources.GENERAL_CONFIRM);
         await phone.See(NotificationsItem);
