@@ -165,7 +165,7 @@ public class LogicTests
         var teachIn = Resolve<IAutomaticTeachInProcessor>();
 
         var start = await teachIn.StartTeachIn();
-        var written = await Resolve<ICommandFetcher>().Get<TeachInType>(CommandType.TeachInControl);
+        var auto = await teachIn.WaitStatus(TeachInStatus.Done, 4000); // the sensor learns on its own, no widths asked
         SetOnSensor(CommandType.TeachInStatus, (byte)TeachInStatus.Learning);
         var inProgress = await teachIn.TeachInAlreadyInProgress();
         var learning = await teachIn.WaitStatus(TeachInStatus.Learning, 1000);
@@ -176,7 +176,7 @@ public class LogicTests
         await Disconnect();
 
         Assert.True(start.Success);
-        Assert.Equal(TeachInType.Auto, written.Result.Value);
+        Assert.True(auto.Success);
         Assert.True(inProgress);
         Assert.True(learning.Success);
         Assert.Equal("A timeout occurred", notDone.ErrorMessage);
@@ -188,12 +188,13 @@ public class LogicTests
     {
         await Connected();
 
-        var start = await Resolve<IManualTeachInProcessor>().ProcessTeachInStep(ManualTeachInStep.START);
-        var written = await Resolve<ICommandFetcher>().Get<TeachInType>(CommandType.TeachInControl);
+        var teachIn = Resolve<IManualTeachInProcessor>();
+        var start = await teachIn.ProcessTeachInStep(ManualTeachInStep.START);
+        var widthsAsked = await teachIn.WaitStatus(TeachInStatus.LeftThreshold, 3000); // manual: the sensor asks for the door widths
         await Disconnect();
 
         Assert.True(start.Success);
-        Assert.Equal(TeachInType.Manual, written.Result.Value);
+        Assert.True(widthsAsked.Success);
     }
 
     [Fact]

@@ -55,16 +55,19 @@ public sealed class BarracudaFirmware : SensorFirmware
             SetStatus(sensor, _idle = Initial);
     }
 
+    // Teach-in start and command, factory reset, pre-settings (loop resets)
+    public override bool IsAction(ushort index, byte subIndex) => (index, subIndex) is (TeachIn, StartSub) or (TeachIn, CommandSub) or (8195, 1) or (8195, 2);
+
     public override void OnWrite(SimulatedSensor sensor, ushort index, byte subIndex, byte[] value)
     {
         lock (_sync)
         {
             switch (index, subIndex)
             {
-                case (TeachIn, StartSub):
+                case (TeachIn, StartSub) when value[0] is 1 or 2: // installation or loop teach-in
                     _boomAnswered = _loopTypeChosen = false;
                     _idle = Status(sensor) is Initial or Installed ? Status(sensor) : _idle;
-                    SetStatus(sensor, value[0] == 1 ? WaitingEnvironment : value[0] == 2 ? LoopSelector : Status(sensor));
+                    SetStatus(sensor, value[0] == 1 ? WaitingEnvironment : LoopSelector);
                     break;
                 case (TeachIn, CommandSub):
                     Command(sensor, value[0]);
@@ -78,7 +81,7 @@ public sealed class BarracudaFirmware : SensorFirmware
                 case (TeachIn, BoomSub):
                     _boomAnswered = true;
                     break;
-                case (8195, 1):                       // factory reset: every parameter back, no teach-in
+                case (8195, 1) when value[0] is >= 1 and <= 6: // factory reset (its types): every parameter back, no teach-in
                     foreach (var p in Parameters)
                         sensor.SetValue(p.Index, p.SubIndex, Bytes(p.DataType, p.Factory));
                     SetStatus(sensor, _idle = Initial);

@@ -27,7 +27,13 @@ public abstract class SensorFirmware
     }
 
     /// <summary>
-    /// Called after a GCID write was stored: the firmware reacts (e.g. a teach-in moves on)
+    /// An entry a write sets an action going with (a reset, a teach-in start): as a device's, it keeps no value and reads
+    /// back as none (0), and only the values of an action act
+    /// </summary>
+    public virtual bool IsAction(ushort index, byte subIndex) => false;
+
+    /// <summary>
+    /// Called after a GCID write was stored (an action's only handed on): the firmware reacts (e.g. a teach-in moves on)
     /// </summary>
     public virtual void OnWrite(SimulatedSensor sensor, ushort index, byte subIndex, byte[] value)
     {

@@ -1,6 +1,7 @@
 // Stands in for the sensor's firmware (a device that can't be had here): it decodes each request with the project's
-// protocol library, keeps one value per object-dictionary entry (index, sub-index) so that what is written is read back,
-// and answers dump, event-log, target and boot-loader requests plainly. One handler per request kind.
+// protocol library, keeps one value per object-dictionary entry (index, sub-index) so that what is written is read back
+// (but for the firmware's action entries), and answers dump, event-log, target and boot-loader requests plainly. One
+// handler per request kind.
 using System.IO;
 using QUAVOVIK.Communication.Protocol;
 using QUAVOVIK.Communication.Protocol.BootLoader;
@@ -109,7 +110,8 @@ public sealed class SimulatedSensor
                 answer.Data = ReadValue(request.Index, request.SubIndex);
                 break;
             case GcidCommandType.Write:
-                SetValue(request.Index, request.SubIndex, request.Data);
+                if (!Firmware.IsAction(request.Index, request.SubIndex))
+                    SetValue(request.Index, request.SubIndex, request.Data);
                 Firmware.OnWrite(this, request.Index, request.SubIndex, request.Data);
                 break;
             default:

@@ -50,6 +50,10 @@ public sealed class TeldabexFirmware : SensorFirmware
             SetStatus(sensor, TeachIn, StatusSub, Pending);
     }
 
+    // Teach-in start, command and virtual buttons, reset type, tilt motor action
+    public override bool IsAction(ushort index, byte subIndex) =>
+        (index, subIndex) is (TeachIn, StartSub) or (TeachIn, CommandSub) or (TeachIn, ButtonSub) or (8195, 1) or (8195, 3);
+
     public override void OnWrite(SimulatedSensor sensor, ushort index, byte subIndex, byte[] value)
     {
         lock (_sync)
@@ -57,11 +61,10 @@ public sealed class TeldabexFirmware : SensorFirmware
             byte status = Value(sensor, TeachIn, StatusSub);
             switch (index, subIndex)
             {
-                case (TeachIn, StartSub):
+                case (TeachIn, StartSub) when value[0] is Auto or Manual or Door:
                     _statusBeforeFlow = status is InProgress or >= LeftThreshold and <= RightWall ? _statusBeforeFlow : status;
                     // Manual: first the learning of the sensor's position, then the door widths one by one
-                    Run(sensor, TeachIn, StatusSub, InProgress, value[0] == Manual ? 1500 : 2500,
-                        value[0] == Manual ? LeftThreshold : value[0] is Auto or Door ? Success : _statusBeforeFlow, null);
+                    Run(sensor, TeachIn, StatusSub, InProgress, value[0] == Manual ? 1500 : 2500, value[0] == Manual ? LeftThreshold : Success, null);
                     break;
                 case (TeachIn, CommandSub) when value[0] == Abort:
                     SetStatus(sensor, TeachIn, StatusSub, _statusBeforeFlow);
@@ -88,7 +91,7 @@ public sealed class TeldabexFirmware : SensorFirmware
                 case (8194, RightOpening) when status == RightWall:
                     Run(sensor, TeachIn, StatusSub, InProgress, 2500, Success, null);
                     break;
-                case (8195, 1):  // reset: factory, every value back; partial, the settings back and the door to learn again
+                case (8195, 1) when value[0] is >= 1 and <= 3: // reset: factory, every value back; partial (1), the settings back and the door to learn again
                     foreach (var p in Parameters.Where(p => value[0] != 1 || p.Check != NoCheck && p.Index is not (TeachIn or 8194)))
                         sensor.SetValue(p.Index, p.SubIndex, Bytes(p.DataType, p.Factory));
                     if (value[0] == 1)
