@@ -22,9 +22,17 @@ public class CommonJobsTests(BarracudaPhone phone) : QUAVOVIK.Tests.CommonJobsTe
         Sensor.SetValue(8198, 2, [1]);
     }
 
-    // The depth of loop 1 (user parameter 3, mm)
-    protected override async Task<object> Setting() =>
-        (await DependencyResolver.Resolve<ICommandFetcher>().GetLoopDepth(LoopIdentification.Loop1)).Result.Value;
+    // The depth and width of loop 1 (user parameters 3 and 4, mm) and the teach-in status
+    protected override async Task<object> Setting()
+    {
+        var fetcher = DependencyResolver.Resolve<ICommandFetcher>();
+        return ((await fetcher.GetLoopDepth(LoopIdentification.Loop1)).Result.Value, (await fetcher.GetLoopWidth(LoopIdentification.Loop1)).Result.Value,
+            (await fetcher.GetTeachInStatus()).Result.Value);
+    }
 
-    protected override void ChangeSetting() => Sensor.SetValue(8193, 2, BitConverter.GetBytes((ushort)4500));
+    protected override void ChangeSetting(short millimetres)
+    {
+        Sensor.SetValue(8193, 2, BitConverter.GetBytes(millimetres));
+        Sensor.SetValue(8193, 1, BitConverter.GetBytes((short)(millimetres + 1000)));
+    }
 }

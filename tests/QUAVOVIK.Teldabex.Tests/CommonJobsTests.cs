@@ -1,6 +1,8 @@
 using Plugin.BLE.Simulation;
 using QUAVOVIK.MAUI.Tools.Utilities.DependencyInjection;
 using QUAVOVIK.Teldabex.App.Resources.Languages;
+using QUAVOVIK.Teldabex.Domain.Commands;
+using QUAVOVIK.Teldabex.Domain.CommunicationData;
 using QUAVOVIK.Teldabex.Domain.Dump;
 using QUAVOVIK.Teldabex.Logic.Commands;
 using QUAVOVIK.Teldabex.Logic.Interfaces;
@@ -24,9 +26,18 @@ public class CommonJobsTests(TeldabexPhone phone) : QUAVOVIK.Tests.CommonJobsTes
         Sensor.SetValue(8198, 2, [2]);
     }
 
-    // The right opening width (user parameter 66, mm)
-    protected override async Task<object> Setting() =>
-        (await DependencyResolver.Resolve<ICommandFetcher>().Get<short>(AllCommands.GetCommandDetailsFromUserParam((UserParameter)66).Item1)).Result.Value;
+    // The right and left widths (user parameters 66 and 65, mm) and the teach-in status
+    protected override async Task<object> Setting()
+    {
+        var fetcher = DependencyResolver.Resolve<ICommandFetcher>();
+        return ((await fetcher.Get<short>(AllCommands.GetCommandDetailsFromUserParam((UserParameter)66).Item1)).Result.Value,
+            (await fetcher.Get<short>(AllCommands.GetCommandDetailsFromUserParam((UserParameter)65).Item1)).Result.Value,
+            (await fetcher.Get<TeachInStatus>(CommandType.TeachInStatus)).Result.Value);
+    }
 
-    protected override void ChangeSetting() => Sensor.SetValue(8194, 6, BitConverter.GetBytes((short)2000));
+    protected override void ChangeSetting(short millimetres)
+    {
+        Sensor.SetValue(8194, 6, BitConverter.GetBytes(millimetres));
+        Sensor.SetValue(8194, 4, BitConverter.GetBytes((short)-millimetres));
+    }
 }

@@ -34,9 +34,9 @@ public abstract class CommonJobsTests(AppPhone phone) : IAsyncLifetime
     protected abstract string FavoritesItem { get; }
     protected abstract (string Conditions, string Privacy) Legal { get; }
 
-    /// <summary>A setting of the sensor a favorite carries: its value now (read through the app), and another one set.</summary>
+    /// <summary>Two settings of the sensor a favorite carries and its teach-in state, read through the app; other values set for the two.</summary>
     protected abstract Task<object> Setting();
-    protected abstract void ChangeSetting();
+    protected abstract void ChangeSetting(short millimetres);
 
     /// <summary>What the general, settings and log tabs show of the sensor.</summary>
     protected abstract (string General, string Setting, string Event) Shown { get; }
@@ -68,6 +68,16 @@ public abstract class CommonJobsTests(AppPhone phone) : IAsyncLifetime
         await phone.See(CommonResources.GENERAL_DISCONNECT);
         // the connection ends with its loader: a tab chosen before then is turned back to the sensor's home
         await AppPhone.Until(() => !phone.Read().Text.Contains("~~ popup LoaderPopupPage"));
+    }
+
+    /// <summary>Disconnected from the sensor's home and connected again (whatever page the sensor's state opens).</summary>
+    protected async Task Reconnect()
+    {
+        await phone.Tap(CommonResources.GENERAL_DISCONNECT);
+        await phone.Tap(CommonResources.GENERAL_DISCONNECT);
+        await phone.Tap(CommonResources.DEVICE_LIST_SEARCH_SENSOR);
+        await phone.Tap(Sensor.Name);
+        await AppPhone.Until(() => DependencyResolver.Resolve<IBluetoothCommunicator>().IsDeviceConnected() && !phone.Read().Text.Contains("~~ popup LoaderPopupPage"));
     }
 
     protected Task OpenMenu() => phone.Tap("menu_tab_disabled_icon");
@@ -134,21 +144,26 @@ public abstract class CommonJobsTests(AppPhone phone) : IAsyncLifetime
         const string author = AppPhone.PresetAuthor, friend = "friend.of.the.author@example.com";
         await phone.SignUp(friend, "Secret-1");
         await Connected(author);
+        ChangeSetting(2500);
+        var saved = await Setting();
         await phone.Tap(FavoritesItem);
         await SaveConfiguration(CommonResources.FAVORITES_SAVE_CONFIG, "Gate A");
         await SaveConfiguration(CommonResources.FAVORITES_SAVE_CONFIG, "Gate B");
         await phone.See("Gate B");
         await AppPhone.Until(() => Favorites(author).Result.Order().SequenceEqual(["Gate A", "Gate B"]));
 
-        var saved = await Setting();
-        ChangeSetting();
+        // Applied on a sensor holding other values, the favorite's are there once connected again, the teach-in as it was
+        ChangeSetting(4000);
         Assert.NotEqual(saved, await Setting());
         await Choose("Gate A", CommonResources.GENERAL_APPLY);
         await phone.See(CommonResources.FAVORITES_APPLY_IN_PROGRESS);
-        await AppPhone.Until(() => Setting().Result.Equals(saved));
         await phone.See("Configuration applied successfully.");
-
         await Back();
+        await Back();
+        await Reconnect();
+        Assert.Equal(saved, await Setting());
+
+        await phone.Tap(FavoritesItem);
         await Choose("Gate B", CommonResources.GENERAL_DELETE);
         await AppPhone.Until(() => Favorites(author).Result.SequenceEqual(["Gate A"]));
         await TapAfter("Gate A", More);
@@ -165,10 +180,13 @@ public abstract class CommonJobsTests(AppPhone phone) : IAsyncLifetime
         await phone.Tap("notification_icon");
         await phone.Tap("Gate A");
         await phone.See(string.Format(CommonResources.FAVORITES_CREATED_BY, "Ann Lee"));
+        await Choose("Gate A", CommonResources.GENERAL_IMPORT_APPLY);
+        await phone.See("Configuration applied successfully.");
+        await Back();
         await phone.Tap(CommonResources.FAVORITES_PRESETS);
         await TapAfter("Factory gate", More);
         await phone.Tap(CommonResources.GENERAL_IMPORT);
-        await AppPhone.Until(() => Favorites(friend).Result.SequenceEqual(["Factory gate"]));
+        await AppPhone.Until(() => Favorites(friend).Result.Order().SequenceEqual(["Factory gate", "Gate A"]));
     }
 
     protected async Task AddPhoto()

@@ -48,6 +48,7 @@ internal abstract class SharedFavoriteViewModelBase : FavoriteCommonViewModelBas
         
         favRep.Data.CreatedAt = DateTime.Now;
         await EcosystemFavoriteManager.CreateFavoriteAsync(favRep.Data);
+        LocalFavoriteManager.AddFavorite(favRep.Data);
             
         WeakReferenceMessenger.Default.Send(new UpdateLocalFavoritesMessage(true));
 
