@@ -340,6 +340,7 @@ public class JobsTests(TeldabexPhone phone) : IClassFixture<TeldabexPhone>
         await Act(AppResources.MENU_SERVICE_MODE, UserActions.Toggle, TargetKind.Toggle);
         await phone.Tap(CommonResources.GENERAL_CONFIRM);
         await phone.See(AppResources.SERVICE_MODE_ACTIVATED_MESSAGE);
+        await Task.Delay(1000); // the page goes back 500 ms after its notice: a tap during that navigation is lost
         await phone.Tap(AppResources.MENU_SERVICE_MODE);
         await phone.See($"[x] {AppResources.MENU_SERVICE_MODE}");
     }
