@@ -299,7 +299,7 @@ public class JobsTests(TeldabexPhone phone) : IClassFixture<TeldabexPhone>
         await phone.See(CommonResources.DIAGNOSTICS_BATTERY_LEVEL);
         Assert.DoesNotContain($"{97 * 0.1} V", phone.Read().Text); // the firmware version is no battery level
         await phone.Tap(CommonResources.DIAGNOSTICS_ALL_SETTINGS);
-        foreach (var entry in new[] { "MinObjectSize | TenCentimeters", "A_OutputControl | On", "B_OutputControl | Off", $"Height | 220 {CommonResources.GENERAL_CENTIMETERS_SHORT}" })
+        foreach (var entry in new[] { "CanNumber | 20250311", $"PowerSupply | 24.00 {CommonResources.GENERAL_UNITS_VOLTS}", "MinObjectSize | TenCentimeters", "A_OutputControl | On", "B_OutputControl | Off", $"Height | 220 {CommonResources.GENERAL_CENTIMETERS_SHORT}" })
             await phone.See(entry);
         Assert.Equal(2, phone.Read().Text.Split("HorizontalUncoveredZone").Length); // listed once
     }

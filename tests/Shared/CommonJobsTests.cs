@@ -221,7 +221,7 @@ public abstract class CommonJobsTests(AppPhone phone) : IAsyncLifetime
         DiagnosticsReportRecord report;
         lock (phone.Store.Sync)
             report = phone.Store.Reports[sent];
-        Assert.Equal(("diagnostics@example.com", "support.europe@example.com"), (report.Fields["InstallerEMail"], report.Fields["SupportTeamEMail"]));
+        Assert.Equal(("diagnostics@example.com", "support.europe@example.com", Shown.General), (report.Fields["InstallerEMail"], report.Fields["SupportTeamEMail"], report.Fields["CanNumber"]));
         Assert.Contains("Hall B", report.Fields["SupportReportJson"]);
         using var photo = SKBitmap.Decode(Assert.Single(report.Pictures));
         Assert.Equal((1440, 1080), (photo.Width, photo.Height));
