@@ -64,23 +64,27 @@ public class DiagnosticsReportSender : IDiagnosticsReportSender
             // Extraction runs a second time under English resources, so the support report's texts
             // come out in English whatever the user's language.
             DiagnosticsResources.Culture = new System.Globalization.CultureInfo("en");
-            var tsdExtractedDataReport = await DiagnosticsInfoExtractor.Extract();
-            if (tsdExtractedDataReport == null)
+            try
             {
-                // Culture is restored on each early return as well as after generation, so later
-                // resource lookups use the user's language again.
-                DiagnosticsResources.Culture = originalCulture;
-                return (false, "No data to report");
-            }
+                var tsdExtractedDataReport = await DiagnosticsInfoExtractor.Extract();
+                if (tsdExtractedDataReport == null)
+                {
+                    return (false, "No data to report");
+                }
 
-            if (tsdExtractedDataReport.User == null)
-            {
-                DiagnosticsResources.Culture = originalCulture;
-                return (false, "No user data to report");
+                if (tsdExtractedDataReport.User == null)
+                {
+                    return (false, "No user data to report");
+                }
+                
+                tsdReport = ReportGenerator.Generate(dataParameters, tsdExtractedDataReport);
             }
-            
-            tsdReport = ReportGenerator.Generate(dataParameters, tsdExtractedDataReport);
-            DiagnosticsResources.Culture = originalCulture;
+            finally
+            {
+                // Culture is restored on each return, early or after generation, and on a throw, so
+                // later resource lookups use the user's language again.
+                DiagnosticsResources.Culture = originalCulture;
+            }
         }
         
         var images = new List<byte[]>();
