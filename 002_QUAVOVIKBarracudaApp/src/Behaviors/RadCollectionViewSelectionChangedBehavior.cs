@@ -28,7 +28,13 @@ public class RadCollectionViewSelectionChangedBehavior : Behavior<RadCollectionV
             }
             else
             {
-                view.Behaviors.Clear();
+                for (int i = view.Behaviors.Count - 1; i >= 0; i--)
+                {
+                    if (view.Behaviors[i] is RadCollectionViewSelectionChangedBehavior)
+                    {
+                        view.Behaviors.RemoveAt(i);
+                    }
+                }
             }
         }
     }
