@@ -91,9 +91,11 @@ public static class NotifiedErrorActionProcessor
         BluetoothDeviceCurrentState.ReconnectionProcessInProgress = true;
 
         _reconnectionInProgress = true;
+        var retryStarted = false;
+        LoaderPopupPage? reconnectionLoader = null;
         try
         {
-            var reconnectionLoader = new LoaderPopupPage(string.Format(AppResources.DEVICE_RECONNECTION_MESSAGE, (string)metaData!["DeviceName"], "\n"));
+            reconnectionLoader = new LoaderPopupPage(string.Format(AppResources.DEVICE_RECONNECTION_MESSAGE, (string)metaData!["DeviceName"], "\n"));
             Shell.Current.ShowPopupAsync(reconnectionLoader);
 
             if (await DependencyResolver.Resolve<IBluetoothReconnector>().Reconnection((Guid)metaData["DeviceId"], (string)metaData["DeviceName"]))
@@ -103,12 +105,14 @@ public static class NotifiedErrorActionProcessor
                 return;
             }
             reconnectionLoader.Close();
+            reconnectionLoader = null;
 
             if (await PopupGenerator.Show(new MessagePopup(AppResources.DEVICE_RECONNECTION_FAILED,
                     nameof(EnumAlertLevel.Request), false, CommonResources.GENERAL_RETRY, CommonResources.GENERAL_GO_TO_HOME,
                 AppResources.DEVICE_RECONNECTION_FAILED_TITLE)))
             {
                 _reconnectionInProgress = false; // on démarre une nouvelle tentative
+                retryStarted = true;
                 HandleDeviceDisconnected(metaData);
                 return;
             }
@@ -119,11 +123,14 @@ public static class NotifiedErrorActionProcessor
         catch (Exception e)
         {
             _logger.Error("Error during reconnection process : " + e.Message, e);
+            reconnectionLoader?.Close();
+            BluetoothDeviceCurrentState.ReconnectionProcessInProgress = false;
             GoToSearchDevicePage();
         }
         finally
         {
-            _reconnectionInProgress = false;
+            if (!retryStarted)
+                _reconnectionInProgress = false;
         }
     }
 
