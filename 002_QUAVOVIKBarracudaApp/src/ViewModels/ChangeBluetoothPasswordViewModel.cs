@@ -207,7 +207,7 @@ namespace QUAVOVIK.Barracuda.App.ViewModels
 			}
 
 			// Wait for the device to switch state
-			Thread.Sleep(2500);
+			await Task.Delay(2500);
 
 			SnackBarNotifier.Notify(SnackBarType.OK, CommonResources.GENERAL_OPERATION_SUCCEEDED, 2d);
 
