@@ -26,6 +26,7 @@ public class EditLoopPresenceViewModel : EditLoopDetectionTypeBaseViewModel
     private bool _targetTypeDeleteIconVisible;
     private bool _targetTypesVisible;
     private List<ListPickerItemModel> _availableMinPresenceTimeItems;
+    private bool _directionTriggerEnabled;
 
     public EditLoopPresenceViewModel(ICommandFetcher commandFetcher, ICommandWriter commandWriter) : base(commandFetcher, commandWriter)
     {
@@ -150,9 +151,11 @@ public class EditLoopPresenceViewModel : EditLoopDetectionTypeBaseViewModel
             outputLogicCommand
         });
 
+        _directionTriggerEnabled = enabledCommands.Contains(directionTypeCommand);
+
         var defaultSettingsSectionItems = new ObservableRangeCollection<ConfigurationListItem>();
 
-        if (enabledCommands.Contains(directionTypeCommand))
+        if (_directionTriggerEnabled)
         {
             //the direction trigger setting should be hidden if the park mode type is selection
             if (!enabledCommands.Contains(parkModeCommand) ||
@@ -571,7 +574,7 @@ public class EditLoopPresenceViewModel : EditLoopDetectionTypeBaseViewModel
                         return;
             }
 
-            if (DefaultSettingsSectionItems.Any(x =>
+            if (!_directionTriggerEnabled || DefaultSettingsSectionItems.Any(x =>
                     ((LoopConfigurationModel)x.Parameter!).SettingType is LoopSettingType.DirectionType))
             {
                 return;
