@@ -450,6 +450,8 @@ public enum UserParameter
 
     ParkMode_Loop2 = Loop2_ParkMode,
 
+    ParkMode_Loop3 = Loop3_ParkMode,
+
     PasswordBLE = UserPassword,
 
     ProtectiveSensitivity_Loop1 = Loop1_ProtectiveSensitivity,

@@ -122,7 +122,7 @@ public class EditLoopTabInitializerNew : IEditLoopTabInitializer
         {
             LoopIdentification.Loop1 => UserParameter.ParkMode_Loop1,
             LoopIdentification.Loop2 => UserParameter.ParkMode_Loop2,
-            LoopIdentification.Loop3 => UserParameter.ParkMode_Loop1,
+            LoopIdentification.Loop3 => UserParameter.ParkMode_Loop3,
         };
         var availableItems = await _dumpDataCache.GetValidEnumValuesFromDumpData<LoopParkMode>(sourceType);
         return SelectAvailableItems(availableItems);
