@@ -429,7 +429,7 @@ public class MainConfigurationViewModel : BleCommonBaseViewModel
         {
             SnackBarNotifier.Notify(SnackBarType.Success, QUAVOVIK.MAUI.CommonItems.LanguageSupport.Resources.Languages.CommonResources.GENERAL_OPERATION_SUCCEEDED, 2);
             LoopPassageControlTracker.Reset();
-            await GoToPage(nameof(DeviceConnectedNoTeachInPage)+$"?DeviceName={DeviceName}", true);
+            await GoToPage(nameof(DeviceConnectedNoTeachInPage)+$"?DeviceName={Uri.EscapeDataString(DeviceName ?? string.Empty)}", true);
         }
         else
             SnackBarNotifier.Notify(SnackBarType.Error, QUAVOVIK.MAUI.CommonItems.LanguageSupport.Resources.Languages.CommonResources.GENERAL_OPERATION_FAILED, 2);
