@@ -142,6 +142,7 @@ namespace QUAVOVIK.Barracuda.App.ViewModels
             _ecosystemUserFeedbackManager = ecosystemUserFeedbackManager;
             _ecosystemUserManager = ecosystemUserManager;
             _appVersion = Microsoft.Maui.ApplicationModel.AppInfo.Current.VersionString;
+            _buildVersion = Microsoft.Maui.ApplicationModel.AppInfo.Current.BuildString;
         }
 
         #endregion
@@ -577,7 +578,7 @@ namespace QUAVOVIK.Barracuda.App.ViewModels
                 SnackBarNotifier.Notify(
                     SnackBarType.Success,
                     MAUI.CommonItems.LanguageSupport.Resources.Languages.CommonResources.GENERAL_OPERATION_SUCCEEDED);
-                await GoToPage($"DeviceConnectedNoTeachInPage?DeviceName={deviceName}", animated: true);
+                await GoToPage($"DeviceConnectedNoTeachInPage?DeviceName={Uri.EscapeDataString(deviceName)}", animated: true);
             }
             else
             {
@@ -610,9 +611,9 @@ namespace QUAVOVIK.Barracuda.App.ViewModels
                 MultiLoopViewerUpdater.UpdateViewersData(UpdateViewerDataReason.Reset, null);
             }
 
-            if (reportLoop1.Status == MessageReportStatus.Rejected ||
-                reportLoop2.Status == MessageReportStatus.Rejected ||
-                reportConfig.Status == MessageReportStatus.Rejected)
+            if (reportLoop1.Status != MessageReportStatus.Succeeded ||
+                reportLoop2.Status != MessageReportStatus.Succeeded ||
+                reportConfig.Status != MessageReportStatus.Succeeded)
             {
                 SnackBarNotifier.Notify(
                     SnackBarType.Error,
