@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using QUAVOVIK.Barracuda.App.Enums;
@@ -34,7 +35,7 @@ public class NotificationViewModel : NotificationCommonViewModel
                     { "Type", ConfigurationModelType.NewAndTips },
                     { "Url", notification.Content },
                 };
-                await Shell.Current.GoToAsync($"WebViewPage?Title={notification.Title}", parameters);
+                await Shell.Current.GoToAsync($"WebViewPage?Title={Uri.EscapeDataString(notification.Title ?? string.Empty)}", parameters);
                 break;
             case NotificationCategory.SharedFavorite:
                 await Shell.Current.GoToAsync($"../MyConfigurationsPage?SharedFavoritesSelected=true&IsDeviceConnected={_bluetoothCommunicator.IsDeviceConnected()}");
