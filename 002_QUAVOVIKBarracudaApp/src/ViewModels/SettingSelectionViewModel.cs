@@ -90,6 +90,8 @@ public class SettingSelectionViewModel : BleCommonBaseViewModel
     }
 
 
+    private string _filter = string.Empty;
+
     private bool _isLoadingMoreItems;
     public bool IsLoadingMoreItems
     {
@@ -246,7 +248,8 @@ public class SettingSelectionViewModel : BleCommonBaseViewModel
 
     public void FilterValue(string filter)
     {
-        var filteredList = Items.Where(item => item.Name.Contains(filter, StringComparison.OrdinalIgnoreCase)).ToList();
+        _filter = filter;
+        var filteredList = Items.Where(item => item.Name.Contains(filter, StringComparison.OrdinalIgnoreCase)).Select(item => new ListPickerItemModel(item)).ToList();
         ItemList.ReplaceRange(filteredList);
 
         if (SelectionFirst)
@@ -266,14 +269,10 @@ public class SettingSelectionViewModel : BleCommonBaseViewModel
 
     public bool CheckSelectionChanged()
     {
-        if (Items.Count != ItemList.Count)
+        foreach (var item in ItemList)
         {
-            return true;
-        }
-
-        for (int i = 0; i < Items.Count; i++)
-        {
-            if (Items[i].IsSelected != ItemList[i].IsSelected)
+            var original = Items.FirstOrDefault(c => c.Name == item.Name);
+            if (original == null || original.IsSelected != item.IsSelected)
             {
                 return true;
             }
@@ -284,7 +283,9 @@ public class SettingSelectionViewModel : BleCommonBaseViewModel
 
     private IEnumerable<ListPickerItemModel> LoadNextItem()
     {
-        if (ItemList.Count >= Items.Count)
+        var sourceItems = Items.Where(item => item.Name.Contains(_filter, StringComparison.OrdinalIgnoreCase)).ToList();
+
+        if (ItemList.Count >= sourceItems.Count)
         {
             return new List<ListPickerItemModel>();
         }
@@ -292,16 +293,16 @@ public class SettingSelectionViewModel : BleCommonBaseViewModel
         var firstItemIndex = ItemList.Count;
         var lastItemIndex = firstItemIndex + 20;
 
-        if (lastItemIndex > Items.Count)
+        if (lastItemIndex > sourceItems.Count)
         {
-            lastItemIndex = Items.Count;
+            lastItemIndex = sourceItems.Count;
         }
 
         var nextItems = new List<ListPickerItemModel>();
 
         for (int i = firstItemIndex; i < lastItemIndex; i++)
         {
-            nextItems.Add(Items[i]);
+            nextItems.Add(sourceItems[i]);
         }
 
         return nextItems;
