@@ -579,7 +579,7 @@ public class LoopTeachInViewModel : BleCommonBaseViewModel
         
         if (!await CompleteTeachIn()) return;
         
-        Thread.Sleep(150);
+        await Task.Delay(150);
         ShowEditLoop();
     }
     
@@ -694,7 +694,7 @@ public class LoopTeachInViewModel : BleCommonBaseViewModel
     
     public async Task TeachInRestartCommandAction()
     {
-        _teachInProcessor.AbortTeachIn();
+        await _teachInProcessor.AbortTeachIn();
         
         InitUI();
         
