@@ -123,6 +123,7 @@ public class OutputLogicViewModel : BleCommonBaseViewModel
 
         if (multiResult == null || multiResult.Any(x => x.Value.Status != MessageReportStatus.Ok))
         {
+            SnackBarNotifier.Notify(SnackBarType.ERROR, CommonResources.GENERAL_OPERATION_FAILED);
             SelectedLoop1OutputLogic = default;
             SelectedLoop2OutputLogic = default;
             SelectedLoop3OutputLogic = default;
