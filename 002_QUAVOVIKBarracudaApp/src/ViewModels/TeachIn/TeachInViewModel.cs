@@ -394,7 +394,7 @@ namespace QUAVOVIK.Barracuda.App.ViewModels.TeachIn
                 return;
             }
 
-            Thread.Sleep(1500);
+            await Task.Delay(1500);
 
             GoToBarrierLearning();
         }
@@ -645,10 +645,10 @@ namespace QUAVOVIK.Barracuda.App.ViewModels.TeachIn
         private async Task FinishEdgePositioning()
         {
             MultiLoopViewerUpdater.UpdateViewersData(UpdateViewerDataReason.ForceRefresh);
-            Thread.Sleep(200);
+            await Task.Delay(200);
 
             await SetReferenceValues();
-            Thread.Sleep(150);
+            await Task.Delay(150);
 
             EdgePositioningInProgressVisible = false;
             IsStepsVisible = false;
@@ -793,7 +793,7 @@ namespace QUAVOVIK.Barracuda.App.ViewModels.TeachIn
 
         private async Task RestartTeachIn()
         {
-            _teachInProcessor.AbortTeachIn();
+            await _teachInProcessor.AbortTeachIn();
             InitUI();
         }
 
