@@ -57,7 +57,8 @@ namespace QUAVOVIK.Barracuda.App.ViewModels.UserFeedback
 
         private async void StartUserFeeback()
         {
-            string language = CommonUserManager.GetUserInfo().Language.Substring(0, 2);
+            string language = CommonUserManager.GetUserInfo().Language;
+            language = language != null && language.Length > 2 ? language.Substring(0, 2) : language;
             string url = "";
 
             if (!string.IsNullOrEmpty(language))
