@@ -29,7 +29,7 @@ public class MultiLoopDesigner : DesignerBase
     {
         ResetDefaultValues();
         ComputeOverallHeightInMeters(dirtyRect,
-            LoopData.Where(x => x.IsVisible || (!x.IsActive && DrawInactiveLoop)).OrderByDescending(x => x.YOffset + x.Width));
+            LoopData.Where(x => x.IsVisible && (DrawInactiveLoop || x.IsActive)).OrderByDescending(x => x.YOffset + x.Width));
 
         var show = false;
         foreach (var loop in LoopData.OrderByDescending(x => x.YOffset + x.Width))
@@ -120,10 +120,13 @@ public class MultiLoopDesigner : DesignerBase
 
     public void ResetTargets()
     {
-        AreaTargets = null;
-        FmcwTargets = null;
-        
-        LoopData.ForEach(x => x.Color = LoopColorExtractor.UpdateTransparency(x.Color, false));
+        lock (_locker)
+        {
+            AreaTargets = null;
+            FmcwTargets = null;
+
+            LoopData.ForEach(x => x.Color = LoopColorExtractor.UpdateTransparency(x.Color, false));
+        }
     }
     
     private void ManageAreaTargets(List<AreaTarget> targets)
@@ -199,16 +202,19 @@ public class MultiLoopDesigner : DesignerBase
 
     private bool DrawFmcwTargets(ICanvas canvas, RectF dirtyRect)
     {
-        if (FmcwTargets is null || FmcwTargets.Any() is false)
+        lock (_locker)
         {
-            return false;
-        }
+            if (FmcwTargets is null || FmcwTargets.Any() is false)
+            {
+                return false;
+            }
 
-        foreach (var target in FmcwTargets)
-        {
-            DrawFmcwTarget(canvas, dirtyRect, target);
-        }
+            foreach (var target in FmcwTargets)
+            {
+                DrawFmcwTarget(canvas, dirtyRect, target);
+            }
 
-        return true;
+            return true;
+        }
     }
 }
