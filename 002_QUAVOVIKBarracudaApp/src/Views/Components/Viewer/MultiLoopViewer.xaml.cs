@@ -348,13 +348,14 @@ public partial class MultiLoopViewer
         }
 
         _cancellationTokenSource = new CancellationTokenSource();
+        var token = _cancellationTokenSource.Token;
         try
         {
             _logger.Info("Start target acquisition");
             _targetAcquisitionStarted = true;
             await Task.Factory.StartNew(async () =>
             {
-                while (!_cancellationTokenSource.IsCancellationRequested)
+                while (!token.IsCancellationRequested)
                 {
                     var targets = await _commandFetcher.GetAreaTargets();
                     if (targets is not null && targets.Any())
@@ -367,10 +368,15 @@ public partial class MultiLoopViewer
                 }
 
                 ResetGraphView();
-            }, _cancellationTokenSource.Token);
+            }, token).Unwrap();
         }
         catch (Exception)
         {
+            if (!token.IsCancellationRequested)
+            {
+                _targetAcquisitionStarted = false;
+            }
+
             ResetGraphView();
         }
     }
