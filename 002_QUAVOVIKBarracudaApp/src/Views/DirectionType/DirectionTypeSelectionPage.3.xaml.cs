@@ -74,6 +74,18 @@ public partial class DirectionTypeSelectionPage : ContentPage
     {
 DirectionTypeSelectionViewModel? viewModel = BindingContext as DirectionTypeSelectionViewModel;
 bool isPresence = viewModel?.IsPresence ?? false;
+gauge1.Scale.Ranges.Clear();
+gauge2.Scale.Ranges.Clear();
+gauge3.Scale.Ranges.Clear();
+gauge4.Scale.Ranges.Clear();
+gauge5.Scale.Ranges.Clear();
+gauge6.Scale.Ranges.Clear();
+gauge7.Scale.Ranges.Clear();
+gauge8.Scale.Ranges.Clear();
+gauge9.Scale.Ranges.Clear();
+gauge10.Scale.Ranges.Clear();
+gauge11.Scale.Ranges.Clear();
+gauge12.Scale.Ranges.Clear();
 arcTopGauge = new GaugeDataSource
 {
     Data = new SingleValueGaugeData(0.0)
