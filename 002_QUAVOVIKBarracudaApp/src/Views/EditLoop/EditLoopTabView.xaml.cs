@@ -94,6 +94,7 @@ public partial class EditLoopTabView
         if (loops == null || loops.Count == 0)
         {
             ErrorInView(this, new ErrorInViewMessage("InitializeViewer"));
+            GlobalBusyIndicator.IsBusy = false;
         }
         else
         {
@@ -102,6 +103,7 @@ public partial class EditLoopTabView
             if (!result)
             {
                 ErrorInView(this, new ErrorInViewMessage("InitializeData"));
+                GlobalBusyIndicator.IsBusy = false;
             }
         }
 
