@@ -82,7 +82,7 @@ public partial class LoopConfigurationSliderView : ContentView
     {
         var loopConfigurationSliderView = (LoopConfigurationSliderView)bindable;
         var currentValue = (float)newvalue;
-        if (currentValue % loopConfigurationSliderView.SliderStep != 0 || loopConfigurationSliderView?.LoopLimitations is null)
+        if ((float)(Math.Round(currentValue / loopConfigurationSliderView.SliderStep) * loopConfigurationSliderView.SliderStep) != currentValue || loopConfigurationSliderView?.LoopLimitations is null)
         {
             return;
         }
@@ -99,7 +99,7 @@ public partial class LoopConfigurationSliderView : ContentView
     {
         var loopConfigurationSliderView = (LoopConfigurationSliderView)bindable;
         var currentValue = (float)newvalue;
-        if (currentValue % loopConfigurationSliderView.SliderStep != 0 || loopConfigurationSliderView?.LoopLimitations is null)
+        if ((float)(Math.Round(currentValue / loopConfigurationSliderView.SliderStep) * loopConfigurationSliderView.SliderStep) != currentValue || loopConfigurationSliderView?.LoopLimitations is null)
         {
             return;
         }
@@ -116,7 +116,7 @@ public partial class LoopConfigurationSliderView : ContentView
     {
         var loopConfigurationSliderView = (LoopConfigurationSliderView)bindable;
         var currentValue = (float)newvalue;
-        if (currentValue % loopConfigurationSliderView.SliderStep != 0 || loopConfigurationSliderView?.LoopLimitations is null)
+        if ((float)(Math.Round(currentValue / loopConfigurationSliderView.SliderStep) * loopConfigurationSliderView.SliderStep) != currentValue || loopConfigurationSliderView?.LoopLimitations is null)
         {
             return;
         }
@@ -133,7 +133,7 @@ public partial class LoopConfigurationSliderView : ContentView
     {
         var loopConfigurationSliderView = (LoopConfigurationSliderView)bindable;
         var currentValue = (float)newvalue;
-        if (currentValue % loopConfigurationSliderView.SliderStep != 0 || loopConfigurationSliderView?.LoopLimitations is null)
+        if ((float)(Math.Round(currentValue / loopConfigurationSliderView.SliderStep) * loopConfigurationSliderView.SliderStep) != currentValue || loopConfigurationSliderView?.LoopLimitations is null)
         {
             return;
         }
