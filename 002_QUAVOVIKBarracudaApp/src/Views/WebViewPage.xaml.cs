@@ -24,7 +24,7 @@ public partial class WebViewPage
 
             DocumentWebView.Navigated += async (s, b) =>
             {
-                var script = "setTimeout(function() => { if (document.querySelector('.loader')) { console.log('loader found'); } else { Console.log('loader not found'); return; }}),500);";
+                var script = "setTimeout(function() { if (document.querySelector('.loader')) { console.log('loader found'); } else { console.log('loader not found'); return; }}, 500);";
                 await DocumentWebView.EvaluateJavaScriptAsync(script);
 
                 // Remove the help section from the document
