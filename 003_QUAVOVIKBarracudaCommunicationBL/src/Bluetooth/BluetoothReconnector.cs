@@ -85,7 +85,9 @@ namespace QUAVOVIK.Barracuda.Communication.BLE.Bluetooth
                 }
 
                 tryCount++;
-                System.Threading.Thread.Sleep(1500);
+                if (tryCount <= 3) {
+                    await Task.Delay(1500);
+                }
             } while (tryCount <= 3);
 
             _logger.Debug("Not able to reconnect device " + deviceName + " automatically");
