@@ -483,6 +483,11 @@ public class CommandFetcher : MessageCommunicatorBase, ICommandFetcher
             return [];
         }
 
+        if (response.Result?.Value == null)
+        {
+            return null;
+        }
+
         return TargetExtractor.ExtractFmcwTargets((byte[])response.Result!.Value);
     }
 
@@ -490,6 +495,11 @@ public class CommandFetcher : MessageCommunicatorBase, ICommandFetcher
     {
         var response = await SendCommand([0x93, 0x17], timeoutInMs: 1000);
         if (response.Status == MessageReportStatus.Rejected)
+        {
+            return null;
+        }
+
+        if (response.Result?.Value == null)
         {
             return null;
         }
