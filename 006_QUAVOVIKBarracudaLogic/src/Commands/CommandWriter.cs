@@ -201,7 +201,7 @@ public class CommandWriter : MessageCommunicatorBase, ICommandWriter
 
         // Log for later
         if (result.Status == MessageReportStatus.Success)
-            _ecosystemDataCollector.Collect(type.ToString(), value, DataCollectingType.SendCommand);
+            _ecosystemDataCollector.Collect(type.ToString(), type == CommandType.UpdateUserPassword ? "***" : value, DataCollectingType.SendCommand);
 
         return result;
     }
