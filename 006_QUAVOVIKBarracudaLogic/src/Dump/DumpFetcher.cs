@@ -85,8 +85,9 @@ public class DumpFetcher : MessageCommunicatorBase, IDumpFetcher
 
             return ExtractMany(userParameters, reportData.Result.Value);
         }
-        catch (Exception)
+        catch (Exception ex)
         {
+            _logger.Error($"Error when try to get dump for params [{string.Join(", ", userParameters)}] : {ex.Message}");
             return null;
         }
      }
