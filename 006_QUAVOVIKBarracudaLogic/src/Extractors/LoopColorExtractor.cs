@@ -47,5 +47,5 @@ public static class LoopColorExtractor
 	private static string AddTransparency(this string color, string transparency = "66") => color.Insert(1, transparency);
 
 	public static string InternalUpdateTransparency(Color loopColor, string transparency) =>
-		loopColor.Alpha == 0 ? loopColor.AddTransparency(transparency) : loopColor.ToArgbHex(false).Remove(1, 2).AddTransparency(transparency);
+		loopColor.Alpha == 0 ? loopColor.AddTransparency(transparency) : loopColor.ToArgbHex(true).Remove(1, 2).AddTransparency(transparency);
 }
