@@ -36,7 +36,8 @@ public static class ImageConverter
 
 	private static async Task<byte[]> GetBytesFromStreamAsync(Stream stream)
 	{
-		return await ConvertStreamToByteArrayAsync(stream);
+		await using var ownedStream = stream;
+		return await ConvertStreamToByteArrayAsync(ownedStream);
 	}
 
 	private static async Task<byte[]> ConvertStreamToByteArrayAsync(Stream stream)
