@@ -20,7 +20,7 @@ public enum DigitalError
 
     // 30 -> 40 : Viewer 
     VIEWER_EDIT_LOOP_CANNOT_GET_DATA = 30,
-    VIEWER_EDIT_LOOP_CANNOT_SAVE_DATA = 30,
+    VIEWER_EDIT_LOOP_CANNOT_SAVE_DATA = 31,
 
     // 40 -> 50 : Diagnostics 
     DIAGNOSTICS_CANNOT_RETRIEVE_DATA_FROM_SENSOR = 40,
