@@ -122,7 +122,7 @@ namespace QUAVOVIK.Barracuda.Logic.TeachIn
             watcher.Stop();
             _logger.Debug($"\nGet loop data from sensor in [{watcher.Elapsed}]");
 
-            if (new[] { depthReport.Status, widthReport.Status, xOffsetReport.Status, yOffsetReport.Status, detectionTypeReport.Status }.Any(x => x == MAUI.Communication.BLE.Common.Logic.MessageManagement.Report.MessageReportStatus.UnknownCommand))
+            if (new[] { depthReport.Status, widthReport.Status, xOffsetReport.Status, yOffsetReport.Status, detectionTypeReport.Status }.Any(x => x != MAUI.Communication.BLE.Common.Logic.MessageManagement.Report.MessageReportStatus.Success))
                 return null;
 
             return new LoopData
@@ -158,7 +158,7 @@ namespace QUAVOVIK.Barracuda.Logic.TeachIn
 
                     var loopTypeReport = await CommandFetcher.GetLoopDetectionType(targetedLoop);
                     if (loopTypeReport == null ||
-                        loopTypeReport.Status == MAUI.Communication.BLE.Common.Logic.MessageManagement.Report.MessageReportStatus.UnknownCommand)
+                        loopTypeReport.Status != MAUI.Communication.BLE.Common.Logic.MessageManagement.Report.MessageReportStatus.Success)
                         continue;
 
                     var detectedLoop = loopData.SingleOrDefault(x => x.Loop!.Value == targetedLoop);
