@@ -92,6 +92,8 @@ namespace QUAVOVIK.Barracuda.Logic.TeachIn
                 do
                 {
                     found = await IsStatus(expectedStatus);
+                    if (found)
+                        break;
                     
                     if (watcher.ElapsedMilliseconds > waitingTimeInMs)
                         throw new TimeoutException();
@@ -99,7 +101,7 @@ namespace QUAVOVIK.Barracuda.Logic.TeachIn
                     if (cancellationTokenSource.IsCancellationRequested)
                         throw new TaskCanceledException();
 
-                    Thread.Sleep(100);
+                    await Task.Delay(100);
 
                 } while (!found);
 
