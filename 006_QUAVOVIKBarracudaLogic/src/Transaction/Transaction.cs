@@ -61,6 +61,7 @@ public class Transaction
         catch (Exception e)
         {
             _logger.Error("Error when try to process transaction", e);
+            await ProcessRollback();
             return false;
         }
         finally
