@@ -178,8 +178,8 @@ public static class UnitsConverter
 
         if (value % step != 0)
         {
-            var precisionValue = 1.0M / convertToBase;
-            var finalResult = Math.Round(value * precisionValue, MidpointRounding.ToEven) / precisionValue;
+            var precisionValue = 1.0M / step;
+            var finalResult = Math.Round(value * precisionValue, MidpointRounding.ToEven) * convertToBase;
 
             Logger.Warn($"Value {value} is not a multiple of {step}. Closest value returned is {finalResult}");
             return finalResult;
