@@ -23,6 +23,7 @@ public class ViewerDataFetcher : IViewerDataFetcher, ISensorCleanable
     private List<AreaTarget>? _loops;
     private ushort? _boomReferenceInMm;
     private short? _yawAngle;
+    private int _sensorGeneration;
 
     public ViewerDataFetcher()
     {
@@ -73,6 +74,7 @@ public class ViewerDataFetcher : IViewerDataFetcher, ISensorCleanable
 
     public void CleanDataFromSensor()
     {
+        Interlocked.Increment(ref _sensorGeneration);
         _loops = null;
         _boomReferenceInMm = null;
         _yawAngle = null;
@@ -118,7 +120,12 @@ public class ViewerDataFetcher : IViewerDataFetcher, ISensorCleanable
     {
         try
         {
-            _loops = await DependencyResolver.Resolve<ICommandFetcher>().GetAreaTargets();
+            var generation = Volatile.Read(ref _sensorGeneration);
+            var loops = await DependencyResolver.Resolve<ICommandFetcher>().GetAreaTargets();
+            if (generation == Volatile.Read(ref _sensorGeneration))
+            {
+                _loops = loops;
+            }
         }
         catch (Exception e)
         {
@@ -131,12 +138,18 @@ public class ViewerDataFetcher : IViewerDataFetcher, ISensorCleanable
     {
         try
         {
+            var generation = Volatile.Read(ref _sensorGeneration);
             var values = await DependencyResolver.Resolve<ICommandFetcher>().GetMultiData([
                 CommandType.BoomUpdateT0Length,
                 CommandType.SensorSetZeroSensor]);
             if (values == null)
             {
                 _logger.Error("Error when try to refresh reference values : MultiData return NULL");
+                return;
+            }
+
+            if (generation != Volatile.Read(ref _sensorGeneration))
+            {
                 return;
             }
 
