@@ -74,7 +74,7 @@ public static class SafetyParametersManager
             name += " : ";
         }
 
-        if (safetyDictionary.ContainsKey(name))
+        while (safetyDictionary.ContainsKey(name))
         {
             name += " ";
         }
