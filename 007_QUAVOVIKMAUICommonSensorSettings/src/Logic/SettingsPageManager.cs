@@ -64,7 +64,7 @@ public class SettingsPageManager
             ["ListValues"] = availableItems
         };
        
-        await Shell.Current.GoToAsync($"SettingSelectionPage?NavigationTitle={title}", navigationParameter);
+        await Shell.Current.GoToAsync($"SettingSelectionPage?NavigationTitle={Uri.EscapeDataString(title ?? string.Empty)}", navigationParameter);
     }
 
     private void SetSelection<T>(List<ListPickerItemModel> itemList, List<T> selectedItems)
