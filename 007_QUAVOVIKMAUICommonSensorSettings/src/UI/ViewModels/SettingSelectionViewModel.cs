@@ -281,6 +281,10 @@ public class SettingSelectionViewModel : BaseViewModel
 
         var tempList = Items
             .Where(item => item.Name.Contains(filter, StringComparison.OrdinalIgnoreCase))
+            .Select(item => new ListPickerItemModel(item)
+            {
+                IsSelected = ItemList.FirstOrDefault(c => c.Name == item.Name)?.IsSelected ?? item.IsSelected
+            })
             .ToList();
 
         Application.Current?.Dispatcher.Dispatch(() =>
