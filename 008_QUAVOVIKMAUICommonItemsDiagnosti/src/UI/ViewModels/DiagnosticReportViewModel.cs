@@ -295,6 +295,14 @@ public class DiagnosticReportViewModel : BaseViewModel
             return;
         }
 
+        if (MustAddSensorId && (SensorId is null || !SensorIdDataForm.ValidateChanges()))
+        {
+            SnackBarNotifier.Notify(SnackBarType.Fail, 
+                CommonResources.DIAGNOSTICS_INVALID_DATA, 
+                2);
+            return;
+        }
+
         if (MustAddEmail && !EmailDataForm.ValidateChanges())
         {
             SnackBarNotifier.Notify(SnackBarType.Fail, 
