@@ -50,6 +50,7 @@ namespace QUAVOVIK.MAUI.CommonItems.Diagnostics.UI.ViewModels
                 return;
             }
 
+            NoErrorLayoutVisible = false;
             LogsSection = new();
 
             foreach (var log in logs)
