@@ -581,7 +581,7 @@ public partial class DiagnosticReportPage : ContentPage
 	protected override void OnAppearing()
 	{
 		AppConnectivity.ConnectivityChanged += onWifiUpdate;
-		AppConnectivity.CheckWiFiIsConnected();
+		OfflineLabel.IsVisible = !AppConnectivity.CheckWiFiIsConnected();
 		base.OnAppearing();
 	}
 
@@ -824,8 +824,11 @@ public partial class DiagnosticReportPage : ContentPage
 			source: _diagAccessibility);
 
 		//Location
-		locationTextEntryComponents.EntryLengthText = "0/" + _viewModel.MaxSensorLocationLength;
-		locationTextEntryComponents.EntryMaxLength = _viewModel.MaxSensorLocationLength;
+		if (_viewModel is not null)
+		{
+			locationTextEntryComponents.EntryLengthText = "0/" + _viewModel.MaxSensorLocationLength;
+			locationTextEntryComponents.EntryMaxLength = _viewModel.MaxSensorLocationLength;
+		}
 		locationTextEntryComponents.EntryTextPlaceholder = _diagStrings.DIAG_LOCATION_PLACEHOLDER;
 		locationTextEntryComponents.EntryTitle = _diagStrings.DIAG_CAPTION_STRING;
 		locationTextEntryComponents.SetBinding(EntryComponents.EntryLengthTextProperty, $"SensorLocationLengthText");
