@@ -99,10 +99,10 @@ internal abstract class SharedFavoriteViewModelBase : FavoriteCommonViewModelBas
         var report = new ApplyFavoriteReport();
         try
         {
-            // Show the popup only before sending the entire favorite
-            PopupGenerator.Show<string>(new ApplyFavoritePopup(CommonResources.FAVORITES_APPLY_IN_PROGRESS));
             if (importInLocal)
             {
+                // Show the popup only before sending the entire favorite
+                PopupGenerator.Show<string>(new ApplyFavoritePopup(CommonResources.FAVORITES_APPLY_IN_PROGRESS));
                 report = await LocalFavoriteManager.ApplyLocalFavorite(favorite.Id);
             }
             else
@@ -114,6 +114,7 @@ internal abstract class SharedFavoriteViewModelBase : FavoriteCommonViewModelBas
                     return;
                 }
                 
+                PopupGenerator.Show<string>(new ApplyFavoritePopup(CommonResources.FAVORITES_APPLY_IN_PROGRESS));
                 report = await LocalFavoriteManager.ApplyFavorite(favRep.Data);
             }
         }
