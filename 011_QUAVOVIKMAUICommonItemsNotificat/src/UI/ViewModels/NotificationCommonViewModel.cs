@@ -134,11 +134,8 @@ namespace QUAVOVIK.MAUI.CommonItems.Notifications.UI.ViewModels
         /// <param name="notification"> Notification to view </param>
         internal async Task ViewNotification(Notification notification)
         {
-            await Task.Factory.StartNew(async () =>
-            {
-                await _notificationManager.MarkAsRead(notification.Id);
-                WeakReferenceMessenger.Default.Send<NotificationRefreshMessage>(new NotificationRefreshMessage(true));
-            });
+            await _notificationManager.MarkAsRead(notification.Id);
+            WeakReferenceMessenger.Default.Send<NotificationRefreshMessage>(new NotificationRefreshMessage(true));
             await ActionOnNotificationView(notification);
         }
         #endregion
