@@ -118,7 +118,7 @@ namespace QUAVOVIK.MAUI.CommonItems.UserAccount.UI.ViewModels.AccountCreation
         {
             foreach (var country in _countryList)
             {
-                country.IsSelected = country.CountryShortName == countryCode;
+                country.IsSelected = country.CountryShortName == countryCode && country.PhoneCode == SelectedPhoneCode;
             }
         }
 
