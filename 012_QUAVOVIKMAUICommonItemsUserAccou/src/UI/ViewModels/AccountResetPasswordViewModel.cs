@@ -24,7 +24,7 @@ internal class AccountResetPasswordViewModel : NotifyPropertyChangedBase
     string _email;
 
     [Required(ErrorMessageResourceType = typeof(CommonResources), ErrorMessageResourceName = nameof(CommonResources.VALIDATION_REQUIRED))]
-    [RegularExpression(@"^[\w-\.]+@([\w-]+\.)+[\w-]{2,4}$", ErrorMessageResourceType = typeof(CommonResources),
+    [RegularExpression(@"^[\w-\.]+@([\w-]+\.)+[\w-]{2,}$", ErrorMessageResourceType = typeof(CommonResources),
         ErrorMessageResourceName = nameof(CommonResources.VALIDATION_INCORRECT_FORMAT))]
     [Display(Name = nameof(CommonResources.ACCOUNT_EMAIL_ADDRESS), ResourceType = typeof(CommonResources))]
     public string EMail
