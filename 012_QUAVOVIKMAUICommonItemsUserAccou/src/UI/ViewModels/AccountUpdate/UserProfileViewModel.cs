@@ -657,7 +657,7 @@ namespace QUAVOVIK.MAUI.CommonItems.UserAccount.UI.ViewModels.AccountUpdate
 
                         string numberWithoutCountryCode;
 
-                        if (ISO3166.FromAlpha2(phoneCountryCode) == null || ISO3166.FromAlpha2(phoneCountryCode).DialCodes == null)
+                        if (string.IsNullOrEmpty(_user.Phone) || ISO3166.FromAlpha2(phoneCountryCode) == null || ISO3166.FromAlpha2(phoneCountryCode).DialCodes == null || _user.Phone.Length < ISO3166.FromAlpha2(phoneCountryCode).DialCodes[0].Length + 1)
                         {
                             numberWithoutCountryCode = _user.Phone;
                         }
@@ -784,6 +784,8 @@ namespace QUAVOVIK.MAUI.CommonItems.UserAccount.UI.ViewModels.AccountUpdate
                             .SideText = phoneNumber;
 
                         _user.Phone = phoneNumber;
+
+                        _user.Parameters ??= new List<Ecosystem.Common.Domain.App.Parameter>();
 
                         Ecosystem.Common.Domain.App.Parameter iso3166Parameter = _user.Parameters.FirstOrDefault(x => x.Name == "PhoneCountryCode");
 
