@@ -16,6 +16,7 @@ namespace QUAVOVIK.MAUI.CommonItems.UserAccount.UI.ViewModels
         private MvvmHelpers.ObservableRangeCollection<UI.Models.CountryPhone> _itemList;
         private List<UI.Models.CountryPhone> _items;
         private bool _isLoadingMoreItems;
+        private bool _isFiltered;
         private UI.Models.CountryPhone _selectedItem;
 
         public string NavigationTitle
@@ -101,7 +102,7 @@ namespace QUAVOVIK.MAUI.CommonItems.UserAccount.UI.ViewModels
         }
         private IEnumerable<UI.Models.CountryPhone> LoadNextItem()
         {
-            if (ItemList.Count >= Items.Count)
+            if (_isFiltered || ItemList.Count >= Items.Count)
             {
                 return new List<UI.Models.CountryPhone>();
             }
@@ -122,6 +123,7 @@ namespace QUAVOVIK.MAUI.CommonItems.UserAccount.UI.ViewModels
             var filteredItems = Items.Where(c => c.CountryName.Contains(filter, StringComparison.OrdinalIgnoreCase) || c.PhoneCode.Contains(filter)).ToList();
 
             ItemList.ReplaceRange(filteredItems);
+            _isFiltered = true;
 
             if (SelectionFirst)
             {
