@@ -27,6 +27,8 @@ namespace QUAVOVIK.MAUI.CommonItems.UserAccount.UI.ViewModels
         private bool _isConfirmEnabled;
         private bool _isValidateButtonVisible;
         private bool _isSearchBarVisible;
+        private HashSet<string> _initialSelectedNames = new HashSet<string>();
+        private bool _isFiltered;
 
         public MvvmHelpers.Commands.Command ConfirmCommand { get; set; }
 
@@ -74,6 +76,8 @@ namespace QUAVOVIK.MAUI.CommonItems.UserAccount.UI.ViewModels
                 {
                     SetProperty(ref _items, value);
                 }
+
+                _initialSelectedNames = _items.Where(c => c.IsSelected).Select(c => c.Name).ToHashSet();
 
                 var number = 0;
                 foreach (var item in _items)
@@ -215,6 +219,8 @@ namespace QUAVOVIK.MAUI.CommonItems.UserAccount.UI.ViewModels
         {
             var filteredItems = Items.Where(item => item.Name.Contains(filter, StringComparison.OrdinalIgnoreCase)).ToList();
 
+            _isFiltered = true;
+
             ItemList.ReplaceRange(filteredItems);
 
             if (SelectionFirst)
@@ -231,14 +237,9 @@ namespace QUAVOVIK.MAUI.CommonItems.UserAccount.UI.ViewModels
 
         public bool CheckSelectionChanged()
         {
-            if (Items.Count != ItemList.Count)
+            foreach (var item in ItemList)
             {
-                return true;
-            }
-
-            for (int i = 0; i < Items.Count; i++)
-            {
-                if (Items[i].IsSelected != ItemList[i].IsSelected)
+                if (item.IsSelected != _initialSelectedNames.Contains(item.Name))
                 {
                     return true;
                 }
@@ -249,7 +250,7 @@ namespace QUAVOVIK.MAUI.CommonItems.UserAccount.UI.ViewModels
 
         private IEnumerable<ListPickerItemModel> LoadNextItem()
         {
-            if (ItemList.Count >= Items.Count)
+            if (_isFiltered || ItemList.Count >= Items.Count)
             {
                 return new List<ListPickerItemModel>();
             }
