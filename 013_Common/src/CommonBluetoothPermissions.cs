@@ -66,7 +66,7 @@ public class CommonBluetoothPermissions : Permissions.BasePlatformPermission
                 {
                     requiredPermissions.Add((Android.Manifest.Permission.BluetoothAdmin, true));
                     
-                    if ((int)Android.OS.Build.VERSION.SdkInt >= 29)
+                    if ((int)Android.OS.Build.VERSION.SdkInt == 29)
                     {
                         requiredPermissions.Add((Android.Manifest.Permission.AccessBackgroundLocation, true));
                     }
