@@ -9,6 +9,7 @@ namespace QUAVOVIK.MAUI.Communication.BLE.Common
     {
         private static readonly IAdapter Adapter = CrossBluetoothLE.Current.Adapter;
         private static TaskCompletionSource<byte[]> _taskCompletion;
+        private static Guid _targetDeviceId;
 
         public static int NegotiatedMTUSize;
         
@@ -25,12 +26,14 @@ namespace QUAVOVIK.MAUI.Communication.BLE.Common
             var tokenSource = new CancellationTokenSource(timeoutInMs);
 
             _taskCompletion = new TaskCompletionSource<byte[]>();
+            _targetDeviceId = deviceId;
+            IDevice device = null;
             
             try
             {
                 Adapter.DeviceBondStateChanged += AdapterOnDeviceBondStateChanged;
                 
-                var device = await Adapter.ConnectToKnownDeviceAsync(deviceId, ConnectParameters.None, tokenSource.Token);
+                device = await Adapter.ConnectToKnownDeviceAsync(deviceId, ConnectParameters.None, tokenSource.Token);
                 
                 // Negotiate DefaultMTU from a device to 512 + 3 ATT header
                 NegotiatedMTUSize =  await device.RequestMtuAsync(512);
@@ -50,6 +53,12 @@ namespace QUAVOVIK.MAUI.Communication.BLE.Common
 
                 return device;
             }
+            catch
+            {
+                if (device != null)
+                    await Adapter.DisconnectDeviceAsync(device);
+                throw;
+            }
             finally
             {
                 Adapter.DeviceBondStateChanged -= AdapterOnDeviceBondStateChanged;
@@ -58,7 +67,7 @@ namespace QUAVOVIK.MAUI.Communication.BLE.Common
 
         private static void AdapterOnDeviceBondStateChanged(object sender, DeviceBondStateChangedEventArgs e)
         {
-            if (e.State != DeviceBondState.Bonded)
+            if (e.State != DeviceBondState.Bonded || e.Device == null || e.Device.Id != _targetDeviceId)
                 return;
             
             _taskCompletion.TrySetResult(new byte[1]);
