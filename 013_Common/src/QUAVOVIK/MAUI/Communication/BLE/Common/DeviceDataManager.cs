@@ -6,6 +6,7 @@ namespace QUAVOVIK.MAUI.Communication.BLE.Common
     public static class DeviceDataManager
     {
         private static int? _maxPayloadSizeAllowedFromCharacteristic = null;
+        private static int? _mtuSizeUsedForMaxPayloadSize = null;
         
         public static async Task<IReadOnlyList<IService>> GetServices(IDevice connectedDevice)
         {
@@ -54,10 +55,11 @@ namespace QUAVOVIK.MAUI.Communication.BLE.Common
             }
             else
             {
-                if (!_maxPayloadSizeAllowedFromCharacteristic.HasValue)
+                if (!_maxPayloadSizeAllowedFromCharacteristic.HasValue || _mtuSizeUsedForMaxPayloadSize != DeviceConnector.NegotiatedMTUSize)
                 {
                     var mtuPayloadSize = DeviceConnector.NegotiatedMTUSize > 3 ? DeviceConnector.NegotiatedMTUSize - 3 : 20; // ble -ATT header
                     Console.WriteLine($"BLE-Common-Log : Payload max size related to MTU : [{mtuPayloadSize}] bytes -- MTU size [{DeviceConnector.NegotiatedMTUSize}]");
+                    _mtuSizeUsedForMaxPayloadSize = DeviceConnector.NegotiatedMTUSize;
                     
                     _maxPayloadSizeAllowedFromCharacteristic = await DetectMaxWriteSizeAsync(characteristic, mtuPayloadSize);
                     Console.WriteLine($"BLE-Common-Log : Payload max computed from characteristic : [{_maxPayloadSizeAllowedFromCharacteristic.Value}] bytes");
