@@ -57,7 +57,7 @@ namespace QUAVOVIK.MAUI.Communication.BLE.Common
                 throw;
             }
             
-            return DevicesListData;
+            return new List<DetectedDevice>(DevicesListData);
         }
 
         public static List<string> GetDeviceDetectorReport()
