@@ -124,6 +124,10 @@ namespace QUAVOVIK.MAUI.Communication.BLE.Common.Logic.Bluetooth
                 {
                     _logger.Info("Device (Android) " + _connectedDevice.Name + " successfully connected and ready to interact");
                 }
+                else
+                {
+                    await DisconnectAfterFailedSetup();
+                }
 
                 return new ConnectionReport
                 {
@@ -134,6 +138,7 @@ namespace QUAVOVIK.MAUI.Communication.BLE.Common.Logic.Bluetooth
             catch(System.Exception ex)
             {
                 _logger.Error("Error when ConnectToDevice : " + ex.Message, ex);
+                await DisconnectAfterFailedSetup();
                 return new ConnectionReport
                 {
                     Success = false,
@@ -256,6 +261,19 @@ namespace QUAVOVIK.MAUI.Communication.BLE.Common.Logic.Bluetooth
             if(_receiver is null || _transmitter is null)
             {
                 throw new System.Exception("Receiver or Transmitter is not correctly set, need to retry");
+            }
+        }
+
+        private async Task DisconnectAfterFailedSetup()
+        {
+            try
+            {
+                if(_connectedDevice is not null)
+                    await DeviceConnector.DisconnectDevice(_connectedDevice);
+            }
+            catch(System.Exception ex)
+            {
+                _logger.Error("Error when disconnecting after failed connection setup : " + ex.Message);
             }
         }
 
