@@ -171,7 +171,7 @@ public abstract class MessageCommunicatorBase
         try
         {
             CommandResponse response = await MessageManager.Instance.SendWithGcid(new CommandRequest { Type = GcidCommandType.Read, Index = commandInfo.Index, SubIndex = commandInfo.SubIndex, Data = null });
-            if (response.Type is GcidCommandType.Abort)
+            if (response.Type is GcidCommandType.Abort or GcidCommandType.ErrorHandshake)
             {
                 report.Status = MessageReportStatus.Error;
                 report.ErrorMessage = $"Aborted action : {ExtractAbortReason(response.Data)}";
