@@ -265,10 +265,7 @@ public class RestCommunicator
         try
         {
             HttpResponseMessage httpResponseMessage = await _httpClient.DeleteAsync(GetUri(routePart));
-            if (httpResponseMessage.IsSuccessStatusCode)
-            {
-                restResponse.Status = RestResponseStatus.Success;
-            }
+            HandleResponseStatus(httpResponseMessage, restResponse);
         }
         catch (TaskCanceledException ex)
         {
@@ -298,10 +295,15 @@ public class RestCommunicator
     {
         report.Content = await response.Content.ReadAsStringAsync();
         HandleResponseStatus(response, report);
-        if (report is RestResponseWithData<T> restResponseWithData)
+        if (!string.IsNullOrWhiteSpace(report.Content) && report is RestResponseWithData<T> restResponseWithData)
         {
-            string s = await response.Content.ReadAsStringAsync();
-            restResponseWithData.Data = JsonSerializer.Deserialize<T>(s);
+            try
+            {
+                restResponseWithData.Data = JsonSerializer.Deserialize<T>(report.Content);
+            }
+            catch (JsonException) when (report.Status == RestResponseStatus.Error)
+            {
+            }
         }
     }
 
