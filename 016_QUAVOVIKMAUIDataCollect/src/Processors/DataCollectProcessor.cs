@@ -74,7 +74,7 @@ internal class DataCollectProcessor : DataCollectProcessorBase
                 
                 try
                 {
-                    dataToSend = _dataToCollectWaitingList.Take();
+                    dataToSend = _dataToCollectWaitingList.Take(_cancellationTokenSource.Token);
                     
                     var success = await Collect(AppSessionId,new QUAVOVIK.MAUI.Ecosystem.Common.Domain.DataCollecting.DataToCollect()
                     {
@@ -87,7 +87,7 @@ internal class DataCollectProcessor : DataCollectProcessorBase
                                     CreationDate = System.DateTime.UtcNow,
                                     DataCategory = dataToSend.CollectingType.ToString(),
                                     Value = System.Convert.ToString(dataToSend.Value),
-                                    DataType = dataToSend.Value.GetType().Name
+                                    DataType = dataToSend.Value?.GetType().Name
                                 }
                             }
                         }
