@@ -35,7 +35,7 @@ namespace QUAVOVIK.MAUI.Ecosystem.Common.Logic
       var report = new CalvinixReportWithData<List<SupportZoneInfo>>
       {
         Status = GetStatus<List<SupportZoneInfoDTO>>(response),
-        Data = response.Data.Select(SupportZoneConverter.Convert).ToList()
+        Data = response.Data?.Select(SupportZoneConverter.Convert).ToList()
       };
       return report;
     }
