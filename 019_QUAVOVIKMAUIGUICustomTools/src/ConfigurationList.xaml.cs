@@ -232,7 +232,7 @@ public partial class ConfigurationList : ContentView
             nameof(Items),
             typeof(ObservableRangeCollection<ConfigurationListItem>),
             typeof(ConfigurationList),
-            defaultValue: new ObservableRangeCollection<ConfigurationListItem>(),
+            defaultValueCreator: bindable => new ObservableRangeCollection<ConfigurationListItem>(),
             defaultBindingMode: BindingMode.TwoWay,
             propertyChanged: PropertyChanged);
 
@@ -252,13 +252,6 @@ public partial class ConfigurationList : ContentView
             }
 
             SetValue(ItemsProperty, value);
-
-            if (Items != null)
-            {
-                Items.CollectionChanged += OnItemsCollectionChanged;
-            }
-
-            RefreshLayout();
         }
     }
 
@@ -303,16 +296,20 @@ public partial class ConfigurationList : ContentView
     {
         if (e.Action == System.Collections.Specialized.NotifyCollectionChangedAction.Reset)
         {
-            MainLayout.Children.Clear();
+            RefreshLayout();
         }
         else if (e.Action == System.Collections.Specialized.NotifyCollectionChangedAction.Add)
         {
-            int automationNumber = 0;
+            int automationNumber = e.NewStartingIndex >= 0 ? e.NewStartingIndex : Items.Count - e.NewItems.Count;
             foreach (ConfigurationListItem item in e.NewItems)
             {
                 CreateStackLayout(item, automationNumber);
                 automationNumber++;
             }
+        }
+        else
+        {
+            RefreshLayout();
         }
     }
 
@@ -626,8 +623,9 @@ public partial class ConfigurationList : ContentView
             if (newValue is ObservableRangeCollection<ConfigurationListItem> newCollection)
             {
                 newCollection.CollectionChanged += configurationList.OnItemsCollectionChanged;
-                configurationList.RefreshLayout();
             }
+
+            configurationList.RefreshLayout();
         }
     }
 }
