@@ -202,7 +202,8 @@ public partial class ConfigurationSlider : ContentView
 
 
     private bool _hasBeenInitialized;
-    private bool _longPressInProgress;
+    private volatile bool _longPressInProgress;
+    private bool _longPressBehaviorsAdded;
 
 
     #region Constructor
@@ -404,8 +405,9 @@ public partial class ConfigurationSlider : ContentView
         }
 
 
-        if (LongPressEnabled)
+        if (LongPressEnabled && !_longPressBehaviorsAdded)
         {
+            _longPressBehaviorsAdded = true;
             var panGestureRecognizer = new PanGestureRecognizer();
             panGestureRecognizer.PanUpdated += OnPanUpdated;
 
@@ -430,9 +432,14 @@ public partial class ConfigurationSlider : ContentView
             MinuslongPress.LongPressCompleted += OnMinusIconLongPressCompleted;
             MinuslongPress.TouchGestureCompleted += OnMinusIconTouchGestureCompleted;
 
+            var minusTouchEffect = new TouchBehavior();
+            minusTouchEffect.CurrentTouchStateChanged += TouchEffect_CurrentTouchStateChanged;
+            var minusPanGestureRecognizer = new PanGestureRecognizer();
+            minusPanGestureRecognizer.PanUpdated += OnPanUpdated;
+
             MinusButton.Behaviors.Add(MinuslongPress);
-            MinusButton.Behaviors.Add(touchEffect);
-            MinusButton.GestureRecognizers.Add(panGestureRecognizer);
+            MinusButton.Behaviors.Add(minusTouchEffect);
+            MinusButton.GestureRecognizers.Add(minusPanGestureRecognizer);
         }
 
         //Paths
@@ -501,12 +508,14 @@ public partial class ConfigurationSlider : ContentView
         {
             while (_longPressInProgress)
             {
-                MainThread.BeginInvokeOnMainThread(async () => PlusStep());
+                MainThread.BeginInvokeOnMainThread(() =>
+                {
+                    PlusStep();
+                    if (SliderValue.Equals(SliderMaxValue))
+                        _longPressInProgress = false;
+                });
 
                 Thread.Sleep(100);
-
-                if (SliderValue.Equals(SliderMaxValue))
-                    _longPressInProgress = false;
             }
         });
     }
@@ -523,12 +532,14 @@ public partial class ConfigurationSlider : ContentView
         {
             while (_longPressInProgress)
             {
-                MainThread.BeginInvokeOnMainThread(async () => MinusStep());
+                MainThread.BeginInvokeOnMainThread(() =>
+                {
+                    MinusStep();
+                    if (SliderValue.Equals(SliderMinValue))
+                        _longPressInProgress = false;
+                });
 
                 Thread.Sleep(100);
-
-                if (SliderValue.Equals(SliderMinValue))
-                    _longPressInProgress = false;
             }
         });
     }
