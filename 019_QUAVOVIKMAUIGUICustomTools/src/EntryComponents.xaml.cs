@@ -58,6 +58,8 @@ public partial class EntryComponents
         BindableProperty.Create(nameof(BorderStroke), typeof(Color), typeof(EntryComponents),
             Color.FromArgb("#DCDCDC"), BindingMode.TwoWay, null);
 
+    public static readonly BindableProperty BorderStrokeProperty = BorderStrokeroperty;
+
     public static readonly BindableProperty BorderStrokeThicknessProperty =
         BindableProperty.Create(nameof(BorderStrokeThickness), typeof(double), typeof(EntryComponents), 1.0,
             BindingMode.TwoWay, null);
@@ -178,7 +180,7 @@ public partial class EntryComponents
     {
         if (e.OldTextValue == null || e.NewTextValue == null) EntryLengthText = $"0/{EntryMaxLength}";
 
-        if (e.OldTextValue != null && e.OldTextValue.Length < EntryMaxLength && e.NewTextValue != null)
+        if ((e.OldTextValue == null || e.OldTextValue.Length < EntryMaxLength) && e.NewTextValue != null)
         {
             if (e.NewTextValue.Length > EntryMaxLength)
                 EntryText = e.NewTextValue.Substring(0, EntryMaxLength);
