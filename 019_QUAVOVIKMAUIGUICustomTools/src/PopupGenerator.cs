@@ -62,15 +62,19 @@ public class PopupGenerator : PopupAction
                 {
                     await Application.Current.MainPage.Navigation.PushModalAsync(page);
                 }
+                else
+                {
+                    return;
+                }
 
                 // Wait for the popup's return result by awaiting its result task.
                 var returnResult = await page.returnResultTask.Task;
 
-                // Cast the returned result to type T.
-                result = returnResult == null ? default : (T)returnResult;
-
                 // Pop the modal page from the navigation stack.
                 await Application.Current.MainPage.Navigation.PopModalAsync();
+
+                // Cast the returned result to type T.
+                result = returnResult == null ? default : (T)returnResult;
             });
 
             return result;
