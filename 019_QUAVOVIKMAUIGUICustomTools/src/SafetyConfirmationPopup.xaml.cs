@@ -290,10 +290,11 @@ public partial class SafetyConfirmationPopup : BasePopupPage
                 HorizontalOptions = LayoutOptions.Start,
                 LineBreakMode = LineBreakMode.WordWrap,
                 MaxLines = 0,
-                FontSize = LabelFontSize,
-                FontAttributes = LabelFontAttributes,
+                FontSize = MessageFontSize,
+                FontAttributes = MessageFontAttributes,
+                FontFamily = MessageFontFamily,
                 Margin = new Thickness(0, 0, 0, 10),
-                TextColor = LabelTextColor,
+                TextColor = MessageTextColor,
                 FontAutoScalingEnabled = FontAutoScalingEnabled
             };
             MessageStackLayout.Children.Add(label);
