@@ -15,7 +15,7 @@ public partial class StepIndicator : ContentView
         BindableProperty.Create("TotalStep",
             typeof(int),
             typeof(StepIndicator),
-            0,defaultBindingMode:BindingMode.TwoWay);
+            0,defaultBindingMode:BindingMode.TwoWay, propertyChanged: PropertyChanged);
 
     public static readonly BindableProperty PreviousStepColorProperty =
         BindableProperty.Create("PreviousStepColor",
