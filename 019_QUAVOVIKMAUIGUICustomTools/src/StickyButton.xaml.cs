@@ -22,7 +22,7 @@ public partial class StickyButton : ContentView
         BindableProperty.Create(nameof(IsEnabled), typeof(bool), typeof(StickyButton), true);
 
     public static readonly BindableProperty FontAutoScalingEnabledProperty =
-        BindableProperty.Create(nameof(FontAutoScalingEnabled), typeof(bool), typeof(StickyButton), false);
+        BindableProperty.Create(nameof(FontAutoScalingEnabled), typeof(bool), typeof(StickyButton), false, propertyChanged: (bindable, oldvalue, newvalue) => ((StickyButton)bindable).InitPrimaryButton());
 
     public Color BackgroundColor
     {
@@ -62,6 +62,8 @@ public partial class StickyButton : ContentView
 
     private bool _isConfirmStackLayoutVisible = false;
 
+    private Style _defaultPrimaryButtonStyle;
+
     public StickyButton()
     {
         InitializeComponent();
@@ -74,10 +76,10 @@ public partial class StickyButton : ContentView
     {
         if (!_isConfirmStackLayoutVisible)
         {
+            _isConfirmStackLayoutVisible = true;
             StickyButtonContentView.IsVisible = true;
             StickyButtonContentView.FadeTo(1, 500);
             await StickyButtonContentView.TranslateTo(0, 0, 500);
-            _isConfirmStackLayoutVisible = true;
         }
     }
 
@@ -85,10 +87,11 @@ public partial class StickyButton : ContentView
     {
         if (_isConfirmStackLayoutVisible)
         {
+            _isConfirmStackLayoutVisible = false;
             StickyButtonContentView.FadeTo(0, 500);
             await StickyButtonContentView.TranslateTo(0, 100, 500);
-            StickyButtonContentView.IsVisible = false;
-            _isConfirmStackLayoutVisible = false;
+            if (!_isConfirmStackLayoutVisible)
+                StickyButtonContentView.IsVisible = false;
         }
     }
 
@@ -140,7 +143,7 @@ public partial class StickyButton : ContentView
             }
         };
 
-        if (PrimaryButtonStyle is null)
+        if (PrimaryButtonStyle is null || PrimaryButtonStyle == _defaultPrimaryButtonStyle)
         {
             var prButtonStyle = new Style(typeof(Button))
             {
@@ -208,6 +211,7 @@ public partial class StickyButton : ContentView
             });
 
 
+            _defaultPrimaryButtonStyle = prButtonStyle;
             PrimaryButtonStyle = prButtonStyle;
         }
     }
