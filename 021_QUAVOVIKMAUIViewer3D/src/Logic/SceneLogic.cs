@@ -89,6 +89,10 @@ namespace QUAVOVIK.MAUI.Viewer3D.Logic
             {
                 var length = rect.Length.ToString("G", CultureInfo.InvariantCulture);
                 script.Append($", length: {length}");
+                var width = rect.Width.ToString("G", CultureInfo.InvariantCulture);
+                var depth = rect.Depth.ToString("G", CultureInfo.InvariantCulture);
+                script.Append($", width: {width}");
+                script.Append($", depth: {depth}");
             }
             if (updatedShape is Beam3D beam)
             {

@@ -25,7 +25,7 @@ function removeObjectById(id) {
     render();
 }
 
-// changes: { colorHex, position, and length for a rectangle or fieldSize, fieldShape, radarDetection for a beam }
+// changes: { colorHex, position, and length, width, depth for a rectangle or fieldSize, fieldShape, radarDetection for a beam }
 function modifyObjectById(id, changes) {
     const object = sceneObjects.get(id);
     if (object)
