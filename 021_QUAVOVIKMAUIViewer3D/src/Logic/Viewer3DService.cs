@@ -103,6 +103,7 @@ namespace QUAVOVIK.MAUI.Viewer3D.Logic
 
             // Add timeout to prevent infinite hang
             await Task.WhenAny(tcs.Task, Task.Delay(3000)); // 3 second timeout
+            _webView.Navigated -= handler;
 
             await MainThread.InvokeOnMainThreadAsync(async () =>
             {
