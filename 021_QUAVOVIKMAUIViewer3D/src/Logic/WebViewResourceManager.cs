@@ -55,7 +55,7 @@ namespace QUAVOVIK.MAUI.Viewer3D.Logic
 
         private async Task CopyFileAsync(string root, string source)
         {
-            var sourceStream = await FileSystem.OpenAppPackageFileAsync(source);
+            using var sourceStream = await FileSystem.OpenAppPackageFileAsync(source);
 
             using var outputStream = File.Create(Path.Combine(root,source));
             await sourceStream.CopyToAsync(outputStream);
