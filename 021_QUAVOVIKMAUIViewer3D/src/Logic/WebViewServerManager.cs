@@ -80,7 +80,7 @@ public class WebViewServerManager : I3DViewerServerManager
             // Create a TaskCompletionSource to wait for navigation to complete
             var pageLoadedTcs = new TaskCompletionSource<bool>();
 
-            _webView.Navigated += (s, e) =>
+            EventHandler<WebNavigatedEventArgs> navigatedHandler = (s, e) =>
             {
                 MainThread.InvokeOnMainThreadAsync(() =>
                 {
@@ -90,6 +90,7 @@ public class WebViewServerManager : I3DViewerServerManager
                     }
                 });
             };
+            _webView.Navigated += navigatedHandler;
 
             await MainThread.InvokeOnMainThreadAsync(() =>
             {
@@ -98,6 +99,7 @@ public class WebViewServerManager : I3DViewerServerManager
             });
             // Wait for navigation to complete
             await pageLoadedTcs.Task;
+            _webView.Navigated -= navigatedHandler;
 
             _logger.Info("WebView successfully loaded page: http://localhost:8080/html/viewer3D.html");
         }
@@ -125,7 +127,7 @@ public class WebViewServerManager : I3DViewerServerManager
 
         // Wait for server to be listening
         var sw = Stopwatch.StartNew();
-        while (_server.State != WebServerState.Listening && sw.ElapsedMilliseconds < timeoutMs)
+        while (_server is not null && _server.State != WebServerState.Listening && sw.ElapsedMilliseconds < timeoutMs)
         {
             await Task.Delay(100);
         }
