@@ -29,7 +29,13 @@ public class RadCollectionViewSelectionChangedBehavior : Behavior<RadCollectionV
             }
             else
             {
-                collectionView.Behaviors.Clear();
+                for (int i = collectionView.Behaviors.Count - 1; i >= 0; i--)
+                {
+                    if (collectionView.Behaviors[i] is RadCollectionViewSelectionChangedBehavior)
+                    {
+                        collectionView.Behaviors.RemoveAt(i);
+                    }
+                }
             }
         }
     }
