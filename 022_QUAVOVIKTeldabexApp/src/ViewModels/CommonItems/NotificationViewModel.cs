@@ -23,7 +23,7 @@ namespace QUAVOVIK.Teldabex.App.ViewModels.CommonItems
                 case NotificationCategory.News:
                 case NotificationCategory.Tips:
                     var parameters = new Dictionary<string, object> { { "Type", MenuItemType.NewsAndTips }, { "Url", notification.Content } };
-                    await Shell.Current.GoToAsync($"{nameof(WebViewPage)}?Title={notification.Title}", parameters);
+                    await Shell.Current.GoToAsync($"{nameof(WebViewPage)}?Title={Uri.EscapeDataString(notification.Title ?? string.Empty)}", parameters);
                     break;
                 case NotificationCategory.SharedConfiguration:
                     await Shell.Current.GoToAsync("../MyConfigurationsPage?SharedFavoritesSelected=true");
