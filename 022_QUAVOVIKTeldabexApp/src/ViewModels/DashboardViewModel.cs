@@ -673,12 +673,12 @@ public partial class DashboardViewModel : BleCommonBaseViewModel
             // Check app version :
             CalvinixReportWithData<PaginatedData<QUAVOVIK.MAUI.Ecosystem.Common.Domain.Notification.Notification>> notifications = await _notificationManager.Get(30,0);
             // The first notification whose CategoryId is 1 is treated as the new-version
-            // notification. The value is null when no fetched item matches.
-            var newVersionNotification = notifications.Data.Items.FirstOrDefault(x => x.CategoryId == 1);
+            // notification. The value is null when the fetch failed or no fetched item matches.
+            var newVersionNotification = notifications.Data?.Items?.FirstOrDefault(x => x.CategoryId == 1);
             
             // A true result means the version check succeeded and a notification may have been
-            // deleted, so the list is fetched again before counting.
-            if(await ManageApplicationVersionNotification(newVersionNotification))
+            // deleted, so the list is fetched again before counting. A failed fetch skips the check.
+            if(notifications.Status == CalvinixReportStatus.Ok && await ManageApplicationVersionNotification(newVersionNotification))
             {
                 notifications = await _notificationManager.Get(30,0);
             }
@@ -812,11 +812,11 @@ public partial class DashboardViewModel : BleCommonBaseViewModel
         // A fresh batch read is used instead of the values loaded by InitializeData.
         var fwVersion = await CommandFetcher.GetMultiData(commandList);
 
-        // The reset aborts when the batch fails, or, on firmware 97 and higher, when the
-        // validation read fails.
+        // The reset aborts when the batch fails, when the firmware or a DIP switch read fails, or,
+        // on firmware 97 and higher, when the validation read fails.
         if (fwVersion == null || fwVersion.Where(x => x.Value.Status != MessageReportStatus.Ok).Any(x =>
-                x.Key == CommandType.GetDipSwitchValidationStatus
-                && AppSessionContext.CurrentFirmwareVersion >= 97))
+                x.Key != CommandType.GetDipSwitchValidationStatus
+                || AppSessionContext.CurrentFirmwareVersion >= 97))
         {
             SnackBarNotifier.Notify(SnackBarType.Error, CommonResources.GENERAL_OPERATION_FAILED, 3);
             return;
