@@ -141,7 +141,7 @@ public partial class HelpViewModel : CommonBaseViewModel
         if (ConnectivityHandler.IsInternetAvailable())
         {
             CalvinixReportWithData<List<QUAVOVIK.MAUI.Ecosystem.Common.Domain.App.SupportZoneInfo>> response = await _ecosystemSupportZoneManager.GetSupportZones(null);
-            if (response.Status == CalvinixReportStatus.SUCCESS)
+            if (response.Status == CalvinixReportStatus.SUCCESS && response.Data?.Count > 0)
             {
                 _supportZoneInfo = response.Data.ToDictionary(x => x.Name, x => new SupportZoneInfo() { Phone = x.Phone, Email = x.Email });
             }
