@@ -223,10 +223,10 @@ public class NavigationMenuContentViewModel : BleMvvmHelpersCommonBaseViewModel 
                 await GoToPage(nameof(NotificationPage));
                 break;
             case MenuItemType.FactoryReset:
-                FactoryReset(FactoryResetType.Factory);
+                await FactoryReset(FactoryResetType.Factory);
                 break;
             case MenuItemType.PartialReset:
-                FactoryReset(FactoryResetType.Partial);
+                await FactoryReset(FactoryResetType.Partial);
                 break;
             default:
                 throw new ArgumentOutOfRangeException();
@@ -378,7 +378,7 @@ public class NavigationMenuContentViewModel : BleMvvmHelpersCommonBaseViewModel 
             CommandType.BistateActivation
         });
 
-        if (result.Where(x => x.Value.Status != MessageReportStatus.Success).Any(x => x.Key == CommandType.BistateActivation && AppSessionContext.CurrentFirmwareVersion >= 97)) {
+        if (result.Where(x => x.Value.Status != MessageReportStatus.Success).Any(x => x.Key != CommandType.BistateActivation || AppSessionContext.CurrentFirmwareVersion >= 97)) {
             SnackBarNotifier.Notify(SnackBarType.Error, CommonResources.GENERAL_OPERATION_FAILED, 3);
             return;
         }
