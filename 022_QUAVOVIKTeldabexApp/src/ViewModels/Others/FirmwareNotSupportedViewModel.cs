@@ -33,12 +33,10 @@ public class FirmwareNotSupportedViewModel : MvvmHelpersCommonBaseViewModel
         get => _version;
         set
         {
-            // SetProperty returns true only when the value changes. If the query passes 0, the
-            // default, Message is never built and stays null.
-            if (SetProperty(ref _version, value))
-            {
-                UpdateMessage();
-            }
+            // SetProperty returns true only when the value changes. Message is rebuilt on every
+            // set so that a query passing 0, the default, still gets its text.
+            SetProperty(ref _version, value);
+            UpdateMessage();
         }
     }
 
