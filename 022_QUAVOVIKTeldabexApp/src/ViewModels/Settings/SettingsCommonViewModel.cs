@@ -146,6 +146,7 @@ public abstract class SettingsCommonViewModel : BleCommonBaseViewModel, ISetting
             SnackBarNotifier.Notify(
                 SnackBarType.Error,
                 CommonResources.GENERAL_OPERATION_FAILED);
+            return;
         }
         finally
         {
