@@ -10,6 +10,7 @@ using QUAVOVIK.Teldabex.Logic.Interfaces;
 using QUAVOVIK.Teldabex.Logic.TeachIn.Interfaces;
 using QUAVOVIK.Teldabex.Logic.Viewer;
 using CommunityToolkit.Mvvm.Messaging;
+using Microsoft.Maui.ApplicationModel;
 using MvvmHelpers.Commands;
 
 namespace QUAVOVIK.Teldabex.App.ViewModels.TeachIn;
@@ -118,7 +119,8 @@ public class TeachInAutoViewModel : TeachInViewModelBase
                 report = await _automaticTeachInProcessor.WaitStatus(TeachInStatus.Learning, cancellationTokenSource : _cancellationTokenSource);
                 if (!report.Success)
                 {
-                    HandleTeachInError("Failed waiting learning : " + report.ErrorMessage);
+                    var waitError = "Failed waiting learning : " + report.ErrorMessage;
+                    MainThread.BeginInvokeOnMainThread(() => HandleTeachInError(waitError));
                     return false;
                 }
 
@@ -126,7 +128,8 @@ public class TeachInAutoViewModel : TeachInViewModelBase
                     _cancellationTokenSource);
                 if (!report.Success)
                 {
-                    HandleTeachInError("Failed during learning : " + report.ErrorMessage);
+                    var learningError = "Failed during learning : " + report.ErrorMessage;
+                    MainThread.BeginInvokeOnMainThread(() => HandleTeachInError(learningError));
                     return false;
                 }
 
