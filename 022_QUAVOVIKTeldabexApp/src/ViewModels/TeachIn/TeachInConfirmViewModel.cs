@@ -143,6 +143,7 @@ namespace QUAVOVIK.Teldabex.App.ViewModels.TeachIn
                 // shapes. The min and max bounds keep their old values until they are loaded
                 // again.
                 ClearSliderValues();
+                _initialValues.Clear();
 
                 await _viewerManager.ClearScene();
                 await _viewerManager.InitializeStaticSceneAsync();
@@ -264,7 +265,8 @@ namespace QUAVOVIK.Teldabex.App.ViewModels.TeachIn
             catch (Exception)
             {
                 // Any exception in the load, including one thrown by Single, shows a generic
-                // failure snackbar. IsErrorVisible is not changed here.
+                // failure snackbar. IsErrorVisible is set so the error state is shown.
+                IsErrorVisible = true;
                 SnackBarNotifier.Notify(SnackBarType.ERROR, CommonResources.GENERAL_OPERATION_FAILED);
             }
             finally
