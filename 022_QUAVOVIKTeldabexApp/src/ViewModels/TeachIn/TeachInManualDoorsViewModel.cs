@@ -434,7 +434,7 @@ public class TeachInManualDoorsViewModel : TeachInViewModelBase
             TeachInStatus.ACTION_REQ_RIGHT_SAFETY_CLOSING => ManualTeachInStep.MOVE_RIGHT_SAFETY_CLOSING,
             TeachInStatus.ACTION_REQ_RIGHT_SAFETY_OPENING => ManualTeachInStep.MOVE_RIGHT_SAFETY_OPENING,
             TeachInStatus.LEARNING => ManualTeachInStep.LEARNING,
-            _ => throw new ArgumentOutOfRangeException($"Value is {currentTeachInStatus}")
+            _ => ManualTeachInStep.START
         };
 
         switch (_currentStep)
@@ -471,6 +471,9 @@ public class TeachInManualDoorsViewModel : TeachInViewModelBase
                 IsThresholdVisible = false;
                 IsLearningVisible = true;
                 ProcessEnvironmentLearning();
+                break;
+            default:
+                HandleTeachInError($"Value is {currentTeachInStatus}");
                 break;
         }
     }
