@@ -28,6 +28,10 @@ namespace QUAVOVIK.Teldabex.App.ViewModels.UserFeedback
             get => _initialTeachIn;
             set
             {
+                if (Logic.User.AppSessionContext.AdminUser || Preferences.Get("userfeedback_already_completed", false))
+                {
+                    value = false;
+                }
                 SetProperty(ref _initialTeachIn, value);
                 // IsSkipable is derived from this value, so its change notification is raised here
                 // as well.
@@ -79,7 +83,8 @@ namespace QUAVOVIK.Teldabex.App.ViewModels.UserFeedback
         {
             // Takes the first two characters of the stored language, for example "de" from
             // "de-DE".
-            string lang = CommonUserManager.GetUserInfo().Language.Substring(0,2);
+            string language = CommonUserManager.GetUserInfo().Language;
+            string lang = language != null && language.Length >= 2 ? language.Substring(0,2) : "";
 
             string url = "";
 
