@@ -218,7 +218,17 @@ namespace QUAVOVIK.Teldabex.App.ViewModels
             {
                 if (message.Value)
                 {
-                    InitUI();
+                    MainThread.BeginInvokeOnMainThread(async () =>
+                    {
+                        try
+                        {
+                            await InitUI();
+                        }
+                        catch (Exception)
+                        {
+                            SnackBarNotifier.Notify(SnackBarType.Error, CommonResources.GENERAL_OPERATION_FAILED, 3);
+                        }
+                    });
                 }
             });
         }
@@ -274,7 +284,7 @@ namespace QUAVOVIK.Teldabex.App.ViewModels
             };
 
             // Failures of the two side-data reads pass this check. Only a failed area-activation
-            // read, or a null result, aborts the load.
+            // read, or a null result, aborts the load here.
             var responses = await _commandFetcher.GetMultiData(commands);
             if (responses == null || responses.Any(x => x.Value.Status != MessageReportStatus.Success && x.Key != CommandType.GetDataLeft && x.Key != CommandType.GetDataRight))
             {
@@ -290,6 +300,12 @@ namespace QUAVOVIK.Teldabex.App.ViewModels
             short maxDist_left, maxDist_right;
             if (AppSessionContext.CurrentFirmwareVersion >= 96)
             {
+                if (responses[CommandType.GetDataLeft].Status != MessageReportStatus.Success
+                    || responses[CommandType.GetDataRight].Status != MessageReportStatus.Success)
+                {
+                    Initializing = false;
+                    return;
+                }
                 maxDist_left = (short) (Math.Abs(responses[CommandType.GetDataLeft].DataAs<short>().Result.Value) / 10);
                 maxDist_right = (short) (Math.Abs(responses[CommandType.GetDataRight].DataAs<short>().Result.Value) / 10);
             }
@@ -431,6 +447,7 @@ namespace QUAVOVIK.Teldabex.App.ViewModels
         private async Task Apply()
         {
             var loader = new LoaderPopupPage(CommonResources.GENERAL_PLEASE_WAIT);
+            var acquisitionRestarted = false;
             try
             {
                 // Immediately stop the target acquisition
@@ -458,6 +475,12 @@ namespace QUAVOVIK.Teldabex.App.ViewModels
                 // The reload reads back what the sensor now holds and rebuilds _initialValues, so
                 // the next Apply compares against it.
                 await InitUI();
+                acquisitionRestarted = true;
+                if (!_initialValues.ContainsKey(DoorDataType.RadarFieldShape))
+                {
+                    SnackBarNotifier.Notify(SnackBarType.Error, CommonResources.GENERAL_OPERATION_FAILED, 3);
+                    return;
+                }
             }
             catch (Exception)
             {
@@ -467,6 +490,8 @@ namespace QUAVOVIK.Teldabex.App.ViewModels
             finally
             {
                 loader.Close();
+                if (!acquisitionRestarted)
+                    await StartTargetAcquisition();
             }
 
             SnackBarNotifier.Notify(SnackBarType.Success, CommonResources.GENERAL_OPERATION_SUCCEEDED, 2);
@@ -606,9 +631,20 @@ namespace QUAVOVIK.Teldabex.App.ViewModels
                 return false;
             }
 
-            // Recording the written value means this change counts as applied even if a later
-            // write in Apply fails.
-            _initialValues[doorDataType] = configValue;
+            // Recording the slider value that was written means this change counts as applied
+            // even if a later write in Apply fails.
+            _initialValues[doorDataType] = doorDataType switch
+            {
+                DoorDataType.OpeningFieldSize => OpeningFieldSizeSliderValue,
+                DoorDataType.RadarFieldShape => SelectedRadarFieldShape.Value,
+                DoorDataType.LeftWidth => LeftWidthSliderValue,
+                DoorDataType.RightWidth => RightWidthSliderValue,
+                DoorDataType.LeftStartWidth => LeftStartWidthSliderValue,
+                DoorDataType.LeftEndWidth => LeftEndWidthSliderValue,
+                DoorDataType.RightStartWidth => RightStartWidthSliderValue,
+                DoorDataType.RightEndWidth => RightEndWidthSliderValue,
+                _ => configValue
+            };
             return true;
         }
 
