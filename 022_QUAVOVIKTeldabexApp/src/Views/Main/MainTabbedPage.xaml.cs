@@ -131,8 +131,8 @@ public partial class MainTabbedPage : ISensorSingletonCleanable
             DiscardUpdates();
         }
 
-        ChangeCurrentSelectedIcon(TabView.SelectedIndex);
         ChangePreviousSelectedIcon(_previousOrCurrentSelectedTabbedIndex);
+        ChangeCurrentSelectedIcon(TabView.SelectedIndex);
         _backFromConfirmationPopup = false;
         _previousOrCurrentSelectedTabbedIndex = TabView.SelectedIndex;
 
@@ -228,6 +228,7 @@ public partial class MainTabbedPage : ISensorSingletonCleanable
                     title: AppResources.WARNING_TEACH_IN_NOT_DONE_TITLE,
                     icon: ""));
 
+            _backFromConfirmationPopup = true;
             TabView.SelectedIndex = _previousOrCurrentSelectedTabbedIndex;
             return true;
         }
