@@ -8,6 +8,7 @@ public partial class WebViewPage : ContentPage
 {
 	private readonly WebViewPageViewModel _viewModel;
 	private bool _isProcessing = false;
+	private bool _handlersAttached = false;
 
 	public WebViewPage()
 	{
@@ -20,12 +21,13 @@ public partial class WebViewPage : ContentPage
 	{
 		await _viewModel.LoadWebViewContent();
 
-		if (_viewModel.Type == MenuItemType.UserGuide)
+		if (_viewModel.Type == MenuItemType.UserGuide && !_handlersAttached)
 		{
+			_handlersAttached = true;
             DocumentWebView.Navigating += WebView_Navigating;
             DocumentWebView.Navigated += async (s, b) => 
 			{
-                string delayRemoveSpinner = "setTimeout(function() => { if (document.querySelector('.loader')) { console.log('loader found'); } else { Console.log('loader not found'); return; }}),500);";
+                string delayRemoveSpinner = "setTimeout(function() { if (document.querySelector('.loader')) { console.log('loader found'); } else { console.log('loader not found'); return; }}, 500);";
                 await DocumentWebView.EvaluateJavaScriptAsync(delayRemoveSpinner);
 
                 string removeUserGuideHelp = "var element = document.querySelector('.user-guide__help'); if (element) { element.remove();}";
