@@ -57,7 +57,7 @@ public partial class SettingsSafetyView : ContentView
 		
 		_isLoaded = true;
 		
-		WeakReferenceMessenger.Default.Send(new SettingsActionMessage(new SettingsActionMessageParameters{SettingsType = SettingsTabType.Safety, ForceRefresh = true}));
+		WeakReferenceMessenger.Default.Send(new SettingsActionMessage(new SettingsActionMessageParameters{SettingsType = SettingsTabType.SAFETY, ForceRefresh = true}));
 	}
 
 	private void ConfigurationList_OnItemTapped(object sender, ItemTapEventArgs e)
