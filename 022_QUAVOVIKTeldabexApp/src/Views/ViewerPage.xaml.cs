@@ -130,6 +130,7 @@ public partial class ViewerPage : ContentView
     private async void ViewerPage_OnLoaded(object sender, EventArgs e)
     {
 
+        RadarFieldShapeComboBox.SelectionChanged -= RadarFieldShapeComboBox_OnSelectionChanged;
         RadarFieldShapeComboBox.SelectionChanged += RadarFieldShapeComboBox_OnSelectionChanged;
         
         if (this._loaded)
@@ -189,7 +190,7 @@ public partial class ViewerPage : ContentView
             
         }
 
-        DiscardUpdates();
+        await DiscardUpdates();
         Refresher.IsRefreshing = false;
     }
     public void CloseDropDown()
