@@ -95,7 +95,7 @@ public class BluetoothReconnector : IBluetoothReconnector, IDisposable
 
             tryCount++;
 
-            Thread.Sleep(1500);
+            await Task.Delay(1500);
         }
         while (tryCount <= 3);
 
