@@ -43,7 +43,7 @@ namespace QUAVOVIK.Teldabex.Diagnostics.Logic
 
             infoGroup.Items.Add(new ItemToDisplay { Label = CommonDiagnosticsResources.REPORT_FILE_FIELD_REFERENCE, Value = extractedDataToReport.Sensor.FirstOrDefault(x => x.ParameterId == (ushort)SensorParameters.SERIAL_NUMBER)?.RawValue ?? "Unknown" });
             infoGroup.Items.Add(new ItemToDisplay { Label = CommonDiagnosticsResources.REPORT_FILE_FIELD_GENERATED_ON, Value = DateTime.Now.ToString("D") });
-            infoGroup.Items.Add(new ItemToDisplay { Label = CommonDiagnosticsResources.REPORT_FILE_FIELD_TIME, Value = $"{DateTime.Now.TimeOfDay:hh\\:mm\\:ss} UTC+0" });
+            infoGroup.Items.Add(new ItemToDisplay { Label = CommonDiagnosticsResources.REPORT_FILE_FIELD_TIME, Value = $"{DateTime.UtcNow.TimeOfDay:hh\\:mm\\:ss} UTC+0" });
             infoGroup.Items.Add(new ItemToDisplay { Label = CommonDiagnosticsResources.REPORT_FILE_FIELD_UNITS, Value = extractedDataToReport.User?.UnitSystem.Name ?? "Unknown" });
             infoGroup.Items.Add(new ItemToDisplay { Label = CommonDiagnosticsResources.REPORT_FILE_FIELD_LANGUAGE, Value = extractedDataToReport.User?.Language.Name ?? "Unknown" });
 
