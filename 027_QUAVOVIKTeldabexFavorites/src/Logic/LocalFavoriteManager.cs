@@ -74,10 +74,18 @@ public class LocalFavoriteManager : ILocalFavoriteManager
                 return false;
             }
 
+            var existingIds = RetrieveAllFromMemory().Select(x => x.Id).ToHashSet();
+            long newId;
+            do
+            {
+                newId = new Random().NextInt64(-10000, -1);
+            }
+            while (existingIds.Contains(newId));
+
             Favorite favoriteToAdd = new()
             {
                 CreatedAt = DateTime.Now,
-                Id = new Random().NextInt64(-10000, -1),
+                Id = newId,
                 Name = name,
                 FirmwareVersion = firmwareVersion.Result!.Value.ToString(),
                 FavoriteValues = dumpResult.Dump
@@ -274,9 +282,11 @@ public class LocalFavoriteManager : ILocalFavoriteManager
         Dictionary<CommandType, string> parametersTranslation = new();
 
         var processing = 0;
+        var hasUnresolvedError = false;
 
         foreach (var item in favoriteToApply.FavoriteValues)
         {
+            commandDetails = null;
             try
             {
                 WeakReferenceMessenger.Default.Send(
@@ -297,7 +307,7 @@ public class LocalFavoriteManager : ILocalFavoriteManager
 
                     if (result.Status == MAUI.Communication.BLE.Common.Logic.MessageManagement.Report.MessageReportStatus.Success)
                     {
-                        continue;
+                        result = await _commandWriter.Write(commandDetails.Value.Item1, TypeConverter.ConvertStringToType(item.Value, commandDetails.Value.Item2.ReadDataType));
                     }
                 }
 
@@ -313,6 +323,10 @@ public class LocalFavoriteManager : ILocalFavoriteManager
                 if (commandDetails is not null)
                 {
                     errorList.Add(commandDetails.Value.Item1);
+                }
+                else
+                {
+                    hasUnresolvedError = true;
                 }
             }
         }
@@ -332,7 +346,7 @@ public class LocalFavoriteManager : ILocalFavoriteManager
 
         return new()
         {
-            Success = errorList.Count == 0, // If error count is at 0, this in safe to assume that all parameters has been correctly applied.
+            Success = errorList.Count == 0 && !hasUnresolvedError, // If error count is at 0, this in safe to assume that all parameters has been correctly applied.
             Errors = parametersTranslation.Values.ToList()
         };
     }
