@@ -24,7 +24,7 @@ public enum DigitalError
 
     #region Viewer edit loop - 30
     VIEWER_EDIT_LOOP_CANNOT_GET_DATA = 30,
-    VIEWER_EDIT_LOOP_CANNOT_SAVE_DATA = 30,
+    VIEWER_EDIT_LOOP_CANNOT_SAVE_DATA,
     #endregion
 
     #region DIAGNOSTICS  - 40
