@@ -119,6 +119,11 @@ public abstract class TeachInProcessorBase(ICommandFetcher commandFetcher, IComm
             {
                 statusReached = (await GetTeachInStatus()) == expectedStatus;
 
+                if (statusReached)
+                {
+                    break;
+                }
+
                 if (watcher.ElapsedMilliseconds > timeoutInMs)
                 {
                     throw new TimeoutException();
@@ -129,7 +134,7 @@ public abstract class TeachInProcessorBase(ICommandFetcher commandFetcher, IComm
                     throw new TaskCanceledException();
                 }
 
-                Thread.Sleep(150);
+                await Task.Delay(150);
             }
             while (!statusReached);
 
@@ -170,6 +175,11 @@ public abstract class TeachInProcessorBase(ICommandFetcher commandFetcher, IComm
             {
                 stillTracked = (await GetTeachInStatus()) == trackedStatus;
 
+                if (!stillTracked)
+                {
+                    break;
+                }
+
                 if (watcher.ElapsedMilliseconds > timeoutInMs)
                 {
                     throw new TimeoutException();
@@ -180,7 +190,7 @@ public abstract class TeachInProcessorBase(ICommandFetcher commandFetcher, IComm
                     throw new TaskCanceledException();
                 }
 
-                Thread.Sleep(200);
+                await Task.Delay(200);
             }
             while (stillTracked);
 
