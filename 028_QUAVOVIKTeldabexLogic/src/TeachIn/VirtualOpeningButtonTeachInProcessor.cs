@@ -102,6 +102,11 @@ public class VirtualOpeningButtonTeachInProcessor(
             {
                 statusReached = (await GetStatus(button)) == expectedStatus;
 
+                if (statusReached)
+                {
+                    break;
+                }
+
                 if (watcher.ElapsedMilliseconds > timeoutInMs)
                 {
                     throw new TimeoutException();
@@ -112,7 +117,7 @@ public class VirtualOpeningButtonTeachInProcessor(
                     throw new TaskCanceledException();
                 }
 
-                Thread.Sleep(200);
+                await Task.Delay(200);
             }
             while (!statusReached);
 
@@ -153,6 +158,11 @@ public class VirtualOpeningButtonTeachInProcessor(
             {
                 stillTracked = (await GetStatus(button)) == trackedStatus;
 
+                if (!stillTracked)
+                {
+                    break;
+                }
+
                 if (watcher.ElapsedMilliseconds > timeoutInMs)
                 {
                     throw new TimeoutException();
@@ -163,7 +173,7 @@ public class VirtualOpeningButtonTeachInProcessor(
                     throw new TaskCanceledException();
                 }
 
-                Thread.Sleep(150);
+                await Task.Delay(150);
             }
             while (stillTracked);
 
