@@ -87,6 +87,6 @@ namespace QUAVOVIK.Teldabex.Logic.Units
 
         public static UnitsSystem GetUserUnitsSystem() => UnitsSystemUsedByUser;
         public static decimal GetMillimetersFromInches(decimal valueInInches, int precision = 0) => decimal.Round((valueInInches * 254) / 10, precision);
-        public static decimal GetInchesFromMillimeters(decimal valueInMm, int precision = 0) => decimal.Round((valueInMm * 10) / 254, precision);
+        public static decimal GetInchesFromMillimeters(decimal valueInMm, int precision = 1) => decimal.Round((valueInMm * 10) / 254, precision);
     }
 }
