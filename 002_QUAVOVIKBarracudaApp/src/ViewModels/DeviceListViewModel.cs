@@ -259,7 +259,7 @@ public class DeviceListViewModel : BleCommonBaseViewModel
                     }
     
                     await GoToPage(teachInStatus == TeachInStatus.AppAuthentNoTeachTeachInLocked
-                                                ? "../DeviceConnectedNoTeachInPage?DeviceName=" + SelectedDevice.Text
+                                                ? "../DeviceConnectedNoTeachInPage?DeviceName=" + Uri.EscapeDataString(SelectedDevice.Text ?? string.Empty)
                                                 : "../MainTabbedPage", true);
                     
                     await Task.Delay(500);

@@ -180,7 +180,7 @@ namespace QUAVOVIK.Barracuda.App.ViewModels
                     }));
 
                     var values = new Dictionary<string, object> { { "ListValues", NotificationSettingsList } };
-                    GoToPage($"SettingSelectionPage?IsMulti=true&NoSelectionAllowed=true&NavigationTitle={MAUI.CommonItems.LanguageSupport.Resources.Languages.CommonResources.MENU_NOTIFICATIONS_SETTINGS}", values, animated: true);
+                    GoToPage($"SettingSelectionPage?IsMulti=true&NoSelectionAllowed=true&NavigationTitle={Uri.EscapeDataString(MAUI.CommonItems.LanguageSupport.Resources.Languages.CommonResources.MENU_NOTIFICATIONS_SETTINGS)}", values, animated: true);
                     break;
 
                 case ConfigurationModelType.NewAndTips:
@@ -201,12 +201,12 @@ namespace QUAVOVIK.Barracuda.App.ViewModels
 
                 case ConfigurationModelType.UserGuide:
                     var documentValues = new Dictionary<string, object> { { "Type", ConfigurationModelType.UserGuide } };
-                    GoToPage($"WebViewPage?Title={MAUI.CommonItems.LanguageSupport.Resources.Languages.CommonResources.MENU_USER_GUIDE}", documentValues, animated: true);
+                    GoToPage($"WebViewPage?Title={Uri.EscapeDataString(MAUI.CommonItems.LanguageSupport.Resources.Languages.CommonResources.MENU_USER_GUIDE)}", documentValues, animated: true);
                     break;
 
                 case ConfigurationModelType.Faq:
                     var faqValues = new Dictionary<string, object> { { "Type", ConfigurationModelType.Faq } };
-                    GoToPage($"WebViewPage?Title={MAUI.CommonItems.LanguageSupport.Resources.Languages.CommonResources.MENU_FAQ}", faqValues, animated: true);
+                    GoToPage($"WebViewPage?Title={Uri.EscapeDataString(MAUI.CommonItems.LanguageSupport.Resources.Languages.CommonResources.MENU_FAQ)}", faqValues, animated: true);
                     break;
 
                 case ConfigurationModelType.Diagnostic:

@@ -70,7 +70,7 @@ public class SupportViewModel : CommonBaseViewModel
                     ["Type"] = ConfigurationModelType.UserGuide
                 };
 
-                GoToPage($"WebViewPage?Title={QUAVOVIK.MAUI.CommonItems.LanguageSupport.Resources.Languages.CommonResources.MENU_USER_GUIDE}", parameter, true);
+                GoToPage($"WebViewPage?Title={Uri.EscapeDataString(QUAVOVIK.MAUI.CommonItems.LanguageSupport.Resources.Languages.CommonResources.MENU_USER_GUIDE)}", parameter, true);
 
                 break;
             case ConfigurationModelType.Faq:

@@ -355,7 +355,7 @@ public partial class DashboardViewModel : BleCommonBaseViewModel
             case MenuItemType.UserGuide:
                 // The title travels in the route query string, and the MenuItemType travels in the
                 // navigation parameter dictionary.
-                await GoToPage($"WebViewPage?Title={CommonResources.MENU_USER_GUIDE}",new Dictionary<string, object>
+                await GoToPage($"WebViewPage?Title={Uri.EscapeDataString(CommonResources.MENU_USER_GUIDE)}",new Dictionary<string, object>
                 {
                             {"Type", MenuItemType.UserGuide}
                         }, true);

@@ -184,7 +184,7 @@ public abstract class EditLoopDetectionTypeBaseViewModel : BleCommonBaseViewMode
             }
         };
         
-        GoToPage($"{nameof(SettingSelectionPage)}?NavigationTitle={title}", passedData);
+        GoToPage($"{nameof(SettingSelectionPage)}?NavigationTitle={Uri.EscapeDataString(title)}", passedData);
     }
 
     protected void ShowDirectionTypePage<T>(string title, List<ListPickerItemModel> availableItems, List<T> selectedItems)

@@ -377,7 +377,7 @@ namespace QUAVOVIK.Barracuda.App.ViewModels.EditLoop
 
                 var nav = new Dictionary<string, object>() { { "ListValues", TestInputModeList } };
 
-                GoToPage($"SettingSelectionPage?NavigationTitle={SelectedSectionItem.Text}", nav);
+                GoToPage($"SettingSelectionPage?NavigationTitle={Uri.EscapeDataString(SelectedSectionItem.Text)}", nav);
             }
             else if (SelectedSectionItem.Text == AppResources.TEST_CONFIG_INPUT_RESPONSE)
             {
@@ -385,7 +385,7 @@ namespace QUAVOVIK.Barracuda.App.ViewModels.EditLoop
 
                 var nav = new Dictionary<string, object>() { { "ListValues", TestInputResponseList } };
 
-                GoToPage($"SettingSelectionPage?IsMulti=true&NoSelectionAllowed=true&NavigationTitle={SelectedSectionItem.Text}", nav);
+                GoToPage($"SettingSelectionPage?IsMulti=true&NoSelectionAllowed=true&NavigationTitle={Uri.EscapeDataString(SelectedSectionItem.Text)}", nav);
             }
             else if (SelectedSectionItem.Text == AppResources.TEST_CONFIG_INPUT_LOGIC)
             {
@@ -393,26 +393,26 @@ namespace QUAVOVIK.Barracuda.App.ViewModels.EditLoop
 
                 var nav = new Dictionary<string, object>() { { "ListValues", TestInputLogicList } };
 
-                GoToPage($"SettingSelectionPage?NavigationTitle={SelectedSectionItem.Text}", nav);
+                GoToPage($"SettingSelectionPage?NavigationTitle={Uri.EscapeDataString(SelectedSectionItem.Text)}", nav);
 
             }
             if (SelectedSectionItem.Text == AppResources.TEST_CONFIG_BACKGROUND_ADAPTATIONS)
             {
                 InitSelection(TestBackgroundAdaptationsList, new List<BackgroundAdaptations>() { SelectedBackgroundAdaptations });
                 var nav = new Dictionary<string, object>() { { "ListValues", TestBackgroundAdaptationsList } };
-                GoToPage($"SettingSelectionPage?NavigationTitle={SelectedSectionItem.Text}", nav);
+                GoToPage($"SettingSelectionPage?NavigationTitle={Uri.EscapeDataString(SelectedSectionItem.Text)}", nav);
             }
             else if (SelectedSectionItem.Text == AppResources.TEST_CONFIG_BOOM_FILTER_IMMUNITY)
             {
                 InitSelection(TestBoomFilterImmunityList, new List<BoomFilterImmunity>() { SelectedBoomFilterImmunity });
                 var nav = new Dictionary<string, object>() { { "ListValues", TestBoomFilterImmunityList } };
-                GoToPage($"SettingSelectionPage?NavigationTitle={SelectedSectionItem.Text}", nav);
+                GoToPage($"SettingSelectionPage?NavigationTitle={Uri.EscapeDataString(SelectedSectionItem.Text)}", nav);
             }
             else if (SelectedSectionItem.Text == AppResources.TEST_CONFIG_ANTI_MASKING)
             {
                 InitSelection(TestAntiMaskingList, new List<AntiMasking>() { SelectedAntiMasking });
                 var nav = new Dictionary<string, object>() { { "ListValues", TestAntiMaskingList } };
-                GoToPage($"SettingSelectionPage?NavigationTitle={SelectedSectionItem.Text}", nav);
+                GoToPage($"SettingSelectionPage?NavigationTitle={Uri.EscapeDataString(SelectedSectionItem.Text)}", nav);
             }
         }
 

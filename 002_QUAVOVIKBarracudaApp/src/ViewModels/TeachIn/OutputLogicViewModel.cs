@@ -185,7 +185,7 @@ public class OutputLogicViewModel : BleCommonBaseViewModel
             }
         };
 
-        GoToPage($"{nameof(SettingSelectionPage)}?NavigationTitle={title}", passedData);
+        GoToPage($"{nameof(SettingSelectionPage)}?NavigationTitle={Uri.EscapeDataString(title)}", passedData);
     }
 
     private void SetSelection<T>(List<ListPickerItemModel> itemList, List<T> selectedItems)

@@ -75,7 +75,7 @@ public partial class HelpViewModel : CommonBaseViewModel
                         {
                             { "Type", MenuItemType.UserGuide }
                         };
-                        await GoToPage($"WebViewPage?Title={CommonResources.MENU_USER_GUIDE}", dictionary, true);
+                        await GoToPage($"WebViewPage?Title={Uri.EscapeDataString(CommonResources.MENU_USER_GUIDE)}", dictionary, true);
                         break;
 
                     case MenuItemType.Diagnostics:

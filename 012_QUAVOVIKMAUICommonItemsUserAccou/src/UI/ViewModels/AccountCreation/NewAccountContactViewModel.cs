@@ -224,7 +224,7 @@ namespace QUAVOVIK.MAUI.CommonItems.UserAccount.UI.ViewModels.AccountCreation
                 { "ListValues", _countryList },
             };
 
-            await Shell.Current.GoToAsync($"PhoneCodeSelectionPage?NavigationTitle={CommonResources.ACCOUNT_PHONE_NUMBER}&SelectionFirst=true", queryParpameters);
+            await Shell.Current.GoToAsync($"PhoneCodeSelectionPage?NavigationTitle={Uri.EscapeDataString(CommonResources.ACCOUNT_PHONE_NUMBER)}&SelectionFirst=true", queryParpameters);
         }
 
         private void HandlePhoneCodeSelection()

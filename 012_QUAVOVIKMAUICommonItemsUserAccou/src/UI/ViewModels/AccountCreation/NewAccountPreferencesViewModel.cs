@@ -155,7 +155,7 @@ internal class NewAccountPreferencesViewModel : NotifyPropertyChangedBase
         };
 
         HandleSettingSelection(SelectedCountry, CommonResources.ACCOUNT_COUNTRY);
-        await Shell.Current.GoToAsync($"AccountSettingSelectionPage?NavigationTitle={CommonResources.ACCOUNT_COUNTRY}&SelectionFirst=true&IsSearchBarVisible=true", data);
+        await Shell.Current.GoToAsync($"AccountSettingSelectionPage?NavigationTitle={Uri.EscapeDataString(CommonResources.ACCOUNT_COUNTRY)}&SelectionFirst=true&IsSearchBarVisible=true", data);
     }
 
     private async Task UnitSelection()
@@ -172,7 +172,7 @@ internal class NewAccountPreferencesViewModel : NotifyPropertyChangedBase
         };
 
         HandleSettingSelection(SelectedUnit, CommonResources.ACCOUNT_UNIT);
-        await Shell.Current.GoToAsync($"AccountSettingSelectionPage?NavigationTitle={CommonResources.ACCOUNT_UNIT}", data);
+        await Shell.Current.GoToAsync($"AccountSettingSelectionPage?NavigationTitle={Uri.EscapeDataString(CommonResources.ACCOUNT_UNIT)}", data);
     }
 
     private ListPickerItemModel GetSelectedUnit()

@@ -164,7 +164,7 @@ internal class EditPhoneViewModel : BaseViewModel
             { "ListValues", _countryList },
         };
 
-        await Shell.Current.GoToAsync($"PhoneCodeSelectionPage?NavigationTitle={CommonResources.ACCOUNT_PHONE_NUMBER}&SelectionFirst=true", param);
+        await Shell.Current.GoToAsync($"PhoneCodeSelectionPage?NavigationTitle={Uri.EscapeDataString(CommonResources.ACCOUNT_PHONE_NUMBER)}&SelectionFirst=true", param);
 
     }
 

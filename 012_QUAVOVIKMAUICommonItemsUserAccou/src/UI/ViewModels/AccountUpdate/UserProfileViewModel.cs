@@ -666,7 +666,7 @@ namespace QUAVOVIK.MAUI.CommonItems.UserAccount.UI.ViewModels.AccountUpdate
                             numberWithoutCountryCode = _user.Phone.Remove(0, ISO3166.FromAlpha2(phoneCountryCode).DialCodes[0].Length + 1);
                         }
 
-                        await Shell.Current.GoToAsync($"EditPhonePage?&NavigationTitle={SelectedSettingItem.Text}&CountryCode={phoneCountryCode}&PhoneNumber={numberWithoutCountryCode}");
+                        await Shell.Current.GoToAsync($"EditPhonePage?&NavigationTitle={Uri.EscapeDataString(SelectedSettingItem.Text)}&CountryCode={phoneCountryCode}&PhoneNumber={numberWithoutCountryCode}");
 
                         break;
                     }
@@ -677,7 +677,7 @@ namespace QUAVOVIK.MAUI.CommonItems.UserAccount.UI.ViewModels.AccountUpdate
                             {
                                 { "ListValues", _countryList }
                             };
-                    await Shell.Current.GoToAsync($"AccountSettingSelectionPage?NavigationTitle={SelectedSettingItem.Text}&SelectionFirst=true&IsSearchBarVisible=true", dataCountryList);
+                    await Shell.Current.GoToAsync($"AccountSettingSelectionPage?NavigationTitle={Uri.EscapeDataString(SelectedSettingItem.Text)}&SelectionFirst=true&IsSearchBarVisible=true", dataCountryList);
                     break;
 
                 case UserProfileSettingsType.Language:
@@ -686,7 +686,7 @@ namespace QUAVOVIK.MAUI.CommonItems.UserAccount.UI.ViewModels.AccountUpdate
                             {
                                 { "ListValues", _languageList }
                             };
-                    await Shell.Current.GoToAsync($"AccountSettingSelectionPage?NavigationTitle={SelectedSettingItem.Text}", dataLanguageList);
+                    await Shell.Current.GoToAsync($"AccountSettingSelectionPage?NavigationTitle={Uri.EscapeDataString(SelectedSettingItem.Text)}", dataLanguageList);
                     break;
 
                 case UserProfileSettingsType.Units:
@@ -695,7 +695,7 @@ namespace QUAVOVIK.MAUI.CommonItems.UserAccount.UI.ViewModels.AccountUpdate
                             {
                                 { "ListValues", _unitList }
                             };
-                    await Shell.Current.GoToAsync($"AccountSettingSelectionPage?NavigationTitle={SelectedSettingItem.Text}", dataUnitList);
+                    await Shell.Current.GoToAsync($"AccountSettingSelectionPage?NavigationTitle={Uri.EscapeDataString(SelectedSettingItem.Text)}", dataUnitList);
 
                     break;
                 case UserProfileSettingsType.Email:
@@ -705,7 +705,7 @@ namespace QUAVOVIK.MAUI.CommonItems.UserAccount.UI.ViewModels.AccountUpdate
                             { "CurrentValue", SelectedSettingItem.SideText }
                         };
 
-                    await Shell.Current.GoToAsync($"EditMailPage?NavigationTitle={SelectedSettingItem.Text}", data);
+                    await Shell.Current.GoToAsync($"EditMailPage?NavigationTitle={Uri.EscapeDataString(SelectedSettingItem.Text)}", data);
                     break;
             }
         }
@@ -876,7 +876,7 @@ namespace QUAVOVIK.MAUI.CommonItems.UserAccount.UI.ViewModels.AccountUpdate
 
         private async Task ChangePassword()
         {
-            await Shell.Current.GoToAsync($"EditPasswordPage?NavigationTitle={CommonResources.PROFILE_CHANGE_PASSWORD}");
+            await Shell.Current.GoToAsync($"EditPasswordPage?NavigationTitle={Uri.EscapeDataString(CommonResources.PROFILE_CHANGE_PASSWORD)}");
         }
 
         #endregion
