@@ -66,7 +66,7 @@ namespace QUAVOVIK.Teldabex.Logic.Commands
 
             if (report.Status == MessageReportStatus.Ok)
             {
-                _ecosystemDataCollector.Collect(commandType.ToString(), valueToWrite, DataCollectingType.Write);
+                _ecosystemDataCollector.Collect(commandType.ToString(), commandType == CommandType.UserPassword ? "***" : valueToWrite, DataCollectingType.Write);
             }
 
             return report;
