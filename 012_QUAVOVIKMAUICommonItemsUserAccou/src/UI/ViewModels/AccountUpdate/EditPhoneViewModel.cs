@@ -86,7 +86,7 @@ internal class EditPhoneViewModel : BaseViewModel
     {
         foreach (CountryPhone countryPhone in _countryList)
         {
-            if (countryPhone.CountryShortName == countryCode)
+            if (countryPhone.CountryShortName == countryCode && countryPhone.PhoneCode == SelectedPhoneCode)
             {
                 countryPhone.IsSelected = true;
             } else
