@@ -51,7 +51,7 @@ internal class DataBatchCollectProcessor : DataCollectProcessorBase
 
                 try
                 {
-                    dataBatchToSend = _dataBatchToCollectWaitingList.Take();
+                    dataBatchToSend = _dataBatchToCollectWaitingList.Take(_cancellationTokenSource.Token);
 
                     var batchResult = await CollectBatch(AppSessionId, new QUAVOVIK.MAUI.Ecosystem.Common.Domain.DataCollecting.DataBatchToCollect()
                     {
@@ -72,7 +72,7 @@ internal class DataBatchCollectProcessor : DataCollectProcessorBase
                                         CreationDate = System.DateTime.UtcNow,
                                         DataCategory = data.CollectingType.ToString(),
                                         Value = System.Convert.ToString(data.Value),
-                                        DataType = data.Value.GetType().Name
+                                        DataType = data.Value?.GetType().Name
                                     }
                                 }).ToDictionary(x => x.Name, x => x.Value)
                         },
