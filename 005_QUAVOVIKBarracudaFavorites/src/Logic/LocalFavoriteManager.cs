@@ -42,9 +42,17 @@ namespace QUAVOVIK.Barracuda.Favorites.Logic
                     return false;
                 }
 
+                var existingIds = RetrieveAllFromMemory().Select(x => x.Id).ToHashSet();
+                long newId;
+                do
+                {
+                    newId = new Random().NextInt64(-10000, -1);
+                }
+                while (existingIds.Contains(newId));
+
                 var favoriteConfiguration = new Favorite()
                 {
-                    Id = new Random().NextInt64(-10000, -1),
+                    Id = newId,
                     Name = name,
                     FirmwareVersion = swResult.Result.Value.ToString(),
                     FavoriteValues = dump.Dump.Where(x => x.IsEnabled && x.DumpDataCheckType != DumpDataCheckType.None).ToDictionary(dumpData => (int)dumpData.UserParameter, dumpData => dumpData.CurrentValue.ToString()),
