@@ -105,4 +105,22 @@ public class AccountTests(BarracudaPhone phone)
         Assert.Null(CommonUserManager.GetUserInfo());
         Assert.StartsWith("http", phone.LastMailWord("anna@example.com"));
     }
+
+    [Fact]
+    public async Task A_profile_without_a_phone_number_gets_one()
+    {
+        await phone.SignUp("nophone@example.com", "Secret-1", phone: null);
+        await phone.NewPhone();
+        await phone.LogIn("nophone@example.com", "Secret-1");
+        await phone.See(Hi("Ann"));
+
+        await phone.Tap("menu_tab_icon");
+        await phone.Tap(CommonResources.MENU_PROFILE);
+        await phone.Tap(CommonResources.ACCOUNT_PHONE_NUMBER);
+        await phone.Type("123456", "471999999");
+        await phone.Tap(CommonResources.GENERAL_CONFIRM);
+        await phone.Tap(CommonResources.PROFILE_UPDATE_PROFILE);
+        await phone.See("(snackbar) " + CommonResources.GENERAL_OPERATION_SUCCEEDED);
+        Assert.Equal("+32471999999", (await phone.Profile("nophone@example.com", "Secret-1")).Phone);
+    }
 }

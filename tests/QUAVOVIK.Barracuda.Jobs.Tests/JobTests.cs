@@ -253,6 +253,9 @@ public class JobTests(BarracudaPhone phone)
         await phone.See("DEVICE_LIST_SEARCH_SENSOR");
         await phone.Connect();
         Assert.Equal(654321u, await Sensor(f => f.GetUserPassword()));
+        string Collected() { lock (phone.Store.Sync) return System.Text.Json.JsonSerializer.Serialize<object>(phone.Store.Data, new System.Text.Json.JsonSerializerOptions { IncludeFields = true }); }
+        await AppPhone.Until(() => Collected().Contains("\"UpdatePasswordBLE\""));
+        Assert.DoesNotContain("654321", Collected()); // the write is collected, the password not
     }
 
     [Fact]
@@ -270,6 +273,19 @@ public class JobTests(BarracudaPhone phone)
 
         await phone.See("CONNECTION_DEVICE_CONNECTED_NO_TEACH_IN_MESSAGE");
         Assert.Equal(TeachInStatus.Initial, await Sensor(f => f.GetTeachInStatus()));
+    }
+
+    [Fact]
+    public async Task B11_A_factory_reset_offers_the_sensors_whole_name_for_renaming()
+    {
+        SimulatedSensors.Barracuda.SetValue(20462, 1, "Gate A&B"u8.ToArray());
+        await phone.Connect();
+
+        await phone.Tap("MENU_FACTORY_RESET");
+        await phone.Tap("GENERAL_CONFIRM");
+
+        await phone.See("CONNECTION_DEVICE_CONNECTED_NO_TEACH_IN_MESSAGE");
+        Assert.Contains("Gate A&B", phone.Read().Text);
     }
 
     [Fact]

@@ -176,6 +176,7 @@ public class LogicTests
     public void Metric_steps_map_onto_imperial_steps_and_meters_on_request()
     {
         Assert.Equal(40m, UnitsConverter.Convert(1000m, UnitsSystem.Metric, UnitsSystem.Imperial));
+        Assert.Equal(40m, UnitsConverter.Convert(1100m, UnitsSystem.Metric, UnitsSystem.Imperial)); // the closest step
         Assert.Equal(1m, UnitsConverter.Convert(40m, UnitsSystem.Imperial, UnitsSystem.Metric, getMetricValueInMeters: true));
     }
 }

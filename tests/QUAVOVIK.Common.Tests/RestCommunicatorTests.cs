@@ -47,4 +47,26 @@ public class RestCommunicatorTests
         Assert.Equal(HttpStatusCode.NotFound, missing.HttpStatus);
         Assert.Equal(RestResponseStatus.Timeout, late.Status);
     }
+
+    [Fact]
+    public async Task A_refused_delete_is_an_error_an_empty_success_body_is_success_and_an_error_body_is_read_when_it_is_json()
+    {
+        var rest = new RestCommunicator("http://host", null, new HttpClient(new Handler(request => request.RequestUri.AbsolutePath switch
+        {
+            "/empty" => new HttpResponseMessage(HttpStatusCode.OK) { Content = new StringContent("") },
+            "/json" => new HttpResponseMessage(HttpStatusCode.PreconditionFailed) { Content = new StringContent("{\"Name\":\"a\"}") },
+            "/text" => new HttpResponseMessage(HttpStatusCode.BadGateway) { Content = new StringContent("<html>down</html>") },
+            _ => new HttpResponseMessage(HttpStatusCode.NotFound)
+        })));
+
+        var deleted = await rest.Delete("gone");
+        var empty = await rest.Get<Item>("empty");
+        var json = await rest.Get<Item>("json");
+        var text = await rest.Get<Item>("text");
+
+        Assert.Equal((RestResponseStatus.Error, HttpStatusCode.NotFound), (deleted.Status, deleted.HttpStatus));
+        Assert.Equal(RestResponseStatus.Success, empty.Status);
+        Assert.Equal((RestResponseStatus.Error, "a"), (json.Status, json.Data.Name));
+        Assert.Equal((RestResponseStatus.Error, "Bad Gateway"), (text.Status, text.ErrorMessage));
+    }
 }

@@ -285,6 +285,20 @@ public class JobsTests(TeldabexPhone phone) : IClassFixture<TeldabexPhone>
     }
 
     [Fact]
+    public async Task Settings_change_is_kept_when_the_viewer_is_refused_before_the_teach_in()
+    {
+        await Connect(teachInDone: false);
+        await Tab(AppResources.SETTINGS_TITLE);
+        await phone.Tap(AppResources.SETTINGS_OPENING_HOLDTIME);
+        await phone.Tap($"5 {CommonResources.GENERAL_SECONDS_SHORT}");
+        await Act(AppResources.TITLE_VIEWER, UserActions.Tap, TargetKind.Tab);
+        await phone.Tap(CommonResources.GENERAL_GO_BACK); // the teach-in is not done
+        await Task.Delay(1000);
+        Assert.DoesNotContain(AppResources.LEAVING_PAGE_DISCARD_DATA_MESSAGE, phone.Read().Text);
+        await Apply();
+    }
+
+    [Fact]
     public async Task Diagnostics_settings_list_the_opening_output_and_door_settings_the_sensor_holds()
     {
         await Connect();

@@ -190,7 +190,7 @@ public class LogicTests
     [Fact]
     public void Units_are_converted_between_metric_and_imperial_through_millimetres()
     {
-        Assert.Equal(33m, UnitsConverter.Convert(833m, UnitsSystem.Metric, UnitsSystem.US, MetricUnits.Millimeters, MetricUnits.Millimeters));
+        Assert.Equal(32.8m, UnitsConverter.Convert(833m, UnitsSystem.Metric, UnitsSystem.US, MetricUnits.Millimeters, MetricUnits.Millimeters));
         Assert.Equal(83.3m, UnitsConverter.Convert(32.8m, UnitsSystem.US, UnitsSystem.Metric, MetricUnits.Millimeters, MetricUnits.CM));
         Assert.Equal(0.833m, UnitsConverter.Convert(83.3m, UnitsSystem.Metric, UnitsSystem.Metric, MetricUnits.CM, MetricUnits.METER));
     }

@@ -107,10 +107,10 @@ public abstract class AppPhone(Func<MauiApp> createMauiApp, Func<Page> appShell)
     }
 
     /// <summary>An account registered on the back end and confirmed with the code it mailed.</summary>
-    public async Task SignUp(string email, string password)
+    public async Task SignUp(string email, string password, string phone = "+32470000000")
     {
         var users = new Users(_server.Urls.First());
-        await users.RegisterUser(new User { Email = email, Password = password, Firstname = "Ann", Lastname = "Lee", Company = "Doors Inc", CountryIsoCode = "BE", Phone = "+32470000000" });
+        await users.RegisterUser(new User { Email = email, Password = password, Firstname = "Ann", Lastname = "Lee", Company = "Doors Inc", CountryIsoCode = "BE", Phone = phone });
         await users.TrustUser(email, LastMailWord(email));
     }
 

@@ -253,10 +253,10 @@ public abstract class CommonJobsTests(AppPhone phone) : IAsyncLifetime
         await Act(CommonResources.NOTIFICATION_SETTINGS_NEWS_AND_TIPS, UserActions.Toggle, TargetKind.Toggle);
         await phone.Tap(CommonResources.GENERAL_CONFIRM);
         await phone.See(NotificationsItem);
+        await AppPhone.Until(() => phone.Profile("notified@example.com", "Secret-1").Result.Parameters.Single(p => p.Name == "NOTIFICATION_NEWS_TIPS").Value == "False");
         await phone.Tap(CommonResources.MENU_NOTIFICATIONS_SETTINGS);
         await phone.See($"[ ] {CommonResources.NOTIFICATION_SETTINGS_NEWS_AND_TIPS}");
         await phone.See($"[x] {CommonResources.NOTIFICATION_SETTINGS_FAVORITES}");
-        await AppPhone.Until(() => phone.Profile("notified@example.com", "Secret-1").Result.Parameters.Single(p => p.Name == "NOTIFICATION_NEWS_TIPS").Value == "False");
     }
 
     [Fact]
