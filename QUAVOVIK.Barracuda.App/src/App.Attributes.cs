@@ -1,3 +1,5 @@
+using QUAVOVIK.MAUI.CommonItems.UserAccount;
+using Microsoft.Maui.Controls.Xaml;
 using QUAVOVIK.MAUI.Ecosystem.Common;
 using Microsoft.Extensions.DependencyInjection;
 using QUAVOVIK.MAUI.Tools.Utilities;

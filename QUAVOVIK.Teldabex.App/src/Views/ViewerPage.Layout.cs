@@ -1,3 +1,12 @@
+using QUAVOVIK.MAUI.Communication.BLE.Common.Logic;
+using QUAVOVIK.MAUI.Communication.BLE.Common;
+using QUAVOVIK.MAUI.Ecosystem.Common;
+using CommunityToolkit.Mvvm.Messaging;
+using CommunityToolkit.Mvvm.Messaging.Messages;
+using QUAVOVIK.Teldabex.App.Models;
+using Microsoft.Extensions.DependencyInjection;
+using QUAVOVIK.MAUI.GUI.Common.ListItem;
+using QUAVOVIK.MAUI.GUI.Common;
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.CompilerServices;
 using QUAVOVIK.MAUI.CommonItems.LanguageSupport.Resources.Languages;

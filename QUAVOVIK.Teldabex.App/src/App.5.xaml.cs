@@ -1,7 +1,0 @@
-using QUAVOVIK.Teldabex.Logic;
-using CommunityToolkit.Mvvm.Messaging;
-namespace QUAVOVIK.Teldabex.App;
-
-public partial class App : Application
-{
-}
