@@ -16,6 +16,7 @@ using System.Text.Json;
 using QUAVOVIK.Barracuda.Diagnostics.Domain;
 using QUAVOVIK.Barracuda.Diagnostics.Language;
 using QUAVOVIK.Barracuda.Domain.Data;
+using QUAVOVIK.Barracuda.Domain.Dump;
 using QUAVOVIK.MAUI.DataCollect;
 using QUAVOVIK.MAUI.DataCollect.Domain;
 using QUAVOVIK.MAUI.Ecosystem.Common.Domain.Diagnostics;
@@ -95,7 +96,7 @@ public class DiagnosticsReportSender : IDiagnosticsReportSender
 
         // Takes the raw value of the first sensor parameter with ParameterId 46 from the localized
         // extraction. If there is no such parameter or its value is null, "0" is sent.
-        var canNumber = extractedDataReport.Sensor.FirstOrDefault(x => x.ParameterId == 46)?.RawValue ?? "0";
+        var canNumber = extractedDataReport.Sensor.FirstOrDefault(x => x.ParameterId == (int)UserParameter.CanNumber)?.RawValue ?? "0";
 
         // An installer report sends to SendTo as the customer. Otherwise SendTo is the support
         // team, which also receives the English JSON, and the localized report still goes in

@@ -12,6 +12,7 @@
 using QUAVOVIK.MAUI.CommonItems.Diagnostics.ReportFormat;
 using QUAVOVIK.Barracuda.Diagnostics.Domain;
 using QUAVOVIK.Barracuda.Diagnostics.Language;
+using QUAVOVIK.Barracuda.Domain.Dump;
 using Microsoft.Maui.ApplicationModel;
 using Microsoft.Maui.Devices;
 using QUAVOVIK.MAUI.CommonItems.Diagnostics.Domain;
@@ -69,7 +70,7 @@ namespace QUAVOVIK.Barracuda.Diagnostics.Logic
             reportingInfoGroup.Items.Add(new ItemToDisplay
             {
                 Label = DiagnosticsResources.REPORT_FILE_FIELD_REFERENCE,
-                Value = extractedDataToReport.Sensor.FirstOrDefault(x => x.ParameterId == 46)?.RawValue ?? "Unknown"
+                Value = extractedDataToReport.Sensor.FirstOrDefault(x => x.ParameterId == (int)UserParameter.CanNumber)?.RawValue ?? "Unknown"
             });
             // "D" is the current culture's long date pattern, applied to the local clock.
             reportingInfoGroup.Items.Add(new ItemToDisplay
@@ -109,7 +110,7 @@ namespace QUAVOVIK.Barracuda.Diagnostics.Logic
             // Lists every reading with ParameterId 46, converted with its translated name and
             // value, while the reference above uses only the first. The sensor group below filters
             // out exactly these readings, so each reading lands in one of the two groups only.
-            extractedDataToReport.Sensor.Where(x => x.ParameterId == 46).ToList().ForEach(x => { contextGroup.Items.Add(Convert(x)); });
+            extractedDataToReport.Sensor.Where(x => x.ParameterId == (int)UserParameter.CanNumber).ToList().ForEach(x => { contextGroup.Items.Add(Convert(x)); });
 
             contextGroup.Items.Add(new ItemToDisplay { Label = DiagnosticsResources.REPORT_FILE_FIELD_SENSOR_NAME, Value = parameters.SensorName });
             contextGroup.Items.Add(new ItemToDisplay { Label = DiagnosticsResources.REPORT_FILE_FIELD_OPERATOR_BRAND_MODEL, Value = parameters.OperatorBrandModel });
@@ -123,7 +124,7 @@ namespace QUAVOVIK.Barracuda.Diagnostics.Logic
             {
                 Title = ""
             };
-            extractedDataToReport.Sensor.Where(x => x.ParameterId != 46).ToList().ForEach(x => { sensorGroup.Items.Add(Convert(x)); });
+            extractedDataToReport.Sensor.Where(x => x.ParameterId != (int)UserParameter.CanNumber).ToList().ForEach(x => { sensorGroup.Items.Add(Convert(x)); });
 
             // Sensor specifics
             sensorGroup.Items.Add(new ItemToDisplay

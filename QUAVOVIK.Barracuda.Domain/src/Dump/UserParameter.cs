@@ -496,34 +496,6 @@ public enum UserParameter
 
     #endregion
 
-    #region Parameter numbers used by the command filter
-
-    Param46 = 46,
-
-    Param48 = 48,
-
-    Param49 = 49,
-
-    Param50 = 50,
-
-    Param51 = 51,
-
-    Param52 = 52,
-
-    Param53 = 53,
-
-    Param95 = 95,
-
-    Param96 = 96,
-
-    Param97 = 97,
-
-    Param98 = 98,
-
-    Param99 = 99,
-
-    #endregion
-
     #region Parameters of other parameter sets (above 100: not part of the functional dump)
 
     AddressA = 538,

@@ -13,22 +13,22 @@ public static class CommandFilterHelper
 
     private static readonly List<UserParameter> WrongUserParamsInConfigs =
     [
-        UserParameter.Param46,
-        UserParameter.Param48,
-        UserParameter.Param50,
-        UserParameter.Param49,
-        UserParameter.Param53,
-        UserParameter.Param51,
-        UserParameter.Param52
+        UserParameter.CanNumber,
+        UserParameter.SoftwarePartNumber,
+        UserParameter.SoftwareRevision,
+        UserParameter.SoftwareVersion,
+        UserParameter.SoftwarePrototype,
+        UserParameter.ConfigurationPartNumber,
+        UserParameter.ConfigurationVersion
     ];
 
     private static readonly List<UserParameter> NotExistingParamsInFirmware =
     [
-        UserParameter.Param95,
-        UserParameter.Param96,
-        UserParameter.Param97,
-        UserParameter.Param99,
-        UserParameter.Param98,
+        UserParameter.Loop1_ParkMode,
+        UserParameter.Loop2_ParkMode,
+        UserParameter.Loop3_ParkMode,
+        UserParameter.AntiMasking,
+        UserParameter.BoomFilterImmunity,
     ];
 
     public static async Task<List<CommandType>> GetEnabledCommands(List<CommandType> commands)
@@ -63,15 +63,14 @@ public static class CommandFilterHelper
             return false;
         }
 
-        bool isEnabled = await DumpDataCache.IsParamEnabled(relatedUserParam.Value);
-        return isEnabled;
+        return await DumpDataCache.IsParamEnabled(relatedUserParam.Value);
     }
 
     private static bool? _workAroundNeededForConfig;
 
     private static async Task<bool> IsValidByWorkAround(UserParameter userParameter)
     {
-        _workAroundNeededForConfig ??= !await DumpDataCache.IsParamEnabled(UserParameter.Param46);
+        _workAroundNeededForConfig ??= !await DumpDataCache.IsParamEnabled(UserParameter.CanNumber);
         return _workAroundNeededForConfig.Value && WrongUserParamsInConfigs.Contains(userParameter);
     }
 

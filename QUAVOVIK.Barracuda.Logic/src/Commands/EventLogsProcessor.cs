@@ -44,7 +44,7 @@ namespace QUAVOVIK.Barracuda.Logic.Commands
             if (logs == null || logs.Count == 0) { return; }
 
             // Only collect logs that have an actual error
-            foreach (var log in logs.Where(x => (uint)x.Error != 0))
+            foreach (var log in logs.Where(x => x.Error != EventLogError.None))
             {
                 _ecosystemDataCollector.Collect("SensorLogs", JsonSerializer.Serialize(log), DataCollectingType.Critical);
             }

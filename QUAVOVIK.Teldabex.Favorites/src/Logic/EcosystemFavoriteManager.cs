@@ -4,6 +4,7 @@ using QUAVOVIK.MAUI.Ecosystem.Common.Domain.Favorite;
 using QUAVOVIK.MAUI.Ecosystem.Common.Domain.Report;
 using QUAVOVIK.MAUI.Ecosystem.Common.Logic;
 using QUAVOVIK.MAUI.Tools.Utilities.DependencyInjection;
+using QUAVOVIK.Teldabex.Dump.Domain;
 using QUAVOVIK.Teldabex.Dump.Logic.Interface;
 using QUAVOVIK.Teldabex.Logic.Commands;
 using QUAVOVIK.Teldabex.Logic.User;
@@ -39,7 +40,7 @@ public class EcosystemFavoriteManager : FavoriteManager, IEcosystemFavoriteManag
             {
                 Name = name,
                 FirmwareVersion = AppSessionContext.CurrentFirmwareVersion.ToString(),
-                FavoriteValues = dumpReport.Dump.Where(x => x.DumpDataCheckType != 0).ToDictionary(dumpData => (int)dumpData.UserParameter,
+                FavoriteValues = dumpReport.Dump.Where(x => x.DumpDataCheckType != DumpDataCheckType.NoCheck).ToDictionary(dumpData => (int)dumpData.UserParameter,
                     dumpData => dumpData.CurrentValue.ToString()),
                 Preset = true
             };

@@ -534,7 +534,7 @@ public class ViewerManager : IViewerManager, IDisposable
             _ => default
         };
 
-        if (doorDataType == 0) return;
+        if (doorDataType == DoorDataType.Unknown) return;
 
         var circle3D = new Circle3D(button.Height / 2.0f, 0.1, new Vector3(button.CenterY, button.CenterZ, button.CenterX), GetColorForDetectionType(button.Zone),
             button.Status == AreaTargetStatus.Push_Button_1_Detection || button.Status == AreaTargetStatus.Push_Button_2_Detection || button.Status == AreaTargetStatus.Push_Button_3_Detection || button.Status == AreaTargetStatus.Push_Button_4_Detection ? 1d : 0.75);

@@ -98,13 +98,13 @@ namespace QUAVOVIK.MAUI.CommonItems.Notifications.UI.ViewModels
             {
                 var content = updateData.Content;
                 var data = updateData.Data;
-                if (updateData.CategoryId == 1)
+                if (updateData.CategoryId == (long)NotificationCategory.AppVersion)
                 {
                     data = updateData.Content;
                     content = CommonResources.NOTIFICATION_CLICK_TO_OPEN_STORE;
                     updateData.Title = CommonResources.NOTIFICATION_NEW_VERSION_STORE;
                 }
-                else if (updateData.CategoryId == 4)
+                else if (updateData.CategoryId == (long)NotificationCategory.FavoriteSharing)
                 {
                     updateData.Title = CommonResources.NOTIFICATION_SHARING;
                 }

@@ -25,12 +25,12 @@ namespace QUAVOVIK.Teldabex.App.ViewModels.CommonItems.Diagnostics
             {
                 return new();
             }
-            return logs.Where(x => x.Error != 0).Select(x => new SensorEventLogModel()
+            return logs.Where(x => x.Error != SensorEventLogError.None).Select(x => new SensorEventLogModel()
             {
-                ErrorId = (int)(x.ErrorIdentifier),
+                ErrorId = x.ErrorIdentifier,
                 ErrorName = x.Error.ToString(),
                 Date = x.Date,
-                Occurred = (int)x.Count,
+                Occurred = x.Count,
                 TranslatedErrorName = DiagnosticsResources.ResourceManager.GetString($"DIAGNOSTICS_EVENT_LOG_ERROR_{x.ErrorIdentifier}_NAME", DiagnosticsResources.Culture),
                 TranslatedErrorDetails = DiagnosticsResources.ResourceManager.GetString($"DIAGNOSTICS_EVENT_LOG_ERROR_{x.ErrorIdentifier}_DETAILS", DiagnosticsResources.Culture),
                 TranslatedErrorRecommendation = DiagnosticsResources.ResourceManager.GetString($"DIAGNOSTICS_EVENT_LOG_ERROR_{x.ErrorIdentifier}_RECOMMENDED", DiagnosticsResources.Culture),
