@@ -52,6 +52,6 @@ public partial class AppShell : Shell
 
     private void ErrorNotifierOnOnError(object source, GlobalErrorEventArgs e)
     {
-        NotifiedErrorActionProcessor.Process(e.ErrorType, (Dictionary<string, object>)e.MetaData);
+        NotifiedErrorActionProcessor.Process(e.ErrorType, e.MetaData);
     }
 }

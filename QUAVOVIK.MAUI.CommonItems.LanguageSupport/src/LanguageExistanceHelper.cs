@@ -8,10 +8,8 @@ namespace QUAVOVIK.MAUI.CommonItems.LanguageSupport
         public static IEnumerable<string> GetAvailableLanguagesByResourceManager(ResourceManager resourceManager)
         {
             List<string> availableCultures = new List<string>();
-            string sys = "en-GB";
-            availableCultures.Add(sys);
-            string chine = "zh-CN";
-            availableCultures.Add(chine);
+            availableCultures.Add("en-GB");
+            availableCultures.Add("zh-CN");
             foreach (var culture in CultureInfo.GetCultures(CultureTypes.AllCultures))
             {
                 try

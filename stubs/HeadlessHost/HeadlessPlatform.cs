@@ -297,7 +297,7 @@ public static class HeadlessPlatform
         {
             Attach(shown, context);
             // web views on screen load their page (pages served on this machine) and answer scripts
-            foreach (var web in ((IVisualTreeElement)shown).GetVisualTreeDescendants().OfType<WebView>().Where(w => w.Handler == null))
+            foreach (var web in shown.GetVisualTreeDescendants().OfType<WebView>().Where(w => w.Handler == null))
             {
                 web.Handler = new HeadlessWebViewHandler();
                 web.Handler.SetMauiContext(context);

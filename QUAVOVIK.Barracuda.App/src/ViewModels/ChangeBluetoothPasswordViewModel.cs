@@ -281,7 +281,7 @@ namespace QUAVOVIK.Barracuda.App.ViewModels
 			if (Password[0] == '0')
 				return false;
 
-			if (!uint.TryParse(Password, out uint test1) || !uint.TryParse(ConfirmPassword, out uint test2))
+			if (!uint.TryParse(Password, out _) || !uint.TryParse(ConfirmPassword, out _))
 				return false;
 
 			if (Password != ConfirmPassword)

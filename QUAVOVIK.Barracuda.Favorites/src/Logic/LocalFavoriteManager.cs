@@ -165,8 +165,7 @@ namespace QUAVOVIK.Barracuda.Favorites.Logic
         {
             var currentFavorites = RetrieveAllFromMemory();
             var favoriteToApply = currentFavorites.SingleOrDefault(x => x.Id == favoriteId);
-            var result = await ApplyFavorite(favoriteToApply);
-            return result;
+            return await ApplyFavorite(favoriteToApply);
         }
 
         /// <summary>

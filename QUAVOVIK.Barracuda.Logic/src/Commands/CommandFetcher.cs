@@ -488,7 +488,7 @@ public class CommandFetcher : MessageCommunicatorBase, ICommandFetcher
             return null;
         }
 
-        return TargetExtractor.ExtractFmcwTargets((byte[])response.Result!.Value);
+        return TargetExtractor.ExtractFmcwTargets(response.Result!.Value);
     }
 
     public async Task<List<AreaTarget>?> GetAreaTargets()
@@ -504,7 +504,7 @@ public class CommandFetcher : MessageCommunicatorBase, ICommandFetcher
             return null;
         }
 
-        return TargetExtractor.ExtractAreaTargets((byte[])response.Result!.Value);
+        return TargetExtractor.ExtractAreaTargets(response.Result!.Value);
     }
 
     public async Task<MessageReportWithData<ushort>> GetProtectionMinDepth()

@@ -71,7 +71,7 @@ public class SettingsPageManager
     {
         foreach (ListPickerItemModel item in itemList)
         {
-            item.IsSelected = selectedItems.Contains((T)(object)item.Value);
+            item.IsSelected = selectedItems.Contains((T)item.Value);
         }
     }
 }

@@ -332,8 +332,7 @@ public class NavigationMenuContentViewModel : BleMvvmHelpersCommonBaseViewModel 
     }
 
     private void SetAdminList() {
-        var isAdmin = AppSessionContext.AdminUser;
-        AdminDataSource = isAdmin
+        AdminDataSource = AppSessionContext.AdminUser
             ? new ObservableRangeCollection<ConfigurationListItem> { new() {Icon = "dev_settings", Text = "Admin options", Parameter = MenuItemType.Admin} }
             : new ObservableRangeCollection<ConfigurationListItem>();
     }

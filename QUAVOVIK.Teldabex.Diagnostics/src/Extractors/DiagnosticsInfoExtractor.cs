@@ -65,7 +65,7 @@ namespace QUAVOVIK.Teldabex.Diagnostics.Extractors
         {
             IEcosystemUserManager ecosystemUserManager = DependencyResolver.Resolve<IEcosystemUserManager>();
             var currentUser = CommonUserManager.GetUserInfo();
-            var userResponse = await ((IUserManager)ecosystemUserManager).GetUser(currentUser.Email);
+            var userResponse = await ecosystemUserManager.GetUser(currentUser.Email);
 
             return userResponse.Status != CalvinixReportStatus.Success ? null : userResponse.Data;
         }
@@ -75,7 +75,7 @@ namespace QUAVOVIK.Teldabex.Diagnostics.Extractors
             IEventLogsProcessor eventLogsProcessor = DependencyResolver.Resolve<IEventLogsProcessor>();
 
             List<SensorEventLog> sensorEventLogs = await eventLogsProcessor.GetLogs();
-            return sensorEventLogs.Select(x => new EventLog { ErrorIdentifier = x.ErrorIdentifier, Count = (ushort)x.Count, Days = x.Days }).ToList();
+            return sensorEventLogs.Select(x => new EventLog { ErrorIdentifier = x.ErrorIdentifier, Count = x.Count, Days = x.Days }).ToList();
         }
 
         private static async Task<List<DiagnosticData>> ExtractSensorData()

@@ -382,8 +382,7 @@ public class LocalFavoriteManager : ILocalFavoriteManager
     {
         var currentList = RetrieveAllFromMemory();
         currentList.Add(newFavoriteConfiguration);
-        var newConfig = newFavoriteConfiguration.FavoriteValues.OrderBy(x => x.Key).ToDictionary();
-        newFavoriteConfiguration.FavoriteValues = newConfig;
+        newFavoriteConfiguration.FavoriteValues = newFavoriteConfiguration.FavoriteValues.OrderBy(x => x.Key).ToDictionary();
 
 
         string saveValue = JsonSerializer.Serialize(currentList);

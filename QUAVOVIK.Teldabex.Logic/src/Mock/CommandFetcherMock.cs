@@ -41,8 +41,7 @@ public class CommandFetcherMock : ICommandFetcher
 
             var genericMethod = method.MakeGenericMethod(commandInfo.ReadDataType);
 
-            var resultGeneric = genericMethod.Invoke(this, [command]);
-            dynamic taskResult = resultGeneric;
+            dynamic taskResult = genericMethod.Invoke(this, [command]);
             await taskResult;
             IMessageReportWithData messageReport = taskResult.Result;
             result.Add(command, messageReport);

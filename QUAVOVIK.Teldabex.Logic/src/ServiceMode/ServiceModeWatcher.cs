@@ -31,8 +31,7 @@ namespace QUAVOVIK.Teldabex.Logic.ServiceMode
                     var response = await commandFetcher.Get<BiStateActivation>(CommandType.ServiceModeActivation);
                     if (response.Status is MessageReportStatus.Success)
                     {
-                        var data = response.Result.Value;
-                        switch (data)
+                        switch (response.Result.Value)
                         {
                             case BiStateActivation.Disable:
                             {

@@ -43,8 +43,8 @@ public class DoorDataProcessor : Interfaces.IDoorDataProcessor
             new Domain.Data.DoorData
             {
                 Type = Domain.Data.DoorDataType.LeftOffset,
-                MinValue = (short) ConvertValue((int)(doorWidth?.MaxValue ?? 0), ConvertDirection.FromSensor, SensorSide.Left, Logic.Units.MetricUnits.Millimeters, Logic.Units.MetricUnits.Centimeters),
-                MaxValue = (short) ConvertValue((int)(doorWidth?.MinValue ?? -4500), ConvertDirection.FromSensor, SensorSide.Left, Logic.Units.MetricUnits.Millimeters, Logic.Units.MetricUnits.Centimeters),
+                MinValue = (short) ConvertValue(doorWidth?.MaxValue ?? 0, ConvertDirection.FromSensor, SensorSide.Left, Logic.Units.MetricUnits.Millimeters, Logic.Units.MetricUnits.Centimeters),
+                MaxValue = (short) ConvertValue(doorWidth?.MinValue ?? -4500, ConvertDirection.FromSensor, SensorSide.Left, Logic.Units.MetricUnits.Millimeters, Logic.Units.MetricUnits.Centimeters),
                 Value = (short) ConvertValue(multiResult[Domain.Commands.CommandType.GetDoorLeftOffset].DataAs<short>().Result.Value, ConvertDirection.FromSensor, SensorSide.Left, Logic.Units.MetricUnits.Millimeters, Logic.Units.MetricUnits.Centimeters)
             }
         );
@@ -54,8 +54,8 @@ public class DoorDataProcessor : Interfaces.IDoorDataProcessor
             new Domain.Data.DoorData
             {
                 Type = Domain.Data.DoorDataType.CornerDistance,
-                MinValue = (short) ConvertValue((int)(cornerDistance?.MaxValue ?? 0), ConvertDirection.FromSensor, SensorSide.Left, Logic.Units.MetricUnits.Millimeters, Logic.Units.MetricUnits.Centimeters),
-                MaxValue = (short) ConvertValue((int)(cornerDistance?.MinValue ?? -4500), ConvertDirection.FromSensor, SensorSide.Left, Logic.Units.MetricUnits.Millimeters, Logic.Units.MetricUnits.Centimeters),
+                MinValue = (short) ConvertValue(cornerDistance?.MaxValue ?? 0, ConvertDirection.FromSensor, SensorSide.Left, Logic.Units.MetricUnits.Millimeters, Logic.Units.MetricUnits.Centimeters),
+                MaxValue = (short) ConvertValue(cornerDistance?.MinValue ?? -4500, ConvertDirection.FromSensor, SensorSide.Left, Logic.Units.MetricUnits.Millimeters, Logic.Units.MetricUnits.Centimeters),
                 Value = (short) ConvertValue(multiResult[Domain.Commands.CommandType.GetCornerDistance].DataAs<short>().Result.Value, ConvertDirection.FromSensor, SensorSide.Left, Logic.Units.MetricUnits.Millimeters, Logic.Units.MetricUnits.Centimeters)
             }
         );
@@ -65,8 +65,8 @@ public class DoorDataProcessor : Interfaces.IDoorDataProcessor
             new Domain.Data.DoorData
             {
                 Type = Domain.Data.DoorDataType.WheelDiameter,
-                MinValue = (short) ConvertValue((int)(wheelDiameter?.MaxValue ?? 0), ConvertDirection.FromSensor, SensorSide.Left, Logic.Units.MetricUnits.Millimeters, Logic.Units.MetricUnits.Centimeters),
-                MaxValue = (short) ConvertValue((int)(wheelDiameter?.MinValue ?? -4500), ConvertDirection.FromSensor, SensorSide.Left, Logic.Units.MetricUnits.Millimeters, Logic.Units.MetricUnits.Centimeters),
+                MinValue = (short) ConvertValue(wheelDiameter?.MaxValue ?? 0, ConvertDirection.FromSensor, SensorSide.Left, Logic.Units.MetricUnits.Millimeters, Logic.Units.MetricUnits.Centimeters),
+                MaxValue = (short) ConvertValue(wheelDiameter?.MinValue ?? -4500, ConvertDirection.FromSensor, SensorSide.Left, Logic.Units.MetricUnits.Millimeters, Logic.Units.MetricUnits.Centimeters),
                 Value = (short) ConvertValue(multiResult[Domain.Commands.CommandType.GetWheelDiameter].DataAs<short>().Result.Value, ConvertDirection.FromSensor, SensorSide.Left, Logic.Units.MetricUnits.Millimeters, Logic.Units.MetricUnits.Centimeters)
             }
         );
@@ -77,8 +77,8 @@ public class DoorDataProcessor : Interfaces.IDoorDataProcessor
             new Domain.Data.DoorData
             {
                 Type = Domain.Data.DoorDataType.RightOffset,
-                MinValue = (short) ConvertValue((int)(doorHeight?.MinValue ?? 0), ConvertDirection.FromSensor, SensorSide.Right, Logic.Units.MetricUnits.Millimeters, Logic.Units.MetricUnits.Centimeters),
-                MaxValue = (short) ConvertValue((int)(doorHeight?.MaxValue ?? 4500), ConvertDirection.FromSensor, SensorSide.Right, Logic.Units.MetricUnits.Millimeters, Logic.Units.MetricUnits.Centimeters),
+                MinValue = (short) ConvertValue(doorHeight?.MinValue ?? 0, ConvertDirection.FromSensor, SensorSide.Right, Logic.Units.MetricUnits.Millimeters, Logic.Units.MetricUnits.Centimeters),
+                MaxValue = (short) ConvertValue(doorHeight?.MaxValue ?? 4500, ConvertDirection.FromSensor, SensorSide.Right, Logic.Units.MetricUnits.Millimeters, Logic.Units.MetricUnits.Centimeters),
                 Value = (short) ConvertValue(multiResult[Domain.Commands.CommandType.GetDoorRightOffset].DataAs<short>().Result.Value, ConvertDirection.FromSensor, SensorSide.Right, Logic.Units.MetricUnits.Millimeters, Logic.Units.MetricUnits.Centimeters)
             }
         );
@@ -89,8 +89,8 @@ public class DoorDataProcessor : Interfaces.IDoorDataProcessor
             new Domain.Data.DoorData
             {
                 Type = Domain.Data.DoorDataType.TurntableDiameter,
-                MinValue = (short) ConvertValue((int)(turntableDiameter?.MinValue ?? 0), ConvertDirection.FromSensor, SensorSide.Right, Logic.Units.MetricUnits.Millimeters, Logic.Units.MetricUnits.Centimeters),
-                MaxValue = (short) ConvertValue((int)(turntableDiameter?.MaxValue ?? 4500), ConvertDirection.FromSensor, SensorSide.Right, Logic.Units.MetricUnits.Millimeters, Logic.Units.MetricUnits.Centimeters),
+                MinValue = (short) ConvertValue(turntableDiameter?.MinValue ?? 0, ConvertDirection.FromSensor, SensorSide.Right, Logic.Units.MetricUnits.Millimeters, Logic.Units.MetricUnits.Centimeters),
+                MaxValue = (short) ConvertValue(turntableDiameter?.MaxValue ?? 4500, ConvertDirection.FromSensor, SensorSide.Right, Logic.Units.MetricUnits.Millimeters, Logic.Units.MetricUnits.Centimeters),
                 Value = (short) ConvertValue(multiResult[Domain.Commands.CommandType.GetTurntableDiameter].DataAs<short>().Result.Value, ConvertDirection.FromSensor, SensorSide.Right, Logic.Units.MetricUnits.Millimeters, Logic.Units.MetricUnits.Centimeters)
             }
         );
@@ -101,8 +101,8 @@ public class DoorDataProcessor : Interfaces.IDoorDataProcessor
             new Domain.Data.DoorData
             {
                 Type = Domain.Data.DoorDataType.CornerHeight,
-                MinValue = (short) ConvertValue((int)(cornerHeight?.MinValue ?? 0), ConvertDirection.FromSensor, SensorSide.Right, Logic.Units.MetricUnits.Millimeters, Logic.Units.MetricUnits.Centimeters),
-                MaxValue = (short) ConvertValue((int)(cornerHeight?.MaxValue ?? 4500), ConvertDirection.FromSensor, SensorSide.Right, Logic.Units.MetricUnits.Millimeters, Logic.Units.MetricUnits.Centimeters),
+                MinValue = (short) ConvertValue(cornerHeight?.MinValue ?? 0, ConvertDirection.FromSensor, SensorSide.Right, Logic.Units.MetricUnits.Millimeters, Logic.Units.MetricUnits.Centimeters),
+                MaxValue = (short) ConvertValue(cornerHeight?.MaxValue ?? 4500, ConvertDirection.FromSensor, SensorSide.Right, Logic.Units.MetricUnits.Millimeters, Logic.Units.MetricUnits.Centimeters),
                 Value = (short) ConvertValue(multiResult[Domain.Commands.CommandType.GetCornerHeight].DataAs<short>().Result.Value, ConvertDirection.FromSensor, SensorSide.Right, Logic.Units.MetricUnits.Millimeters, Logic.Units.MetricUnits.Centimeters)
             }
         );

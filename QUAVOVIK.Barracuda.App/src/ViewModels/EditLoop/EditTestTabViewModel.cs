@@ -238,24 +238,24 @@ namespace QUAVOVIK.Barracuda.App.ViewModels.EditLoop
                 switch (keyValuePair.Key)
                 {
                     case CommandType.TestInputLogic:
-                        SelectedTestInputLogic = (TestInputLogic)MessageReportWithDataCaster.GetTestInputLogic(report[CommandType.TestInputLogic]).Result.Value;
+                        SelectedTestInputLogic = MessageReportWithDataCaster.GetTestInputLogic(report[CommandType.TestInputLogic]).Result.Value;
                         break;
                     case CommandType.TestInputMode:
 
-                        SelectedTestInputMode = (TestInputMode)MessageReportWithDataCaster.GetTestInputMode(report[CommandType.TestInputMode]).Result.Value;
+                        SelectedTestInputMode = MessageReportWithDataCaster.GetTestInputMode(report[CommandType.TestInputMode]).Result.Value;
                         break;
                     case CommandType.TestInputResponse:
 
-                        SelectedTestInputResponseType = (TestInputResponseType)MessageReportWithDataCaster.GetTestInputResponse(report[CommandType.TestInputResponse]).Result.Value;
+                        SelectedTestInputResponseType = MessageReportWithDataCaster.GetTestInputResponse(report[CommandType.TestInputResponse]).Result.Value;
                         break;
                     case CommandType.TestBackgroundAdaptations:
-                        SelectedBackgroundAdaptations = (BackgroundAdaptations)MessageReportWithDataCaster.GetBackgroundAdaptations(report[CommandType.TestBackgroundAdaptations]).Result.Value;
+                        SelectedBackgroundAdaptations = MessageReportWithDataCaster.GetBackgroundAdaptations(report[CommandType.TestBackgroundAdaptations]).Result.Value;
                         break;
                     case CommandType.TestBoomFilterImmunity:
-                        SelectedBoomFilterImmunity = (BoomFilterImmunity)MessageReportWithDataCaster.GetBoomFilterImmunity(report[CommandType.TestBoomFilterImmunity]).Result.Value;
+                        SelectedBoomFilterImmunity = MessageReportWithDataCaster.GetBoomFilterImmunity(report[CommandType.TestBoomFilterImmunity]).Result.Value;
                         break;
                     case CommandType.TestAntiMasking:
-                        SelectedAntiMasking = (AntiMasking)MessageReportWithDataCaster.GetAntiMasking(report[CommandType.TestAntiMasking]).Result.Value;
+                        SelectedAntiMasking = MessageReportWithDataCaster.GetAntiMasking(report[CommandType.TestAntiMasking]).Result.Value;
                         break;
                 }
             }

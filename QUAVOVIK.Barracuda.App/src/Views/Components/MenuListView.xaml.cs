@@ -32,7 +32,7 @@ public partial class MenuListView : ContentView
     public ConfigurationModel SelectedItem
     {
         get => (ConfigurationModel)GetValue(SelectedItemProperty);
-        set => SetValue(SelectedItemProperty, (ConfigurationModel)value);
+        set => SetValue(SelectedItemProperty, value);
     }
 
 

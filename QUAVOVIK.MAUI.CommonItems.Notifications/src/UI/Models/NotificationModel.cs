@@ -28,8 +28,7 @@ namespace QUAVOVIK.MAUI.CommonItems.Notifications.UI.Models
                 }
                 else
                 {
-                    var formattedDate = CommonResources.GENERAL_DATEFORMAT;
-                    return CreatedAt.ToString(formattedDate);
+                    return CreatedAt.ToString(CommonResources.GENERAL_DATEFORMAT);
                 }
             }
 

@@ -29,7 +29,7 @@ public partial class DumpProgressionPopup : BasePopupPage
 
         DataProgressBar.Value = message.Value.CurrentProcessing;
         DataProgressBar.Maximum = message.Value.MaxToProcess;
-        DataProgressBar.CustomText = Math.Round((decimal)message.Value.CurrentProcessing / (decimal)message.Value.MaxToProcess, 2).ToString("P0");
+        DataProgressBar.CustomText = Math.Round((decimal)message.Value.CurrentProcessing / message.Value.MaxToProcess, 2).ToString("P0");
     }
 
     private async Task CompleteProcess(DumpProgressionMessage message)
