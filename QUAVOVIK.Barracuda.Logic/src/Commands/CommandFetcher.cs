@@ -488,23 +488,18 @@ public class CommandFetcher : MessageCommunicatorBase, ICommandFetcher
             return null;
         }
 
-        return TargetExtractor.ExtractFmcwTargets(response.Result!.Value);
+        return TargetExtractor.ExtractFmcwTargets(response.Result.Value);
     }
 
     public async Task<List<AreaTarget>?> GetAreaTargets()
     {
         var response = await SendCommand([0x93, 0x17], timeoutInMs: 1000);
-        if (response.Status == MessageReportStatus.Rejected)
+        if (response.Status == MessageReportStatus.Rejected || response.Result?.Value == null)
         {
             return null;
         }
 
-        if (response.Result?.Value == null)
-        {
-            return null;
-        }
-
-        return TargetExtractor.ExtractAreaTargets(response.Result!.Value);
+        return TargetExtractor.ExtractAreaTargets(response.Result.Value);
     }
 
     public async Task<MessageReportWithData<ushort>> GetProtectionMinDepth()
