@@ -226,6 +226,7 @@ public class JobsTests(TeldabexPhone phone) : IClassFixture<TeldabexPhone>
         await phone.Tap(AppResources.MENU_PARTIAL_RESET);
         await phone.Tap(CommonResources.GENERAL_CONFIRM);
         await AppPhone.Until(() => phone.Read().Page.GetType().Name == "MainTabbedPage");
+        await phone.See("(snackbar) " + CommonResources.GENERAL_OPERATION_SUCCEEDED); // the reset has ended
 
         await phone.Tap(AppResources.MENU_TEACH_IN);
         await phone.Tap(AppResources.TEACH_IN_START_DOOR);
