@@ -82,7 +82,7 @@ internal class DataBatchCollectProcessor : DataCollectProcessorBase
                         // Success
                         continue;
                     }
-                    _dataBatchToCollectWaitingList.Add(dataBatchToSend);
+                    _dataBatchToCollectWaitingList.TryAdd(dataBatchToSend);
                 }
                 catch (System.Exception ex)
                 {
@@ -90,11 +90,12 @@ internal class DataBatchCollectProcessor : DataCollectProcessorBase
 
                     if (dataBatchToSend != null)
                     {
-                        _dataBatchToCollectWaitingList.Add(dataBatchToSend);
+                        _dataBatchToCollectWaitingList.TryAdd(dataBatchToSend);
                     }
                 }
 
-                if (!ConnectivityHandler.IsInternetAvailable())
+                // Only a batch that was not sent gets here: it waits before its next try, online or not
+                if (!ConnectivityHandler.IsInternetAvailable() || dataBatchToSend != null)
                 {
                     await Task.Delay(System.TimeSpan.FromSeconds(60), _cancellationTokenSource.Token);
                 }

@@ -99,7 +99,7 @@ internal class DataCollectProcessor : DataCollectProcessorBase
                         continue;
                     }
                     
-                    _dataToCollectWaitingList.Add(dataToSend);
+                    _dataToCollectWaitingList.TryAdd(dataToSend);
                 }
                 catch (System.Exception e)
                 {
@@ -107,11 +107,12 @@ internal class DataCollectProcessor : DataCollectProcessorBase
 
                     if (dataToSend != null)
                     {
-                        _dataToCollectWaitingList.Add(dataToSend);
+                        _dataToCollectWaitingList.TryAdd(dataToSend);
                     }
                 }
 
-                if (!ConnectivityHandler.IsInternetAvailable())
+                // Only data that was not sent gets here: it waits before its next try, online or not
+                if (!ConnectivityHandler.IsInternetAvailable() || dataToSend != null)
                 {
                     await Task.Delay(System.TimeSpan.FromSeconds(60), _cancellationTokenSource.Token);
                 }
