@@ -63,7 +63,7 @@ public abstract class MessageCommunicatorBase
 
             expectedCommand.Add(userParamId);
 
-            byte[] response = await MessageManager.Instance.Send(requestToSend.ToArray(), expectedCommand.ToArray());
+            byte[] response = await MessageManager.Instance.Send(requestToSend.ToArray(), expectedCommand.ToArray(), timeoutInMs);
             report.Result = new MessageResult<byte[]> { Value = response };
             report.Status = MessageReportStatus.Success;
         }
@@ -97,7 +97,7 @@ public abstract class MessageCommunicatorBase
             expectedCommand.AddRange(dumpRequest);
             expectedCommand.Add(0x1);
 
-            byte[] response = await MessageManager.Instance.Send(requestToSend.ToArray(), expectedCommand.ToArray());
+            byte[] response = await MessageManager.Instance.Send(requestToSend.ToArray(), expectedCommand.ToArray(), timeoutInMs);
             report.Result = new MessageResult<byte[]> { Value = response };
             report.Status = MessageReportStatus.Success;
         }

@@ -52,7 +52,7 @@ public class MessageManager
         }
     }
 
-    public async Task<byte[]> Send(byte[] command, byte[] expectedCommand)
+    public async Task<byte[]> Send(byte[] command, byte[] expectedCommand, int timeoutInMs = 5000)
     {
         if (command is null)
         {
@@ -63,7 +63,7 @@ public class MessageManager
         await _semaphore.WaitAsync();
         try
         {
-            byte[] rawResponse = await ManageMessage(command, encodedCommand, expectedCommand);
+            byte[] rawResponse = await ManageMessage(command, encodedCommand, expectedCommand, timeoutInMs);
             return _decoder.DecodePayload(rawResponse);
         }
         finally
@@ -98,9 +98,9 @@ public class MessageManager
         return await listener.Send(encodedCommand, $"-00-{BitConverter.ToString(rawCommand)}-");
     }
 
-    private async Task<byte[]> ManageMessage(byte[] rawCommand, byte[] encodedCommand, byte[] expectedCommand)
+    private async Task<byte[]> ManageMessage(byte[] rawCommand, byte[] encodedCommand, byte[] expectedCommand, int timeoutInMs)
     {
-        RequestResponse listener = new(MessageReceiver.Instance, $"Command_{BitConverter.ToString(rawCommand)}", 5000);
+        RequestResponse listener = new(MessageReceiver.Instance, $"Command_{BitConverter.ToString(rawCommand)}", timeoutInMs);
         return await listener.Send(encodedCommand, expectedCommand == null ? null : BitConverter.ToString(expectedCommand));
     }
 
