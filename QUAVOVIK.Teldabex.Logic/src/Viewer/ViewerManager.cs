@@ -175,6 +175,7 @@ public class ViewerManager : IViewerManager, IDisposable
     /// </summary>
     public void Dispose()
     {
+        _cancellationTokenSource?.Cancel();
         _cancellationTokenSource?.Dispose();
 
         _viewerService.ClearSceneAsync().Wait();
@@ -187,6 +188,7 @@ public class ViewerManager : IViewerManager, IDisposable
     public async Task ClearScene()
     {
         await _viewerService.ClearSceneAsync();
+        _cachedRectangles.Clear();
     }
     public void SetWebView(WebView webView)
     {
@@ -200,13 +202,19 @@ public class ViewerManager : IViewerManager, IDisposable
         {
             if (_isInitializingScene) return;
             _isInitializingScene = true;
-            var targets = await _commandFetcher.GetAreaTargets();
-            await DrawSensorAsync();
-            await DrawBeamAsync();
-            await DrawSideSceen(targets);
-            await DrawSafetyZone(targets);
-            await DrawVirtualButtons(targets);
-            _isInitializingScene = false;
+            try
+            {
+                var targets = await _commandFetcher.GetAreaTargets();
+                await DrawSensorAsync();
+                await DrawBeamAsync();
+                await DrawSideSceen(targets);
+                await DrawSafetyZone(targets);
+                await DrawVirtualButtons(targets);
+            }
+            finally
+            {
+                _isInitializingScene = false;
+            }
         });
     }
 
