@@ -121,6 +121,7 @@ internal abstract class SharedFavoriteViewModelBase : FavoriteCommonViewModelBas
         catch
         {
             report.Success = false;
+            WeakReferenceMessenger.Default.Send(new ApplyFavoriteProgressMessage(new ApplyFavoriteProgressionData { Completed = true, Errors = [CommonResources.GENERAL_OPERATION_FAILED] }));
         }
         finally
         {
