@@ -18,5 +18,7 @@ public partial class DirectionTypeSelectionPage : ContentPage
         IconUpLeft.TextColor = viewModel?.ArrowToUpLeftColor ?? Colors.White;
         
         BindingContext = viewModel;
+        _viewModel = viewModel;
+        InitStartAngle();
     }
 }
